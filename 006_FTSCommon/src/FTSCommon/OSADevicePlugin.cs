@@ -1,0 +1,152 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Linq;
+using System.Windows.Forms;
+
+namespace FTSCommon
+{
+   public class OSADevicePlugin : ISpectrumDevicePlugin
+   {
+      private DeviceInterface m_OSAInterface;
+      private OSADevicePluginSettings m_settings;
+
+      private List<OSADevice> m_osaDevices;
+
+      public OSADevicePlugin()
+      {
+         m_OSAInterface = new FTSDeviceInterface();
+          m_settings = new OSADevicePluginSettings();
+
+          // The constructor itself probes the hardware, so creating the plugin enumerates the
+          // instruments.
+          InitializeDevices();
+      }
+
+      #region Members of DevicePlugin
+
+      public virtual string Name
+      {
+         get 
+         {
+             return "OSA";
+         }
+      }
+
+      public virtual System.Drawing.Image Icon
+      {
+            get
+            {
+                return null;
+            }
+      }
+
+      public virtual string Description
+      {
+         get 
+         {
+             return "Thorlabs Optical Spectrum Analyzer";
+         }
+      }
+
+      public virtual string Group
+      {
+          get
+          {
+              return "OSA";
+          }
+      }
+
+      public virtual string SubGroup
+      {
+          get
+          {
+              return "";
+          }
+      }
+
+      public virtual XElement Configuration
+      {
+         get
+         {
+            // The current device list is handed to the settings before both get and set, so the
+            // configuration always matches the present devices.
+            m_settings.SetDeviceList(m_osaDevices);
+            return m_settings.GetConfiguration();
+         }
+         set
+         {
+            if(null != value)
+            {
+               m_settings.SetDeviceList(m_osaDevices);
+               m_settings.SetConfiguration(value);
+            }
+         }
+      }
+
+      /// <summary>
+      /// Replaces the device list each time it is called. Only counts from 1 to 7 are accepted; any
+      /// other count gives an empty list and returns 0.
+      /// </summary>
+      public virtual uint InitializeDevices()
+      {
+         m_osaDevices = new List<OSADevice>();
+          int numDevs = m_OSAInterface.InitializeSpectrometers();
+          if (numDevs > 0 && numDevs < 8)
+          {
+             ushort i = 0;
+             for(i = 0; i < (ushort)numDevs; i++)
+             {
+                m_osaDevices.Add(new OSADevice(m_OSAInterface, i));
+                // Cycle counting and coherence analysis are switched on for every detected
+                // instrument index.
+                Module1.FTS_SetAcquisitionOption_CycleCounting(i, true);
+                Module1.FTS_SetAcquisitionOption_CoherenceAnalysis(i, true);
+             }
+             return (uint)numDevs;
+          }
+          return 0U;
+      }
+
+      public virtual List<ISpectrumDevice> GetAllConnectedDevices()
+      {
+         List<ISpectrumDevice> result = new List<ISpectrumDevice>();
+         foreach (OSADevice osad in m_osaDevices)
+         {
+            result.Add(osad);
+         }
+         return result;
+      }
+
+      public virtual List<ISpectrumDevice> GetAllPotentialVirtualDevices()
+      {
+         List<ISpectrumDevice> result = new List<ISpectrumDevice>();
+          
+          return result;
+      }
+
+      public virtual bool AddVirtualDevice(ISpectrumDevice device)
+      {
+         return false;
+      }
+
+      /// <summary>
+      /// The new instrument takes the next free index, which must stay below 8. A nonzero native
+      /// return code is treated as failure, and InstrumentGenerationException is thrown.
+      /// </summary>
+      public ushort CreateVirtualOSA(ushort model)
+      {
+         ushort pos = (ushort)m_OSAInterface.GetInstrumentNum();
+         if (8 <= pos)
+         {
+            throw new ArgumentOutOfRangeException("No Virtual OSA Could be created. Maximum number of devices present.");
+         }
+         if (0 != Module1.FTS_CreateVirtualSpectrometer(pos, model))
+         {
+             throw new InstrumentGenerationException(string.Format("Failed to create virtual instrument at position {0:D} of type {1:D}.", pos, model));
+         }
+         return pos;
+      }
+
+      #endregion
+   }
+}

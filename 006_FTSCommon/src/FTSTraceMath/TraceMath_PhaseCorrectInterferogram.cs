@@ -1,0 +1,51 @@
+namespace FTSTraceMath
+{
+	/// <summary>
+	/// Phase corrects the given interferogram.
+	/// </summary>
+	/// <remarks>
+	///  \ingroup phase_correction
+	/// </remarks>
+	public class TraceMath_PhaseCorrectInterferogram : TraceMath_UnaryOperator
+	{
+		//note that m_term1 is the input trace, m_output is the output trace
+		protected float m_minWavenr;
+		protected float m_maxWavenr;
+
+		public TraceMath_PhaseCorrectInterferogram()
+		{
+
+		}
+
+	
+		/// <summary>
+		/// The wavenumber limits are write-only here, and no check in this class orders minimum
+		/// against maximum.
+		/// </summary>
+		public float MinimumWavenumber
+		{
+			set
+			{
+				m_minWavenr = value;
+			}
+		}
+
+		public float MaximumWavenumber
+		{
+			set
+			{
+				m_maxWavenr = value;
+			}
+		}
+
+		protected override void CheckParameters()
+		{
+			// Only interferograms pass: functions and spectra are both rejected.
+			if (m_term1.IsFunction())
+				throw new CalculationFailureException("Cannot phase correct a function");
+			
+			if( m_term1.IsSpectrum())
+				throw new CalculationFailureException("PhaseCorrectInterferogram called with a spectrum as input.");
+		}
+	}
+}

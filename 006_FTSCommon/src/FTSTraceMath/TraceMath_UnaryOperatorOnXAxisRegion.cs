@@ -1,0 +1,58 @@
+namespace FTSTraceMath
+{
+    using FTSCommon;
+
+    public abstract class TraceMath_UnaryOperatorOnXAxisRegion : TraceMath_UnaryOperator
+    {
+        /// <summary>
+        /// limits of the x axis region on which the operator is performed.
+        /// </summary>
+        protected double m_lowerLimit;
+        protected double m_upperLimit;
+        /// <summary>
+        /// unit of the limits or null if the limits have the unit of the converted trace
+        /// </summary>
+        protected FTSCommon.Unit m_limitUnit;
+
+        /// <summary>
+        /// default constructor
+        /// </summary>
+        public TraceMath_UnaryOperatorOnXAxisRegion()
+        {
+        }
+
+        /// <summary>
+        /// Specifies the region on the x axis on which the operation is performed.
+        /// </summary>
+        /// <param name="lowLimit"></param>
+        /// <param name="upperLimit"></param>
+        /// <param name="limitUnit"></param>
+        public void SetXAxisRegion(double lowLimit, double upperLimit, FTSCommon.Unit limitUnit)
+        {
+            this.m_lowerLimit = lowLimit;
+            this.m_upperLimit = upperLimit;
+            this.m_limitUnit = limitUnit;
+        } /* SetXAxisRegion() */
+
+        /// <summary>
+        /// Convert the limits into the unit of the trace
+        /// </summary>
+        protected void GetLimitsInUnitOfTrace(FTSCommon.Unit spectrumXAxisUnit, FTSCommon.AtmosphericEnvironment environment, ref double lowerLimit, ref double upperLimit)
+        {
+            lowerLimit = m_lowerLimit;
+            upperLimit = m_upperLimit;
+            // With a null m_limitUnit the limits are already in trace units and are used as they
+            // are.
+            if (this.m_limitUnit != null)
+            {
+                // revert the limits, if they have inverse sense, for instance
+                // converting nm -> eV
+                lowerLimit = spectrumXAxisUnit.ConvertValueTo(m_lowerLimit, m_limitUnit.ToInt(), environment);
+                upperLimit = spectrumXAxisUnit.ConvertValueTo(m_upperLimit, m_limitUnit.ToInt(), environment);
+                // Conversions that reverse order (wavelength to energy) can swap the limits, so
+                // they are put back in ascending order.
+                FTSCommon.MinMax.Order<double>(ref lowerLimit, ref upperLimit);
+            }
+        } /* end of GetLimitsInUnitOfTrace() */
+    }
+}

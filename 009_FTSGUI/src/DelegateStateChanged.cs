@@ -1,0 +1,9 @@
+using System;
+
+namespace FTSGUI
+{
+    /// <summary>
+    /// Delegate for State changed
+    /// </summary>
+    public delegate void  DelegateStateChanged();
+}
