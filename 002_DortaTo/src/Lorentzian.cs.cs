@@ -61,8 +61,7 @@ namespace DortaTo
 
         public override string ToString()
         {
-            // The label says "Gauss", so the string does not identify this type.
-            return string.Format(CultureInfo.InvariantCulture, "Gauss({0:F}, {1:F}, {2:F},{3:F})", Amplitude, center, fwhm, baseline);
+            return string.Format(CultureInfo.InvariantCulture, "Lorentz({0:F}, {1:F}, {2:F},{3:F})", Amplitude, center, fwhm, baseline);
         }
 
         public override string Name()

@@ -60,6 +60,10 @@ namespace DortaTo
             if (name.Equals(temp.Name()))
                 return temp;
 
+            temp = new X();
+            if (name.Equals(temp.Name()))
+                return temp;
+
             temp = new Sqrt(null);
             if (name.Equals(temp.Name()))
                 return temp;
@@ -97,6 +101,10 @@ namespace DortaTo
                 return temp;
 
             temp = new Division(null, null);
+            if (name.Equals(temp.Name()))
+                return temp;
+
+            temp = new PowerOf(null, null);
             if (name.Equals(temp.Name()))
                 return temp;
 

@@ -186,6 +186,17 @@ namespace DortaTo
 
             return parameters;
         }
+
+        public override void SetParameters(Dictionary<string, double> parameters)
+        {
+            // The array must already hold order+1 entries (see DeSerialize); each is looked up by the
+            // key GetParameters writes.
+            for (uint i = 0; i <= order; ++i)
+            {
+                string stringOrder = string.Format("Coefficient ({0:D} order)", i);
+                if (!parameters.TryGetValue(stringOrder, out coefficients[i])) { throw new ArgumentException("Failed to find the " + stringOrder + " in Polynomial::SetParameters."); }
+            }
+        }
 #endregion Implementation of member functions to implement interface.
 
         private void AllocateCoefficientArray()

@@ -72,6 +72,10 @@ namespace DortaTo
     /// </summary>
     public class DataSet_Index : DataSet
     {
+        public DataSet_Index(uint length)
+        {
+            m_length = length;
+        }
         public override double GetAt(double idx)
         {
             if (m_length > 0)
@@ -128,6 +132,12 @@ namespace DortaTo
     public class DataSet_MinMax : DataSet
     {
         private double xMin, xMax;
+        public DataSet_MinMax(double xMin, double xMax, uint length)
+        {
+            this.xMin = xMin;
+            this.xMax = xMax;
+            m_length = length;
+        }
         public override double GetAt(double idx)
         {
             double x0 = this.xMin;

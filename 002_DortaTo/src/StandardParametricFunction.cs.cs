@@ -44,6 +44,27 @@ namespace DortaTo
             return arr;
         }
 
+        public override void DeSerialize(XElement doc)
+        {
+            CheckDocumentIsOfThisType(doc);
+
+            // Every Parameter element is read back under its Name; SetParameters picks the ones it needs.
+            Dictionary<string, double> parameters = new Dictionary<string, double>();
+            foreach (XElement element in doc.Elements("Parameter"))
+            {
+                double value;
+                if (null == element.Attribute("Name") || !double.TryParse(element.Value, System.Globalization.NumberStyles.Any, System.Globalization.NumberFormatInfo.InvariantInfo, out value))
+                {
+                    throw new System.ArgumentException("Invalid parameter in XML document passed to StandardParametricFunction::DeSerialize.");
+                }
+                parameters[element.Attribute("Name").Value] = value;
+            }
+            SetParameters(parameters);
+
+            TryParseXMin(doc);
+            TryParseXMax(doc);
+        }
+
         #endregion Support functions for serialization
     }
 }

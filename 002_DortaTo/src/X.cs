@@ -36,8 +36,6 @@ namespace DortaTo
 
         public override string Name()
         {
-            // The serialized type name is "Input", not "X". Because the factory has no entry for
-            // "Input", an X node cannot be restored through MathFunctionFactory.
             return "Input";
         }
 

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 
 namespace DynaSlider
 {
+	public delegate void PositionChangedHandlerSL();
 	
 	/// <summary>
 	/// Range slider that keeps a full range (m_fullRange*) and a selected sub-range (m_zoomRange*).
