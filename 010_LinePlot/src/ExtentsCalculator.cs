@@ -206,10 +206,9 @@ namespace LinePlot
                 max = Math.Max(max, m_fixedMarkers.level[ii]);
             }
 
-            // A single visible marker, or several at one level, leaves max equal to min and
-            // changes nothing. No visible markers leave the sentinels inverted, so the range also
-            // stays unchanged.
-            if (max > min)
+            // No visible markers leave the sentinels inverted, so the range stays unchanged; a
+            // single visible marker still widens it.
+            if (max >= min)
             {
                 plotRange[axis, 0] = Math.Min(plotRange[axis, 0], min);
                 plotRange[axis, 1] = Math.Max(plotRange[axis, 1], max);

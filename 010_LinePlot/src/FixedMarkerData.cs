@@ -7,6 +7,9 @@ namespace LinePlot {
     public ushort[]        axis;
     public uint            Count;
     public System.Drawing.Color color;
+    // One shape and one colour serve every marker; shown records which markers the last pass drew.
+    public FixedMarkerShape shape;
+    public bool[]          shown;
 
     public FixedMarkerData() {
       position = new double[ 2048 ];
@@ -14,6 +17,8 @@ namespace LinePlot {
       axis = new ushort[ 2048 ];
       Count = 0;
       color = System.Drawing.Color.White;
+      shape = FixedMarkerShape.Plus;
+      shown = new bool[ 2048 ];
     }
 
     public void RegisterFixedMarkers(System.Collections.Generic.List<double> markerPositions,

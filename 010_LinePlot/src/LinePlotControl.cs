@@ -46,6 +46,7 @@ namespace LinePlot {
 	m_activeIsFunction = false;
 
 	m_curveData = new CurveData();
+	m_curveRenderer.RegisterCurves(m_curveData);
 	// The array data holder is built from the shared plot properties, so those properties must
 	// already exist here.
 	m_data = new ArrayData(m_properties);
@@ -80,6 +81,8 @@ namespace LinePlot {
       if(disposing) {
 	try
 	{
+	  // A pending repaint must not run on the released data.
+	  m_repaintTimer.Dispose();
 	  {
 	    // Disposing releases the natively held channel arrays and the symbol renderer. Fields are
 	    // nulled so a second Dispose does nothing.
@@ -170,6 +173,8 @@ namespace LinePlot {
 
       // Horizontal bar secondary values depend on the zoom ranges just changed, so this runs last.
       UpdateSecondaryValuesOfLevelMarkers();
+      // The new data is drawn with the next repaint.
+      UpdateDisplay(true);
     }
 
     public unsafe void RegisterData(float** xData, float** pdata, int channels, uint[] len, short[] paxis,
@@ -460,7 +465,7 @@ namespace LinePlot {
 	 0 != m_fixedMarkers.Count) {
 	m_symbolRenderer.SetZoomRangeArray(m_properties.zoomRange);
 	m_symbolRenderer.SetDisplaySize(plotWidth, plotHeight);
-	m_symbolRenderer.DrawFixedMarkers(gd);
+	for(int axis = 0; axis <= 1; axis++) { m_symbolRenderer.DrawFixedMarkers(gd, m_lineWidth, axis); }
       }
     }
 

@@ -33,6 +33,14 @@ namespace LinePlot
         private int m_boxHalfWidth;
         #endregion
 
+        public MovableMarkerRenderer()
+        {
+            m_vBarDraw = new LineGraphicsObjects();
+            m_hBarDraw = new LineGraphicsObjects();
+            m_vBarDraw.font = m_hBarDraw.font = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold);
+            m_dashPattern = new float[] { 4f, 2f };
+        }
+
         #region Public solver interface
 
         /// <summary>

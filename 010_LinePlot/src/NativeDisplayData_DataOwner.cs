@@ -25,21 +25,25 @@ namespace LinePlot {
       
       // Yes, this is a copy operation
       SetupYAxisData(pdata, len);
-      SetupXAxisData(xData, len, option);
+      if(null != xData) {
+	m_xData = (float *)System.Runtime.InteropServices.Marshal.AllocHGlobal((int)len * 4);
+	System.Buffer.MemoryCopy((void*)xData, (void*)m_xData, (long)len * 4, (long)len * 4);
+      }
+      SetupXAxisData(m_xData, len, option);
     }
 
     unsafe void DeleteArrays() {
       {
 	var ydata = m_yAxisData;
 	if(null != ydata) {
-	  LinePlot.Module1.delete((void*)ydata);
+	  System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)ydata);
 	  m_yAxisData = null;
 	}
       }
       {
 	var xdata = m_xData;
 	if(null != xdata) {
-	  LinePlot.Module1.delete((void*)xdata);
+	  System.Runtime.InteropServices.Marshal.FreeHGlobal((System.IntPtr)xdata);
 	  m_xData = null;
 	}
       }
@@ -56,10 +60,10 @@ namespace LinePlot {
     unsafe void SetupYAxisData(float* pdata, uint len) {
       // 4 bytes per float. For example, len 1000 allocates and copies 4000 bytes, and pdata must
       // hold at least len values.
-      void* _new_size = Module1.@new((ulong)len * 4);
+      void* _new_size = (void*)System.Runtime.InteropServices.Marshal.AllocHGlobal((int)len * 4);
       ulong _cnt_size = (ulong)len * 4;
       m_yAxisData = (float *)_new_size;
-      Module1.memcpy_s(_new_size, _cnt_size, (void*)pdata, _cnt_size);
+      System.Buffer.MemoryCopy((void*)pdata, _new_size, (long)_cnt_size, (long)_cnt_size);
     }
 
     protected virtual void Dispose(bool disposing) {

@@ -111,7 +111,8 @@ namespace LinePlot {
 
     /// <summary>
     /// The minimum snaps down to a multiple of the step. If density+1 steps then fall short of the
-    /// maximum, the next larger step is used instead.
+    /// maximum, the next larger step is used instead, then twice that and so on until the maximum
+    /// is reached; with equal steps the range may stay short.
     /// </summary>
     protected void CalculateNewRange(double[,] newRange, int axis, int gridDensity, double newPerDiv, double nextPerDiv) {
       double min_val 
@@ -119,10 +120,12 @@ namespace LinePlot {
 
       double new_divisions = gridDensity + 1;
 
-      // using the next increasing step if the actual gives an unexpectedly high number of divisions
-      if(new_divisions * newPerDiv + min_val < newRange[axis, 1]) {
+      // using the next increasing step if the actual gives an unexpectedly high number of divisions,
+      // then doubling it until the divisions reach the maximum
+      while(new_divisions * newPerDiv + min_val < newRange[axis, 1] && nextPerDiv > newPerDiv) {
 	newPerDiv = nextPerDiv;
-	min_val = System.Math.Floor(newRange[axis, 0] / nextPerDiv) * nextPerDiv;
+	nextPerDiv = 2.0 * nextPerDiv;
+	min_val = System.Math.Floor(newRange[axis, 0] / newPerDiv) * newPerDiv;
       }
 
       newRange[axis, 0] = min_val;

@@ -30,6 +30,15 @@ namespace LinePlot
 
         #endregion
 
+        public SymbolRenderer()
+        {
+            m_linePattern = new float[] { 2f, 1f };
+            m_linePen = new Pen(Color.White, 1f);
+            m_fixedMarkerFont = new Font(FontFamily.GenericSansSerif, 8f, FontStyle.Bold);
+            m_fixedMarkerStringFormat = new StringFormat();
+            m_legendStringFormat = new StringFormat(StringFormatFlags.NoWrap);
+        }
+
         #region IDisposable Members
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool Disposing)
@@ -232,36 +241,37 @@ namespace LinePlot
                 plotLineWidth = 2;
             // draw the symbols
             int i;
-            // ok so here is a bit of a subtlety:
-            // m_plotSymbols.lineData.lineNum actually tells us how many valid 
-            // positions there are but instead here we are telling the constructor
-            // where the end of the array of Color structures is. Its a simple
-            // fix to be sure not to queery past the end of the lineData.lineNum
-            // count when looping. 
-            for (i = 0; i < m_plotSymbols.m_lineData.lineNum; i += step)
+            // Lines hold two points each, start X[2i],Y[2i] and end X[2i+1],Y[2i+1], with one
+            // axis and colour; points hold one of each.
+            int num = drawLine ? m_plotSymbols.m_lineData.lineNum : m_plotSymbols.m_pointData.pointNum;
+            float* X = drawLine ? m_plotSymbols.m_lineData.X : m_plotSymbols.m_pointData.X;
+            float* Y = drawLine ? m_plotSymbols.m_lineData.Y : m_plotSymbols.m_pointData.Y;
+            int* symbolAxis = drawLine ? m_plotSymbols.m_lineData.axis : m_plotSymbols.m_pointData.axis;
+            Color[] color = drawLine ? m_plotSymbols.m_lineData.color : m_plotSymbols.m_pointData.color;
+            for (i = 0; i < num; i += step)
             {
                 // White entries are skipped, so white serves as a not-drawn colour for lines and
                 // points.
-                if (m_plotSymbols.m_lineData.color[i] != Color.White && 
-                    m_plotSymbols.m_lineData.axis[i] == axis)
+                if (color[i] != Color.White && 
+                    symbolAxis[i] == axis)
                 {
-                    // test if the curve is in
-                    // the x- range not for all.
-                    if (this.m_zoomRange[2, 0] <= m_plotSymbols.m_lineData.X[i] &&
-                        this.m_zoomRange[2, 1] >= m_plotSymbols.m_lineData.X[i])
+                    int j = drawLine ? 2 * i : i;
+                    // test if the point is in the x- range; lines are clipped instead.
+                    if (drawLine || (this.m_zoomRange[2, 0] <= X[j] &&
+                        this.m_zoomRange[2, 1] >= X[j]))
                     {
-                        p.Color = m_plotSymbols.m_lineData.color[i];
+                        p.Color = color[i];
                         int width = (int)strokeLength;
                         int halfWidth = (int)(strokeLength * 0.5);
-                        b.Color = m_plotSymbols.m_lineData.color[i];
+                        b.Color = color[i];
                         // the screen pixel coordinate of each data point 
-                        int xCord = XValueToScreen(m_plotSymbols.m_lineData.X[i]);
-                        int yCord = YValueToScreen(m_plotSymbols.m_lineData.Y[i]);
-                        // drawlines is true if points are drawn but not enclosed
+                        int xCord = XValueToScreen(X[j]);
+                        int yCord = YValueToScreen(Y[j]);
+                        // drawlines is true for lines, false for the filled points
                         if (drawLine == true)
                             this.CohenSutherlandLineClipAndDraw(gd,
-                                xCord - halfWidth, yCord - halfWidth,
-                                xCord + halfWidth, yCord + halfWidth);
+                                xCord, yCord,
+                                XValueToScreen(X[j + 1]), YValueToScreen(Y[j + 1]));
                         else
                             gd.FillRectangle(b, xCord - halfWidth, yCord - halfWidth,
                                 width, width);
@@ -286,11 +296,12 @@ namespace LinePlot
         /// This is the base size of each line segment that makes up the drawn line.</param>
         private void DrawLines(Graphics gd, uint plotLineWidth, int axis)
         {
-            Pen p = new Pen(Color.White, plotLineWidth);
+            Pen p = this.m_linePen;
+            p.Width = plotLineWidth;
             p.DashPattern = this.m_linePattern;
             p.DashCap = System.Drawing.Drawing2D.DashCap.Round;
             SolidBrush b = new SolidBrush(Color.White);
-            // A step of 1 visits every entry of lineData as a short clipped line segment.
+            // A step of 1 visits every line of lineData, each drawn clipped with m_linePen.
             DrawSymbols_Sub(gd, plotLineWidth, p, b, axis, 1, 2 * plotLineWidth, true);
         }
 
@@ -305,18 +316,18 @@ namespace LinePlot
         {
             Pen p = new Pen(Color.White, this.m_linePattern[0]);
             SolidBrush b = new SolidBrush(Color.White);
-            // The step equals the combined line and point count, so the loop visits index 0 once
-            // and then exits.
+            // A step of 1 visits every entry of pointData as a filled square.
             DrawSymbols_Sub(gd, plotLineWidth, p, b, axis,
-                m_plotSymbols.m_lineData.lineNum + m_plotSymbols.m_pointData.pointNum, 2 * plotLineWidth,
+                1, 2 * plotLineWidth,
                 false);
         }
 
         private Boolean IsFixedMarkerVisible(uint index, int axis)
         {
-            // A marker counts as visible only when both its x position and its level lie inside
-            // the zoom ranges, bounds included.
-            if ((this.m_markers.position[index] < this.m_zoomRange[2, 0]) ||
+            // A marker counts as visible only in the pass of its own axis and when both its x
+            // position and its level lie inside the zoom ranges, bounds included.
+            if ((this.m_markers.axis[index] != axis) ||
+                 (this.m_markers.position[index] < this.m_zoomRange[2, 0]) ||
                  (this.m_markers.position[index] > this.m_zoomRange[2, 1]) ||
                  (this.m_markers.level[index] < this.m_zoomRange[axis, 0]) ||
                  (this.m_markers.level[index] > this.m_zoomRange[axis, 1]))
@@ -339,22 +350,22 @@ namespace LinePlot
             UpdateScalingFactors(axis);
 
             // Every marker records in shown whether it was drawn during this pass.
-            for (uint i = 0; i < m_markers.numPoints; i++)
+            for (uint i = 0; i < m_markers.Count; i++)
             {
-                uint markerSize = m_markers.size[i];
-                switch( m_markers.shape[i] )
+                uint markerSize = 2 * strokeLength;
+                switch( m_markers.shape )
                 {
                     case LinePlot.FixedMarkerShape.VerticalLine:
                         // Vertical lines have no level, so they are drawn only in the left-axis
                         // pass to avoid drawing them twice.
-                        if (axis == AxisDefines.LeftAxis)
+                        if (axis == (int)AXIS.Y)
                             if ((m_markers.position[i] >
                                 m_zoomRange[2, 0]) &&
                                 (m_markers.position[i] <
                                 m_zoomRange[2, 1]))
                             {
                                 x = XValueToScreen(m_markers.position[i]);
-                                p.Color = m_markers.color[i];
+                                p.Color = m_markers.color;
                                 gd.DrawLine(p, x, 0, x, (int)this.m_plotHeight);
                                 this.m_markers.shown[i] = true;
                             }
@@ -369,7 +380,7 @@ namespace LinePlot
                             m_zoomRange[axis, 1]))
                         {
                             y = YValueToScreen(m_markers.level[i]);
-                            p.Color = m_markers.color[i];
+                            p.Color = m_markers.color;
                             gd.DrawLine(p, 0, y, (int)this.m_plotWidth, y);
                             this.m_markers.shown[i] = true;
                         }
@@ -382,10 +393,10 @@ namespace LinePlot
                         {
                             x = XValueToScreen(m_markers.position[i]);
                             y = YValueToScreen(m_markers.level[i]);
-                            xOffset = (int)MathEx.Round(markerSize * 0.5);
-                            yOffset = (int)MathEx.Round(markerSize * 0.5);
-                            p.Color = m_markers.color[i];
-                            b.Color = m_markers.color[i];
+                            xOffset = (int)Math.Round(markerSize * 0.5);
+                            yOffset = (int)Math.Round(markerSize * 0.5);
+                            p.Color = m_markers.color;
+                            b.Color = m_markers.color;
                             gd.DrawLine(p, x - xOffset, y - yOffset, x - xOffset, y + yOffset);
                             gd.DrawLine(p, x - xOffset, y - yOffset, x + xOffset, y - yOffset);
                             gd.DrawLine(p, x + xOffset, y + yOffset, x - xOffset, y + yOffset);
@@ -402,12 +413,12 @@ namespace LinePlot
                         {
                             x = XValueToScreen(m_markers.position[i]);
                             y = YValueToScreen(m_markers.level[i]);
-                            p.Color = m_markers.color[i];
-                            b.Color = m_markers.color[i];
-                            gd.DrawEllipse(p, x - (int)MathEx.Round(markerSize * 0.5),
-                                y - (int)MathEx.Round(markerSize * 0.5), markerSize, markerSize);
-                            gd.FillEllipse(b, x - (int)MathEx.Round(markerSize * 0.5),
-                                y - (int)MathEx.Round(markerSize * 0.5), markerSize, markerSize);
+                            p.Color = m_markers.color;
+                            b.Color = m_markers.color;
+                            gd.DrawEllipse(p, x - (int)Math.Round(markerSize * 0.5),
+                                y - (int)Math.Round(markerSize * 0.5), markerSize, markerSize);
+                            gd.FillEllipse(b, x - (int)Math.Round(markerSize * 0.5),
+                                y - (int)Math.Round(markerSize * 0.5), markerSize, markerSize);
                             this.m_markers.shown[i] = true;
                         }
                         else
@@ -419,9 +430,9 @@ namespace LinePlot
                         {
                             x = XValueToScreen(m_markers.position[i]);
                             y = YValueToScreen(m_markers.level[i]);
-                            xOffset = (int)MathEx.Round(markerSize * 0.5);
-                            yOffset = (int)MathEx.Round(markerSize * 0.5);
-                            p.Color = m_markers.color[i];
+                            xOffset = (int)Math.Round(markerSize * 0.5);
+                            yOffset = (int)Math.Round(markerSize * 0.5);
+                            p.Color = m_markers.color;
                             gd.DrawLine(p, x - xOffset, y - yOffset, x + xOffset, y + yOffset);
                             gd.DrawLine(p, x - xOffset, y + yOffset, x + xOffset, y - yOffset);
                             this.m_markers.shown[i] = true;
@@ -435,9 +446,9 @@ namespace LinePlot
                         {
                             x = XValueToScreen(m_markers.position[i]);
                             y = YValueToScreen(m_markers.level[i]);
-                            xOffset = (int)MathEx.Round(markerSize * 0.5);
-                            yOffset = (int)MathEx.Round(markerSize * 0.5);
-                            p.Color = m_markers.color[i];
+                            xOffset = (int)Math.Round(markerSize * 0.5);
+                            yOffset = (int)Math.Round(markerSize * 0.5);
+                            p.Color = m_markers.color;
                             gd.DrawLine(p, x - xOffset, y, x + xOffset, y);
                             gd.DrawLine(p, x, y - yOffset, x, y + yOffset);
                             this.m_markers.shown[i] = true;
@@ -450,14 +461,14 @@ namespace LinePlot
                         if (IsFixedMarkerVisible(i, axis))
                         {
                             Point pt0 = Point.Empty, pt1 = Point.Empty, pt2 = Point.Empty;
-                            yOffset = (int)MathEx.Round(markerSize * 0.5);
+                            yOffset = (int)Math.Round(markerSize * 0.5);
                             xOffset = yOffset;
                             x = XValueToScreen(m_markers.position[i]);
                             // The marker point is shifted up by half the size so the point is at
                             // the base's midline.
                             y = YValueToScreen(m_markers.level[i]) - yOffset;
-                            p.Color = m_markers.color[i];
-                            b.Color = m_markers.color[i];
+                            p.Color = m_markers.color;
+                            b.Color = m_markers.color;
                             pt0.X = x - xOffset;
                             pt0.Y = y + yOffset;
                             pt1.X = x + xOffset;
@@ -477,14 +488,14 @@ namespace LinePlot
                         if (IsFixedMarkerVisible(i, axis))
                         {
                             Point pt0 = Point.Empty, pt1 = Point.Empty, pt2 = Point.Empty;
-                            yOffset = (int)MathEx.Round(markerSize * 0.5);
+                            yOffset = (int)Math.Round(markerSize * 0.5);
                             xOffset = yOffset;
                             x = XValueToScreen(m_markers.position[i]);
                             // Shifted up by half the size, so the downward tip lands on the marker
                             // point.
                             y = YValueToScreen(m_markers.level[i]) - yOffset;
-                            p.Color = m_markers.color[i];
-                            b.Color = m_markers.color[i];
+                            p.Color = m_markers.color;
+                            b.Color = m_markers.color;
                             pt0.X = x - xOffset;
                             pt0.Y = y - yOffset;
                             pt1.X = x + xOffset;
@@ -638,7 +649,7 @@ namespace LinePlot
                 } while ((outcode1 | outcode0) != 0);
             }
 
-            // Draws with the cached m_linePen, not the pen the caller set up.
+            // Draws with the cached m_linePen, which DrawLines sets up.
             gd.DrawLine(m_linePen, X0, Y0, X1, Y1);
              
         }

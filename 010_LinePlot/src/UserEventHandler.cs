@@ -341,10 +341,10 @@ namespace LinePlot
         {
             m_plotProperties.zoomRange[0, 0] = m_plotProperties.zoomRange[0, 0] - (m_ptBase.Y - e.Y) / m_plotProperties.m_scaleY[0];
             m_plotProperties.zoomRange[0, 1] = m_plotProperties.zoomRange[0, 1] - (m_ptBase.Y - e.Y) / m_plotProperties.m_scaleY[0];
-            // Both vertical axes are offset using axis 0's scale, so the right axis moves by the
-            // same data amount as the left axis, not by the same number of pixels.
-            m_plotProperties.zoomRange[1, 0] = m_plotProperties.zoomRange[1, 0] - (m_ptBase.Y - e.Y) / m_plotProperties.m_scaleY[0];
-            m_plotProperties.zoomRange[1, 1] = m_plotProperties.zoomRange[1, 1] - (m_ptBase.Y - e.Y) / m_plotProperties.m_scaleY[0];
+            // Each vertical axis is offset by its own scale, so both move by the same number of
+            // pixels and follow the pointer.
+            m_plotProperties.zoomRange[1, 0] = m_plotProperties.zoomRange[1, 0] - (m_ptBase.Y - e.Y) / m_plotProperties.m_scaleY[1];
+            m_plotProperties.zoomRange[1, 1] = m_plotProperties.zoomRange[1, 1] - (m_ptBase.Y - e.Y) / m_plotProperties.m_scaleY[1];
             m_ptBase.Y = e.Y;
 
             LimitZoomRange(0);
