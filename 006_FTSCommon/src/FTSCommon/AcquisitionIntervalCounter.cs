@@ -79,6 +79,28 @@ namespace FTSCommon
         }
 
         /// <summary>
+        /// Progress in percent (0 to 100) of the running acquisition: the time since it started
+        /// (or since the last spectrum) against the mean interval of the current sensitivity and
+        /// resolution mode, times the number of averaged spectra.
+        /// </summary>
+        public double GetProgress( UInt16 specIndex )
+        {
+            int sensMode = Module1.FTS_GetAcquisitionOption_SensitivityMode( specIndex );
+            int resMode = Module1.FTS_GetAcquisitionOption_ResolutionMode( specIndex );
+            if( 4 <= sensMode || 2 <= resMode || 0 > sensMode || 0 > resMode )
+            {
+                return 0.0;
+            }
+            double numAvg = 1.0;
+            if( !Module1.FTS_GetAcquisitionOption_RollingAverage( specIndex ) )
+            {
+                numAvg = Math.Max( 1, Module1.FTS_GetAcquisitionOption_AverageSpectrum( specIndex ) );
+            }
+            double expected_ms = m_OSAintervals_ms[sensMode, resMode] * numAvg + Module1.FTS_GetAcquisitionOption_AcquisitionInterval( specIndex );
+            return Math.Min( 100.0, 100.0 * m_watch.ElapsedMilliseconds / expected_ms );
+        }
+
+        /// <summary>
         /// Each default counts as one update, so it weighs like one real measurement in the mean.
         /// </summary>
         private void Reset()

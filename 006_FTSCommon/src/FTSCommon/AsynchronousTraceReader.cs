@@ -58,13 +58,13 @@ namespace FTSCommon
         protected virtual unsafe void StartReading_Function(uint identifier,
                                                      bool* fCancel, void* data)
         {
-            FileStream inputStream = null;
+            System.IO.FileStream inputStream = null;
             System.Xml.XmlReader reader = null;
             try
             {
                 // FileShare.None locks the file against other readers and writers until it is
                 // closed.
-                inputStream = new FileStream(TraceFileName, FileMode.Open, FileAccess.Read, FileShare.None);
+                inputStream = new System.IO.FileStream(TraceFileName, FileMode.Open, FileAccess.Read, FileShare.None);
                 reader = System.Xml.XmlReader.Create(inputStream);
                 m_readFunctionalDescription = XElement.Load(reader);
                 reader.Close();

@@ -1,6 +1,6 @@
 using System;
 using System.Drawing;
-using TLSUtils;
+using TLSUtils = FTSCommon;
 
 namespace FTSCommon
 {

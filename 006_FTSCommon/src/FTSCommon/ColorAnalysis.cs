@@ -149,7 +149,7 @@ namespace FTSCommon
 
             // The spectrum must cover enough of the visibe spectrum
             AtmosphericEnvironment normalEnv = new AtmosphericEnvironment();
-            Unit_X_nm convBuddy = new Unit_X_nm_air();
+            Unit_Spectrum_WavelengthUnit convBuddy = new Unit_X_nm_air();
             double nmMin = convBuddy.ConvertValueTo(A_0.XMin(), A_0.GetXAxisUnit(),normalEnv);
             double nmMax = convBuddy.ConvertValueTo(A_0.XMax(), A_0.GetXAxisUnit(),normalEnv);
             // A wavenumber or frequency axis gives the nm limits reversed, so they are ordered
@@ -168,14 +168,14 @@ namespace FTSCommon
         protected void SetupAnalyzer(FTSAnalysis A_0)
         {
             m_result = new ColorData();
-            akc = A_0;
+            m_ftsAnalysis = A_0;
             resolution_wnr = 1;
             // A threshold of -1 with no unit is the starting value set up here.
             m_analysisSetup.yThreshold.Value = -1.0;
             m_analysisSetup.yThreshold.Unit = new Unit_No_Unit();
         }
 
-        protected void CheckInputData()
+        protected unsafe void CheckInputData()
         {
             ISpectrum data = m_analyzedData;
             if (data == null)
@@ -210,7 +210,7 @@ namespace FTSCommon
             }
             {
                 AtmosphericEnvironment noEnv = new AtmosphericEnvironment();
-                Unit_X_nm convBuddy = new Unit_X_nm_air();
+                Unit_Spectrum_WavelengthUnit convBuddy = new Unit_X_nm_air();
                 double nmMin = convBuddy.ConvertValueTo(m_analyzedData.XMin, (int)m_analyzedData.xAxisUnit,noEnv);
                 double nmMax = convBuddy.ConvertValueTo(m_analyzedData.XMax, (int)m_analyzedData.xAxisUnit,noEnv);
                 MinMax.Order(ref nmMin, ref nmMax);
@@ -223,6 +223,41 @@ namespace FTSCommon
                 }
             }
         }
+
+        /// <summary>
+        /// A spectrum in nm is passed to the library as it is.
+        /// </summary>
+        protected unsafe void DoAnalysis_SpectrumInNanoMeters()
+        {
+            float x, y, z, mainWavelength, purity, cct;
+            int r = m_ftsAnalysis.GetColor(m_analyzedData as Spectrum, (float)m_analysisSetup.yThreshold.Value, &x, &y, &z, &mainWavelength, &purity, &cct);
+            CheckLibraryReturnCode(r);
+            SetResult(x, y, z, mainWavelength, purity, cct);
+        }
+
+        /// <summary>
+        /// A spectrum over wavenumbers, frequency or energy is converted to wavelength in air
+        /// first; its spectral resolution (in wavenumbers) goes along to the library.
+        /// </summary>
+        protected unsafe void DoAnalysis_SpectrumInFrequencySpace()
+        {
+            float x, y, z, mainWavelength, purity, cct;
+            Spectrum spectrum = CreateTempSpectrumInWavelengthSpace();
+            try
+            {
+                int r = m_ftsAnalysis.GetColor_Array(spectrum.GetXArray(), spectrum.GetSpectralData(), spectrum.Length,
+                    (ushort)spectrum.xAxisUnit, (ushort)spectrum.yAxisUnit, resolution_wnr, (float)m_analysisSetup.yThreshold.Value,
+                    &x, &y, &z, &mainWavelength, &purity, &cct);
+                CheckLibraryReturnCode(r);
+                SetResult(x, y, z, mainWavelength, purity, cct);
+            }
+            finally
+            {
+                spectrum.Dispose();
+            }
+        }
+
+        public override System.Drawing.Image Icon { get { return null; } }
 
         protected void ResetResult()
         {

@@ -18,6 +18,33 @@ namespace FTSCommon
          return new DateTime_SpectrumFormat(DateTime.Now);
       }
 
+      /// <summary>
+      /// The date packed as YYYYMMDD, e.g. 20120420.
+      /// </summary>
+      public uint GetDate()
+      {
+         DateTime time = (DateTime)this.m_time;
+         return (uint)(time.Year * 10000 + time.Month * 100 + time.Day);
+      }
+
+      /// <summary>
+      /// The time of day packed as HHMMSScc (hundredths of a second), e.g. 13452067.
+      /// </summary>
+      public uint GetTime()
+      {
+         DateTime time = (DateTime)this.m_time;
+         return (uint)(time.Hour * 1000000 + time.Minute * 10000 + time.Second * 100 + time.Millisecond / 10);
+      }
+
+      /// <summary>
+      /// The time as seconds since 1970-01-01 UTC.
+      /// </summary>
+      public uint GetUTCTime()
+      {
+         DateTime time = (DateTime)this.m_time;
+         return (uint)(time.ToUniversalTime() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+      }
+
 
       /// <summary>
       /// The time is packed as HHMMSScc in hundredths of a second. For example, 13452067 gives

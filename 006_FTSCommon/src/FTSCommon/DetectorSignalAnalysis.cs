@@ -8,6 +8,8 @@ namespace FTSCommon
 
         #region BaseAnalysis Members
 
+        public override System.Drawing.Image Icon { get { return null; } }
+
         public override string Name
         {
             get { return "Signal Analysis"; }
@@ -49,7 +51,7 @@ namespace FTSCommon
             OSADevice device = m_deviceUnderTest;
             if (null != device)
             {
-                Int32 segmentDevice = device.SpecIndex;
+                UInt16 segmentDevice = device.SpecIndex;
                 double detectorMaxPeakPower = m_deviceInterface.GetLastInterferogramMaxPeakToPeakSignal(segmentDevice);
                 m_detectorSignal.MaxPeakToPeakSignal_counts = detectorMaxPeakPower;
 

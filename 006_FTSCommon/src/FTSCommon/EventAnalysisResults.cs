@@ -276,7 +276,7 @@ namespace FTSCommon
             this.m_yAxisUnit = new Unit_Y_dBm();
 
             // The unit instance is shared with peaks, not copied.
-            this.m_xAxisUnit = peaks.m_xAxisUnit;
+            this.m_xAxisUnit = peaks.xAxisUnit;
             this.Number = peaks.Number;
             this.analyzedTrace = peaks.analyzedTrace;
 

@@ -1,3 +1,4 @@
+using Interop = Module1;
 namespace FTSCommon {
 public class FTSAcquisitionSettings : AcquisitionSettings {
   public FTSAcquisitionSettings(ushort specIndex) {

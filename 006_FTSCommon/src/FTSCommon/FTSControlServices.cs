@@ -23,6 +23,14 @@ namespace FTSCommon
             return String.Format("{0:S} ({1:S}={2:D}, {3:S}={4:D})", this.ToString(), this.GetParameterDescription(0), smoothParam0, this.GetParameterDescription(1), smoothParam1);
         }
 
+        /// <summary>
+        /// The same text built from a raw array holding the two parameters.
+        /// </summary>
+        public unsafe virtual System.String ToString(UInt16* parameters)
+        {
+            return this.ToString(parameters[0], parameters[1]);
+        }
+
         //! Indicate a general Typestring
         public override string ToString()
         {

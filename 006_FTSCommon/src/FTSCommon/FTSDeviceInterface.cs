@@ -56,8 +56,8 @@ namespace FTSCommon
         }
 
         /// <summary>
-        /// Returns the cached interferogram date and time; nothing shown here assigns them, so they
-        /// stay zero until set elsewhere.
+        /// Returns the cached interferogram date and time of the last successful
+        /// GetLastInterferogram; zero before one succeeds.
         /// </summary>
         public override DateTime GetLastInterferogramTimeStamp(UInt16 specIndex)
         {
@@ -65,7 +65,7 @@ namespace FTSCommon
         }
 
         /// <summary>
-        /// Returns the cached gain level, which is not updated by any method shown here.
+        /// Returns the gain level cached by the last successful GetLastInterferogram.
         /// </summary>
         public override double GetLastInterferogramGainLevel(UInt16 specIndex)
         {
@@ -177,6 +177,143 @@ namespace FTSCommon
         public override float Read_RelativeHumidity(UInt16 specIndex)
         {
             return Module1.FTS_GetInstrumentProperty_RelativeHumidity(specIndex);
+        }
+
+        public unsafe override uint GetInstrumentNum()
+        {
+            return Module1.FTS_GetFTSData()->spectrometerNum;
+        }
+
+        public override string GetSerial(UInt16 specIndex)
+        {
+            return new FTSInstrument(specIndex).Serial();
+        }
+
+        public override uint GetResolutionModeNum(UInt16 specIndex)
+        {
+            return Module1.FTS_GetInstrumentProperty_ResolutionModeNum(specIndex);
+        }
+
+        /// <summary>
+        /// Like GetLastSpectrum; on success the interferogram's timestamp and gain are cached.
+        /// </summary>
+        public unsafe override int GetLastInterferogram(UInt16 specIndex, Spectrum spec)
+        {
+            Int32 error = Module1.FTS_GetLastInterferogram(specIndex, spec.GetRawData(), null);
+            if (0 == error)
+            {
+                lastInterferogram_Date = spec.Date;
+                lastInterferogram_Time = spec.Time;
+                FTSpectrum ftSpec = spec as FTSpectrum;
+                lastInterferogramGainLevel = (null == ftSpec) ? 0.0 : ftSpec.GetGain(0);
+            }
+            return error;
+        }
+
+        /// <summary>
+        /// The length of the last interferogram/spectrum, which the driver returns when no
+        /// spectrum is passed to copy into.
+        /// </summary>
+        public unsafe override uint GetLastInterferogramLength(UInt16 specIndex)
+        {
+            uint length = 0;
+            Module1.FTS_GetLastInterferogram(specIndex, null, &length);
+            return length;
+        }
+
+        public unsafe override uint GetLastSpectrumLength(UInt16 specIndex)
+        {
+            uint length = 0;
+            Module1.FTS_GetLastSpectrum(specIndex, null, &length);
+            return length;
+        }
+
+        public unsafe override void GetAcquisitionStatistics(UInt16 specIndex, OSADeviceStatistics st)
+        {
+            uint totalTimeouts, consecutiveTimeouts, interferograms;
+            double time_s, data_MB;
+            if (0 == Module1.FTS_GetAcquisitionStatistics(specIndex, &totalTimeouts, &consecutiveTimeouts, &interferograms, &time_s, &data_MB))
+            {
+                st.totalTimeoutNum = totalTimeouts;
+                st.consecutiveTimeoutNum = consecutiveTimeouts;
+                st.totalInterferogramsAcquired = interferograms;
+                st.totalInterferogramAcquisitionTime_s = time_s;
+                st.totalDataAcquired_MBytes = data_MB;
+            }
+        }
+
+        public unsafe override string GetInstrumentProperty_FirmwareVersion(UInt16 specIndex)
+        {
+            sbyte* version = stackalloc sbyte[64];
+            version[0] = 0;
+            Module1.FTS_GetInstrumentProperty_FirmwareVersion(specIndex, version, 64);
+            return new string(version);
+        }
+
+        public override DateTime GetInstrumentProperty_PowerCalibrationDate(UInt16 specIndex)
+        {
+            return DateTime_SpectrumFormat.ConvertToDateTime(Module1.FTS_GetInstrumentProperty_PowerCalibrationDate(specIndex), 0);
+        }
+
+        public override float GetMotorTravel(UInt16 specIndex, uint resolutionMode)
+        {
+            return Module1.FTS_GetInstrumentProperty_MotorTravel(specIndex, resolutionMode);
+        }
+
+        public unsafe override double GetLastWavelengthMeterValue(UInt16 specIndex)
+        {
+            double value, error; uint status, date, time;
+            Module1.FTS_GetLastWavelengthMeterResult(specIndex, &value, &error, &status, &date, &time);
+            return value;
+        }
+
+        public unsafe override double GetLastWavelengthMeterError(UInt16 specIndex)
+        {
+            double value, error; uint status, date, time;
+            Module1.FTS_GetLastWavelengthMeterResult(specIndex, &value, &error, &status, &date, &time);
+            return error;
+        }
+
+        public unsafe override uint GetLastWavelengthMeterStatus(UInt16 specIndex)
+        {
+            double value, error; uint status, date, time;
+            Module1.FTS_GetLastWavelengthMeterResult(specIndex, &value, &error, &status, &date, &time);
+            return status;
+        }
+
+        public unsafe override DateTime GetLastWavelengthMeterTimeStamp(UInt16 specIndex)
+        {
+            double value, error; uint status, date, time;
+            Module1.FTS_GetLastWavelengthMeterResult(specIndex, &value, &error, &status, &date, &time);
+            return DateTime_SpectrumFormat.ConvertToDateTime(date, time);
+        }
+
+        public unsafe override double GetLastCoherenceLengthValue(UInt16 specIndex)
+        {
+            double value, error; uint status, date, time;
+            Module1.FTS_GetLastCoherenceLengthResult(specIndex, &value, &error, &status, &date, &time);
+            return value;
+        }
+
+        public unsafe override double GetLastCoherenceLengthError(UInt16 specIndex)
+        {
+            double value, error; uint status, date, time;
+            Module1.FTS_GetLastCoherenceLengthResult(specIndex, &value, &error, &status, &date, &time);
+            return error;
+        }
+
+        public unsafe override uint GetLastCoherenceLengthStatus(UInt16 specIndex)
+        {
+            double value, error; uint status, date, time;
+            Module1.FTS_GetLastCoherenceLengthResult(specIndex, &value, &error, &status, &date, &time);
+            return status;
+        }
+
+        public unsafe override DateTime GetLastCoherenceLengthTimeStamp(UInt16 specIndex)
+        {
+            double value, error; uint status, date, time;
+            Module1.FTS_GetLastCoherenceLengthResult(specIndex, &value, &error, &status, &date, &time);
+            return DateTime_SpectrumFormat.ConvertToDateTime(date, time);
         }
 
         public unsafe override Int32 GetPowerCalibrationAt(UInt16 specIndex, float* wavenumberArray,

@@ -1,3 +1,4 @@
+using NativeMethods = Module1;
 namespace FTSCommon
 {
     public class FTSInstrument

@@ -1,3 +1,4 @@
+using FTSLib = Module1;
 namespace FTSCommon
 {
     /// <summary>
@@ -14,7 +15,7 @@ namespace FTSCommon
         /// Every output pointer must point at writable storage owned by the caller, because the
         /// native routine writes the results there.
         /// </summary>
-        unsafe public override int GetColor(Spectrum spectrum,float threshold,
+        unsafe public virtual int GetColor(Spectrum spectrum,float threshold,
                                             float* x, float* y, float* z,
                                             float * mainWavelength,float* colorPurity,float* correlatedColorTemperature) 
         {
@@ -23,7 +24,7 @@ namespace FTSCommon
             int rtn = FTSLib.FTS_GetColor(spectrum.GetRawData(), threshold, x, y, z, mainWavelength, colorPurity, correlatedColorTemperature);
             return rtn;
         }
-        unsafe public override int GetColor_Array(float* lambda, float* spectralData, uint dataLength,
+        unsafe public virtual int GetColor_Array(float* lambda, float* spectralData, uint dataLength,
                                              ushort xUnit, ushort yUnit, float resolution_wnr,                                             
                                              float threshold, float* x, float* y, float* z,
                                              float* mainWavelength, float* colorPurity, float* correlatedColorTemperature)
@@ -37,13 +38,13 @@ namespace FTSCommon
         /// The optical power integrated between xMin and xMax is written to result; the spectrum
         /// must not be null, since GetRawData is called on it.
         /// </summary>
-        unsafe public override int OpticalPower(Spectrum  __unnamed000, float xMin, float xMax, double* result)
+        unsafe public virtual int OpticalPower(Spectrum  __unnamed000, float xMin, float xMax, double* result)
         {
             int rtn = FTSLib.FTS_OpticalPower(  __unnamed000.GetRawData(), xMin, xMax, result);
             return rtn;
         }
 
-        unsafe public override int OpticalPower_Array(float* xData, float* yData, uint length,
+        unsafe public virtual int OpticalPower_Array(float* xData, float* yData, uint length,
                                                  int xAxisUnit, int yAxisUnit, uint xValueOption, float resolution_wnr,
                                                  float xMin, float xMax, double* result) 
         {
@@ -57,7 +58,7 @@ namespace FTSCommon
         /// The peak arrays are read or written for peakNum entries, so each one must hold at least
         /// that many elements.
         /// </summary>
-        unsafe public override int OSNR_Ext(Spectrum spec, float* peakCenter, float* peakPower_dBm, float* peakNoise_dBm, float* peakOSNR_dB, uint peakNum, float Br, float* noisePt, float* noiseLevel) {
+        unsafe public virtual int OSNR_Ext(Spectrum spec, float* peakCenter, float* peakPower_dBm, float* peakNoise_dBm, float* peakOSNR_dB, uint peakNum, float Br, float* noisePt, float* noiseLevel) {
 
             int rtn = FTSLib.FTS_OSNR_Ext(spec.GetRawData(),peakCenter,peakPower_dBm,peakNoise_dBm,peakOSNR_dB,peakNum,Br,noisePt,noiseLevel);
             return rtn;

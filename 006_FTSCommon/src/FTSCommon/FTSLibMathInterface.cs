@@ -1,3 +1,4 @@
+using NativeMethods = Module1;
 using System;
 
 namespace FTSCommon

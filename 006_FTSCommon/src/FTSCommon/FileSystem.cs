@@ -8,12 +8,12 @@ namespace FTSCommon
     public class FileSystem {
 
         /// <summary>
-        /// Only backslash separators are recognised; "C:\\data\\a.spf2" gives "a.spf2", and a name
-        /// without one is returned as is.
+        /// Only the platform's directory separator is recognised; "C:\\data\\a.spf2" gives "a.spf2" on
+        /// Windows, and a name without one is returned as is.
         /// </summary>
         public static string GetFileName(string fileNameAndPath)
         {
-            int indexOfLastSlash = fileNameAndPath.LastIndexOf('\\');
+            int indexOfLastSlash = fileNameAndPath.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             if (indexOfLastSlash < 0)
             {
                 return fileNameAndPath;
@@ -26,8 +26,8 @@ namespace FTSCommon
 
         public static bool ContainsPath(String fileName)
         {
-            // A backslash at index 0 is not counted, so "\\a" is treated as having no path.
-            return fileName.LastIndexOf('\\') > 0;
+            // A separator at index 0 is not counted, so "\\a" is treated as having no path.
+            return fileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar) > 0;
         }
 
 

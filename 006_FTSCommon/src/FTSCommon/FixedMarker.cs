@@ -100,6 +100,31 @@ namespace FTSCommon {
             SetXAxisUnit(newUnit, new AtmosphericEnvironment());
         }
 
+        /// <summary>
+        /// Levels are converted like the positions in SetXAxisUnit: a failed conversion keeps the
+        /// unit.
+        /// </summary>
+        public override void SetYAxisUnit(Unit newUnit)
+        {
+            if (null == newUnit)
+                return;
+            if (null != m_yAxisUnit && newUnit.ToInt() != m_yAxisUnit.ToInt())
+            {
+                try
+                {
+                    for (int i = 0; i < level.Count; i++)
+                    {
+                        this.level[i] = newUnit.ConvertValueTo(this.level[i], m_yAxisUnit, new AtmosphericEnvironment());
+                    }
+                }
+                catch (ConversionException)
+                {
+                    return;
+                }
+            }
+            this.m_yAxisUnit = newUnit;
+        }
+
 		public void RemoveAt(int index)
 		{
 			if ((index >= 0) && (index < this.position.Count)) {

@@ -22,6 +22,8 @@ namespace FTSCommon
 
         #region BaseAnalysis Members
 
+        public override System.Drawing.Image Icon { get { return null; } }
+
         public override string Name
         {
             get { return "Fixed Marker Analysis"; }

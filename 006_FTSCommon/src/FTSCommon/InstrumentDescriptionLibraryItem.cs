@@ -1,3 +1,4 @@
+using Interop = Module1;
 using System;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;

@@ -147,6 +147,29 @@ namespace FTSCommon
          return pos;
       }
 
+
+      public virtual uint GetDeviceNum()
+      {
+         return (uint)m_osaDevices.Count;
+      }
+
+      /// <summary>
+      /// Gives the light source of a virtual OSA the peaks of conf.
+      /// </summary>
+      public unsafe void ConfigureVirtualOSA(ushort specIndex, VirtualSpectrometerConfiguration conf)
+      {
+         virtual_source_parameter_t* peaks = stackalloc virtual_source_parameter_t[conf.peakNum];
+         for (int i = 0; i < conf.peakNum; i++)
+         {
+            peaks[i].centerWavelength_nm = conf.centerWavelength_nm[i];
+            peaks[i].fwhm_nm = conf.fwhm_nm[i];
+            peaks[i].peakAmplitude = conf.peakAmplitude[i];
+         }
+         if (0 != Module1.FTS_SetupVirtualSource(specIndex, conf.peakNum, peaks))
+         {
+             throw new InstrumentGenerationException(string.Format("Failed to configure the light source of the virtual instrument at position {0:D}.", specIndex));
+         }
+      }
       #endregion
    }
 }

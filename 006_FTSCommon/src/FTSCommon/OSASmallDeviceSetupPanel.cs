@@ -320,7 +320,7 @@ namespace FTSCommon
 				else
 				{
 					combo_Sensitivity.Enabled   = true;
-					uint newSensitivityMode = m_device.SensitivityMode;
+					uint newSensitivityMode = (uint)m_device.SensitivityMode;
 
 					// Check so that sensitivity mode has changed
 					if (m_lastUpdatedSensitivityMode != newSensitivityMode)
@@ -362,7 +362,7 @@ namespace FTSCommon
 				else
 				{
 					combo_Resolution.Enabled = true;
-					uint newResolutionMode   = m_device.ResolutionMode;
+					uint newResolutionMode   = (uint)m_device.ResolutionMode;
 
 					// Check so that resolution mode has changed
 					if (m_lastUpdatedResolutionMode != newResolutionMode)

@@ -20,6 +20,8 @@ namespace FTSCommon
 
         #region BaseAnalysis Members
 
+        public override System.Drawing.Image Icon { get { return null; } }
+
         public override string Name
         {
             get { return "OSNR Analysis"; }
@@ -113,6 +115,48 @@ namespace FTSCommon
 
             // Offset and scale come from the trace either way, after the data has been set.
             SetScalingFactors(data.Offset, data.ScaleFactor);
+        }
+
+        /// <summary>
+        /// Takes the signal positions of the result (set from the PeakTrack result) and lets the
+        /// library find power, noise and OSNR (0.1 nm reference bandwidth) at each of them; the
+        /// two noise points of peak i go to NA_Pos/NA_Level[2i] and [2i+1].
+        /// </summary>
+        public override unsafe void RunAnalysis()
+        {
+            SetupData();
+            CheckInputData();
+            OSNRData result = m_osnrData;
+            int n = result.Number;
+            AtmosphericEnvironment env = new AtmosphericEnvironment(m_analyzedData);
+            Unit dataXUnit = Unit.Create((int)m_analyzedData.xAxisUnit);
+            float[] center = new float[n], power = new float[n], noise = new float[n], osnr = new float[n];
+            float[] noisePt = new float[2 * n], noiseLevel = new float[2 * n];
+            for (int i = 0; i < n; i++)
+            {
+                center[i] = (float)dataXUnit.ConvertValueTo(result.Position[i], result.xAxisUnit, env);
+            }
+            int r;
+            fixed (float* c = center, p = power, no = noise, os = osnr, np = noisePt, nl = noiseLevel)
+            {
+                r = m_analyzer.OSNR_Ext(m_analyzedData as Spectrum, c, p, no, os, (uint)n, 0.1f, np, nl);
+            }
+            if (0 != r)
+            {
+                throw new Exception(String.Format("Failed to calculate the OSNR. Error returned was: {0:D}", r));
+            }
+            for (int i = 0; i < n; i++)
+            {
+                result.Power_dBm[i] = power[i];
+                result.Noise_dBm[i] = noise[i];
+                result.OSNR_dB[i] = osnr[i];
+            }
+            for (int i = 0; i < 2 * n; i++)
+            {
+                result.NA_Pos[i] = result.xAxisUnit.ConvertValueTo(noisePt[i], dataXUnit, env);
+                result.NA_Level[i] = noiseLevel[i];
+            }
+            SetTimeStamp(result);
         }
 
         protected virtual void CheckInputData()

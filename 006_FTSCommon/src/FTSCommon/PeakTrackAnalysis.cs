@@ -104,7 +104,7 @@ namespace FTSCommon
 		/// Results are computed in the data's own units, then relabelled with the displayed units
 		/// once the search is done.
 		/// </summary>
-		public void DoSearch(uint startIdx, uint stopIdx)
+		public unsafe void DoSearch(uint startIdx, uint stopIdx)
 		{            
             this.searchResult.Clear();
 			this.searchResult.analyzedTrace = this.Setup.TraceIndex;

@@ -18,14 +18,14 @@ namespace FTSCommon
             // run.
             m_result = new PowerData();
             m_resolution_wnr = 1.0;
-            akc = A_0;
+            m_ftsAnalysis = A_0;
         }
         public PowerAnalysis()
             : base()
         {
             m_result = new PowerData();
             m_resolution_wnr = 1.0;
-            akc = new FTSLibAnalysisInterface();
+            m_ftsAnalysis = new FTSLibAnalysisInterface();
         }
         #endregion
 
@@ -66,6 +66,8 @@ namespace FTSCommon
         #endregion
 
         #region BaseAnalysis Members
+
+        public override System.Drawing.Image Icon { get { return null; } }
 
         public override string Name
         {
@@ -234,6 +236,24 @@ namespace FTSCommon
                 throw new ArgumentException("Integration region passed to PowerAnalysis::RunAnalysis is empty.");
             }
         }
+        /// <summary>
+        /// The optical power of the analysed spectrum between the range limits (in the spectrum's
+        /// x unit), integrated by the library with the spectral resolution in wavenumbers.
+        /// </summary>
+        protected unsafe double IntegrateSpectrum(XAxisRange range)
+        {
+            double result = 0.0;
+            int r = m_ftsAnalysis.OpticalPower_Array(m_analyzedData.GetXArray(), m_analyzedData.GetSpectralData(), m_analyzedData.Length,
+                (int)m_analyzedData.xAxisUnit, (int)m_analyzedData.yAxisUnit, (uint)m_analyzedData.xValueFormat, (float)m_resolution_wnr,
+                (float)range.Low, (float)range.High, &result);
+            if (0 != r)
+            {
+                m_result.errorReason = PowerData.PowerCalculationFailureReason.PFAIL_OTHER_EXCEPTION;
+                throw new Exception(String.Format("Failed to calculate the optical power. Error returned was: {0:D}", r));
+            }
+            return result * dataScaling;
+        }
+
         protected void ResetPowerData()
         {
             m_result.Clear();

@@ -38,7 +38,7 @@ namespace FTSCommon
                 string fullFileName = GetFullFileName();
                 // FileShare.None gives exclusive access, so opening fails while another process
                 // holds the file.
-                m_ioStream = new FileStream(fullFileName, FileMode.Open, FileAccess.Read, FileShare.None);
+                m_ioStream = new System.IO.FileStream(fullFileName, FileMode.Open, FileAccess.Read, FileShare.None);
             }
             m_xmlReader = XmlReader.Create(m_ioStream);
         }
@@ -52,7 +52,7 @@ namespace FTSCommon
             if (m_ioStream == null)
             {
                 // FileMode.Create truncates an existing file.
-                m_ioStream = new FileStream(fullFileName, FileMode.Create, FileAccess.Write, FileShare.None);
+                m_ioStream = new System.IO.FileStream(fullFileName, FileMode.Create, FileAccess.Write, FileShare.None);
             }
             m_xmlWriter = XmlWriter.Create(m_ioStream, writerSettings);
         }

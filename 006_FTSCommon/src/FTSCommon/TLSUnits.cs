@@ -181,6 +181,8 @@ namespace FTSCommon
             // NullReferenceException.
             if (ToInt() == previousUnit.ToInt())
                 return value;
+            if (previousUnit is Unit_Wavenumber_InverseVacuumMeters) // converted through cm⁻¹
+                return this.ConvertValueTo(value * 0.01, 2, env.pressure_hPa, env.temperature_c, env.relHum);
 
             return this.ConvertValueTo(value, previousUnit.ToInt(), env.pressure_hPa, env.temperature_c, env.relHum);
         }
@@ -194,6 +196,45 @@ namespace FTSCommon
             spectrum.ConvertTo(this);
         }
 
+        /**
+         * This function converts the spectrum record into this unit: the x axis when this is an
+         * x-axis unit (the axis becomes an array, kept ascending), else every y value.
+         * @param spectrum The spectrum who is being converted
+         */
+        public virtual unsafe void ConvertSpectrumTo(spectrum_t* spectrum)
+        {
+            AtmosphericEnvironment env = new AtmosphericEnvironment(spectrum->pressure, spectrum->temperature, spectrum->relativeHumidity);
+            bool isXUnit = ToInt() < 0x8000;
+            int previousUnit = isXUnit ? spectrum->xAxisUnit : spectrum->yAxisUnit;
+            if (previousUnit == ToInt())
+                return;
+            if (!isXUnit)
+            {
+                for (uint i = 0; i < spectrum->length; i++)
+                    spectrum->I[i] = (float)ConvertValueTo(spectrum->I[i], previousUnit, env);
+                spectrum->yAxisUnit = ToInt();
+                return;
+            }
+            SpectrumManagement.AddXArrayToSpectrum(spectrum);
+            uint n = spectrum->length;
+            for (uint i = 0; i < n; i++)
+                spectrum->X[i] = (float)ConvertValueTo(spectrum->X[i], previousUnit, env);
+            if (n > 1 && spectrum->X[0] > spectrum->X[n - 1])
+            {
+                for (uint i = 0, j = n - 1; i < j; i++, j--)
+                {
+                    Swap.Values(ref spectrum->X[i], ref spectrum->X[j]);
+                    Swap.Values(ref spectrum->I[i], ref spectrum->I[j]);
+                    if (null != spectrum->phi) Swap.Values(ref spectrum->phi[i], ref spectrum->phi[j]);
+                }
+            }
+            if (n > 0)
+            {
+                spectrum->xMin = spectrum->X[0];
+                spectrum->xMax = spectrum->X[n - 1];
+            }
+            spectrum->xAxisUnit = ToInt();
+        }
         /**
          * This function converts a function into the compatible unit
          **/
@@ -294,6 +335,21 @@ namespace FTSCommon
         /// each build one; the results are equal. Its order decides which unit wins for duplicate
         /// strings.
         /// </summary>
+        /// The integer indices of the y units that UnitConversions switches between.
+        public const int Y_Log_Unknown = 32781;
+        public const int Y_dBm = 32771;
+        public const int Y_dBm_norm = 32772;
+        public const int Y_mW = 32773;
+        public const int Y_mW_norm = 32774;
+        public const int Y_Intensity = 32785;
+        public const int Y_Log = 32786;
+        public const int Y_CalibratedIntensity = 32787;
+        public const int Y_Log_CalibratedIntensity = 32788;
+
+        /// The integer indices of the wavelength x units, for comparing with a spectrum's x unit.
+        public static uint unitFlagWAVELENGTH_nm_vac() { return 4; }
+        public static uint unitFlagWAVELENGTH_nm_air() { return 5; }
+
         private static LinkedList<Unit> GetListOfKnownUnits()
         {
             if (null == s_list)
@@ -492,16 +548,16 @@ namespace FTSCommon
                 return value;
 
             double preConv = 0.0;
-            // Only Kelvin (32779) and Celsius (32778) are accepted. A Kelvin source adds 273.15
-            // and a Celsius source subtracts it; for example 300 becomes 573.15 and 20 becomes
-            // -253.15. The target is never consulted beyond the equality check.
+            // Only Kelvin (32779) and Celsius (32778) are accepted. A Kelvin source subtracts 273.15
+            // and a Celsius source adds it; for example 300 becomes 26.85 and 20 becomes 293.15.
+            // The target is never consulted beyond the equality check.
             switch (previousUnit)
             {
                 case 32779:
-                    preConv = Unit_Temperature.ABSOLUTE_ZERO;
+                    preConv = -Unit_Temperature.ABSOLUTE_ZERO;
                     break;
                 case 32778:
-                    preConv = -Unit_Temperature.ABSOLUTE_ZERO;
+                    preConv = Unit_Temperature.ABSOLUTE_ZERO;
                     break;
                 default:
                     throw new ConversionException("Illegal unit conversion. Cannot convert value from " + Unit.Create(previousUnit).ToString() + " to '"

@@ -92,7 +92,7 @@ namespace FTSCommon
         /// </summary>
         private void AssertTraceLength(ushort traceIdx, uint minimumLength, [MarshalAs(UnmanagedType.U1)] bool addX)
         {
-            Module1.afn(traceIdx, this.m_traceNum);
+            Module1.CheckTraceIndex(traceIdx, this.m_traceNum);
             TraceData_ArrayData data = this.m_trace[traceIdx].data as TraceData_ArrayData;
             if (data == null)
             {
@@ -143,7 +143,7 @@ namespace FTSCommon
         [return: MarshalAs(UnmanagedType.U1)]
         public bool Calculate(ushort idx, Unit xAxisUnit, AXIS_SCALING scaling, AXIS_POWER_MODE powerMode)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             // Directly updated traces are changed only through RegisterNewData, and frozen traces
             // never are. Both return false here without touching the stored axis settings.
             if (this.m_trace[idx].UpdateOption().IsDirectlyUpdated() || this.IsFix(idx))
@@ -183,7 +183,7 @@ namespace FTSCommon
 
         public TraceData_ArrayData CopySpectrumToTrace(ushort destinationTrace, ISpectrum spec, [MarshalAs(UnmanagedType.U1)] bool keepOriginalStrings)
         {
-            Module1.afn(destinationTrace, this.m_traceNum);
+            Module1.CheckTraceIndex(destinationTrace, this.m_traceNum);
             // When original strings are kept, the comment of the old data is captured before it is
             // replaced and then applied to the new data.
             TraceCommentCopy copy = keepOriginalStrings ? new TraceCommentCopy(this.m_trace[destinationTrace].data) : null;
@@ -201,7 +201,7 @@ namespace FTSCommon
 
         public void Clear(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             this.m_trace[idx].Clear();
             this.NotifyTraceChange(idx);
         }
@@ -233,13 +233,13 @@ namespace FTSCommon
 
         public System.Drawing.Color GetColor(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             return this.m_trace[idx].drawColor;
         }
 
         public ISpectrum GetDisplayedSpectrum(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             if (this.m_trace[idx].data.IsSpectrum() || this.m_trace[idx].data.IsInterferogram())
             {
                 return ((TraceData_ArrayData) this.m_trace[idx].data).GetDisplayedSpectrum();
@@ -255,7 +255,7 @@ namespace FTSCommon
         /// </summary>
         public ushort GetPlotAxis(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             Trace trace = this.m_trace[idx];
             if (trace != null)
             {
@@ -266,7 +266,7 @@ namespace FTSCommon
 
         public ISpectrum GetSpectrum(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             if (this.m_trace[idx].data.IsSpectrum() || this.m_trace[idx].data.IsInterferogram())
             {
                 return ((TraceData_ArrayData) this.m_trace[idx].data).GetSpectrum();
@@ -285,7 +285,7 @@ namespace FTSCommon
 
         public Type GetType(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             return this.m_trace[idx].data.GetType();
         }
 
@@ -301,28 +301,28 @@ namespace FTSCommon
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsEmpty(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             return this.m_trace[idx].data.IsEmpty();
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsFix(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             return (this.m_trace[idx].option == TraceCalculationOption.TRACE_OPTION_FIX);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsFunction(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             return (this.m_trace[idx].data as TraceData_FunctionalData != null);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsInterferogram(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             return this.m_trace[idx].data.IsInterferogram();
         }
 
@@ -333,14 +333,14 @@ namespace FTSCommon
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsSpectrum(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             return this.m_trace[idx].data.IsSpectrum();
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsWrite(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             return (this.m_trace[idx].option == TraceCalculationOption.TRACE_OPTION_WRITE);
         }
 
@@ -351,7 +351,7 @@ namespace FTSCommon
 
         public unsafe int LoadFromFile(ushort idx, string fileName, ushort specToRead)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             // The name is marshalled to an unmanaged ANSI string. It is freed on both the
             // early-exit path and the normal path, because the native calls need it until the read
             // is done.
@@ -383,7 +383,7 @@ namespace FTSCommon
 
         public unsafe void LoadFromFile_Async(ushort idx, string fileName, uint identifier, bool* fCancel, void* data)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             // Only one asynchronous read may run at a time, since a single reader field holds the
             // destination and the result.
             if (this.m_asynchTraceReader != null)
@@ -542,9 +542,9 @@ namespace FTSCommon
         /// </summary>
         public void OnUpdatedTrace(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             ushort index;
-            TraceData_Spectrum spectrum = (object) this.m_trace[idx] as TraceData_Spectrum;
+            TraceData_Spectrum spectrum = this.m_trace[idx].data as TraceData_Spectrum;
             if (spectrum != null)
             {
                 spectrum.UpdateDisplaySpectrum();
@@ -606,7 +606,7 @@ namespace FTSCommon
         /// </summary>
         public void PushUndo(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             TraceUndoInfo info = null;
             if (this.m_trace[idx].data == null)
             {
@@ -632,7 +632,7 @@ namespace FTSCommon
         /// </summary>
         private void PushRedo_FullTrace(ushort idx, Stack redoStack)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             TraceUndoInfo info = null;
             if (this.IsFunction(idx))
             {
@@ -886,7 +886,7 @@ namespace FTSCommon
 
         public void SetColor(ushort idx, System.Drawing.Color col)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             this.m_trace[idx].drawColor = col;
         }
 
@@ -899,7 +899,7 @@ namespace FTSCommon
             {
                 throw new ArgumentNullException("NULL spectrum passed to TraceCollection::SetData. ");
             }
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             this.m_trace[idx].data = data.Clone();
         }
 
@@ -908,7 +908,7 @@ namespace FTSCommon
         /// </summary>
         public void SetOption(ushort idx, TraceCalculationOption option)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             this.m_trace[idx].option = option;
             TraceRealTimeUpdateOption_Binary update = this.m_trace[idx].UpdateOption() as TraceRealTimeUpdateOption_Binary;
             if (update != null)
@@ -919,7 +919,7 @@ namespace FTSCommon
 
         public void SetPlotAxis(ushort idx, ushort axis)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             this.m_trace[idx].axis = axis;
         }
 
@@ -929,7 +929,7 @@ namespace FTSCommon
         /// </summary>
         public void SetToAverage(ushort idx, uint averageNum, [MarshalAs(UnmanagedType.U1)] bool autoStop, string instrumentSerial)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             this.SetOption(idx, TraceCalculationOption.TRACE_OPTION_AVERAGE);
             TraceUpdate_Average average = this.m_trace[idx].UpdateOption() as TraceUpdate_Average;
             average.AverageNum = averageNum;
@@ -940,7 +940,7 @@ namespace FTSCommon
 
         public void SetToFix(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             this.SetOption(idx, TraceCalculationOption.TRACE_OPTION_FIX);
         }
 
@@ -949,13 +949,13 @@ namespace FTSCommon
         /// </summary>
         public void SetToWrite(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             this.m_trace[idx].option = TraceCalculationOption.TRACE_OPTION_WRITE;
         }
 
         public void SetToWrite(ushort idx, string instrumentSerial)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             this.m_trace[idx].option = TraceCalculationOption.TRACE_OPTION_WRITE;
             ((TraceUpdate_Write) this.m_trace[idx].UpdateOption()).Serial = instrumentSerial;
         }
@@ -982,13 +982,13 @@ namespace FTSCommon
 
         public string ToString(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             return this.m_trace[idx].data.ToString();
         }
 
         public string ToString_Operation(ushort idx)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             return this.m_trace[idx].UpdateOption().ToString_Operation();
         }
 
@@ -1003,7 +1003,7 @@ namespace FTSCommon
         [return: MarshalAs(UnmanagedType.U1)]
         private bool UpdateTrace(ushort idx, ISpectrum newData, Unit xAxisUnit, AXIS_SCALING scaling, AXIS_POWER_MODE powerMode)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             // Returns false without any other side effect when the trace's update rule does not
             // accept the data.
             if (!this.m_trace[idx].Calculate(this, newData, idx))
@@ -1048,7 +1048,7 @@ namespace FTSCommon
         /// </summary>
         public unsafe void SaveToFile(ushort idx, string fileName, SPECTRUM_FILE_FORMAT format)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             if (this.IsEmpty(idx))
             {
                 throw new ArgumentException("Cannot store trace " + idx + " to file. The trace is empty");
@@ -1058,7 +1058,7 @@ namespace FTSCommon
 
         public unsafe void SaveToFile_Async(ushort idx, string fileName, SPECTRUM_FILE_FORMAT format, uint identifier, bool* fCancel, void* data)
         {
-            Module1.afn(idx, this.m_traceNum);
+            Module1.CheckTraceIndex(idx, this.m_traceNum);
             if (this.IsEmpty(idx))
             {
                 throw new ArgumentException("Cannot store trace " + idx + " to file. The trace is empty");

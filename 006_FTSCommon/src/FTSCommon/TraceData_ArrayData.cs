@@ -473,6 +473,43 @@ namespace FTSCommon
             if (FileWriteProgress != null)
                 FileWriteProgress(__unnamed000, __unnamed001, __unnamed002, __unnamed003, errorMessages);
         }
+        /// <summary>
+        /// Writes the spectrum to a file in the given format through the native library.
+        /// </summary>
+        public override unsafe void SaveToFile(string fileName, SPECTRUM_FILE_FORMAT format)
+        {
+            sbyte* cFileName = (sbyte*)(void*)Marshal.StringToHGlobalAnsi(fileName);
+            try
+            {
+                int result = Module1.FTS_WriteSpectrum(GetRawData(), cFileName, (int)format);
+                if (0 != result)
+                {
+                    throw new System.IO.IOException(String.Format("Failed to write trace to file '{0}', error given was {1:D}", fileName, result));
+                }
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(new IntPtr(cFileName));
+            }
+        }
+
+        /// <summary>
+        /// Writes the file like SaveToFile and reports the outcome through FileWriteProgress.
+        /// </summary>
+        public override unsafe void SaveToFile_Async(string fileName, SPECTRUM_FILE_FORMAT format, uint identifier, bool* fCancel, void* data)
+        {
+            int status = (int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_SUCCESS;
+            try
+            {
+                SaveToFile(fileName, format);
+            }
+            catch (Exception)
+            {
+                status = (int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_FILE_READ_ERROR;
+            }
+            AsyncFileWriteProgressCB(identifier, status, 100.0, data, null);
+        }
+
         public void Dispose()
         {
             Dispose(true);

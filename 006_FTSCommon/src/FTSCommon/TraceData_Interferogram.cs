@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 using System.Runtime.ExceptionServices;
-using TLSUtils;
+using TLSUtils = FTSCommon;
 
 namespace FTSCommon
 {

@@ -23,7 +23,7 @@ namespace FTSCommon
 			}
 			double waveNumber = new Unit_X_wavenumbers ().ConvertValueTo (value, previousUnit, atmPressure_hPa, airTemp_c, relativeHumididty_perc);
 
-			return FTSCommon.Module1.FTS_Convert_WaveNumber_To_THz (waveNumber);
+			return Module1.FTS_Convert_WaveNumber_To_THz (waveNumber);
 		}
 		public override void ConvertFunctionTo (IFunction function)
 		{

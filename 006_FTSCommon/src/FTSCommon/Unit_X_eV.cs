@@ -22,16 +22,16 @@ namespace FTSCommon
 			else if (previousUnit == 0x05)
 			{
 				// Air and vacuum nm convert straight to eV without the wavenumber step.
-				return FTSCommon.Module1.FTS_Convert_nm_air_To_eV (value, atmPressure_hPa, airTemp_c, relativeHumididty_perc);
+				return Module1.FTS_Convert_nm_air_To_eV (value, atmPressure_hPa, airTemp_c, relativeHumididty_perc);
 			}
 			else if (previousUnit == 0x04)
 			{
-				return FTSCommon.Module1.FTS_Convert_nm_vac_To_eV (value);
+				return Module1.FTS_Convert_nm_vac_To_eV (value);
 			}
 			else
 			{
 				double waveNumber = new Unit_X_wavenumbers ().ConvertValueTo (value, previousUnit, atmPressure_hPa, airTemp_c, relativeHumididty_perc);
-				return FTSCommon.Module1.FTS_Convert_WaveNumber_To_eV (waveNumber);
+				return Module1.FTS_Convert_WaveNumber_To_eV (waveNumber);
 			}
 		}
 		public override void ConvertFunctionTo (IFunction function)

@@ -23,7 +23,7 @@ namespace FTSCommon
 			// error path here.
 			double waveNumber = new Unit_X_wavenumbers ().ConvertValueTo (value, previousUnit, atmPressure_hPa, airTemp_c, relativeHumididty_perc);
 
-			return FTSCommon.Module1.FTS_Convert_WaveNumber_To_nm_vac (waveNumber);
+			return Module1.FTS_Convert_WaveNumber_To_nm_vac (waveNumber);
 		}
 		public override int ToInt ()
 		{
@@ -60,7 +60,7 @@ namespace FTSCommon
 			// The air conditions are passed through both steps, in case the source is also air nm.
 			double waveNumber = new Unit_X_wavenumbers ().ConvertValueTo (value, previousUnit, atmPressure_hPa, airTemp_c, relativeHumididty_perc);
 
-			return FTSCommon.Module1.FTS_Convert_WaveNumber_To_nm_air (waveNumber, atmPressure_hPa, airTemp_c, relativeHumididty_perc);
+			return Module1.FTS_Convert_WaveNumber_To_nm_air (waveNumber, atmPressure_hPa, airTemp_c, relativeHumididty_perc);
 		}
 		public override int ToInt ()
 		{

@@ -23,15 +23,15 @@ namespace FTSCommon
 				case 0x02:
 				return value;
 				case 0x03:
-				return 	FTSCommon.Module1.FTS_Convert_THz_To_WaveNumber (value);
+				return 	Module1.FTS_Convert_THz_To_WaveNumber (value);
 				case 0x04:
-				return FTSCommon.Module1.FTS_Convert_nm_vac_To_WaveNumber (value);
+				return Module1.FTS_Convert_nm_vac_To_WaveNumber (value);
 				case 0x05:
 				// Air wavelength depends on pressure, temperature and humidity. Of the sources
 				// here, only this one uses those arguments.
-				return FTSCommon.Module1.FTS_Convert_nm_air_To_WaveNumber (value, atmPressure_hPa, airTemp_c, relativeHumididty_perc);
+				return Module1.FTS_Convert_nm_air_To_WaveNumber (value, atmPressure_hPa, airTemp_c, relativeHumididty_perc);
 				case 0x06:
-				return FTSCommon.Module1.FTS_Convert_eV_To_WaveNumber (value);
+				return Module1.FTS_Convert_eV_To_WaveNumber (value);
 			}
 			throw new ConversionException ("Illegal unit conversion. Cannot convert value from " + Create (previousUnit).ToString () + 
 			                               " to wavenumbers. ");
@@ -82,5 +82,24 @@ namespace FTSCommon
 		{
 			return "Wavenumbers";
 		}
+	}
+
+	/// <summary>
+	/// Vacuum wavenumbers in 1/m, as the wavelength meter of a device reports them. Values in
+	/// this unit are converted to other units through cm⁻¹ (1/100 of the value).
+	/// </summary>
+	public class Unit_Wavenumber_InverseVacuumMeters : Unit_Spectrum_XAxisUnit
+	{
+		public override Unit Copy () { return new Unit_Wavenumber_InverseVacuumMeters (); }
+		public override double ConvertValueTo (double value, int previousUnit, double atmPressure_hPa, double airTemp_c, double relativeHumididty_perc)
+		{
+			return 100.0 * new Unit_X_wavenumbers ().ConvertValueTo (value, previousUnit, atmPressure_hPa, airTemp_c, relativeHumididty_perc);
+		}
+		public override bool CanUseSIPrefix() { return false; }
+		public override int PrefixOrder() { return 0; }
+		public override int ToInt () { return 0x0a; }
+		public override string ToString () { return "m⁻¹"; }
+		public override string ToString_NoPrefix () { return ToString(); }
+		public override string ToString_Description() { return "Vacuum wavenumbers per meter"; }
 	}
 }

@@ -21,9 +21,9 @@ namespace FTSCommon
 			if (previousUnit == 0x800a) {
 				return value;
 			} else if (previousUnit == 0x800b) {
-				// ABSOLUTE_ZERO is added to a Kelvin value here. Kelvin subtracts it, so the two
+				// ABSOLUTE_ZERO is subtracted from a Kelvin value here. Kelvin adds it, so the two
 				// methods stay inverse.
-				return value + ABSOLUTE_ZERO;
+				return value - ABSOLUTE_ZERO;
 			} else {
 				throw new ConversionException ("Illegal unit conversion. Cannot convert value from " + Create (previousUnit).ToString () + " to degrees Celsius.");
 			}

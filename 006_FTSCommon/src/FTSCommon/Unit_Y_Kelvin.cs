@@ -21,8 +21,8 @@ namespace FTSCommon
 			if (previousUnit == 0x800b) {
 				return value;
 			} else if (previousUnit == 0x800a) {
-				// This is the exact inverse of the Celsius conversion, which adds ABSOLUTE_ZERO.
-				return value - ABSOLUTE_ZERO;
+				// This is the exact inverse of the Celsius conversion, which subtracts ABSOLUTE_ZERO.
+				return value + ABSOLUTE_ZERO;
 			} else {
 				throw new ConversionException ("Illegal unit conversion. Cannot convert value from " + Create (previousUnit).ToString () + " to Kelvin.");
 			}

@@ -122,7 +122,6 @@ namespace FTSCommon
                 var linearSpectrumDisplayUnit = new Unit_X_nm_air();
                 this.SetXAxisUnit(linearSpectrumDisplayUnit);
 			}
-			this.SetXAxisUnit(this.spectrumDisplay.m_xAxisUnit);
 			this.SetYAxisUnit(0, this.spectrumDisplay.m_yAxisUnit);
 			// A null secondary unit leaves the current secondary y unit in place.
 			Unit tempY = this.spectrumDisplay.m_y2AxisUnit;
@@ -223,7 +222,6 @@ namespace FTSCommon
         /// <summary>
         /// Only axes 0 and 1 can be read; a larger index throws ArgumentException.
         /// </summary>
-        [IndexerName("yAxisUnit")]
         public Unit this[byte axis]
         {
             get

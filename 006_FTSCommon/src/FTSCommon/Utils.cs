@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.IO;
 using System.Runtime.InteropServices;
-using TLSUtils;
+using TLSUtils = FTSCommon;
 
 namespace FTSCommon
 {

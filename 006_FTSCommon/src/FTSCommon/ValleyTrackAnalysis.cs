@@ -18,6 +18,35 @@ namespace FTSCommon
         {
             SetSortOption_IncreasingPower();
         }
+        /// <summary>
+        /// Finds the valleys between the indices with the library and stores them in valleyData.
+        /// </summary>
+        protected override unsafe void CallFTSLibSearch( uint startIdx, uint stopIdx )
+        {
+            ValleyTrackData result = valleyData;
+            valley_t[] valleys = new valley_t[result.Position.Length];
+            int found;
+            fixed ( valley_t* v = valleys )
+            {
+                found = Module1.FTS_FindValleys_ext( GetXArrayOfAnalyzedData(), m_analyzedData.GetSpectralData(), m_analyzedData.Length,
+                    (int)m_analyzedData.yAxisUnit, startIdx, stopIdx, sortOption, (float)GetThreshold(), GetMinStrength(),
+                    (uint)ValueFormat.VALUE_FORMAT_ARRAY, v, (uint)valleys.Length );
+            }
+            if ( found < 0 )
+            {
+                throw new Exception( String.Format( "Failed to search for valleys. Error returned was: {0:D}", found ) );
+            }
+            result.Number = found;
+            for ( int i = 0; i < found; i++ )
+            {
+                result.Position[i] = valleys[i].position;
+                result.lowestPoint[i] = valleys[i].lowestPoint;
+                result.FWHM[i] = result.Width[i] = valleys[i].fwhm;
+                result.LeftPt_3dB[i] = result.LeftPt[i] = valleys[i].leftPt_3dB;
+                result.RightPt_3dB[i] = result.RightPt[i] = valleys[i].rightPt_3dB;
+            }
+        }
+
         public void FindValleys( uint startIdx, uint stopIdx )
         {
             DoSearch( startIdx, stopIdx );
@@ -40,6 +69,8 @@ namespace FTSCommon
 
         // BaseAnalysis
         #region BaseAnalysis Members
+
+        public override System.Drawing.Image Icon { get { return null; } }
 
         public override string Name
         {

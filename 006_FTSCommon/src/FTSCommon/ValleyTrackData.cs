@@ -1,5 +1,5 @@
 using System;
-using TLSUtils;
+using TLSUtils = FTSCommon;
 
 namespace FTSCommon
 {

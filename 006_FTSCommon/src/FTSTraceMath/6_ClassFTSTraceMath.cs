@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using System.Globalization;
-using NUnit.Framework;
+
 
 namespace FTSTraceMath {
 /// <summary>
@@ -374,23 +374,23 @@ newExpression.op = TraceMathIntermediateExpression.Operator.POWER_SCALAR;
 }
 }
 else if (op.Equals("/")) {
-TraceMathIntermediateExpression.Operator x = (isScalar ? TraceMathIntermediateExpression.Operator.DIVIDE_TRACE_SCALAR : TraceMathIntermediateExpression.Operator.DIVIDE_TRACE_VECTOR);
+TraceMathIntermediateExpression.Operator x = (isScalar ? TraceMathIntermediateExpression.Operator.DIVIDE_SCALAR : TraceMathIntermediateExpression.Operator.DIVIDE_TRACES);
 newExpression.op = x;
 }
 else if (op.Equals("*")) {
-TraceMathIntermediateExpression.Operator x = (isScalar ? TraceMathIntermediateExpression.Operator.MULTIPLY_TRACE_SCALAR : TraceMathIntermediateExpression.Operator.MULTIPLY_TRACE_VECTOR);
+TraceMathIntermediateExpression.Operator x = (isScalar ? TraceMathIntermediateExpression.Operator.MULTIPLY_SCALAR : TraceMathIntermediateExpression.Operator.MULTIPLY_TRACES);
 newExpression.op = x;
 }
 else if (op.Equals("+")) {
-TraceMathIntermediateExpression.Operator x = (isScalar ? TraceMathIntermediateExpression.Operator.ADD_TRACE_SCALAR : TraceMathIntermediateExpression.Operator.ADD_TRACE_VECTOR);
+TraceMathIntermediateExpression.Operator x = (isScalar ? TraceMathIntermediateExpression.Operator.ADD_SCALAR : TraceMathIntermediateExpression.Operator.ADD_TRACES);
 newExpression.op = x;
 }
 else if (op.Equals("_")) {
-TraceMathIntermediateExpression.Operator x = (isScalar ? TraceMathIntermediateExpression.Operator.NEGATE_SCALAR : TraceMathIntermediateExpression.Operator.NEGATE_VECTOR);
+TraceMathIntermediateExpression.Operator x = (isScalar ? TraceMathIntermediateExpression.Operator.NEGATE_SCALAR : TraceMathIntermediateExpression.Operator.NEGATE_TRACE);
 newExpression.op = x;
 }
 else if (op.Equals("-")) {
-TraceMathIntermediateExpression.Operator x = (isScalar ? TraceMathIntermediateExpression.Operator.SUBTRACT_TRACE_SCALAR : TraceMathIntermediateExpression.Operator.SUBTRACT_TRACE_VECTOR);
+TraceMathIntermediateExpression.Operator x = (isScalar ? TraceMathIntermediateExpression.Operator.SUBTRACT_SCALAR : TraceMathIntermediateExpression.Operator.SUBTRACT_TRACES);
 newExpression.op = x;
 }
 else if ((false == m_binaryFunctionDictionary.TryGetValue(op, out newExpression.op)) && (false == m_unaryFunctionDictionary.TryGetValue(op, out newExpression.op)))

@@ -10,6 +10,8 @@ namespace FTSTraceMath
         private UInt16         m_index;
         private TraceCollection m_traces;
 
+        public TraceMathArgument_Index ( TraceCollection traces, UInt16 index ) { m_traces = traces; m_index = index; }
+
         public override TraceData GetData ()
         {
             return m_traces.GetTraceData( m_index );
@@ -110,6 +112,13 @@ namespace FTSTraceMath
     public class TraceMathArgument_TraceData : TraceMathArgument
     {
         private TraceData m_data;
+
+        /// <summary>
+        /// Holds the trace as it is; null is allowed and makes the first copy create the data.
+        /// </summary>
+        public TraceMathArgument_TraceData ( TraceData data ) { m_data = data; }
+
+        public TraceMathArgument_TraceData ( ISpectrum data ) { m_data = TraceData_ArrayData.Create( data ); }
 
         public override TraceData GetData ()
         {
@@ -251,6 +260,8 @@ namespace FTSTraceMath
     {
         private TraceMath m_math;
         private TraceData m_cache;
+
+        public TraceMathArgument_TraceMath ( TraceMath math ) { m_math = math; }
 
         public override TraceData GetData ()
         {

@@ -74,6 +74,8 @@ namespace FTSTraceMath
         /// </summary>
         public class Expression_Numeric : Expression
         {
+            public Expression_Numeric(float value) { m_value = value; }
+
             public float GetValue()
             {
                 return m_value;
@@ -92,6 +94,8 @@ namespace FTSTraceMath
         /// </summary>
         public class Expression_Identifyer : Expression
         {
+            public Expression_Identifyer(ushort index) { m_index = index; }
+
             public ushort GetIndex()
             {
                 return m_index;

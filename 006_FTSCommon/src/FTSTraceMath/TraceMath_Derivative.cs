@@ -62,6 +62,19 @@ namespace FTSTraceMath
 
 		protected byte m_type;
 
+		/// <summary>
+		/// Takes the derivative in place on the output trace, over its x values.
+		/// </summary>
+		protected override unsafe void DoMath()
+		{
+			spectrum_t* output = GetOutputTrace();
+			FTSCommon.SpectrumManagement.AddXArrayToSpectrum(output);
+			if (0 != Module1.FTS_Derivative_Array(output->X, output->I, output->length, (uint)FTSCommon.ValueFormat.VALUE_FORMAT_ARRAY, m_order, m_type))
+			{
+				throw new CalculationFailureException("Failed to calculate the derivative of the given trace.");
+			}
+		}
+
 		protected override void CheckParameters()
 		{
 			// Empty traces and functions are rejected before any derivative is attempted, so

@@ -33,7 +33,7 @@ namespace FTSTraceMath
                 {
                     spectrum_t* outputTrace = this.GetOutputTrace();
                     // A nonzero return means the native operation failed.
-                    if (0 != FTS_SpectrumUnaryMath(outputTrace, math_operator.OPERATOR_EXP))
+                    if (0 != Module1.FTS_SpectrumUnaryMath(outputTrace, math_operator.OPERATOR_EXP))
                     {
                         throw new CalculationFailureException("Failed to calculate exp on the given trace.");
                     }

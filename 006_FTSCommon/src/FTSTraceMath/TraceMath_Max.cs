@@ -11,8 +11,6 @@ namespace FTSTraceMath {
     /// </summary>
     public class TraceMath_Max : TraceMath_Comparison   {
 
-        [DllImport("FTSMath.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern unsafe int FTS_MaxSpectrum(float* pOutputData, float* pInputData);
 
         /// <summary>
         /// Output and term1 are the same trace, so the maximum is taken in place against term2.
@@ -29,10 +27,10 @@ namespace FTSTraceMath {
             else    {
 
                 int ret;
-                // Both arrays are pinned for the native call, which takes no length, so their
-                // sizes must already agree.
-                fixed(float*  outputPtr = &GetOutputArray().GetRawData(), term2Ptr = &GetTerm2Array().GetRawData())   {
-                    ret = FTS_MaxSpectrum(outputPtr, term2Ptr);
+                // The native call takes no length, so the sizes of the two spectra
+                // must already agree.
+                {   spectrum_t*  outputPtr = GetOutputArray().GetRawData(), term2Ptr = GetTerm2Array().GetRawData();
+                    ret = Module1.FTS_MaxSpectrum(outputPtr, term2Ptr);
                 }
                 // Any non-zero return counts as failure, and the output array may already be
                 // partly written.
@@ -57,8 +55,8 @@ namespace FTSTraceMath {
             else    {
 
                 int ret;
-                fixed(float*  outputPtr = &GetOutputArray().GetRawData(), term1Ptr = &GetTerm1Array().GetRawData())   {
-                    ret = FTS_MaxSpectrum(outputPtr, term1Ptr);
+                {   spectrum_t*  outputPtr = GetOutputArray().GetRawData(), term1Ptr = GetTerm1Array().GetRawData();
+                    ret = Module1.FTS_MaxSpectrum(outputPtr, term1Ptr);
                 }
                 if(0 != ret)    {
                     throw new CalculationFailureException( String.Format("Failed to calculate {0:S}, error code: {1:D}", m_output.ToString(), ret));
@@ -93,8 +91,8 @@ namespace FTSTraceMath {
 
                 // The order matters: the copy must come first, because the native routine writes
                 // its result into the first array.
-                fixed(float*  outputPtr = &outputData.GetRawData(), term2Ptr = &GetTerm2Array().GetRawData())   {
-                    ret = FTS_MaxSpectrum(outputPtr, term2Ptr);
+                {   spectrum_t*  outputPtr = outputData.GetRawData(), term2Ptr = GetTerm2Array().GetRawData();
+                    ret = Module1.FTS_MaxSpectrum(outputPtr, term2Ptr);
                 }
                 if(0 != ret)    {
                     throw new CalculationFailureException( String.Format("Failed to calculate {0:S}, error code: {1:D}", m_output.ToString(), ret));

@@ -11,8 +11,6 @@ namespace FTSTraceMath {
     /// </summary>
     public class TraceMath_Min : TraceMath_Comparison   {
 
-        [DllImport("FTSMath.dll", CallingConvention = CallingConvention.Cdecl)]
-        private static extern unsafe int FTS_MinSpectrum(float* pOutputData, float* pInputData);
 
         /// <summary>
         /// Output and term1 are the same trace, so the minimum is taken in place against term2.
@@ -31,10 +29,10 @@ namespace FTSTraceMath {
             else    {
 
                 int ret;
-                // Both arrays are pinned so the native call sees stable addresses. The call takes
-                // no length, so both arrays must already have matching sizes.
-                fixed(float*  outputPtr = &GetOutputArray().GetRawData(), term2Ptr = &GetTerm2Array().GetRawData())   {
-                    ret = FTS_MinSpectrum(outputPtr, term2Ptr);
+                // The native call takes no length, so both spectra must already have
+                // matching sizes.
+                {   spectrum_t*  outputPtr = GetOutputArray().GetRawData(), term2Ptr = GetTerm2Array().GetRawData();
+                    ret = Module1.FTS_MinSpectrum(outputPtr, term2Ptr);
                 }
                 // Any non-zero return from the native routine counts as failure, and the output
                 // may already be partly overwritten.
@@ -62,8 +60,8 @@ namespace FTSTraceMath {
             else    {
 
                 int ret;
-                fixed(float*  outputPtr = &GetOutputArray().GetRawData(), term1Ptr = &GetTerm1Array().GetRawData())   {
-                    ret = FTS_MinSpectrum(outputPtr, term1Ptr);
+                {   spectrum_t*  outputPtr = GetOutputArray().GetRawData(), term1Ptr = GetTerm1Array().GetRawData();
+                    ret = Module1.FTS_MinSpectrum(outputPtr, term1Ptr);
                 }
                 if(0 != ret)    {
                     throw new CalculationFailureException( String.Format("Failed to calculate {0:S}, error code: {1:D}", m_output.ToString(), ret));
@@ -98,8 +96,8 @@ namespace FTSTraceMath {
 
                 // This must run after the copy above, because the native routine overwrites its
                 // first array with the result.
-                fixed(float*  outputPtr = &outputData.GetRawData(), term2Ptr = &GetTerm2Array().GetRawData())   {
-                    ret = FTS_MinSpectrum(outputPtr, term2Ptr);
+                {   spectrum_t*  outputPtr = outputData.GetRawData(), term2Ptr = GetTerm2Array().GetRawData();
+                    ret = Module1.FTS_MinSpectrum(outputPtr, term2Ptr);
                 }
                 if(0 != ret)    {
                     throw new CalculationFailureException( String.Format("Failed to calculate {0:S}, error code: {1:D}", m_output.ToString(), ret));

@@ -31,7 +31,7 @@ namespace FTSTraceMath
             {
                 spectrum_t* outputTrace = this.GetOutputTrace();
                 // A nonzero return means the native operation failed.
-                if (0 != FTS_MultiplyScalar(outputTrace, -1.0f))
+                if (0 != Module1.FTS_MultiplyScalar(outputTrace, -1.0f))
                 {
                     throw new CalculationFailureException("Failed to negate the given trace.");
                 }

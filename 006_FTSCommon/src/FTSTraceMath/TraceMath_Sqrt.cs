@@ -29,7 +29,7 @@ namespace FTSTraceMath
                 unsafe
                 {
                     spectrum_t* outputTrace = this.GetOutputTrace();
-                    if (0 != FTS_SpectrumUnaryMath(outputTrace, math_operator.OPERATOR_SQRT))
+                    if (0 != Module1.FTS_SpectrumUnaryMath(outputTrace, math_operator.OPERATOR_SQRT))
                     {
                         throw new CalculationFailureException("Failed to calculate Log on the given trace.");
                     }

@@ -105,6 +105,29 @@ namespace FTSTraceMath
 		}
 
 		/// <summary>
+		/// Both inputs are copied to the scratch spectra first (the output may be one of them),
+		/// the second is brought into the units of the first, and the native routine stitches
+		/// them into the output.
+		/// </summary>
+		protected override unsafe void DoMath_OutputDisjointFromInput()
+		{
+			FTSCommon.TraceData_ArrayData data1 = GetTerm1Array();
+			m_tempSpec1 = new FTSCommon.FTSpectrum(1, false, false);
+			m_tempSpec2 = new FTSCommon.FTSpectrum(1, false, false);
+			FTSCommon.SpectrumManagement.CopySpectrum(m_tempSpec1.GetRawData(), data1.GetRawData());
+			FTSCommon.SpectrumManagement.CopySpectrum(m_tempSpec2.GetRawData(), GetTerm2Array().GetRawData());
+			m_tempSpec2.ConvertTo(FTSCommon.Unit.Create((int)m_tempSpec1.xAxisUnit));
+			m_tempSpec2.ConvertTo(FTSCommon.Unit.Create((int)m_tempSpec1.yAxisUnit));
+			FTSCommon.TraceData_ArrayData output = m_output.CopyDataToTrace(data1) as FTSCommon.TraceData_ArrayData;
+			int ret = Module1.FTS_StitchSpectra(output.GetRawData(), m_tempSpec1.GetRawData(), m_tempSpec2.GetRawData(), (STITCH_OPTION)m_overlapOption);
+			if (0 != ret)
+			{
+				throw new CalculationFailureException(System.String.Format("Failed to stitch trace {0:S}, error code: {1:D}", m_output.ToString(), ret));
+			}
+			SetPropertiesOfOutputTrace(data1);
+		}
+
+		/// <summary>
 		/// The environmental readings and the sensor flags are copied from one source only.
 		/// </summary>
 		protected override void SetPropertiesOfOutputTrace(FTSCommon.TraceData src)

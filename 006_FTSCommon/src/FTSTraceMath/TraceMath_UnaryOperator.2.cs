@@ -27,6 +27,28 @@ namespace FTSTraceMath
                 throw new CalculationFailureException("Cannot produce a trace with a negative SNR.");
             }
         }
+
+        /// <summary>
+        /// Adds Gaussian noise whose standard deviation is the trace's peak magnitude divided by
+        /// the SNR (given in dB, as an amplitude ratio).
+        /// </summary>
+        protected unsafe override void DoMath()
+        {
+            spectrum_t* output = GetOutputTrace();
+            float peak = 0.0f;
+            for (uint i = 0; i < output->length; i++)
+            {
+                peak = Math.Max(peak, Math.Abs(output->I[i]));
+            }
+            double sigma = peak / Math.Pow(10.0, m_desiredSNR / 20.0);
+            Random random = new Random();
+            for (uint i = 0; i < output->length; i++)
+            {
+                double u1 = 1.0 - random.NextDouble();
+                double u2 = random.NextDouble();
+                output->I[i] += (float)(sigma * Math.Sqrt(-2.0 * Math.Log(u1)) * Math.Cos(2.0 * Math.PI * u2));
+            }
+        }
     }
 
     public class TraceMath_Apodization : TraceMath_UnaryOperator

@@ -43,6 +43,8 @@ namespace FTSTraceUpdate
     {
         public ushort Index;
 
+        public Update_Argument_Index(ushort index) { Index = index; }
+
         /// <summary>
         /// Sets the specified operator's n'th input trace to the trace at Index.
         /// </summary>
@@ -117,6 +119,8 @@ namespace FTSTraceUpdate
     public class Update_Argument_Option : Update_Argument
     {
         private TraceRealTimeUpdateOption m_option;
+
+        public Update_Argument_Option(TraceRealTimeUpdateOption option) { m_option = option; }
         
         /// <summary>
         /// Sets the specified operator's n'th input trace to an operator defined in this argument object.
@@ -185,6 +189,8 @@ namespace FTSTraceUpdate
     public class Update_Argument_Array : Update_Argument
     {
         private TraceData_ArrayData argument;
+
+        public Update_Argument_Array(TraceData_ArrayData array) { argument = array; }
 
         /// <summary>
         /// Set the array argument as the the specified operator's n'th input.

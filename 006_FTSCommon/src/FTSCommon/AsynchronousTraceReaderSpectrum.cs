@@ -1,0 +1,45 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace FTSCommon
+{
+    internal partial class AsynchronousTraceReader
+    {
+        /// <summary>
+        /// Reads the first spectrum of TraceFileName into a new buffer through the native reader
+        /// (which sizes the buffer's arrays) and reports the outcome through the progress callback.
+        /// </summary>
+        protected virtual unsafe void StartReading_Spectrum_t(uint identifier, bool* fCancel, void* data)
+        {
+            m_isReadingSpectrum_t = true;
+            m_cFileName = (sbyte*)(void*)Marshal.StringToHGlobalAnsi(TraceFileName);
+            m_destinationBuffer = SpectrumManagement.AllocateOneSpectrum(0, false);
+            int result = Module1.FTS_ReadSpectrum_indexed(m_destinationBuffer, m_cFileName, 0);
+            AsyncFileReadProgressCB(identifier, (0 == result) ? (int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_SUCCESS : (int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_FILE_READ_ERROR,
+                100.0, data, null);
+        }
+
+        /// <summary>
+        /// The trace read, once the read has completed: a function trace for function files,
+        /// otherwise the spectrum with its y values in linear units. Null before completion.
+        /// </summary>
+        public unsafe TraceData GetReadTrace()
+        {
+            if (!m_fileReadComplete)
+            {
+                return null;
+            }
+            if (!m_isReadingSpectrum_t)
+            {
+                return TraceData_FunctionalData.Create(m_readFunctionalDescription);
+            }
+            ISpectrum spectrum = GetSpectrumFromDestinationBuffer();
+            m_destinationBuffer = null;
+            ConvertToLinearYAxisUnits(spectrum);
+            TraceData trace = TraceData_ArrayData.Create(spectrum);
+            ((IDisposable)spectrum).Dispose();
+            trace.SetFileName(FileSystem.GetFileName(TraceFileName));
+            return trace;
+        }
+    }
+}
