@@ -220,6 +220,35 @@ namespace FTSUtil
             dialog.ShowDialog();
         }
 
+        private void btn_ExportParameters_Click(object sender, EventArgs e)
+        {
+            SaveFileDialog dialog = new SaveFileDialog();
+            dialog.Filter = "Text Files|*.txt|All Files|*.*";
+            dialog.FileName = m_devices.Serial((ushort)lp_Spectrometers.SelectedIndex) + ".txt";
+            if (dialog.ShowDialog() == DialogResult.OK)
+            {
+                ExportParameters((ushort)lp_Spectrometers.SelectedIndex, dialog.FileName);
+            }
+        }
+
+        /// <summary>
+        /// Writes the shown properties and the adjustable parameters (power scale factor 9,
+        /// wavelength offset 0x22) of a spectrometer as "Name=Value" lines.
+        /// </summary>
+        internal unsafe void ExportParameters(ushort index, string fileName)
+        {
+            uint powerScale = 0;
+            uint wavelOffset = 0;
+            Module1.FTS_GetInstrumentParameter_Unsigned_std((short)index, 9, &powerScale);
+            Module1.FTS_GetInstrumentParameter_Unsigned_std((short)index, 0x22, &wavelOffset);
+            System.IO.File.WriteAllLines(fileName, new string[] {
+                "Serial=" + m_devices.Serial(index),
+                "Firmware version=" + m_devices.FirmwareVersion(index),
+                String.Format("Wavelength range={0:F} - {1:F}", m_devices.WavelengthLow(index), m_devices.WavelengthHigh(index)),
+                "Power Scale Factor=" + powerScale,
+                "Wavelength Offset=" + wavelOffset });
+        }
+
         #endregion Private Methods
 
         private DeviceManager m_devices;

@@ -206,11 +206,8 @@ namespace FTSUtil
             if (DialogResult.Yes == MessageBox.Show("Are you sure that you want to change these parameters? This Operation Cannot Be Undone!!!", "Warning", MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2))
             {
                 uint a_set_value = (uint) this.nud_PowerScaleFactor.Value;
-                // The offset box allows 0..100000, but the value is cast to short then ushort, so
-                // values above 32767 wrap: 40000 becomes 40000 - 65536 = -25536 as short, then
-                // back to 40000 as ushort; values above 65535 throw OverflowException from the
-                // decimal-to-short cast.
-                uint wavelOffset = (ushort) ((short) this.nud_WavelOffset.Value);
+                // The offset box allows 0..100000, so the value is written whole.
+                uint wavelOffset = (uint) this.nud_WavelOffset.Value;
                 // The power box minimum is 1, so zero only arrives if that range changes; this
                 // check guards the write anyway.
                 if ((uint)0 == a_set_value)
@@ -235,6 +232,27 @@ namespace FTSUtil
         private void cb_Instruments_SelectedIndexChanged(object sender, EventArgs e)
         {
             this.LoadParametersFromInstrument();
+        }
+
+        /// <summary>
+        /// Reads the power scale factor (parameter 9) and wavelength offset (0x22) of the active
+        /// instrument into the boxes; a failed read or a value the box cannot hold shows the error.
+        /// </summary>
+        private unsafe void LoadParametersFromInstrument()
+        {
+            uint powerScale = 0;
+            uint wavelOffset = 0;
+            this.m_activeInstrument = (ushort) this.cb_Instruments.SelectedIndex;
+            if ((Module1.FTS_GetInstrumentParameter_Unsigned_std((short) this.m_activeInstrument, 9, &powerScale) != 0) ||
+                (Module1.FTS_GetInstrumentParameter_Unsigned_std((short) this.m_activeInstrument, 0x22, &wavelOffset) != 0) ||
+                (powerScale < this.nud_PowerScaleFactor.Minimum) || (powerScale > this.nud_PowerScaleFactor.Maximum) ||
+                (wavelOffset > this.nud_WavelOffset.Maximum))
+            {
+                this.SetDialogToErrorMessage();
+                return;
+            }
+            this.nud_PowerScaleFactor.Value = powerScale;
+            this.nud_WavelOffset.Value = wavelOffset;
         }
 
         private Container components;

@@ -77,8 +77,8 @@ public unsafe struct fts_instrument_t
 }
 
 /// <summary>
-/// Acquisition options of one spectrometer that have no accessor function of their own; the
-/// first word is interferogram smoothing parameter 0. Flags are bytes (0 or 1).
+/// Acquisition options of one spectrometer, as FTSAcquisitionSettings and the setup panel read
+/// and write them; the first word is interferogram smoothing parameter 0. Flags are bytes (0/1).
 /// </summary>
 [StructLayout(LayoutKind.Sequential)]
 public struct acquisition_option_t
@@ -100,6 +100,21 @@ public struct acquisition_option_t
     public double temperature;
     public double pressure;
     public double relativeHumidity;
+    public ushort interferogramSmoothParameter2;
+    public ushort interferogramSmoothParameter3;
+    public ushort spectrumSmoothParameter2;
+    public ushort spectrumSmoothParameter3;
+    public ushort apodisationType;
+    public ushort resolutionMode;
+    public ushort sensitivityMode;
+    public ushort zeroFillFactor;
+    public ushort phaseCorrectionType;
+    public int averageNum;
+    public byte rollingAverage;
+    public byte autoGain;
+    public byte singleGain;
+    public uint acquisitionInterval_ms;
+    public uint airMeasureOption;
 }
 
 /// <summary>

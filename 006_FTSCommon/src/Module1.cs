@@ -361,6 +361,11 @@ static class Module1
     [DllImport("FTSLib.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int FTS_Derivative_Array(float* p0, float* p1, uint p2, uint p3, byte p4, byte p5);
 
+    /// <summary>
+    /// Phase correction of an interferogram array (p0, p1 values) in place: p2 sampling distance
+    /// in cm, p3/p4 the wavenumber band used, p5 the interferogram offset; out p6 the three phase
+    /// coefficients, p7 the residual phase, p8 the centre burst shift; p9 1 applies the correction.
+    /// </summary>
     [DllImport("FTSLib.dll", CallingConvention = CallingConvention.Cdecl, SetLastError = true), MethodImpl(MethodImplOptions.Unmanaged), SuppressUnmanagedCodeSecurity]
     internal static extern unsafe int FTS_PhaseCorrectInterferogram_Array(float* p0, uint p1, double p2, float p3, float p4, float p5, double* p6, double* p7, int* p8, int p9);
 

@@ -145,6 +145,92 @@ namespace DataPlot
         }
 
         /// <summary>
+        /// Per peak: the peak as a point, a line between its two noise samples (NA_Pos/NA_Level,
+        /// two per peak) and a vertical line from the noise level up to the peak. The values are
+        /// stored in dBm and drawn converted to yUnit, the unit of the primary axis.
+        /// </summary>
+        public void UpdateOSNR(OSNRData osnrData, Unit yUnit)
+        {
+            if (null == osnrData)
+            {
+                return;
+            }
+            Int32 axis = GetAxisOfAnalyzedTrace(osnrData.analyzedTrace);
+            AtmosphericEnvironment env = osnrData.SpectrumEnvironment ?? new AtmosphericEnvironment();
+            Func<double, float> y = v => (float)yUnit.ConvertValueTo(v, osnrData.yAxisUnit, env);
+            for (int i = 0; i < osnrData.Number; i++)
+            {
+                AddPoint(osnrData.Position[i], y(osnrData.Power_dBm[i]), axis, Color.Red);
+                AddLine(osnrData.NA_Pos[2 * i], y(osnrData.NA_Level[2 * i]), osnrData.NA_Pos[2 * i + 1], y(osnrData.NA_Level[2 * i + 1]), axis, Color.Red);
+                AddLine(osnrData.Position[i], y(osnrData.Noise_dBm[i]), osnrData.Position[i], y(osnrData.Power_dBm[i]), axis, Color.Red);
+            }
+        }
+
+        /// <summary>
+        /// Per peak: the peak as a point and its width (LeftPt to RightPt) as a line at the
+        /// threshold level minPeakHeight_dB below the peak.
+        /// </summary>
+        public void UpdatePeakTrackData(PeakTrackData peakTrackData)
+        {
+            if (null == peakTrackData)
+            {
+                return;
+            }
+            Int32 axis = GetAxisOfAnalyzedTrace(peakTrackData.analyzedTrace);
+            for (int i = 0; i < peakTrackData.Number; i++)
+            {
+                AddPoint(peakTrackData.Position[i], (float)peakTrackData.Power[i], axis, Color.Orange);
+                AddLine(peakTrackData.LeftPt[i], GetLevel2(peakTrackData, i), peakTrackData.RightPt[i], GetLevel2(peakTrackData, i), axis, Color.Orange);
+            }
+        }
+
+        /// <summary>
+        /// Per valley: the lowest point and its width (LeftPt to RightPt) as a line at the
+        /// threshold level minPeakHeight_dB above it.
+        /// </summary>
+        public void UpdateValleyTrackData(ValleyTrackData valleyTrackData)
+        {
+            if (null == valleyTrackData)
+            {
+                return;
+            }
+            Int32 axis = GetAxisOfAnalyzedTrace(valleyTrackData.analyzedTrace);
+            for (int i = 0; i < valleyTrackData.Number; i++)
+            {
+                AddPoint(valleyTrackData.Position[i], (float)valleyTrackData.lowestPoint[i], axis, Color.Cyan);
+                AddLine(valleyTrackData.LeftPt[i], GetLevel2(valleyTrackData, i), valleyTrackData.RightPt[i], GetLevel2(valleyTrackData, i), axis, Color.Cyan);
+            }
+        }
+
+        /// <summary>
+        /// Line i runs from (X[2i],Y[2i]) to (X[2i+1],Y[2i+1]); lines beyond the 16384 buffered are
+        /// dropped.
+        /// </summary>
+        protected unsafe void AddLine(double x1, float y1, double x2, float y2, Int32 axis, System.Drawing.Color color)
+        {
+            if (m_lineNum < 16384)
+            {
+                m_lineDataX[2 * m_lineNum] = (float)x1;
+                m_lineDataY[2 * m_lineNum] = y1;
+                m_lineDataX[2 * m_lineNum + 1] = (float)x2;
+                m_lineDataY[2 * m_lineNum + 1] = y2;
+                m_lineAxis[m_lineNum] = axis;
+                m_lineColors[m_lineNum++] = color;
+            }
+        }
+
+        protected unsafe void AddPoint(double x, float y, Int32 axis, System.Drawing.Color color)
+        {
+            if (m_pointNum < 16384)
+            {
+                m_pointDataX[m_pointNum] = (float)x;
+                m_pointDataY[m_pointNum] = y;
+                m_pointAxis[m_pointNum] = axis;
+                m_pointColors[m_pointNum++] = color;
+            }
+        }
+
+        /// <summary>
         /// A negative index selects the active trace; an index at or beyond Count, or a missing
         /// collection, falls back to axis 0.
         /// </summary>

@@ -138,6 +138,10 @@ namespace DataPlot
 				while (num < 2);
 			}
 		}
+		public LevelMarker this[int idx]
+		{
+			get { return op_Subscript(idx); }
+		}
 		[SpecialName]
 		public LevelMarker op_Subscript(int idx)
 		{

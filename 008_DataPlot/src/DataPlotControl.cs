@@ -23,13 +23,10 @@ namespace DataPlot
 
 		/// <summary>
 		/// Rows of native plot values that the trace conversion fills and the line plot reads; they
-		/// are released through the C runtime free in ReleasePlotBuffers.
+		/// are released with Marshal.FreeHGlobal in ReleasePlotBuffers. One row per possible trace.
 		/// </summary>
-		protected unsafe float** plotData;
-		protected unsafe float** xPlotData;
-
-		[DllImport("msvcr100.dll", CallingConvention = CallingConvention.Cdecl)]
-		private static extern unsafe void free(void* memory);
+		protected unsafe float** plotData = (float**)Marshal.AllocHGlobal(TraceCollection.MAX_CHANNELS * sizeof(float*));
+		protected unsafe float** xPlotData = (float**)Marshal.AllocHGlobal(TraceCollection.MAX_CHANNELS * sizeof(float*));
 
 		public DataPlotControl(FTSCommon.UserSettings settings, TraceCollection traces)
 		{
@@ -58,13 +55,13 @@ namespace DataPlot
 			float** g = plotData;
 			if (g != null)
 			{
-				free(g);
+				Marshal.FreeHGlobal((IntPtr)g);
 				plotData = null;
 			}
 			float** e = xPlotData;
 			if (e != null)
 			{
-				free(e);
+				Marshal.FreeHGlobal((IntPtr)e);
 				xPlotData = null;
 			}
 		}

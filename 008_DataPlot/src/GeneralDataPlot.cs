@@ -30,9 +30,9 @@ namespace DataPlot
 		[CategoryAttribute("Action")] public event DataPlot.HorizontalScaleChangeHandle HorizontalChanged;
 		[CategoryAttribute("Action")] public event DataPlot.VerticalScaleChangeHandle VerticalChanged;
 		[CategoryAttribute("Action"),
-		Description("called when one of the vertical bars has moved")] public event DataPlot.BarDragHandler VerticalBarChanged;
+		Description("called when one of the vertical bars has moved")] public event LinePlot.BarDragHandler VerticalBarChanged;
 		[CategoryAttribute("Action"),
-		Description("called when one of the horizontal bars has moved")] public event DataPlot.BarDragHandler HorizontalBarChanged;
+		Description("called when one of the horizontal bars has moved")] public event LinePlot.BarDragHandler HorizontalBarChanged;
 		[CategoryAttribute("Action"),
 		Description("Called when the horizontal grid density has changed")] public event DataPlot.HorizontalScaleChangeHandle HorizontalGridDensityChanged;
 		[CategoryAttribute("Action"),
@@ -73,7 +73,7 @@ namespace DataPlot
 
 		protected void raise_VerticalBarChanged(Int32 barNum, Double xPos, Double value1, Double value2)
 		{
-			DataPlot.BarDragHandler handler = VerticalBarChanged;
+			LinePlot.BarDragHandler handler = VerticalBarChanged;
 			if (handler != null)
 			{
 				handler(barNum, xPos, value1, value2);
@@ -82,7 +82,7 @@ namespace DataPlot
 
 		protected void raise_HorizontalBarChanged(Int32 barNum, Double xPos, Double value1, Double value2)
 		{
-			DataPlot.BarDragHandler handler = HorizontalBarChanged;
+			LinePlot.BarDragHandler handler = HorizontalBarChanged;
 			if (handler != null)
 			{
 				handler(barNum, xPos, value1, value2);
@@ -1128,6 +1128,24 @@ namespace DataPlot
 				if (m_showY2)
 				{
 					UpdateYAxisUnit();
+				}
+			}
+		}
+
+		/// <summary>
+		/// Labels both Y axis controls with their units; an axis whose unit code is the one last set
+		/// is left alone.
+		/// </summary>
+		protected void UpdateYAxisUnit()
+		{
+			GraphAxesControl[] axisCtrl = { yAxisCtrl, y2AxisCtrl };
+			for (int i = 0; i < 2; i++)
+			{
+				FTSCommon.Unit unit = m_yAxisUnit[i];
+				if (unit.ToInt() != m_lastUpdatedYAxisUnit[i])
+				{
+					axisCtrl[i].SetAxisUnit(unit.ToString_NoPrefix(), null, unit.CanUseSIPrefix(), unit.PrefixOrder());
+					m_lastUpdatedYAxisUnit[i] = unit.ToInt();
 				}
 			}
 		}

@@ -61,6 +61,10 @@ namespace DataPlot
 				while (num < 2);
 			}
 		}
+		public LineMarker this[int idx]
+		{
+			get { return op_Subscript(idx); }
+		}
 		[SpecialName]
 		public LineMarker op_Subscript(int idx)
 		{

@@ -1,3 +1,5 @@
+namespace DataPlot
+{
 /// <summary>
 /// Raised when the horizontal scale changes.
 /// </summary>
@@ -6,3 +8,4 @@ public delegate void HorizontalScaleChangeHandle();
 /// axis tells which vertical axis changed scale.
 /// </summary>
 public delegate void VerticalScaleChangeHandle(uint axis);
+}

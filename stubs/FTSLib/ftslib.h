@@ -33,7 +33,22 @@ typedef struct spectrum_t {
 
 typedef struct complex_f { float re, im; } complex_f;
 typedef struct fts_instrument_t { char serial[64]; char rest[1008 - 64]; } fts_instrument_t;
-typedef struct acquisition_option_t { uint16_t interferogramSmoothParameter0, interferogramSmoothParameter1; } acquisition_option_t;
+typedef struct acquisition_option_t {
+    uint16_t interferogramSmoothParameter0, interferogramSmoothParameter1, interferogramSmoothType;
+    uint8_t cutInterferogram;
+    double cutMinOPD_cm, cutMaxOPD_cm;
+    uint16_t spectrumSmoothType, spectrumSmoothParameter0, spectrumSmoothParameter1;
+    double minWavenumber, maxWavenumber;
+    uint8_t readTemperature, readPressure, readRelativeHumidity;
+    double temperature, pressure, relativeHumidity;
+} acquisition_option_t;
+typedef struct autostore_option_t {
+    uint8_t enabled;
+    int32_t fileFormat;
+    uint32_t filesPerSubDirectory;
+    int32_t xAxisUnit, yAxisUnit;
+    char directory[260], filePrefix[64], fileSuffix[64];
+} autostore_option_t;
 typedef struct acquisition_buffer_t { uint32_t length; } acquisition_buffer_t;
 typedef struct FTSData { uint16_t spectrometerNum; } FTSData;
 typedef struct FTSTraceData { spectrum_t *spectrum; } FTSTraceData;
@@ -80,5 +95,10 @@ int FTS_Smooth(spectrum_t *s, int type, int p1, int p2, uint32_t start, uint32_t
 /* ftsfourier.c: in-place complex FFT of n = 2^k points (re, im interleaved); sign -1 forward, +1 inverse (unscaled). */
 void fts_fft(double *c, uint32_t n, int sign);
 uint32_t FTS_GetNearestHigherPowerOfTwo(uint32_t n);
+
+/* ftsinstrument.c: appends one line (printf format) to the library's trace log (FTS_GetTraceLog). */
+void fts_log(const char *fmt, ...);
+int FTS_WriteSpectrum(spectrum_t *s, char *path, int fmt);
+int FTS_CalculateSpectrum_ext(spectrum_t *ig, spectrum_t *out, fts_instrument_t *instr, acquisition_option_t *opt, acquisition_buffer_t *buf);
 
 #endif

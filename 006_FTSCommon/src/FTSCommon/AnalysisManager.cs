@@ -644,6 +644,16 @@ namespace FTSCommon
         }
 
         /// <summary>
+        /// Every analysis known to the manager, enabled or not.
+        /// </summary>
+        public IAnalysisMode[] GetAllAnalysisModes()
+        {
+            IAnalysisMode[] modes = new IAnalysisMode[m_existingAnalysisModes.Count];
+            m_existingAnalysisModes.Values.CopyTo(modes, 0);
+            return modes;
+        }
+
+        /// <summary>
         /// Seeds m_result with an empty result of every type before the analysers are created. The
         /// OSNR analyser is built from the OSNRData already stored here, so this order is required.
         /// </summary>

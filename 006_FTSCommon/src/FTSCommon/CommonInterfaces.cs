@@ -148,4 +148,11 @@ namespace FTSCommon
     {
         public ISpectrumDevice Device;
     }
+
+    /// <summary>
+    /// Base of the spectrum file access classes (FTSFileIOInterface).
+    /// </summary>
+    public abstract class FTSFileIO
+    {
+    }
 }

@@ -13,6 +13,15 @@ namespace FTSCommon
     {
         private unsafe fts_instrument_t* value;
 
+        /// <summary>
+        /// Copies the instrument record of specIndex into memory owned by this item.
+        /// </summary>
+        public unsafe InstrumentDescriptionLibraryItem(ushort specIndex)
+        {
+            this.value = (fts_instrument_t*)Interop.@new((ulong)sizeof(fts_instrument_t));
+            *this.value = *Interop.FTS_GetInstrumentData(specIndex);
+        }
+
         [HandleProcessCorruptedStateExceptions]
         protected unsafe virtual void Dispose(bool disposing)
         {

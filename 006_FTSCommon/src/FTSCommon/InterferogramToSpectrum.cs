@@ -33,6 +33,7 @@ namespace FTSCommon
             // earlier block.
             m_instrument = (fts_instrument_t*)Module1.calloc((UInt32)1, (UInt32)1008);
             m_options = Module1.FTS_GetAcquisitionOptions(specIndex);
+            m_specIndex = specIndex;
 
         }
         public unsafe void SetAcquisitionOptions(acquisition_option_t* options)

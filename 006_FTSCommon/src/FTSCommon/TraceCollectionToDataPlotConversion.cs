@@ -56,6 +56,48 @@ namespace FTSCommon
 
 
         /// <summary>
+        /// Fills the arrays in parallel with the shown, non-empty array traces of the display mode
+        /// (spectra or interferograms) and returns how many were written; entries are packed like
+        /// GetDataForPlot_Curves. options gets the x value format of each trace: for an array
+        /// xData points at its x values, for a linear axis at its two limits (XMin, XMax), kept in
+        /// this object's buffer. The caller must size each array to at least the trace count.
+        /// </summary>
+        public unsafe uint GetDataForPlot_Arrays(DisplayMode specToShow, float** xData, float** yData, uint[] len, short[] paxis,
+                                                 Color[] colors, uint[] options, float[] scaling, float[] offset)
+        {
+          uint count = 0;
+          for (ushort index = 0; index < this.m_traceCollection.Count(); index++)
+          {
+              Trace trace = this.m_traceCollection.GetTraceInfo(index);
+              TraceData_ArrayData arrayData = trace.data as TraceData_ArrayData;
+              bool rightType = (specToShow == DisplayMode.SHOW_INTERFEROGRAM) ? trace.data.IsInterferogram() : trace.data.IsSpectrum();
+              if (trace.fShow && null != arrayData && rightType && !arrayData.IsEmpty())
+              {
+                  ISpectrum spectrum = arrayData.GetDisplayedSpectrum();
+                  yData[count] = arrayData.GetSpectralData();
+                  if (ValueFormat.VALUE_FORMAT_ARRAY == spectrum.xValueFormat)
+                  {
+                      xData[count] = arrayData.GetXArray();
+                  }
+                  else
+                  {
+                      this.m_xValueLimits[2 * count] = (float)spectrum.XMin;
+                      this.m_xValueLimits[2 * count + 1] = (float)spectrum.XMax;
+                      xData[count] = this.m_xValueLimits + 2 * count;
+                  }
+                  options[count] = (uint)spectrum.xValueFormat;
+                  len[count] = spectrum.Length;
+                  paxis[count] = (short)trace.axis;
+                  colors[count] = trace.drawColor;
+                  scaling[count] = (float)arrayData.ScaleFactor;
+                  offset[count] = (float)arrayData.Offset;
+                  ++count;
+              }
+          }
+          return count;
+        }
+
+        /// <summary>
         /// Fills the three arrays in parallel with the shown, non-empty functional curves and
         /// returns how many were written. The caller must size each array to at least the trace
         /// count.

@@ -107,6 +107,9 @@ namespace FTSCommon
         {
             // do not call MemberwiseCopy to perform a deep copy explicity
             TraceData_FunctionalData clone = new TraceData_FunctionalData(m_data);
+            clone.Name = Name;
+            clone.Comment = Comment;
+            clone.SetFileName(GetFileName());
             // The copy constructor copies only m_data, so the displayed version has to be cloned
             // on its own.
             IFunction displayed = m_displayedData;

@@ -44,6 +44,14 @@ namespace FTSCommon
             basicSettings = new BasicDataCollectionSettings();
             spectrumDisplay = new SpectrumDisplaySettings();
             interferogramDisplay = new InterferogramDisplaySettings();
+            // Both display modes start with units, which Serialize needs: the spectrum ones as
+            // above, the interferogram ones on the OPD axis (cm) in counts.
+            spectrumDisplay.m_xAxisUnit = new Unit_X_nm_air();
+            spectrumDisplay.m_yAxisUnit = new Unit_Y_Counts();
+            spectrumDisplay.m_y2AxisUnit = new Unit_Y_Counts();
+            interferogramDisplay.m_xAxisUnit = Unit.Create(1);
+            interferogramDisplay.m_yAxisUnit = new Unit_Y_Counts();
+            interferogramDisplay.m_y2AxisUnit = new Unit_Y_Counts();
             trace = new TraceSettings();
             pluginsSettings = new PluginsSettings();
             graph = new GraphSettings();

@@ -85,13 +85,16 @@ namespace FTSTimeSeries
             return this.get_Value(idx);
         }
 
-        [IndexerName("TimeOffset")]
         public virtual float this[uint index]
         {
             get
             {
                 return m_parent[index];
             }
+        }
+        public virtual float get_TimeOffset(uint index)
+        {
+            return this[index];
         }
 
         public virtual uint Length { get { return m_dataLength; } }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using FTSCommon;
-using StatFunctions;
 
 namespace FTSTimeSeries
 {
@@ -291,6 +290,12 @@ namespace FTSTimeSeries
 
         string _lengthParameterName;
         uint _maxParamNum;
+
+        public ParameterArrayIdentifyer_XAxisRange(string category, string d, string pName, Type t, uint u, string lengthParameter)
+            : base(category, d, pName, t, u)
+        {
+            _lengthParameterName = lengthParameter;
+        }
         public virtual string lengthParameterName
         {
             get { return _lengthParameterName; }
@@ -306,6 +311,12 @@ namespace FTSTimeSeries
         }
         string _lengthParameterName;
         uint _maxParamNum;
+
+        public ParameterArrayIdentifyer_ISpectrumDevice(string category, string d, string pName, Type t, uint u, string lengthParameter)
+            : base(category, d, pName, t, u)
+        {
+            _lengthParameterName = lengthParameter;
+        }
         public virtual string lengthParameterName
         {
             get { return _lengthParameterName; }
@@ -469,6 +480,33 @@ namespace FTSTimeSeries
         }
 
         public virtual TimeSpan GetMeasurementDuration() { return m_measurementDuration; }
+
+        /// <summary>
+        /// True for the first time stamp and for every later one at least UpdateInterval_ms after
+        /// the last accepted one; accepted stamps extend the measurement duration. Once the
+        /// duration passes a set DurationLimit_minutes, TimeOutException is thrown.
+        /// </summary>
+        public bool ShouldUpdateNow(DateTime timeStamp)
+        {
+            if (null == m_firstUpdateTimeStamp)
+            {
+                m_firstUpdateTimeStamp = timeStamp;
+                m_lastUpdateTimeStamp = timeStamp;
+                m_measurementDuration = TimeSpan.Zero;
+                return true;
+            }
+            if ((timeStamp - (DateTime)m_lastUpdateTimeStamp).TotalMilliseconds < UpdateInterval_ms)
+            {
+                return false;
+            }
+            m_lastUpdateTimeStamp = timeStamp;
+            m_measurementDuration = timeStamp - (DateTime)m_firstUpdateTimeStamp;
+            if (DurationLimit_minutes > 0 && m_measurementDuration.TotalMinutes > DurationLimit_minutes)
+            {
+                throw new TimeOutException();
+            }
+            return true;
+        }
     }
 
     public class LongTermParameterManager
@@ -545,6 +583,15 @@ namespace FTSTimeSeries
     {
         private FTSCommon.AnalysisResult m_analysisResult;
         private Type m_analysisResultType;
+
+        public ParameterMonitor_AnalysisResult(FTSCommon.AnalysisResult analysisResult, bool includeDebugParameters)
+        {
+            m_analysisResult = analysisResult;
+            m_analysisResultType = analysisResult.GetType();
+            m_includeDebugParameters = includeDebugParameters;
+            m_timingManager = new LongTermTest_TimingManager();
+            SetupPossibleParameters(m_analysisResultType);
+        }
 
         #region Object Overrides
         public override string ToString()

@@ -43,6 +43,12 @@ namespace FTSTimeSeries
             get { return m_hasReachedDurationLimit; }
         }
 
+        public LongTermTest()
+        {
+            m_timingManager = new LongTermTest_TimingManager();
+            m_monitorGroups = new LinkedList<ParameterMonitorGroup>();
+        }
+
         private LongTermTest_TimingManager m_timingManager;
 
         private LinkedList<ParameterMonitorGroup> m_monitorGroups;

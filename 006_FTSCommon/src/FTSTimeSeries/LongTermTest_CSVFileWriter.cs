@@ -153,7 +153,7 @@ namespace FTSTimeSeries
                             uint maxDim = ts.GetMaximumDimension();
                             if (1 == maxDim)
                             {
-                                m_writer.Write(m_columnSeparator + identifyer + "[" + Unit.Create(identifyer.unit) + "]");
+                                m_writer.Write(m_columnSeparator + identifyer + "[" + Unit.Create((int)identifyer.unit) + "]");
                             }
                             else
                             {
@@ -163,7 +163,7 @@ namespace FTSTimeSeries
 
                                     // Parameters with several dimensions get one column each,
                                     // suffixed (0), (1), and so on.
-                                    m_writer.Write(m_columnSeparator + identifyer + "(" + _idx2 + ")[" + Unit.Create(identifyer.unit) + "]");
+                                    m_writer.Write(m_columnSeparator + identifyer + "(" + _idx2 + ")[" + Unit.Create((int)identifyer.unit) + "]");
                                 }
                             }
                         }

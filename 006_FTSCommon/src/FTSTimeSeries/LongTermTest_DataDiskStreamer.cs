@@ -52,7 +52,7 @@ namespace FTSTimeSeries
             for (int i = 0; i < identi.Length; ++i)
             {
                 ParameterIdentifyer ident = identi[i];
-                m_writer.Write(m_columnSeparator + ident + "[" + Unit.Create(ident.unit) + "]");
+                m_writer.Write(m_columnSeparator + ident + "[" + Unit.Create((int)ident.unit) + "]");
             }
 
             m_writer.Write("\n");

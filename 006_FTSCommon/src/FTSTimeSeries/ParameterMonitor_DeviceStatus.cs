@@ -15,6 +15,15 @@ namespace FTSTimeSeries
 		private ISpectrumDevice m_device;
 		private Type m_deviceType;
 
+		public ParameterMonitor_DeviceStatus(ISpectrumDevice device, bool includeDebugParameters)
+		{
+			m_device = device;
+			m_deviceType = device.GetType();
+			m_includeDebugParameters = includeDebugParameters;
+			m_timingManager = new LongTermTest_TimingManager();
+			SetupPossibleParameters(m_deviceType);
+		}
+
         // ------------------------------------------------------------------- //
         public override string ToString()
         {
@@ -89,7 +98,7 @@ namespace FTSTimeSeries
 				ParameterIdentifyer parameterIdentifyer = m_monitoredParameters[i];
 				ITimeSeries timeSeries = new TimeSeries(parameterIdentifyer.type, m_data);
 
-				timeSeries.Unit = Unit.Create(parameterIdentifyer.unit);
+				timeSeries.Unit = Unit.Create((int)parameterIdentifyer.unit);
 				timeSeries.Name = parameterIdentifyer.description + " of active device ";
 				
 				m_data.AddTimeSeries(timeSeries);

@@ -28,12 +28,10 @@ namespace FTSTimeSeries {
         /// </summary>
         /// <param name="A_0">要求する配列のインデックス</param>
         /// <returns>指定されたインデックスの値を返す</returns>
-        public override double this[uint A_0] {
-            get {
+        public override double get_Value(uint A_0) {
                 // No check against the number of stored values, so slots past the last append read
                 // as 0.
                 return m_data[A_0];
-            }
         }
 
         /// <summary>

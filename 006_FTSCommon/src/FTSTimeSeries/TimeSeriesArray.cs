@@ -40,10 +40,10 @@ namespace FTSTimeSeries {
         }
 
         //! 添え字が範囲外の場合は「無い値」を返す
-        public override double this[uint A_0, uint A_1] {
+        public override double get_Value(uint A_0, uint A_1) {
             // The second index picks the entry and the first picks the parameter within it; either
             // one out of range gives NaN.
-            get {
+            {
                 // 要素として0番目のアクセスしていないので、等号は含まない。
                 if (A_1 >= m_dataLength) {
                     return double.NaN;
@@ -62,12 +62,10 @@ namespace FTSTimeSeries {
         /// </summary>
         /// <param name="A_0"></param>
         /// <returns></returns>
-        public override double this[uint A_0] {
-            get {
+        public override double get_Value(uint A_0) {
                 // Reads parameter A_0 of the first entry, so this returns NaN when nothing is
                 // stored.
-                return this[A_0, 0];
-            }
+                return get_Value(A_0, 0);
         }
 
         /// <summary>

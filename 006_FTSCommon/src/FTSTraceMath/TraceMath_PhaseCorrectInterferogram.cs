@@ -38,6 +38,22 @@ namespace FTSTraceMath
 			}
 		}
 
+		/// <summary>
+		/// Corrects the phase of the output interferogram in place over the wavenumber band.
+		/// </summary>
+		protected override unsafe void DoMath()
+		{
+			spectrum_t* output = GetOutputTrace();
+			FTSCommon.FTSpectrum spectrum = GetOutputArray().GetFTSpectrum();
+			double samplingDistance_cm = (null == spectrum) ? 0.0 : spectrum.SamplingDistance_cm;
+			float offset = (null == spectrum) ? 0.0f : (float)spectrum.InterferogramOffset;
+			double* phaseCoefficients = stackalloc double[3];
+			double residual;
+			int shift;
+			if (0 != Module1.FTS_PhaseCorrectInterferogram_Array(output->I, output->length, samplingDistance_cm, m_minWavenr, m_maxWavenr, offset, phaseCoefficients, &residual, &shift, 1))
+				throw new CalculationFailureException("Failed to phase correct the given interferogram.");
+		}
+
 		protected override void CheckParameters()
 		{
 			// Only interferograms pass: functions and spectra are both rejected.

@@ -14,6 +14,25 @@ namespace FTSTraceMath
 		protected int m_param1;
 		protected int m_param2;
 
+		public TraceMath_SmoothTrace(int type, int param1, int param2)
+		{
+			m_type = type;
+			m_param1 = param1;
+			m_param2 = param2;
+		}
+
+		/// <summary>
+		/// Smooths the samples within the limits in place on the output trace.
+		/// </summary>
+		protected override unsafe void DoMath()
+		{
+			spectrum_t* output = GetOutputTrace();
+			uint from = 0, to = 0;
+			GetIndexRangeInTrace(GetOutputArray(), ref from, ref to);
+			if (0 != Module1.FTS_Smooth(output, m_type, m_param1, m_param2, from, to))
+				throw new CalculationFailureException("Failed to smooth the given trace.");
+		}
+
 		public int Type
 		{
 			set

@@ -55,6 +55,11 @@ namespace FTSTraceMath
      * */
     public partial class TraceMath_CutTrace : TraceMath_UnaryOperatorOnXAxisRegion
     {
+        public TraceMath_CutTrace(double lowLimit, double upperLimit, Unit limitUnit)
+        {
+            SetXAxisRegion(lowLimit, upperLimit, limitUnit);
+        }
+
         protected override void CheckParameters()
         {
             if (m_term1 == null)

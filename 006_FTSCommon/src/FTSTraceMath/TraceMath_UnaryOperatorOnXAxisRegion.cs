@@ -54,5 +54,20 @@ namespace FTSTraceMath
                 FTSCommon.MinMax.Order<double>(ref lowerLimit, ref upperLimit);
             }
         } /* end of GetLimitsInUnitOfTrace() */
+
+        /// <summary>
+        /// The sample indices of the output spectrum that lie within the limits.
+        /// </summary>
+        protected unsafe void GetIndexRangeInTrace(TraceData_ArrayData trace, ref uint fromIndex, ref uint toIndex)
+        {
+            double lower = 0.0;
+            double upper = 0.0;
+            this.GetLimitsInUnitOfTrace(trace.GetXAxisUnit(), new AtmosphericEnvironment(trace.GetSpectrum()), ref lower, ref upper);
+            double from = trace.GetSpectrum().GetIndexAtX(lower);
+            double to = trace.GetSpectrum().GetIndexAtX(upper);
+            FTSCommon.MinMax.Order<double>(ref from, ref to);
+            fromIndex = (uint)System.Math.Ceiling(from);
+            toIndex = (uint)System.Math.Floor(to);
+        }
     }
 }

@@ -8,6 +8,23 @@ namespace FTSTraceMath
 	/// </remarks>
 	public class TraceMath_ZeroOutTrace : TraceMath_UnaryOperatorOnXAxisRegion
 	{
+		public TraceMath_ZeroOutTrace(double lowLimit, double upperLimit, FTSCommon.Unit limitUnit)
+		{
+			SetXAxisRegion(lowLimit, upperLimit, limitUnit);
+		}
+
+		/// <summary>
+		/// The samples within the limits are set to zero in place on the output trace.
+		/// </summary>
+		protected override unsafe void DoMath()
+		{
+			spectrum_t* output = GetOutputTrace();
+			uint from = 0, to = 0;
+			GetIndexRangeInTrace(GetOutputArray(), ref from, ref to);
+			if (0 != Module1.FTS_ZeroOutSpectrum(output, from, to))
+				throw new CalculationFailureException("Failed to zero out the given trace.");
+		}
+
 		protected override void CheckParameters()
 		{
 			if (m_term1.IsFunction())

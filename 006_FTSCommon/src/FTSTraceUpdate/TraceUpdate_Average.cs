@@ -31,7 +31,7 @@ namespace FTSTraceUpdate
         /// <summary>
         /// Contains the serial number that this trace is attached to
         /// </summary>
-        public string Serial;
+        public string Serial = String.Empty;
 
         /// <summary>
         /// Returns a string that represents the current object.

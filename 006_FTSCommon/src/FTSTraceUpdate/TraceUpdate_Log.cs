@@ -28,6 +28,16 @@ namespace FTSTraceUpdate
         public double Base;
 
         /// <summary>
+        /// The operator made by the factory, given this option's base.
+        /// </summary>
+        public override TraceMath GenerateOperator(TraceCollection traces, ISpectrum updatedSpectrum, Update_Argument output)
+        {
+            TraceMath newOperator = base.GenerateOperator(traces, updatedSpectrum, output);
+            ((TraceMath_LogX)newOperator).Base = Base;
+            return newOperator;
+        }
+
+        /// <summary>
         /// Returns a string that represents the current object.
         /// </summary>
         /// <returns>
