@@ -26,8 +26,10 @@ namespace LinePlot {
       // Yes, this is a copy operation
       SetupYAxisData(pdata, len);
       if(null != xData) {
-	m_xData = (float *)System.Runtime.InteropServices.Marshal.AllocHGlobal((int)len * 4);
-	System.Buffer.MemoryCopy((void*)xData, (void*)m_xData, (long)len * 4, (long)len * 4);
+	// With option 1 the x values are only the two limits [xMin, xMax].
+	uint xLen = 1 == option ? 2 : len;
+	m_xData = (float *)System.Runtime.InteropServices.Marshal.AllocHGlobal((int)xLen * 4);
+	System.Buffer.MemoryCopy((void*)xData, (void*)m_xData, (long)xLen * 4, (long)xLen * 4);
       }
       SetupXAxisData(m_xData, len, option);
     }

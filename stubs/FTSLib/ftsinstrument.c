@@ -34,8 +34,8 @@ typedef struct instrument {
     virtual_source_parameter_t src[64];
     acquisition_option_t opt;
     autostore_option_t store[2]; /* [0] spectra, [1] interferograms */
-    int apod, zeroFill, phaseCorr, resolution, sensitivity, autoGain, singleGain, cycleCounting, coherence;
-    uint32_t interval, stored;
+    int cycleCounting, coherence;
+    uint32_t stored;
     spectrum_t igram, spec;
     int hasIgram, hasSpec, saturated, mono;
     double p2p, p2pPos, wm[2], cl[2];   /* wavelength meter (1/m) and coherence length (cm): value, error */
@@ -106,8 +106,7 @@ static void default_options(instrument *in)
     memset(&in->opt, 0, sizeof in->opt);
     in->opt.readTemperature = in->opt.readPressure = in->opt.readRelativeHumidity = 1;
     in->opt.temperature = 20, in->opt.pressure = 1013.25, in->opt.relativeHumidity = 0;
-    in->apod = 6, in->zeroFill = 1, in->phaseCorr = 0, in->resolution = 0, in->sensitivity = 1;
-    in->autoGain = 1, in->singleGain = 0, in->interval = 0;
+    in->opt.apodisationType = 6, in->opt.zeroFillFactor = 1, in->opt.sensitivityMode = 1, in->opt.autoGain = 1, in->opt.averageNum = 1;
 }
 
 static void default_autostore(instrument *in)
@@ -163,9 +162,9 @@ static double gauss(unsigned *seed)
 static int measure(int i, spectrum_t *ig, spectrum_t *sp, instrument *cfg)
 {
     static const double sensFactor[4] = { 2, 1, 4, 8 };
-    uint32_t n = cfg->resolution ? 131072 : 32768, k, j, i0 = 0, i1;
+    uint32_t n = cfg->opt.resolutionMode ? 131072 : 32768, k, j, i0 = 0, i1;
     double dx = REF_NM * 1e-7 / 4, snyq = 1 / (2 * dx), dc = 0, g, full = (1 << ADC_BITS) - 1, lo, hi, scale;
-    double noise = 2 / sqrt(sensFactor[cfg->sensitivity & 3]);
+    double noise = 2 / sqrt(sensFactor[cfg->opt.sensitivityMode & 3]);
     const double *range = g_range_nm[cfg->model % 256 ? cfg->model : cfg->model / 256];
     spectrum_t view;
     float *y;
@@ -184,8 +183,8 @@ static int measure(int i, spectrum_t *ig, spectrum_t *sp, instrument *cfg)
             if (fabs(x) < xmax) y[j] += (float)(a * cos(2 * M_PI * s0 * x) * exp(-pow(M_PI * ds * x, 2) / (4 * M_LN2)));
         }
     }
-    g = g_gains[cfg->singleGain]; /* auto gain: the highest that keeps the ZPD (2 dc) below full scale */
-    if (cfg->autoGain) for (g = 1, k = 0; k < 5; k++) if (2 * dc * g_gains[k] + DARK + 8 * noise < full) g = g_gains[k];
+    g = g_gains[cfg->opt.singleGain]; /* auto gain: the highest that keeps the ZPD (2 dc) below full scale */
+    if (cfg->opt.autoGain) for (g = 1, k = 0; k < 5; k++) if (2 * dc * g_gains[k] + DARK + 8 * noise < full) g = g_gains[k];
     for (j = 0; j < n; j++) {
         double v = (y[j] + dc) * g + DARK + noise * gauss(&cfg->seed);
         if (v < 0 || v > full) cfg->saturated = 1, v = v < 0 ? 0 : full;
@@ -197,7 +196,7 @@ static int measure(int i, spectrum_t *ig, spectrum_t *sp, instrument *cfg)
     lo = 1e7 / range[1], hi = 1e7 / range[0];
     if (cfg->opt.maxWavenumber > cfg->opt.minWavenumber && cfg->opt.minWavenumber > 0) lo = cfg->opt.minWavenumber, hi = cfg->opt.maxWavenumber;
     ig->xMinWavenr = lo, ig->xMaxWavenr = hi;
-    ig->apodisation = cfg->apod, ig->zeroFillFactor = cfg->zeroFill, ig->resolutionMode = cfg->resolution, ig->sensitivityMode = cfg->sensitivity;
+    ig->apodisation = cfg->opt.apodisationType, ig->zeroFillFactor = cfg->opt.zeroFillFactor, ig->resolutionMode = cfg->opt.resolutionMode, ig->sensitivityMode = cfg->opt.sensitivityMode;
     ig->smoothType = cfg->opt.spectrumSmoothType, ig->smoothParam[0] = cfg->opt.spectrumSmoothParameter0, ig->smoothParam[1] = cfg->opt.spectrumSmoothParameter1;
     ig->temperature = (float)(cfg->opt.readTemperature ? 23.5 : cfg->opt.temperature);
     ig->pressure = (float)(cfg->opt.readPressure ? 1013.25 : cfg->opt.pressure);
@@ -273,7 +272,7 @@ static void *acquire(void *arg)
         cfg.saturated = 0;
         pthread_mutex_unlock(&g_lock);
         st = measure(jb.index, &ig, &sp, &cfg);
-        scan_s = 0.1 * (cfg.resolution ? 4 : 1) * sensFactor[cfg.sensitivity & 3];
+        scan_s = 0.1 * (cfg.opt.resolutionMode ? 4 : 1) * sensFactor[cfg.opt.sensitivityMode & 3];
         clock_gettime(CLOCK_MONOTONIC, &t1);
         used = (t1.tv_sec - t0.tv_sec) + (t1.tv_nsec - t0.tv_nsec) * 1e-9;
         if (used < scan_s) usleep((useconds_t)((scan_s - used) * 1e6));
@@ -295,7 +294,7 @@ static void *acquire(void *arg)
         if (cb) cb((uint16_t)jb.index, 1, st);
         if (cb && !st) cb((uint16_t)jb.index, 2, 0);
         if (!jb.continuous) break;
-        usleep(in->interval * 1000);
+        usleep(in->opt.acquisitionInterval_ms * 1000);
         pthread_mutex_lock(&g_lock);
         st = in->gen != jb.gen;
         pthread_mutex_unlock(&g_lock);
@@ -457,23 +456,23 @@ void FTS_SetAutoStoreOptions_Default(uint16_t i)
       if (!e) pthread_mutex_lock(&g_lock), field = v, pthread_mutex_unlock(&g_lock); \
       fts_log("FTS_SetAcquisitionOption_" #name "(%u, %u) = %d", i, (unsigned)v, e); return e; }
 
-GET_OPTION(AverageSpectrum, int, 1)
-GET_OPTION(RollingAverage, uint8_t, 0)
-GET_OPTION(AirMeasureOption, int, 0)
-GET_OPTION(AcquisitionInterval, int, in->interval)
-GET_OPTION(ResolutionMode, int, in->resolution)
-GET_OPTION(SensitivityMode, int, in->sensitivity)
-GET_OPTION(AutoGain, uint8_t, in->autoGain)
-GET_OPTION(SingleGain, int, in->singleGain)
-GET_OPTION(PhaseCorrectionType, int, in->phaseCorr)
-GET_OPTION(ZeroFillFactor, int, in->zeroFill)
-GET_OPTION(ApodisationType, int, in->apod)
-SET_OPTION(AcquisitionInterval, uint32_t, in->interval, 3600000)
-SET_OPTION(AutoGain, uint8_t, in->autoGain, 1)
-SET_OPTION(SingleGain, uint16_t, in->singleGain, 4)
-SET_OPTION(PhaseCorrectionType, uint8_t, in->phaseCorr, 2)
-SET_OPTION(ZeroFillFactor, uint8_t, in->zeroFill, 4)
-SET_OPTION(ApodisationType, uint8_t, in->apod, 10)
+GET_OPTION(AverageSpectrum, int, in->opt.averageNum)
+GET_OPTION(RollingAverage, uint8_t, in->opt.rollingAverage)
+GET_OPTION(AirMeasureOption, int, in->opt.airMeasureOption)
+GET_OPTION(AcquisitionInterval, int, in->opt.acquisitionInterval_ms)
+GET_OPTION(ResolutionMode, int, in->opt.resolutionMode)
+GET_OPTION(SensitivityMode, int, in->opt.sensitivityMode)
+GET_OPTION(AutoGain, uint8_t, in->opt.autoGain)
+GET_OPTION(SingleGain, int, in->opt.singleGain)
+GET_OPTION(PhaseCorrectionType, int, in->opt.phaseCorrectionType)
+GET_OPTION(ZeroFillFactor, int, in->opt.zeroFillFactor)
+GET_OPTION(ApodisationType, int, in->opt.apodisationType)
+SET_OPTION(AcquisitionInterval, uint32_t, in->opt.acquisitionInterval_ms, 3600000)
+SET_OPTION(AutoGain, uint8_t, in->opt.autoGain, 1)
+SET_OPTION(SingleGain, uint16_t, in->opt.singleGain, 4)
+SET_OPTION(PhaseCorrectionType, uint8_t, in->opt.phaseCorrectionType, 2)
+SET_OPTION(ZeroFillFactor, uint8_t, in->opt.zeroFillFactor, 4)
+SET_OPTION(ApodisationType, uint8_t, in->opt.apodisationType, 10)
 SET_OPTION(CycleCounting, uint8_t, in->cycleCounting, 1)
 SET_OPTION(CoherenceAnalysis, uint8_t, in->coherence, 1)
 
@@ -482,7 +481,7 @@ static int set_mode(uint16_t i, uint16_t mode, fts_callback cb, int sensitivity)
 {
     instrument *in = inst(i);
     int e = !in || mode > (sensitivity ? 3 : 1) ? FTSLIB_INVALID_ARGUMENT : FTSLIB_RESULT_OK;
-    if (!e) pthread_mutex_lock(&g_lock), *(sensitivity ? &in->sensitivity : &in->resolution) = mode, pthread_mutex_unlock(&g_lock);
+    if (!e) pthread_mutex_lock(&g_lock), *(sensitivity ? &in->opt.sensitivityMode : &in->opt.resolutionMode) = mode, pthread_mutex_unlock(&g_lock);
     fts_log("FTS_SetAcquisitionOption_%sMode(%u, %u) = %d", sensitivity ? "Sensitivity" : "Resolution", i, mode, e);
     if (!e && cb) cb(i, 0, 0);
     return e;

@@ -41,6 +41,11 @@ typedef struct acquisition_option_t {
     double minWavenumber, maxWavenumber;
     uint8_t readTemperature, readPressure, readRelativeHumidity;
     double temperature, pressure, relativeHumidity;
+    uint16_t interferogramSmoothParameter2, interferogramSmoothParameter3, spectrumSmoothParameter2, spectrumSmoothParameter3;
+    uint16_t apodisationType, resolutionMode, sensitivityMode, zeroFillFactor, phaseCorrectionType;
+    int32_t averageNum;
+    uint8_t rollingAverage, autoGain, singleGain;
+    uint32_t acquisitionInterval_ms, airMeasureOption;
 } acquisition_option_t;
 typedef struct autostore_option_t {
     uint8_t enabled;

@@ -579,7 +579,7 @@ static int by_val(const void *a, const void *b) { return cmp_up(&((const extreme
 
 /* Local extrema (sg = +1 peaks, -1 valleys) in [lo, hi] beyond the threshold that stand at least minDb above (below)
  * the higher (lower) of the two neighbouring bases; position refined by a parabola, width at 3 dB. sort: 1 by
- * position, 2 by value, ascending. Returns the count. */
+ * position, 2 by value, ascending. Returns the count. The exported entries take the y unit 4th and the x format 10th. */
 static int extremes(const float *x, const float *y, uint32_t n, int opt, uint32_t lo, uint32_t hi, uint32_t sort,
                     float thr, float minDb, uint32_t yunit, int sg, extreme_t *out, uint32_t cap)
 {
@@ -614,13 +614,13 @@ static int extremes(const float *x, const float *y, uint32_t n, int opt, uint32_
     return (int)m;
 }
 
-int FTS_FindPeaks_ext(float *x, float *y, uint32_t n, int opt, uint32_t lo, uint32_t hi, uint32_t sort, float thr,
-                      float minDb, uint32_t yunit, peak_t *out, uint32_t cap)
+int FTS_FindPeaks_ext(float *x, float *y, uint32_t n, int yunit, uint32_t lo, uint32_t hi, uint32_t sort, float thr,
+                      float minDb, uint32_t opt, peak_t *out, uint32_t cap)
 {
     return extremes(x, y, n, opt, lo, hi, sort, thr, minDb, yunit, 1, (extreme_t *)out, cap);
 }
-int FTS_FindValleys_ext(float *x, float *y, uint32_t n, int opt, uint32_t lo, uint32_t hi, uint32_t sort, float thr,
-                        float minDb, uint32_t yunit, valley_t *out, uint32_t cap)
+int FTS_FindValleys_ext(float *x, float *y, uint32_t n, int yunit, uint32_t lo, uint32_t hi, uint32_t sort, float thr,
+                        float minDb, uint32_t opt, valley_t *out, uint32_t cap)
 {
     return extremes(x, y, n, opt, lo, hi, sort, thr, minDb, yunit, -1, (extreme_t *)out, cap);
 }

@@ -71,12 +71,14 @@ namespace FTSCommon
         }
 
         /// <summary>
-        /// Registers the device's current interferogram, creating an empty one on first use, before
-        /// it raises NewInterferogramArrived. Handlers therefore already see the new trace in the
+        /// Fetches the device's last interferogram (OSA devices) into the device's interferogram,
+        /// created on first use, and registers it before it raises NewInterferogramArrived. Handlers therefore already see the new trace in the
         /// collection. The returned value is the collection index cast to uint.
         /// </summary>
         public uint OnNewInterferogram(ISpectrumDevice device)
         {
+            OSADevice osa = device as OSADevice;
+            if (null != osa) osa.GetLastInterferogram(GetLastInterferogram(device));
             uint wlScanId = (uint)this.m_inteferogramTraces.RegisterNewData(GetLastInterferogram(device).GetSpectrum());
 
             if (null != NewInterferogramArrived)
@@ -92,12 +94,11 @@ namespace FTSCommon
         /// </summary>
         public uint OnNewSpectrum(ISpectrumDevice device)
         {
+            // Fetching the device's spectrum into its last spectrum also creates the device's
+            // counter on first use.
+            device.GetSpectrum(GetLastSpectrum(device));
             BackgroundCorrectLastSpectrum(device);
 
-            // The counter key exists because the device was seen before, either through
-            // GetLastSpectrum or through BackgroundCorrectLastSpectrum. An unseen serial throws
-            // KeyNotFoundException here, because the spectrum is only fetched later, at
-            // registration.
             m_collectedSpectrumNum[device.GetSerial()]++;
 
             Unit displayedXAxisUnit = m_settings.xAxisUnit;

@@ -31,6 +31,9 @@ namespace FTSCommon
             this.RightPt = new double[length];
             this.Number = 0;
             this.analyzedTrace = 0;
+            // No units until a search gives the results those of its data.
+            this.m_xAxisUnit = new Unit_No_Unit();
+            this.m_yAxisUnit = new Unit_No_Unit();
         }
 
         /// <summary>

@@ -7,6 +7,18 @@ namespace FTSCommon
     /// </summary>
     public partial class OSADevice
     {
+        /// <summary>
+        /// Sensitivity modes for SetSensitivityMode, from the fastest scan to the most sensitive
+        /// (the order of the acquisition settings' sensitivity selector).
+        /// </summary>
+        public enum SensitivityCommandType : ushort
+        {
+            MODE_LOW_RESOLUTION = Spectrum.OSA2_LOW_SENSITIVITY,
+            MODE_MID_RESOLUTION = Spectrum.OSA2_MEDIUM_LOW_SENSITIVITY,
+            MODE_HIGH_RESOLUTION = Spectrum.OSA2_MEDIUM_HIGH_SENSITIVITY,
+            MODE_HIGH_SENSITIVITY = Spectrum.OSA2_HIGH_SENSITIVITY,
+        }
+
         public OSADevice(DeviceInterface deviceInterface, ushort specIndex)
         {
             m_deviceInterface = deviceInterface;

@@ -89,6 +89,9 @@ namespace FTSCommon
       /// </summary>
       public virtual uint InitializeDevices()
       {
+         // The devices replaced are closed now, not later by their finalizers (which would close
+         // the index of a new device); FTS_InitializeSpectrometers then opens every instrument.
+         if (null != m_osaDevices) foreach (OSADevice old in m_osaDevices) old.Dispose();
          m_osaDevices = new List<OSADevice>();
           int numDevs = m_OSAInterface.InitializeSpectrometers();
           if (numDevs > 0 && numDevs < 8)
@@ -144,6 +147,7 @@ namespace FTSCommon
          {
              throw new InstrumentGenerationException(string.Format("Failed to create virtual instrument at position {0:D} of type {1:D}.", pos, model));
          }
+         m_osaDevices.Add(new OSADevice(m_OSAInterface, pos));
          return pos;
       }
 

@@ -112,9 +112,9 @@ namespace FTSCommon
 			if (null == this.m_analyzedData.GetSpectralData()) {
 				throw new ArgumentNullException("NULL data passed to ExtremePointAnalysis::DoSearch.");
 			}
-			// Only array or null x formats are accepted; the exception type does not describe this
-			// check well.
-			if (this.m_analyzedData.xValueFormat != ValueFormat.VALUE_FORMAT_ARRAY && this.m_analyzedData.xValueFormat != ValueFormat.VALUE_FORMAT_NULL) {
+			// Only an x array or a linear axis (xMin..xMax, as acquired spectra have) is accepted;
+			// the exception type does not describe this check well.
+			if (this.m_analyzedData.xValueFormat != ValueFormat.VALUE_FORMAT_ARRAY && this.m_analyzedData.xValueFormat != ValueFormat.VALUE_FORMAT_MIN_MAX) {
 				throw new ArgumentNullException("ExtremePointAnalysis not initialized with data before calling DoSearch");
 			}
             this.searchResult.SetXAxisUnit( Unit.Create((int)this.m_analyzedData.xAxisUnit));
