@@ -242,7 +242,7 @@ namespace Plugin_CCS
 
         public override void GetSpectrum(TraceData_Spectrum spectrum)
         {
-            m_pCCSSpectrum.xValueFormat = ValueFormat.VF_SIGNED_FLOAT_32_BIT;
+            m_pCCSSpectrum.xValueFormat = ValueFormat.VALUE_FORMAT_ARRAY;
             m_pCCSSpectrum.xAxisUnit = (uint)new Unit_X_nm_air().ToInt();
             m_pCCSSpectrum.InstrumentModel = GetDeviceModel();
             m_pCCSSpectrum.AverageNum = 1;
@@ -401,7 +401,7 @@ namespace Plugin_CCS
                     {
                         if (IsDeviceStatusOK(Module1.tlccs_startScan((uint)*m_InstrumentHandle), 558))
                         {
-                            m_DeviceStatus = DeviceStatus.DEVICE_OPERATIONAL;
+                            m_DeviceStatus = DeviceStatus.DeviceStatus_Triggered;
                             m_Status = Status.Is_SingleAcquisitionRunning;
                             // Wakes the polling thread only after the status is set, so the thread
                             // sees a running acquisition.
@@ -416,7 +416,7 @@ namespace Plugin_CCS
                     {
                         if (IsDeviceStatusOK(Module1.tlccs_startScanExtTrg((uint)*m_InstrumentHandle), 572))
                         {
-                            m_DeviceStatus = DeviceStatus.DEVICE_OPERATIONAL;
+                            m_DeviceStatus = DeviceStatus.DeviceStatus_Triggered;
                             m_Status = Status.Is_SingleAcquisitionRunning;
                             m_WaitForDoCheckDataIsAvailableHandle.Set();
                             m_ErrorMessage = "Single Acquisition Started.";
@@ -452,7 +452,7 @@ namespace Plugin_CCS
                     {
                         if (IsDeviceStatusOK(Module1.tlccs_startScanCont((uint)*m_InstrumentHandle), 603))
                         {
-                            m_DeviceStatus = DeviceStatus.DEVICE_OPERATIONAL;
+                            m_DeviceStatus = DeviceStatus.DeviceStatus_Triggered;
                             m_Status = Status.Is_ContinuousAcquisitionRunning;
                             m_WaitForDoCheckDataIsAvailableHandle.Set();
                             m_ErrorMessage = "Continuous Acquisition Started.";
@@ -465,7 +465,7 @@ namespace Plugin_CCS
                     {
                         if (IsDeviceStatusOK(Module1.tlccs_startScanContExtTrg((uint)*m_InstrumentHandle), 617))
                         {
-                            m_DeviceStatus = DeviceStatus.DEVICE_OPERATIONAL;
+                            m_DeviceStatus = DeviceStatus.DeviceStatus_Triggered;
                             m_Status = Status.Is_ContinuousAcquisitionRunning;
                             m_WaitForDoCheckDataIsAvailableHandle.Set();
                             m_ErrorMessage = "Continuous Acquisition Started.";
@@ -483,7 +483,7 @@ namespace Plugin_CCS
         /// </summary>
         public override int CancelAcquisition()
         {
-            m_DeviceStatus = DeviceStatus.DEVICE_READY;
+            m_DeviceStatus = DeviceStatus.DeviceStatus_Idle;
             m_Status = Status.Is_Stopped;
             m_WaitForDoCheckDataIsAvailableHandle.Reset();
             m_ErrorMessage = "Acquisition Stopped.";

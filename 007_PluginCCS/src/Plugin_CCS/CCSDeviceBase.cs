@@ -29,6 +29,14 @@ namespace Plugin_CCS
         };
 
         /// <summary>
+        /// device status of a CCS device while it scans (GetDeviceStatus)
+        /// </summary>
+        public enum CCS_STATUS
+        {
+            CCS_STATUS_SCANNING = DeviceStatus.DeviceStatus_Triggered
+        };
+
+        /// <summary>
         /// internal enum to keep track of the current CCSDevice status
         /// </summary>
         protected enum Status
@@ -273,10 +281,10 @@ namespace Plugin_CCS
             // Saturation lowers a healthy device only to a warning and never hides a device that
             // is not operational.
             if ((true == m_isSpectrumSaturated) &&
-                (DeviceHealthLevel.DEVICE_NOT_OPERATIONAL != m_DeviceHealthLevel))
+                (DeviceHealthLevel.Error != m_DeviceHealthLevel))
             {
                 // in case device isn't not operational but spectrum is saturated we'll return warning
-                return DeviceHealthLevel.DEVICE_WARNING;
+                return DeviceHealthLevel.Warning;
             }
             return m_DeviceHealthLevel;
         }
@@ -389,39 +397,39 @@ namespace Plugin_CCS
         /// indicates wether an acquisition is running
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        public abstract bool IsRunningAcquisition();
+        public abstract override bool IsRunningAcquisition();
 
         /// <summary>
         /// indicates wether a single acquisition is running
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        public abstract bool IsRunningSingleAcquisition();
+        public abstract override bool IsRunningSingleAcquisition();
 
         /// <summary>
         /// indicates wether a continuous acquisition is running
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        public abstract bool IsRunningContinuousAcquisition();
+        public abstract override bool IsRunningContinuousAcquisition();
 
         /// <summary>
         /// starts a single acquisition
         /// </summary>
-        public abstract int StartSingleAcquisition();
+        public abstract override int StartSingleAcquisition();
 
         /// <summary>
         /// starts a continuous acquisition
         /// </summary>
-        public abstract int StartContinuousAcquisition();
+        public abstract override int StartContinuousAcquisition();
 
         /// <summary>
         /// stops a running acquisition
         /// </summary>
-        public abstract int CancelAcquisition();
+        public abstract override int CancelAcquisition();
 
         /// <summary>
         /// progress of the current acquisition in percent
         /// </summary>
-        public abstract double GetAcquisitionProgress();
+        public abstract override double GetAcquisitionProgress();
 
         /// <summary>
         /// releases the device

@@ -162,6 +162,60 @@ namespace Plugin_CCS
             }
         }
 
+        /// <summary>
+        /// Opens the VISA resource manager once, searches the CCS resources and adds a CCSDevice
+        /// for every resource not already in the list that opens. Returns the number of connected
+        /// devices.
+        /// </summary>
+        public virtual unsafe uint InitializeDevices()
+        {
+            if (null == this.m_pViResourceManager)
+            {
+                uint* resourceManager = (uint*)Module1.@new(sizeof(uint));
+                if (!this.IsDeviceStatusOK(Module1.viOpenDefaultRM(resourceManager), 1))
+                {
+                    Module1.delete(resourceManager);
+                    return this.GetDeviceNum();
+                }
+                this.m_pViResourceManager = resourceManager;
+            }
+            sbyte* pattern = (sbyte*)Marshal.StringToHGlobalAnsi(CCS_FIND_PATTERN);
+            sbyte* resource = stackalloc sbyte[VI_FIND_BUFLEN];
+            uint findList = 0;
+            uint count = 0;
+            // No CCS resource is a VISA error (resource not found) and leaves the list as it is.
+            if (this.IsDeviceStatusOK(Module1.viFindRsrc(*this.m_pViResourceManager, pattern, &findList, &count, resource), 2))
+            {
+                for (uint i = 0; i < count; i++)
+                {
+                    if (i > 0 && !this.IsDeviceStatusOK(Module1.viFindNext(findList, resource), 3))
+                    {
+                        break;
+                    }
+                    bool known = false;
+                    foreach (CCSDeviceBase device in this.m_ConnectedCcsDevices)
+                    {
+                        known |= device.IsSameCCSDevice(resource);
+                    }
+                    if (!known)
+                    {
+                        CCSDevice ccsDevice = new CCSDevice(resource);
+                        if (ccsDevice.init())
+                        {
+                            this.m_ConnectedCcsDevices.Add(ccsDevice);
+                        }
+                        else
+                        {
+                            ccsDevice.Dispose();
+                        }
+                    }
+                }
+                Module1.viClose(findList);
+            }
+            Marshal.FreeHGlobal((IntPtr)pattern);
+            return this.GetDeviceNum();
+        }
+
         public virtual uint GetDeviceNum()
         {
             List<CCSDeviceBase> connectedCcsDevices = this.m_ConnectedCcsDevices;
@@ -331,5 +385,10 @@ namespace Plugin_CCS
         private unsafe uint* m_pViResourceManager;
 
         private const string UNKNOWN_DEVICE_MODEL = "Unknown";
+
+        // VISA search expression of the CCS spectrometers (USB vendor 0x1313, any CCS product id)
+        private const string CCS_FIND_PATTERN = "USB?*::0x1313::0x80??::?*::RAW";
+
+        private const int VI_FIND_BUFLEN = 256;
     }
 }

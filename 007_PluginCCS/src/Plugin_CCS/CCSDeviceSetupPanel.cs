@@ -172,7 +172,7 @@ namespace Plugin_CCS
 			TriggerMode_ComboBox.SelectedIndexChanged -= this.m_TriggerMode_Handler;
 			// Trigger mode can only be changed while no acquisition is running and the device is
 			// not scanning. The selection is still shown while the box is disabled.
-			if (((FTSCommon.IAcquisitionDevice)m_CCSDevice).IsRunningAcquisition() == false && m_CCSDevice.GetDeviceStatus() != CCSDeviceBase.CCS_STATUS.CCS_STATUS_SCANNING)
+			if (((FTSCommon.IAcquisitionDevice)m_CCSDevice).IsRunningAcquisition() == false && (int)m_CCSDevice.GetDeviceStatus() != (int)CCSDeviceBase.CCS_STATUS.CCS_STATUS_SCANNING)
 			{
 				TriggerMode_ComboBox.Enabled = true;
 			}

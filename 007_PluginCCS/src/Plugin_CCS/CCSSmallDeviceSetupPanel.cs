@@ -365,6 +365,14 @@ namespace Plugin_CCS
         }
 
         /// <summary>
+        /// index of a trigger mode menu item (its Tag)
+        /// </summary>
+        private uint GetSelectedIndexForToolStripDropDownItem(object sender)
+        {
+            return (uint)((ToolStripMenuItem)sender).Tag;
+        }
+
+        /// <summary>
         /// User changed trigger mode via GUI
         /// </summary>
         /// <param name="sender"></param>
@@ -385,9 +393,9 @@ namespace Plugin_CCS
         private void Update_TriggerMode(uint selectedIndex)
         {
             // The trigger mode can be changed only when no acquisition is running and the device
-            // status is not EDS_BUSY; otherwise the drop-down is disabled.
+            // status is not scanning; otherwise the drop-down is disabled.
             if (false == ((FTSCommon.IAcquisitionDevice)m_CCSDevice).IsRunningAcquisition()
-                && (int)FTSCommon.FTS_EXTERNAL_DEVICE_STATUS.EDS_BUSY != (int)m_CCSDevice.GetDeviceStatus())
+                && (int)CCSDeviceBase.CCS_STATUS.CCS_STATUS_SCANNING != (int)m_CCSDevice.GetDeviceStatus())
             {
                 // Not running...
                 this.combo_TriggerMode.Enabled = true;

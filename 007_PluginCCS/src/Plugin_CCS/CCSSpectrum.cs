@@ -24,6 +24,14 @@ namespace Plugin_CCS
         {
         }
         
+        #region Header values
+        // FTSCommon's Spectrum (spectrum_t) has no field for these yet; until it has, they stay
+        // with this object and are not copied by SetData. Remove them once Spectrum holds them.
+        public string InstrumentModel { get; set; }
+        public string InstrumentOperator { get; set; }
+        public bool IsSaturated { get; set; }
+        #endregion
+
         #region Destructor
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -87,8 +95,8 @@ namespace Plugin_CCS
         {
             // The constructor flags are taken from the value formats so the copy gets the same
             // arrays as the source.
-            byte xAxisIsCCSChannels = (byte)((this.xValueFormat == ValueFormat.ChannelNumber) ? 1 : 0);
-            byte addWavelengthDoubleArray = (byte)((this.phiValueFormat == ValueFormat.ChannelNumber) ? 1 : 0);
+            byte xAxisIsCCSChannels = (byte)((this.xValueFormat == ValueFormat.VALUE_FORMAT_ARRAY) ? 1 : 0);
+            byte addWavelengthDoubleArray = (byte)((this.phiValueFormat == ValueFormat.VALUE_FORMAT_ARRAY) ? 1 : 0);
 
             CCSSpectrum result = new CCSSpectrum(this.Length, xAxisIsCCSChannels != 0, addWavelengthDoubleArray != 0);
             base.CopySpectrumTo(result);

@@ -29,7 +29,8 @@ namespace Plugin_CCS
             this.m_pWavelengthData = new double[3648];
             this.m_pCCSSpectrum = new CCSSpectrum(3648U, true, false);
             this.m_pUserAmplitudeCorrectionData = new double[3648];
-            this.m_DeviceStatus = DeviceStatus.Idle;
+            this.m_DeviceStatus = DeviceStatus.DeviceStatus_Idle;
+            this.m_DeviceHealthLevel = DeviceHealthLevel.Good;
             this.m_Status = CCSDeviceBase.Status.Is_Stopped;
             this.m_IntegrationTime_ms_Max = 60000.0;
             this.m_IntegrationTime_ms_Min = 0.01;
@@ -61,7 +62,7 @@ namespace Plugin_CCS
         /// </summary>
         public override void GetSpectrum(TraceData_Spectrum spectrum)
         {
-            this.m_pCCSSpectrum.xValueFormat = ValueFormat.Float;
+            this.m_pCCSSpectrum.xValueFormat = ValueFormat.VALUE_FORMAT_ARRAY;
             this.m_pCCSSpectrum.Length = (uint)this.m_pAmplitudeData.Length;
             this.m_pCCSSpectrum.xAxisUnit = (uint)this.m_XAxisUnit.ToInt();
             this.m_pCCSSpectrum.InstrumentModel = this.GetDeviceModel();
@@ -188,7 +189,7 @@ namespace Plugin_CCS
         {
             get
             {
-                return this.m_IntegrationTime_s * this.m_From_s_to_ms;
+                return this.m_IntegrationTime_s * m_From_s_to_ms;
             }
             set
             {
@@ -197,7 +198,7 @@ namespace Plugin_CCS
                 bool flag = num > 0.001;
                 if (flag)
                 {
-                    this.m_AcquisitionUpdateTimer.Interval = num * this.m_From_s_to_ms * 1.1;
+                    this.m_AcquisitionUpdateTimer.Interval = num * m_From_s_to_ms * 1.1;
                 }
                 else
                 {
@@ -329,7 +330,7 @@ namespace Plugin_CCS
         public override int CancelAcquisition()
         {
             this.m_AcquisitionUpdateTimer.Enabled = false;
-            this.m_DeviceStatus = DeviceStatus.Idle;
+            this.m_DeviceStatus = DeviceStatus.DeviceStatus_Idle;
             this.m_Status = CCSDeviceBase.Status.Is_Stopped;
             this.m_ErrorMessage = "Acquisition Stopped.";
             return 0;
@@ -338,6 +339,15 @@ namespace Plugin_CCS
         public override double GetAcquisitionProgress()
         {
             return 0.0;
+        }
+
+        /// <summary>
+        /// The virtual device has no VISA resource, so no resource refers to it.
+        /// </summary>
+        [return: MarshalAs(UnmanagedType.U1)]
+        public unsafe override bool IsSameCCSDevice(sbyte* resourceStringToCheck)
+        {
+            return false;
         }
 
         public virtual double[] GetWavelengthCalibration()

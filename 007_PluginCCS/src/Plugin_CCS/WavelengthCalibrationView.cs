@@ -625,7 +625,7 @@ namespace Plugin_CCS
                 m_CCSDevice.SetWavelengthCalibrationPoints(points);
                 // The save result is taken from the instrument health after the call, not from a
                 // return value.
-                if (FTSCommon.DeviceHealthLevel.OK != m_CCSDevice.GetInstrumentHealth())
+                if (FTSCommon.DeviceHealthLevel.Good != m_CCSDevice.GetInstrumentHealth())
                 {
                     Status_Label.Text = "Can't save the user wavelength calibration points in the device. " + m_CCSDevice.GetErrorMessage();
                     MessageBox.Show(m_CCSDevice.GetErrorMessage(), "Can't save calibration points.", MessageBoxButtons.OK);
@@ -644,7 +644,7 @@ namespace Plugin_CCS
             m_CCSDevice.EnableUserWavelengthCalibration = EnableWavelengthCal_CheckBox.Checked;
             // Success is checked through the device health after the write, and on failure the
             // status shows the device's error message.
-            if (FTSCommon.DeviceHealthLevel.OK != m_CCSDevice.GetInstrumentHealth())
+            if (FTSCommon.DeviceHealthLevel.Good != m_CCSDevice.GetInstrumentHealth())
             {
                 Status_Label.Text = m_CCSDevice.GetErrorMessage();
             }
@@ -656,6 +656,99 @@ namespace Plugin_CCS
             {
                 Status_Label.Text = "Factory Wavelength Calibration set.";
             }
+        }
+
+        /// <summary>
+        /// Draws the blue cross at the point set with the right mouse button.
+        /// </summary>
+        private void Chart_Paint(object sender, PaintEventArgs e)
+        {
+            if (null == PointOnDataseries_X || null == PointOnDataseries_Y)
+            {
+                return;
+            }
+            double x = (double)PointOnDataseries_X;
+            double y = (double)PointOnDataseries_Y;
+            // Nothing is drawn when the point lies outside the zoomed view.
+            if (x < m_ChartArea.AxisX.ScaleView.ViewMinimum || x > m_ChartArea.AxisX.ScaleView.ViewMaximum ||
+                y < m_ChartArea.AxisY.ScaleView.ViewMinimum || y > m_ChartArea.AxisY.ScaleView.ViewMaximum)
+            {
+                return;
+            }
+            Point p = new Point((int)m_ChartArea.AxisX.ValueToPixelPosition(x), (int)m_ChartArea.AxisY.ValueToPixelPosition(y));
+            m_PointOnDataseries_PixelCoords = p;
+            e.Graphics.DrawLine(m_BluePen, p.X - 8, p.Y, p.X + 8, p.Y);
+            e.Graphics.DrawLine(m_BluePen, p.X, p.Y - 8, p.X, p.Y + 8);
+        }
+
+        /// <summary>
+        /// Right button: sets the cross to the clicked pixel and copies the pixel into the edit box.
+        /// Left button: ends a zoom and adapts the axis intervals to the new view.
+        /// </summary>
+        private void WavelengthCalibration_Chart_MouseUp(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right && null != m_pAmplitudeData && NUM_PIXELS > 0)
+            {
+                m_MouseLocation = e.Location;
+                int pixel = (int)Math.Round(m_ChartArea.AxisX.PixelPositionToValue(e.X));
+                Range(ref pixel, 0, (int)NUM_PIXELS - 1);
+                PointOnDataseries_X = (double)pixel;
+                PointOnDataseries_Y = m_pAmplitudeData[pixel];
+                Pixel_TextBox.Text = pixel.ToString();
+                WavelengthCalibration_Chart.Invalidate();
+            }
+            else if (e.Button == MouseButtons.Left && m_IsZooming)
+            {
+                m_IsZooming = false;
+                IntervalCalculator.CalculateInterval(m_ChartArea.AxisX, 6u);
+                IntervalCalculator.CalculateInterval(m_ChartArea.AxisY, 5u);
+            }
+        }
+
+        /// <summary>
+        /// Copies the clicked point into the edit boxes.
+        /// </summary>
+        private void CalPoints_DataGridView_CellClick(object sender, DataGridViewCellEventArgs e)
+        {
+            if (e.RowIndex >= 0 && e.RowIndex < m_PixelWavelengthData.Count)
+            {
+                Pixel_TextBox.Text = m_PixelWavelengthData[e.RowIndex].Pixel.ToString();
+                Wavelength_TextBox.Text = m_PixelWavelengthData[e.RowIndex].Wavelength.ToString(m_NumberFormatInfo);
+            }
+            this.CheckRemoveButtonStatus();
+        }
+
+        /// <summary>
+        /// Replaces the wavelength of a point with the same pixel, or inserts a new point so that
+        /// the list stays sorted by pixel.
+        /// </summary>
+        private void Add_Update_Button_Click(object sender, EventArgs e)
+        {
+            int pixel;
+            double wavelength;
+            if (!int.TryParse(Pixel_TextBox.Text, NumberStyles.Integer, m_NumberFormatInfo, out pixel) ||
+                !double.TryParse(Wavelength_TextBox.Text, NumberStyles.Float, m_NumberFormatInfo, out wavelength))
+            {
+                Status_Label.Text = "Please enter a valid pixel and wavelength.";
+                return;
+            }
+            int index = FindAtPixelInList(pixel);
+            if (index >= 0)
+            {
+                m_PixelWavelengthData[index].Wavelength = wavelength;
+            }
+            else
+            {
+                index = 0;
+                while (index < m_PixelWavelengthData.Count && m_PixelWavelengthData[index].Pixel < pixel)
+                {
+                    index++;
+                }
+                m_PixelWavelengthData.Insert(index, new PixelWavelengthData(pixel, wavelength));
+            }
+            this.CheckAddUpdateButtonStatus();
+            this.CheckSaveButtonStatus();
+            this.CheckRemoveButtonStatus();
         }
 
         private void Pixel_TextBox_TextChanged(object sender, EventArgs e)
@@ -679,6 +772,18 @@ namespace Plugin_CCS
             {
                 Save_Button.Enabled = false;
             }
+        }
+
+        /// <summary>
+        /// Add/Update needs a pixel of the detector; a new pixel also needs room in the list, an
+        /// existing one can always be updated.
+        /// </summary>
+        private void CheckAddUpdateButtonStatus()
+        {
+            int pixel;
+            bool isPixel = int.TryParse(Pixel_TextBox.Text, out pixel) && pixel >= 0 && pixel < NUM_PIXELS;
+            Add_Update_Button.Enabled = isPixel && (FindAtPixelInList(pixel) >= 0 || null == m_CCSDevice ||
+                m_PixelWavelengthData.Count < m_CCSDevice.GetMaximumNumberOfCalibrationPoints());
         }
 
         private void CheckRemoveButtonStatus()

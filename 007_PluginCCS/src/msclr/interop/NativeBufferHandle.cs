@@ -3,6 +3,8 @@ using System.Runtime.InteropServices;
 
 namespace msclr.interop
 {
+    using Plugin_CCS;
+
     /// <summary>
     /// Clean-up node that releases a native string buffer
     /// </summary>
