@@ -13,6 +13,14 @@ namespace FTSGUI
     /// </summary>
     internal class AcquisitionSettingsHelper
     {
+        /// <summary>
+        /// Name of an acquisition settings file saved at the given time, to the second.
+        /// </summary>
+        public static string GenerateSmlFilename( DateTime time )
+        {
+            return "AcquisitionSettings_" + time.ToString( "yyyy-MM-dd_HH-mm-ss", System.Globalization.CultureInfo.InvariantCulture ) + ".sml";
+        }
+
         // Add a settings tree view, updating all settings
         public static void SetupTreeView( TreeView treeview, FTSCommon.UserSettings pUserSettings, Boolean bDoShowNotConnectedDevices, LinkedList<String> pNotShownDevicesList )
         {

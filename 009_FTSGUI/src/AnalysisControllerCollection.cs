@@ -249,7 +249,7 @@ namespace FTSGUI
             if ( m_models.IsEnabled_OSNR() == true )
             {
                 // OSNR is drawn in the current primary y-axis unit.
-                analysisRenderer.UpdateOSNR( m_models.m_osnrData, GlobalData.UserSettings().get_yAxisUnit( AxisID.PRIMARY_Y ) );
+                analysisRenderer.UpdateOSNR( m_models.m_osnrData, GlobalData.UserSettings().get_yAxisUnit( 0 ) );
             }
 
             if ( m_models.IsEnabled_PeakTrack() == true )

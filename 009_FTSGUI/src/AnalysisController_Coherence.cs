@@ -240,6 +240,11 @@ namespace FTSGUI
             return Math.Pow( 10.0, -( m_currentPrefixOrder - m_inputPrefixOrder ) ) * m_result.valueError_cm;
         }
 
+        public override Boolean IsValidValue()
+        {
+            return ( null != m_result ) && ( m_result.value_cm >= 0 ) && !Double.IsInfinity( m_result.value_cm );
+        }
+
         private void GetResult()
         {
             m_result = m_model.m_result.GetResult( m_resultType ) as CoherenceLengthData;

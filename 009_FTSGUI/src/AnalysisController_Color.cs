@@ -14,6 +14,14 @@ namespace FTSGUI
     /// </summary>
     class AnalysisController_Color : AnalysisController_Trace
     {
+        public AnalysisController_Color(AnalysisView view, AnalysisManager model)
+        {
+            m_view = view;
+            m_model = model;
+            m_listViewManager = new ListViewController();
+            m_listDescription_parameter = new string[] { "CIE x", "CIE y", "CIE z", "Dominant Wavelength [nm]", "Color Purity", "CCT [K]" };
+        }
+
         // ================
         // === Messages ===
         // ================

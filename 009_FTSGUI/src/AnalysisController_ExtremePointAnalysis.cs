@@ -126,7 +126,15 @@ namespace FTSGUI
 
 		public event UserInteractionNotification OnDataChange;
 
-		public event FTSCommon.SettingsChangedCallback OnPeakTrackSettingsChanged;
+		protected void raise_OnDataChange()
+		{
+			if (null != OnDataChange)
+			{
+				OnDataChange();
+			}
+		}
+
+		public event SettingsChangedCallback OnPeakTrackSettingsChanged;
 
 		public event UserInteractionNotification OnEnableDisableGetThresholdFromMarker;
 
@@ -750,6 +758,18 @@ namespace FTSGUI
 		{
 			return "Search Range [" + uSettings.SpectrumXAxisUnit + "]";
 		}
+
+		/// <summary>
+		/// The search range is kept in wavenumbers in the peak-find settings.
+		/// </summary>
+		protected override XAxisRange GetLimits()
+		{
+			XAxisRange range = new XAxisRange();
+			range.Low = PeakFindSettings.minWavenumber;
+			range.High = PeakFindSettings.maxWavenumber;
+			range.Unit = new FTSCommon.Unit_X_wavenumbers();
+			return range;
+		}
 		protected virtual void DoInitialSetup()
 		{
 			m_dataTableController = new DataTableController();
@@ -767,8 +787,6 @@ namespace FTSGUI
 		}
 
 
-
-		protected Type m_analysisType;
 
 		protected DataTableController			m_dataTableController;
 

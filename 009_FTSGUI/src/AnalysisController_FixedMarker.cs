@@ -7,7 +7,6 @@ using System.IO;
 using System.Globalization;
 using System.Windows.Forms;
 using FTSCommon;
-using FTSCommon.ErrorHandling;
 
 
 namespace FTSGUI
@@ -46,6 +45,21 @@ namespace FTSGUI
         #endregion DataTableController Implementation
 
         #endregion Declaration
+
+        public AnalysisController_FixedMarker(AnalysisView view, AnalysisManager model)
+        {
+            m_view = view;
+            m_model = model;
+            m_dataTableController = new DataTableController();
+            m_dataTableController.columnCollection.Columns = new DataTableColumn[] {
+                new DataTableColumn("Number", typeof(UInt32), "D", true),
+                new DataTableColumn("Trace", typeof(String), "", true),
+                new DataTableColumn("Position", typeof(Double), "F7", true),
+                new DataTableColumn("Level", typeof(Double), "F7", true),
+                new DataTableColumn("ΔPosition", typeof(Double), "F6", true),
+                new DataTableColumn("Offset", typeof(Double), "F6", true),
+                new DataTableColumn("ΔLevel", typeof(Double), "F6", true) };
+        }
 
         #region METHODS
 

@@ -35,6 +35,23 @@ namespace FTSGUI
 			m_model.Update_PeakTrack_Asynch();
 		}
 
+		protected void OnAsynchPeakTrackDone()
+		{
+			PeakTrackData data = m_model.m_result.GetResult( typeof( PeakTrackData ) ) as PeakTrackData;
+			if (null != data)
+			{
+				// The finished result is converted to the current display units before it is
+				// stored and shown.
+				data.SetXAxisUnit( uSettings.xAxisUnit, new AtmosphericEnvironment() );
+				data.SetYAxisUnit( uSettings.get_yAxisUnit( 0 ) );
+
+				m_model.m_result.Update( data );
+
+				m_view.UpdateResult();
+				m_view.UpdateOptions();
+			}
+		}
+
 		protected override ExtremePointAnalysisResult GetAnalysisResult()
 		{
 			return GetPeakTrackData();

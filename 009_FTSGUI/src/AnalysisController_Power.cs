@@ -17,6 +17,7 @@ namespace FTSGUI
         {
             m_view = viewA;
             m_model = model;
+            m_analysisType = typeof(PowerAnalysis);
         }
 
 
@@ -72,23 +73,23 @@ namespace FTSGUI
 
             // Saturation is checked first; the other reasons are reported only when the
             // interferogram is not saturated. Null means there is no error.
-            if(m_model.m_powerData.errorReason == PowerData.PowerCalculationFailureReason.EmptyIntegrationInterval)
+            if(m_model.m_powerData.errorReason == PowerData.PowerCalculationFailureReason.PFAIL_EMPTY_INTERVAL)
             {
                 return "Empty integration interval.";
             }
-            if (m_model.m_powerData.errorReason == PowerData.PowerCalculationFailureReason.ActiveTraceDoesNotContainSpectrum)
+            if (m_model.m_powerData.errorReason == PowerData.PowerCalculationFailureReason.PFAIL_NO_DATA)
             {
                 return "Active trace contains no data.";
             }
-            if(m_model.m_powerData.errorReason == PowerData.PowerCalculationFailureReason.ActiveTraceIsNotASpectrum)
+            if(m_model.m_powerData.errorReason == PowerData.PowerCalculationFailureReason.PFAIL_TRACE_NOT_SPECTRUM)
             {
                 return "Active trace is not a spectrum.";
             }
-            if(m_model.m_powerData.errorReason == PowerData.PowerCalculationFailureReason.ActiveTraceIsNotPowerCalibrated)
+            if(m_model.m_powerData.errorReason == PowerData.PowerCalculationFailureReason.PFAIL_UNIT_CONVERSION_EXCEPTION)
             {
                 return "Active trace is not power calibrated.";
             }
-            if(m_model.m_powerData.errorReason == PowerData.PowerCalculationFailureReason.UnknownErrorOccured)
+            if(m_model.m_powerData.errorReason == PowerData.PowerCalculationFailureReason.PFAIL_OTHER_EXCEPTION)
             {
                 return "Unknown error.";
             }

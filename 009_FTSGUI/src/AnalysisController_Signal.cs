@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using FTSCommon;
-using Logger = FTSCommon.EventLogger;
 
 namespace FTSGUI
 {
@@ -21,6 +20,13 @@ namespace FTSGUI
         /// that the device has not yet confirmed.
         /// </summary>
         int m_userRequestedGainLevel;               //< Track if user have recently changed requested gainlevel
+
+        public AnalysisController_Signal(AnalysisView view, AnalysisManager model)
+        {
+            m_view = view;
+            m_model = model;
+            m_userRequestedGainLevel = -1;
+        }
 
         public DetectorSignalData GetData()
         {

@@ -17,6 +17,15 @@ namespace FTSGUI
 		protected string[] m_listDescription_parameter;
 		protected ListViewController m_listViewManager;
 
+		public AnalysisController_Statistics(AnalysisView view, AnalysisManager model)
+		{
+			m_view = view;
+			m_model = model;
+			m_analysisType = typeof(StatisticsAnalysis);
+			m_listViewManager = new ListViewController();
+			m_listDescription_parameter = new string[] { "Mean", "Variance", "Standard Deviation", "RMS", "Weighted Center", "Minimum", "Maximum", "Valid Values", "Contains NaN", "Contains Inf" };
+		}
+
 		/// <summary>
 		/// Rows are looked up by their description text, so the labels in
 		/// m_listDescription_parameter must match those used by SetupPropertiesList.

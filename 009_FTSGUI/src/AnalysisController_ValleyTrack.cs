@@ -76,6 +76,8 @@ namespace FTSGUI
 
 		#region Analysis Result Printing
 
+		enum ValleyInfoColumn { Valley_Index, Valley_Loc, Valley_Level, Valley_Width, Valley_FWHM, Delta_Posi, Delta_Idx, Delta_Level }
+
 		/// <summary>
 		/// The first valley is the reference: all its differences are zero.
 		/// </summary>

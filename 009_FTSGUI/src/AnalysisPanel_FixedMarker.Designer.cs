@@ -55,10 +55,10 @@ namespace FTSGUI
 				this.optionsPanel.Name = "optionsPanel";
 				this.optionsPanel.Size = new System.Drawing.Size(100, 300);
 				this.optionsPanel.TabIndex = 5;
-				this.optionsPanel.OnButtonPressed_CopyToClipboard += new FTSGUI.ButtonPressedNotification(this.OnCopyToClipBoard);
-				this.optionsPanel.OnButtonPressed_LoadFromFile += new FTSGUI.ButtonPressedNotification( this.OnLoadFromFile );
-				this.optionsPanel.OnButtonPressed_SaveToFile += new FTSGUI.ButtonPressedNotification(this.OnSaveToFile);
-				this.optionsPanel.OnButtonPressed_SelectColumns += new FTSGUI.ButtonPressedNotification(this.DisplayColumnSelectionDialog);
+				this.optionsPanel.OnButtonPressed_CopyToClipboard += new ButtonPressedNotification(this.OnCopyToClipBoard);
+				this.optionsPanel.OnButtonPressed_LoadFromFile += new ButtonPressedNotification( this.OnLoadFromFile );
+				this.optionsPanel.OnButtonPressed_SaveToFile += new ButtonPressedNotification(this.OnSaveToFile);
+				this.optionsPanel.OnButtonPressed_SelectColumns += new ButtonPressedNotification(this.DisplayColumnSelectionDialog);
 				// 
 				// tableSideBarLayout
 				// 

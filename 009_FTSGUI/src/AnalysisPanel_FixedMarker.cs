@@ -80,11 +80,11 @@ namespace FTSGUI
 		{
 			// This only changes the controller's sort order. Any new row order comes from the
 			// controller, not from this handler.
-			m_controller.SetSortOrder(FixedMarkerSortOrder.Position);
+			m_controller.SetSortOrder(FixedMarkerSortOrder.SortByPosition);
 		}
 		protected void dtcm_OrderByIntensity_Click(object sender, EventArgs e)
 		{
-			m_controller.SetSortOrder(FixedMarkerSortOrder.Intensity);
+			m_controller.SetSortOrder(FixedMarkerSortOrder.SortByIntensity);
 		}
 
 		protected override void dtcm_CopyToClipBoard_Click(object sender, EventArgs e)

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using FTSCommon;
-using FTSCommon.ErrorHandling;
 
 namespace FTSGUI
 {

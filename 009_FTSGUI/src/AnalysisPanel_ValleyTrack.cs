@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using FTSCommon;
-using FTSCommon.ErrorHandling;
 
 namespace FTSGUI
 {

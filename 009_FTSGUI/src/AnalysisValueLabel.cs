@@ -56,6 +56,10 @@ namespace FTSGUI
 			m_error = false;
 			m_errorMessage = "";
 
+			// The text may fill 90% of the width and 80% of the height.
+			m_FontScaleFactorWidth = 0.9f;
+			m_FontScaleFactorHeight = 0.8f;
+
 			// Paint is handled here rather than by the default painting; UserPaint and
 			// AllPaintingInWmPaint are set above.
 			this.Paint += new PaintEventHandler(On_Paint);
@@ -158,6 +162,45 @@ namespace FTSGUI
 		//Protected fonts		
 		protected float m_FontScaleFactorWidth;
 		protected float m_FontScaleFactorHeight;
+
+		/// <summary>
+		/// The centred part of a print area of the given size that the text may fill.
+		/// </summary>
+		protected RectangleF GetDrawingRegion(uint plotWidth, uint plotHeight)
+		{
+			float width = plotWidth * m_FontScaleFactorWidth;
+			float height = plotHeight * m_FontScaleFactorHeight;
+			return new RectangleF((plotWidth - width) * 0.5f, (plotHeight - height) * 0.5f, width, height);
+		}
+
+		/// <summary>
+		/// The largest font of the control's family in which the text fits the rectangle.
+		/// </summary>
+		public static Font GetFontSizeThatFillsRectangle(string text, RectangleF region)
+		{
+			const float referenceSize = 100f;
+			using (Bitmap bmp = new Bitmap(1, 1))
+			using (Graphics g = Graphics.FromImage(bmp))
+			using (Font reference = new Font(DefaultFont.FontFamily, referenceSize, GraphicsUnit.Pixel))
+			{
+				SizeF size = g.MeasureString(text, reference, new PointF(0f, 0f), new StringFormat(StringFormatFlags.NoClip));
+				float scale = Math.Min(region.Width / Math.Max(size.Width, 1f), region.Height / Math.Max(size.Height, 1f));
+				return new Font(DefaultFont.FontFamily, Math.Max(1f, referenceSize * scale), GraphicsUnit.Pixel);
+			}
+		}
+
+		/// <summary>
+		/// Writes the error message, or "---" without one, in the colour for illegal values.
+		/// </summary>
+		protected void DisplayInvalidValue(Graphics g, uint plotWidth, uint plotHeight)
+		{
+			string text = String.IsNullOrEmpty(m_errorMessage) ? "---" : m_errorMessage;
+			RectangleF region = GetDrawingRegion(plotWidth, plotHeight);
+			StringFormat format = new StringFormat();
+			format.Alignment = StringAlignment.Center;
+			format.LineAlignment = StringAlignment.Center;
+			g.DrawString(text, GetFontSizeThatFillsRectangle(text, region), m_illegalValueBrush, region, format);
+		}
 
 		private bool IsZeroSize()
 		{

@@ -7,6 +7,11 @@ using System.Windows.Forms;
 namespace FTSGUI
 {
     /// <summary>
+    /// X axis of a generated black body spectrum: evenly spaced points, or those of a trace.
+    /// </summary>
+    public enum CALCULATION_XAXIS_OPTION { CALCULATION_XAXIS_EVENLY_SPACED, CALCULATION_XAXIS_SAME_AS_TRACE }
+
+    /// <summary>
     /// This form class is used for user to specify black body spectrum parameters.
     /// </summary>
     internal class BlackBodySpectrumDialog : System.Windows.Forms.Form

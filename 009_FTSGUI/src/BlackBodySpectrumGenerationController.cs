@@ -114,7 +114,7 @@ namespace FTSGUI
 
 			m_outputTrace = (dlg.SelectedOutputTrace);
 
-			if (dlg.XAxisOption == BlackBodySpectrumDialog.OPTION_XAXIS.RANGE_N_POINTS)
+			if (dlg.XAxisOption == CALCULATION_XAXIS_OPTION.CALCULATION_XAXIS_EVENLY_SPACED)
 			{
 				uint n;
 				double effectiveMax;

@@ -130,8 +130,8 @@ namespace FTSGUI
         {
             String s;
 
-            String n = NumberFormat.FormatValue(fourierSpectrum.OPDMin, new Unit_X_cm(), 2);
-            s = NumberFormat.FormatValue(fourierSpectrum.OPDMax, new Unit_X_cm(), 2);
+            String n = NumberFormat.FormatValue((float)fourierSpectrum.OPDMin, new Unit_X_cm(), 2);
+            s = NumberFormat.FormatValue((float)fourierSpectrum.OPDMax, new Unit_X_cm(), 2);
             return String.Format("OPD {0:S} -> {1:S}", n, s);
         }
 

@@ -16,6 +16,22 @@ namespace FTSGUI
     public class CursorDisplayController : UIController
     {
 
+        public CursorDisplayController (CursorView view, DataPlotControl plot)
+        {
+            m_view = view;
+            m_display = plot;
+            m_curY_yAxisUnit = new Unit[2];
+            m_showYAxis = new bool[2];
+            m_cinfo = CultureInfo.InvariantCulture;
+            m_nFormat = m_cinfo.NumberFormat;
+            m_decimalsToDisplay = -1;
+            m_showLineMarkerDifference = true;
+            m_showLevelMarkerDifference = true;
+            // A click on a marker readout opens the plot's marker dialog.
+            view.ShowLineMarkerDialog += plot.OnShowLineMarkerDialog;
+            view.ShowLevelMarkerDialog += plot.OnShowLevelMarkerDialog;
+        }
+
         // Public CursorDisplayController interface
 
         // Conmmunication methods

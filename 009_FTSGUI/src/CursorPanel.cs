@@ -490,12 +490,19 @@ namespace FTSGUI
                 UpdateLockButtons(MARKER_IDENTIFIER.LEVEL_MARKER);
         }
 
+        private void menu_Decimal_Num_Click(object sender, EventArgs e)
+        {
+            // Each item's Tag holds its number of decimals.
+            m_controller.SetDisplayDecimals((uint)((ToolStripMenuItem)sender).Tag);
+            UpdateDisplay();
+        }
+
         private void lbl_Marker1Pos_Click(object _, MouseEventArgs e)
         {
             // A left click opens the dialog for the first (0) line marker. Any other button shows
             // the copy menu at the click point, with coordinates relative to the label.
             if (e.Button == MouseButtons.Left)
-                raise_ShowLineMarkerDialog(0);
+                OnShowLineMarkerDialog(0);
             else
                 contextMenuStrip.Show(lbl_Marker1Pos, e.X, e.Y);
         }
@@ -504,7 +511,7 @@ namespace FTSGUI
         {
             // The second line marker uses index 1.
             if (e.Button == MouseButtons.Left)
-                raise_ShowLineMarkerDialog(1);
+                OnShowLineMarkerDialog(1);
             else
                 contextMenuStrip.Show(lbl_Marker2Pos, e.X, e.Y);
         }
@@ -513,7 +520,7 @@ namespace FTSGUI
         {
             // Level markers have their own indexing: marker 3 is index 0 and marker 4 is index 1.
             if (e.Button == MouseButtons.Left)
-                raise_ShowLevelMarkerDialog(0);
+                OnShowLevelMarkerDialog(0);
             else
                 contextMenuStrip.Show(lbl_Marker3Pos, e.X, e.Y);
         }
@@ -521,7 +528,7 @@ namespace FTSGUI
         private void lbl_Marker4Pos_Click(object _, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Left)
-                raise_ShowLevelMarkerDialog(1);
+                OnShowLevelMarkerDialog(1);
             else
                 contextMenuStrip.Show(lbl_Marker4Pos, e.X, e.Y);
         }

@@ -5,6 +5,16 @@ using DataPlot;
 namespace FTSGUI
 {
     /// <summary>
+    /// Which pair of movable markers: line markers 1 and 2 (vertical bars) or level markers 3 and
+    /// 4 (horizontal bars).
+    /// </summary>
+    public enum MARKER_IDENTIFIER
+    {
+        LINE_MARKER = 0,
+        LEVEL_MARKER = 1
+    }
+
+    /// <summary>
     /// The display component of the cursor module.
     /// </summary>
     public abstract class CursorView : UserControl

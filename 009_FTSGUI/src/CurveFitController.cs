@@ -260,7 +260,7 @@ namespace FTSGUI
 		protected void SetupDataForFit(FTSCommon.CurveFitting fit)
 		{
 			// Fixed markers become a small spectrum of their own, one point per marker with its
-			// level as the y value, marked as wavenumber data.
+			// level as the y value and its position in the x array.
 			if (this.m_dataRegionOption == FIT_REGION_OPTION.DATA_FIXED_MARKERS)
 			{
 
@@ -268,7 +268,7 @@ namespace FTSGUI
 				int index;
 				this.m_spectrumFromFixedMarkers = new FTSCommon.Spectrum((UInt32)this.m_fixedMarkers.Count, true, false);
 				this.m_spectrumFromFixedMarkers.Length = (UInt32)this.m_fixedMarkers.Count;
-				this.m_spectrumFromFixedMarkers.xValueFormat = FTSCommon.ValueFormat.eWavenumber_cm;
+				this.m_spectrumFromFixedMarkers.xValueFormat = FTSCommon.ValueFormat.VALUE_FORMAT_ARRAY;
 				double xMin = this.m_fixedMarkers.position[0];
 				double xMax = this.m_fixedMarkers.position[0];
 

@@ -1,12 +1,10 @@
 using FTSCommon;
 using FTSGUI;
-using FTSLib;
 using FTSTraceMath;
 using System;
 using System.Text;
 using System.Windows.Forms;
 using ChromaticityPlot;
-using ChromPlotTools;
 using FTSScripting;
 
 namespace FTSGUI
@@ -100,9 +98,9 @@ namespace FTSGUI
         /// <returns>The unary operator to run.</returns>
         protected override FTSTraceMath.TraceMath GetOperator()
         {
-            // A type of 0 picks the forward difference, and any other value picks the backward
-            // difference.
-            TraceMath_Derivative opInvert = TraceMath_Derivative.Create(m_selectedType == 0 ? TraceMath_Derivative.DerivativeType.DERIVATIVE_TYPE_FORWARD : TraceMath_Derivative.DerivativeType.DERIVATIVE_TYPE_BACKWARD);
+            // A type of 0 picks the finite difference, and any other value picks Savitsky-Golay,
+            // in the order of the dialog's combo box.
+            TraceMath_Derivative opInvert = TraceMath_Derivative.Create(m_selectedType == 0 ? TraceMath_Derivative.DerivativeType.FINITE_DIFFERENCE : TraceMath_Derivative.DerivativeType.SAVITSKY_GOLAY);
             // The order is cast to a byte, so only small orders like the dialog's 1 to 5 stay
             // intact.
             opInvert.Order = (byte)m_order;

@@ -234,7 +234,6 @@ namespace FTSGUI
         private System.Windows.Forms.Button btnOk;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.GroupBox groupBox1;
-        private LinePlot.LinePlotControl lpGraph;
         private System.Windows.Forms.ComboBox cbDerivationType;
         private System.Windows.Forms.NumericUpDown nudOrder;
         private System.Windows.Forms.Label label2;

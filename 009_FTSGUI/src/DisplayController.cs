@@ -243,11 +243,11 @@ namespace FTSGUI
             for (byte i = 0; i < 2; ++i)
             {
                 if (m_settings.IsShowingSpectrum && UnitProperties.IsLogUnit(m_settings.get_yAxisUnit(i)))
-                    m_view.set_DefaultMinY(i, -100.0);
+                    m_view[i] = -100.0;
                 else if (m_settings.IsShowingSpectrum && m_settings.get_yAxisUnit(i).IsLinearPower())
-                    m_view.set_DefaultMinY(i, -1.0);
+                    m_view[i] = -1.0;
                 else
-                    m_view.set_DefaultMinY(i, float.MinValue);
+                    m_view[i] = float.MinValue;
             }
 
             // A new renderer is built on every update, so symbols follow the current traces and

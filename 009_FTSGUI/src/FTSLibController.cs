@@ -42,6 +42,16 @@ namespace FTSGUI
         }
 
         // from ControllerCollection
+        public virtual void OnXAxisUnitChange(FTSCommon.Unit newUnit)
+        {
+        }
+
+        // from ControllerCollection
+        public virtual void OnPrimaryYAxisUnitChange(FTSCommon.Unit newUnit)
+        {
+        }
+
+        // from ControllerCollection
         public virtual void OnSecondaryYAxisUnitChange(FTSCommon.Unit newUnit)
         {
         }

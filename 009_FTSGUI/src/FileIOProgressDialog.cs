@@ -172,6 +172,21 @@ namespace FTSGUI
             m_progress = 0.0;
         }
 
+        /// <summary>
+        /// File progress callback; it may come on the reading or writing thread, so the window is
+        /// updated on its own thread.
+        /// </summary>
+        public unsafe void OnFileProgress(uint fileIndex, int status, double progress, void* userData, sbyte* errorMessages)
+        {
+            m_curStatus = status;
+            m_progress = progress;
+            m_errorMessage = (null != errorMessages) ? new string(errorMessages) : null;
+            if (InvokeRequired)
+                BeginInvoke(new MethodInvoker(UpdateWindow_OnFileProgress));
+            else
+                UpdateWindow_OnFileProgress();
+        }
+
         private void UpdateWindow_OnFileProgress()
         {
             switch (m_curStatus)

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
-using TLSCommon;
 using FTSCommon;
 using FTSGUI;
-using Chromaticity;
 using DataPlot;
 using LinePlot;
 using GraphAxes;

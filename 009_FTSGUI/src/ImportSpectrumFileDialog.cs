@@ -101,6 +101,27 @@ namespace FTSGUI
             m_controller.SetSelectedYAxisUnit(combo_YAxisUnit.SelectedIndex);
         }
 
+        /// <summary>
+        /// The data to import: kept by the controller for its checks, and copied into the preview
+        /// trace.
+        /// </summary>
+        public unsafe void SetData(float* xValues, float* yValues, UInt32 nLength)
+        {
+            m_controller.SetData(xValues, yValues, nLength);
+            Spectrum preview = new Spectrum(nLength, null != xValues, false);
+            preview.Length = nLength;
+            for (UInt32 i = 0; i < nLength; i++)
+            {
+                preview.set_Value(i, yValues[i]);
+                if (null != xValues) preview.set_X(i, xValues[i]);
+            }
+            preview.xValueFormat = (null != xValues) ? ValueFormat.VALUE_FORMAT_ARRAY : ValueFormat.VALUE_FORMAT_MIN_MAX;
+            preview.XMin = (null != xValues && nLength > 0) ? Math.Min(xValues[0], xValues[nLength - 1]) : 0;
+            preview.XMax = (null != xValues && nLength > 0) ? Math.Max(xValues[0], xValues[nLength - 1]) : nLength;
+            preview.UpdateYLimits();
+            m_traces.SetData(0, TraceData_ArrayData.Create(preview));
+        }
+
         private void btn_Cancel_Click(object sender, EventArgs e)
         {
             this.DialogResult = System.Windows.Forms.DialogResult.Cancel;

@@ -21,6 +21,18 @@ namespace FTSGUI
         /// an index here.
         /// </summary>
         private int[] m_types;
+
+        /// <summary>
+        /// The spectrum types offered, under the names this dialog uses.
+        /// </summary>
+        private enum Function_type
+        {
+            interferogram = SpectrumType.TYPE_INTERFEROGRAM,
+            spectrum = SpectrumType.TYPE_EMISSION,
+            transmittance = SpectrumType.TYPE_TRANSMITTANCE,
+            absorbance = SpectrumType.TYPE_ABSORBANCE,
+            interferogram_envelope = SpectrumType.TYPE_INTERFEROGRAM_ENVELOPE
+        }
         private Dictionary<int, Unit[]> m_xAxisUnits;
         private Dictionary<int, Unit[]> m_yAxisUnits;
 
@@ -159,6 +171,26 @@ namespace FTSGUI
             this.m_nDataLength = nLength;
         }
 
+
+        /// <summary>
+        /// A spectrum's x values (wavelength, wavenumber, frequency or energy) are all above zero,
+        /// so data with an x value of zero or below fits only the interferogram types.
+        /// </summary>
+        public unsafe bool IsSelectedTypeValidToData(int selectedIndexInComboBox, ref string message)
+        {
+            int type = m_types[selectedIndexInComboBox];
+            if (type == (int)Function_type.interferogram || type == (int)Function_type.interferogram_envelope || null == m_XValues)
+                return true;
+            for (UInt32 i = 0; i < m_nDataLength; i++)
+            {
+                if (m_XValues[i] <= 0)
+                {
+                    message = "The data has x values of zero or below, which a spectrum cannot have.";
+                    return false;
+                }
+            }
+            return true;
+        }
 
         /// <summary>
         /// Builds "description (unit)" strings in array order, so combo indexes line up with unit

@@ -1,11 +1,9 @@
 using FTSCommon;
 using FTSGUI;
-using FTSLib;
 using FTSTraceMath;
 using System;
 using System.Windows.Forms;
 using ChromaticityPlot;
-using ChromPlotTools;
 using FTSScripting;
 
 namespace FTSGUI
@@ -41,7 +39,7 @@ namespace FTSGUI
         /// <exception cref="System.OperationCanceledException">Thrown when the user cancelled the operation.</exception>
         protected override void GetUserInput()
         {
-            // -1 is the value the operator gets when nothing below sets these fields.
+            // -1 until the dialog's values are read below.
             m_minWavenumber = -1.0f;
             m_maxWavenumber = -1.0f;
 
@@ -53,6 +51,8 @@ namespace FTSGUI
             {
                 throw new OperationCanceledException();
             }
+            m_minWavenumber = instrumentPropertiesDlg.m_minWavenumber;
+            m_maxWavenumber = instrumentPropertiesDlg.m_maxWavenumber;
             // Puts the pair in low to high order, so the operator never gets a reversed band.
             FTSCommon.MinMax.Order<float>(ref m_minWavenumber, ref m_maxWavenumber);
         }

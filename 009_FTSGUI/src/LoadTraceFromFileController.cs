@@ -102,6 +102,34 @@ namespace FTSGUI
 		#endregion Getting ready...
 
 
+		#region Read All Spectra Of A File (m_multiTraceMode == true)
+		/// <summary>
+		/// Reads spectrum i of the file into trace i, for as many spectra as there are traces.
+		/// </summary>
+		protected Boolean LoadTrace_MultiTraceMode()
+		{
+			int spectra = Math.Min(CountSpectraInFile(), (int)bcj.Count());
+			try
+			{
+				for (ushort i = 0; i < spectra; i++)
+				{
+					bcj.LoadFromFile(i, m_fileName, i);
+					m_gui.OnRawTraceLoaded(i, true);
+				}
+			}
+			catch (Exception x)
+			{
+				this.m_gui.ShowStatusMessage("Failed to read file");
+				System.Windows.Forms.MessageBox.Show("Failed to read file. Error message given was: " + x.Message,
+					"Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+				return false;
+			}
+			GenerateSuccessStatusMessage();
+			m_gui.ShowStatusMessage(m_statusMessage);
+			return true;
+		}
+		#endregion
+
 		#region Read One File Into One Trace (m_multiTraceMode == false)
 		/// <summary>
 		/// Returning true means only that the asynchronous read was started. Success or failure
@@ -125,7 +153,7 @@ namespace FTSGUI
 				// Hands the dialog's cancel flag to the read so that the user can abort it while
 				// it is running.
 				bcj.LoadFromFile_Async(this.m_destinationIndex, m_fileName,
-					0, progressWindow.m_fCancel, 0);
+					0, progressWindow.m_fCancel, null);
 			}
 			catch (Exception x)
 			{
@@ -167,7 +195,7 @@ namespace FTSGUI
 			// spectrum type on interferogram data, or an interferogram type on spectrum data.
 			// Create is given the updated spectrum so the new type takes effect, and the file name
 			// is carried over.
-			if (spec.Type != FTSCommon.SpectrumType.SPECT_INTERF && spec.Type != FTSCommon.SpectrumType.SPECT_IGRAM)
+			if (spec.Type != FTSCommon.SpectrumType.TYPE_INTERFEROGRAM && spec.Type != FTSCommon.SpectrumType.TYPE_INTERFEROGRAM_ENVELOPE)
 			{
 				if (toUpdate.IsInterferogram())
 				{

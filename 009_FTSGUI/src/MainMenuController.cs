@@ -61,6 +61,14 @@ namespace FTSGUI
 		/// </summary>
 		protected TimeSeriesController m_longTerm;
 
+		public MainMenuController(MainMenuSystem view, UserSettings settings)
+		{
+			m_view = view;
+			RegisterUserSettings(settings);
+			view.AddController(this);
+			RegisterMenuConnections();
+		}
+
 		/////////////////////////////////////////////////////////////////////
 		//Functions
 
@@ -873,7 +881,7 @@ namespace FTSGUI
 		{
 			// The region boxes follow the plot's current zoom on the left axis, not the zoom
 			// stored in the settings.
-			m_view.UpdateCurrentlyDisplayedRegion(m_dataDisplay.get_ZoomArea(GeneralDataPlot.AXIS_LEFT));
+			m_view.UpdateCurrentlyDisplayedRegion(m_dataDisplay.get_ZoomArea((uint)GeneralDataPlot.AXIS_LEFT));
 			UpdateXAxisUnitDisplayed();
 		}
 
@@ -1067,8 +1075,8 @@ namespace FTSGUI
 						// step.
 						m_dataDisplay.m_displaySettings.zoomRangeY[0].max = (float)noRoundingNeeded;
 						m_dataDisplay.SetLeftAxis(m_dataDisplay.MinY(0), noRoundingNeeded, true);
-						RectangleF localPlotArea = m_dataDisplay.get_ZoomArea(GeneralDataPlot.AXIS_LEFT);
-						RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea(GeneralDataPlot.AXIS_LEFT);
+						RectangleF localPlotArea = m_dataDisplay.get_ZoomArea((uint)GeneralDataPlot.AXIS_LEFT);
+						RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea((uint)GeneralDataPlot.AXIS_LEFT);
 						m_settings.SetDisplayRegion(localAcqArea, localPlotArea);
 					}
 				}
@@ -1102,8 +1110,8 @@ namespace FTSGUI
 							displayRange.max = displayRange.max - (displayRange.min - noRoundingNeeded);
 							m_dataDisplay.SetLeftAxis(noRoundingNeeded,
 								m_dataDisplay.m_displaySettings.zoomRangeY[0].max, true);
-							RectangleF localPlotArea = m_dataDisplay.get_ZoomArea(GeneralDataPlot.AXIS_LEFT);
-							RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea(GeneralDataPlot.AXIS_LEFT);
+							RectangleF localPlotArea = m_dataDisplay.get_ZoomArea((uint)GeneralDataPlot.AXIS_LEFT);
+							RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea((uint)GeneralDataPlot.AXIS_LEFT);
 							m_settings.SetDisplayRegion(localAcqArea, localPlotArea);
 						}
 						else
@@ -1113,8 +1121,8 @@ namespace FTSGUI
 							m_dataDisplay.m_displaySettings.zoomRangeY[0].min = (float)noRoundingNeeded;
 							m_dataDisplay.SetLeftAxis(noRoundingNeeded,
 								m_dataDisplay.m_displaySettings.zoomRangeY[0].max, true);
-							RectangleF localPlotArea = m_dataDisplay.get_ZoomArea(GeneralDataPlot.AXIS_LEFT);
-							RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea(GeneralDataPlot.AXIS_LEFT);
+							RectangleF localPlotArea = m_dataDisplay.get_ZoomArea((uint)GeneralDataPlot.AXIS_LEFT);
+							RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea((uint)GeneralDataPlot.AXIS_LEFT);
 							m_settings.SetDisplayRegion(localAcqArea, localPlotArea);
 						}
 					}
@@ -1127,13 +1135,13 @@ namespace FTSGUI
 
 		protected void tsbGetFullXRange_Click(object sender, EventArgs e)
 		{
-			RectangleF noWorryZoomArea = m_dataDisplay.get_FullDisplayArea(GeneralDataPlot.AXIS_LEFT);
-			RectangleF fullDispArea = m_dataDisplay.get_FullDisplayArea(GeneralDataPlot.AXIS_LEFT);
+			RectangleF noWorryZoomArea = m_dataDisplay.get_FullDisplayArea((uint)GeneralDataPlot.AXIS_LEFT);
+			RectangleF fullDispArea = m_dataDisplay.get_FullDisplayArea((uint)GeneralDataPlot.AXIS_LEFT);
 			// Both ends come from the full display area, so the X axis spans the whole
 			// acquisition. The display menu is then refreshed to show the new range.
 			m_dataDisplay.SetBottomAxis(fullDispArea.Left, noWorryZoomArea.Right, true);
-			RectangleF localPlotArea = m_dataDisplay.get_ZoomArea(GeneralDataPlot.AXIS_LEFT);
-			RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea(GeneralDataPlot.AXIS_LEFT);
+			RectangleF localPlotArea = m_dataDisplay.get_ZoomArea((uint)GeneralDataPlot.AXIS_LEFT);
+			RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea((uint)GeneralDataPlot.AXIS_LEFT);
 			m_settings.SetDisplayRegion(localAcqArea, localPlotArea);
 			UpdateDisplayMenu();
 		}
@@ -1183,8 +1191,8 @@ namespace FTSGUI
 							DataPlot.DataPlotControl dataDisplay = m_dataDisplay;
 							DataPlot.DisplayRange displayRange = dataDisplay.m_displaySettings.zoomRangeX;
 							dataDisplay.SetBottomAxis(displayRange.min, displayRange.max, true);
-							RectangleF localPlotArea = m_dataDisplay.get_ZoomArea(GeneralDataPlot.AXIS_LEFT);
-							RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea(GeneralDataPlot.AXIS_LEFT);
+							RectangleF localPlotArea = m_dataDisplay.get_ZoomArea((uint)GeneralDataPlot.AXIS_LEFT);
+							RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea((uint)GeneralDataPlot.AXIS_LEFT);
 							m_settings.SetDisplayRegion(localAcqArea, localPlotArea);
 						}
 					}
@@ -1217,8 +1225,8 @@ namespace FTSGUI
 							DataPlot.DataPlotControl dataDisplay = m_dataDisplay;
 							DataPlot.DisplayRange displayRange = dataDisplay.m_displaySettings.zoomRangeX;
 							dataDisplay.SetBottomAxis(displayRange.min, displayRange.max, true);
-							RectangleF localPlotArea = m_dataDisplay.get_ZoomArea(GeneralDataPlot.AXIS_LEFT);
-							RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea(GeneralDataPlot.AXIS_LEFT);
+							RectangleF localPlotArea = m_dataDisplay.get_ZoomArea((uint)GeneralDataPlot.AXIS_LEFT);
+							RectangleF localAcqArea = m_dataDisplay.get_FullDisplayArea((uint)GeneralDataPlot.AXIS_LEFT);
 							m_settings.SetDisplayRegion(localAcqArea, localPlotArea);
 						}
 					}

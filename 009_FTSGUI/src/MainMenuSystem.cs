@@ -250,16 +250,16 @@ namespace FTSGUI {
             int newPrefixOrder;
             // When the unit allows SI prefixes, both values are rescaled to a prefix chosen from
             // "min". The unit label then shows that prefix.
-            if(GlobalData.UserSettings().yAxisUnit.CanUseSIPrefix()) {
-                newPrefixOrder = UserSettings.GetSuitablePrefixOrder(min, GlobalData.UserSettings().yAxisUnit.PrefixOrder());
+            if(GlobalData.UserSettings().get_yAxisUnit(0).CanUseSIPrefix()) {
+                newPrefixOrder = UserSettings.GetSuitablePrefixOrder(min, GlobalData.UserSettings().get_yAxisUnit(0).PrefixOrder());
                 // The factor is 10^(current order - new order). For example, a current order of 0
                 // and a new order of -3 give a factor of 1000, so 0.0025 becomes 2.5 with a milli
                 // prefix.
-                max = (float)(Math.Pow(10, GlobalData.UserSettings().yAxisUnit.PrefixOrder() - newPrefixOrder) * max);
-                min = (float)(Math.Pow(10, GlobalData.UserSettings().yAxisUnit.PrefixOrder() - newPrefixOrder) * min);
-                refLevelUnitLabel.Text = FTSCommon.Unit.GetSIPrefix(newPrefixOrder) + GlobalData.UserSettings().yAxisUnit.ToString_NoPrefix();
+                max = (float)(Math.Pow(10, GlobalData.UserSettings().get_yAxisUnit(0).PrefixOrder() - newPrefixOrder) * max);
+                min = (float)(Math.Pow(10, GlobalData.UserSettings().get_yAxisUnit(0).PrefixOrder() - newPrefixOrder) * min);
+                refLevelUnitLabel.Text = FTSCommon.Unit.GetSIPrefix(newPrefixOrder) + GlobalData.UserSettings().get_yAxisUnit(0).ToString_NoPrefix();
             } else {
-                refLevelUnitLabel.Text = GlobalData.UserSettings().yAxisUnit.ToString();
+                refLevelUnitLabel.Text = GlobalData.UserSettings().get_yAxisUnit(0).ToString();
             }
 
 
@@ -1590,6 +1590,12 @@ namespace FTSGUI {
             tsbThorlabsLogo.Click += new EventHandler(tsbThorlabsLogo_Click);
             tsbCollapseMenu.Click += new EventHandler(tsbCollapseMenu_Click);
             tsbFullScreen.Click += new EventHandler(tsbFullScreen_Click);
+            foreach(System.Windows.Forms.ToolStripButton top in new[] { tsbSweep, tsbFile, tsbDisplay, tsbLevel, tsbMarker, tsbMath, tsbAnalysis, tsbHelp }) {
+                top.Click += new EventHandler(SetMainMenuToolbar);
+            }
+            m_curToolStrip = tb_Sweep;
+            m_curToolStripButton = tsbSweep;
+            tsbSweep.Checked = true;
      }
 
         /// <summary>
@@ -1617,6 +1623,7 @@ namespace FTSGUI {
                     newToolStrip.Visible = true;
                     m_curToolStripButton = pressedButton;
                     pressedButton.Checked = true;
+                    m_controller.UpdateCurrentSubMenu();
                 }
             }
           }

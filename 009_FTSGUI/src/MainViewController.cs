@@ -275,7 +275,7 @@ namespace FTSGUI
             {
                 // The apodisation type is sent to the native library as a byte, so values above
                 // 255 are truncated.
-                NativeMethods.FTS_SetAcquisitionOption_ApodisationType(spec.SpecIndex, (byte)newApodizationType);
+                Module1.FTS_SetAcquisitionOption_ApodisationType(spec.SpecIndex, (byte)newApodizationType);
                 m_settingsWriter.Write(GlobalData.UserSettings());
                 m_uiControllers.OnAcquisitionSettingsChange();
             }
@@ -444,6 +444,18 @@ namespace FTSGUI
             if (null != (OnSecondaryYAxisUnitChange))
                 this.OnSecondaryYAxisUnitChange(newUnit);
             this.m_settingsWriter.Write(GlobalData.UserSettings());
+        }
+
+        /// <summary>
+        /// The unit the given Y axis takes in the new power mode, or null when the mode leaves it
+        /// unchanged (for example a unit that is no optical power).
+        /// </summary>
+        Unit ChangeYAxisPowerMode_GetNewYAxisUnit(int axis, AXIS_POWER_MODE powerMode, UserSettings settings)
+        {
+            Unit oldUnit = settings.get_yAxisUnit((byte)axis);
+            UnitConversions conversions = new UnitConversions();
+            Unit newUnit = (AXIS_POWER_MODE.POWER_DENSITY == powerMode) ? conversions.GetNormalizedEquivalent(oldUnit) : conversions.GetNonNormalizedEquivalent(oldUnit);
+            return (newUnit.ToInt() == oldUnit.ToInt()) ? null : newUnit;
         }
 
         void OnScriptCompleted(object __unnamed000, RunWorkerCompletedEventArgs e)

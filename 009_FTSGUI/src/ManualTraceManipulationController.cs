@@ -147,6 +147,11 @@ namespace FTSGUI
         protected FTSCommon.TraceCollection m_rawTraces;
 
         /// <summary>
+        /// The derived controllers reach m_rawTraces under this name.
+        /// </summary>
+        protected FTSCommon.TraceCollection bcj { get { return m_rawTraces; } }
+
+        /// <summary>
         /// Reference to the GUI instance.
         /// </summary>
         protected FTSGUIMainUserInterface m_gui;

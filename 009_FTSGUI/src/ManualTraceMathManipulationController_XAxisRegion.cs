@@ -13,7 +13,7 @@ namespace FTSGUI
 	internal abstract class ManualTraceMathManipulationController_XAxisRegion : ManualTraceMathManipulationController
 	{
 		protected LineMarkerCollection m_lineMarkers;
-		protected DisplaySettings m_displaySettings;
+		protected DataPlot.DisplaySettings m_displaySettings;
 		protected FTSCommon.FixedMarker m_fixedMarkers;
 		protected double m_limitLow;
 		protected double m_limitHigh;

@@ -109,8 +109,16 @@ internal class Module1
         SetWindowPos(hwnd, IntPtr.Zero, 0, 0, width, height, 0x0040);
     }
 
+    /// <summary>
+    /// Ends the process with the given exit code, as kernel32's ExitProcess did.
+    /// </summary>
+    internal static void ExitProcess(int exitCode)
+    {
+        Environment.Exit(exitCode);
+    }
+
     [STAThread]
-    internal static int main(string[] args)
+    internal static int Main(string[] args)
     {
         // Both handlers are attached before any form or controller exists, so failures during
         // start-up reach them as well.
@@ -125,6 +133,11 @@ internal class Module1
         // Settings are loaded and corrected first because every controller, collection and plot
         // below reads them.
         SetupUserSettings();
+        // Device plug-ins come from the Plugins folder beside the program; the device list is built
+        // once they are registered, before anything listens to its changes.
+        GlobalData.DeviceManager().RegisterSpectrumDevicePlugins(new PluginLoader<ISpectrumDevicePlugin>().LoadPlugins());
+        GlobalData.DeviceManager().RegisterSingleValueDevicePlugins(new PluginLoader<ISingleValueDevicePlugin>().LoadPlugins());
+        GlobalData.DeviceManager().InitializeDeviceList(GlobalData.UserSettings().pluginsSettings);
         var analysisManager = new AnalysisManager();
         var analysisPanelCollection = new AnalysisPanelCollection();
         var analysisControllerCollection = new AnalysisControllerCollection(analysisPanelCollection, analysisManager);

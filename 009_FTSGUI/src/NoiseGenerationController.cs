@@ -1,11 +1,9 @@
 using FTSCommon;
 using FTSGUI;
-using FTSLib;
 using FTSTraceMath;
 using System;
 using System.Windows.Forms;
 using ChromaticityPlot;
-using ChromPlotTools;
 using FTSScripting;
 
 namespace FTSGUI

@@ -105,6 +105,26 @@ namespace FTSGUI
         private SettingsPanel_CSVExport settingsPanel;
         private System.ComponentModel.Container components;
 
+        /// <summary>
+        /// The panel shows the dialog's values; characters not yet set keep the panel's defaults.
+        /// </summary>
+        private void QueryCSVExportOptionsDialog_Load(object sender, EventArgs e)
+        {
+            if ('\0' != DecimalMark) settingsPanel.DecimalMark = DecimalMark;
+            if ('\0' != ColumnSeparator) settingsPanel.ColumnSeparator = ColumnSeparator;
+            settingsPanel.QueryForDecimalMark = QueryForDecimalMark;
+            settingsPanel.StoreValuesInDialog();
+        }
+
+        private void btn_Ok_Click(object sender, EventArgs e)
+        {
+            settingsPanel.ReadValuesFromDialog();
+            DecimalMark = settingsPanel.DecimalMark;
+            ColumnSeparator = settingsPanel.ColumnSeparator;
+            this.DialogResult = DialogResult.OK;
+            Close();
+        }
+
         private void btn_Cancel_Click(object sender, EventArgs e)
         {
             // Setting the result before closing makes a modal ShowDialog call return Cancel.

@@ -342,6 +342,14 @@ namespace FTSGUI
             set { m_selectedString = value; }
         }
 
+        /// <summary>
+        /// Values of Mode: 1 combo box, 2 integer, 3 text, 4 real number.
+        /// </summary>
+        public static class ModeCode
+        {
+            public const int DECIMAL_MODE = 4;
+        }
+
         private int m_mode;
         [Category("Properties")]
         [Description("Mode")]

@@ -142,6 +142,20 @@ namespace FTSGUI
             Stop();
         }
 
+        private void btn_Next_Click(object sender, EventArgs e)
+        {
+            LoadFile(fileLoader.GetNextFileName());
+            UpdateProgress();
+            UpdateStatusOfButtons();
+        }
+
+        private void btn_Previous_Click(object sender, EventArgs e)
+        {
+            LoadFile(fileLoader.GetPreviousFileName());
+            UpdateProgress();
+            UpdateStatusOfButtons();
+        }
+
         private void LoadFile(string fileName)
         {
             int iInd = cb_Traces.SelectedIndex;

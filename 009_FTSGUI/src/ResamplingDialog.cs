@@ -6,6 +6,11 @@ using System.Windows.Forms;
 namespace FTSGUI
 {
     /// <summary>
+    /// Resampling by a factor, or onto the x values of another trace.
+    /// </summary>
+    public enum RESAMPLING_OPTION { RESAMPLE_BY_FACTOR, TRACE_NO_X }
+
+    /// <summary>
     /// Dialog to configure the resampling operation
     /// </summary>
     internal partial class ResamplingDialog : OptionDialog
@@ -60,7 +65,7 @@ namespace FTSGUI
                 m_resamplingFactor = 1.0;           //Default value
                 m_initialLength = 0;
                 m_traceXAxisArray = 0;
-                m_resamplingOption = RESAMPLING_OPTION.RESAMPLING_FACTOR;
+                m_resamplingOption = RESAMPLING_OPTION.RESAMPLE_BY_FACTOR;
                 m_isInUpdate = false;
             }
             catch
@@ -119,7 +124,7 @@ namespace FTSGUI
             }
             else
             {
-                m_resamplingOption = RESAMPLING_OPTION.RESAMPLING_FACTOR;
+                m_resamplingOption = RESAMPLING_OPTION.RESAMPLE_BY_FACTOR;
                 // The factor spin box has 9 decimal places, so this conversion to double loses no
                 // precision a user could enter.
                 m_resamplingFactor = System.Convert.ToDouble(nud_ResamplingFactor.Value);

@@ -57,7 +57,7 @@ namespace FTSGUI
                 // The call returns while writing goes on; the dialog stays open and closes itself
                 // from the progress callbacks. The cancel flag pointer is shared with the writer,
                 // so the dialog must outlive the write.
-                m_traces.SaveToFile_Async(traceToSave, fileName, fileFormat, 0, progressDlg.m_fCancel, 0);
+                m_traces.SaveToFile_Async(traceToSave, fileName, fileFormat, 0, progressDlg.m_fCancel, null);
             }
             catch (Exception ex)
             {

@@ -102,6 +102,45 @@ namespace FTSGUI
             this.UpdateHighlightedArea(true);
         }
 
+        /// <summary>
+        /// Takes the data whose traces the overview draws; the row buffers hold one pointer per
+        /// possible trace.
+        /// </summary>
+        public unsafe void RegisterTraces(FTSCommon.DataCollection data)
+        {
+            m_traces = data;
+            m_displayTraces = new TraceCollectionToDataPlotConversion(data.m_spectrumTraces);
+            int rows = TraceCollection.MAX_CHANNELS * sizeof(float*);
+            plotData = (float**)System.Runtime.InteropServices.Marshal.AllocHGlobal(rows).ToPointer();
+            xPlotData = (float**)System.Runtime.InteropServices.Marshal.AllocHGlobal(rows).ToPointer();
+        }
+
+        /// <summary>
+        /// Draws the whole interferogram traces without a highlighted region.
+        /// </summary>
+        unsafe private void Update_Interferogram()
+        {
+            int n = m_traces.m_inteferogramTraces.Count();
+            uint[] pointsInTrace = new uint[n];
+            uint[] colourInTrace = new uint[n];
+            System.Drawing.Color[] lineColours = new System.Drawing.Color[n];
+            short[] lineStyles = new short[n];
+            float[] markerSize = new float[n];
+            float[] lineDrawingThickness = new float[n];
+
+            uint traceCount;
+            using (var conversion = new TraceCollectionToDataPlotConversion(m_traces.m_inteferogramTraces))
+            {
+                traceCount = conversion.GetDataForPlot_Arrays(DisplayMode.SHOW_INTERFEROGRAM,
+                            xPlotData, plotData, pointsInTrace, lineStyles, lineColours, colourInTrace, lineDrawingThickness, markerSize);
+            }
+
+            m_view.RegisterData(xPlotData, plotData, (int)traceCount, pointsInTrace, lineStyles, lineColours, colourInTrace,
+                                  lineDrawingThickness, markerSize, true, true, true);
+            m_view.ShowHighLightedRegion = false;
+            m_view.UpdateDisplay(true);
+        }
+
         //Zoom out the spectrum
         void UpdateHighlightedArea(bool reCalculate)
         {

@@ -10,6 +10,14 @@ namespace FTSGUI
 {
     class SettingsRowController : DataDependentUIController
     {
+        public SettingsRowController(SettingsRow view, DeviceManager deviceMgr)
+        {
+            m_view = view;
+            RegisterDeviceManager(deviceMgr);
+            // The row builds its controls only once it has its controller.
+            view.RegisterController(this);
+        }
+
         public void Update()
         {
             m_view.Update();

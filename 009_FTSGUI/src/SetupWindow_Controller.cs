@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 
 using FTSCommon;
-using GLOBALS = FTSCommon.GLOBALS;
 
 using System.Windows.Forms;
 

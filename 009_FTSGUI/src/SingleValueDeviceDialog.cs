@@ -9,8 +9,6 @@ using System.Drawing;
 using System.Runtime.ExceptionServices;
 using System.Security;
 
-using GLOBALS = FTSCommon.GLOBALS;
-using DEVICE_TYPE_ID = FTSCommon.DEVICE_TYPE_ID;
 using FTSCommon;
 using System.Runtime.InteropServices;
 using System.Runtime.CompilerServices;

@@ -19,9 +19,6 @@ namespace FTSGUI
             {
                 components.Dispose();
             }
-            if (disposing && (tempSpec != null)) {
-                Common.Abandon(tempSpec);
-            }
             base.Dispose(disposing);
         }
 

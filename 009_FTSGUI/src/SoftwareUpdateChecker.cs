@@ -21,6 +21,15 @@ namespace FTSGUI
     }
 
     /// <summary>
+    /// Told how a download proceeds and when it is complete.
+    /// </summary>
+    interface IDownloadProgressReceiver
+    {
+        void OnUpdateProgress(double percentProgress, DownloadProgress progress);
+        void OnDownloadComplete(string localFileName);
+    }
+
+    /// <summary>
     /// Base class for downloading files from the internet
     /// </summary>
     abstract class FileDownloader
@@ -130,6 +139,20 @@ namespace FTSGUI
         /// Where the software will be downloaded to and unzipped.
         /// </summary>
         protected FTSCommon.FileFinder m_localFileInterface;
+
+        public SoftwareUpdateChecker(FTSCommon.WebServiceReader webReader, FTSCommon.NetworkFileReader networkDownloader, VersionInfoReader versionInfoReader)
+        {
+            m_webReader = webReader;
+            m_networkDownloader = networkDownloader;
+            m_VersionInfoReader = versionInfoReader;
+            m_localFileInterface = new LocalFileFinder();
+            m_downloadThread = new System.ComponentModel.BackgroundWorker();
+            m_downloadThread.WorkerReportsProgress = true;
+            m_downloadThread.WorkerSupportsCancellation = true;
+            m_downloadThread.DoWork += OnStartDownload;
+            m_downloadThread.ProgressChanged += OnDownloadProgress;
+            m_downloadThread.RunWorkerCompleted += OnDownloadDone;
+        }
 
         /// <summary>
         /// Call this before using updater

@@ -47,7 +47,7 @@ namespace FTSGUI
 
 			// set some good colors for the first trace
 			Color good1 = Color.Black;
-			m_settings.trace.set_Color(0, good1);
+			m_settings.trace[0] = good1;
 
 			InitializeComponent();
 			
@@ -107,7 +107,7 @@ namespace FTSGUI
 			this.m_display.Name = "m_display";
 			this.m_display.Size = new System.Drawing.Size(200, 200);
 			this.m_display.Dock = DockStyle.Fill;
-			m_display.InitMode(GeneralDataPlot.CentralMode.None);
+			m_display.InitMode(0);
 			this.m_display.Traces = m_traces;
 			m_display.ShowSecondaryY = false;
 			this.m_display.TabIndex = 4;

@@ -84,7 +84,7 @@ namespace FTSGUI
                 cal.XMin = 0.0;
                 cal.XMax = wave.Length;
 
-                cal.xValueFormat = ValueFormat.Double;
+                cal.xValueFormat = ValueFormat.VALUE_FORMAT_MIN_MAX;
                 cal.Length = (uint)wave.Length;
                 for (int i = 0; i < wave.Length; ++i)
                 {

@@ -325,7 +325,7 @@ namespace FTSGUI
 
             //get graphs
             this.graphCtrl.PrintDisplay(graphGraphics, (uint)graphWidth, (uint)graphHeight);
-            this.yAxisCtrl.PrintDisplay(yAxisGraphics, (uint)yAxisWidth, (uint)graphHeight);
+            this.yAxisCtrl.PrintDisplay(yAxisGraphics, (int)yAxisWidth, (int)graphHeight);
 
             g.TextRenderingHint = TextRenderingHint.AntiAliasGridFit;
 
@@ -347,7 +347,7 @@ namespace FTSGUI
                 xAxisGraphics.FillRectangle(new SolidBrush(xAxisBackColor), 0, 0, graphWidth, xAxisHeight);
 
                 //get graphs
-                this.xAxisCtrl.PrintDisplay(xAxisGraphics, (uint)graphWidth, (uint)xAxisHeight);
+                this.xAxisCtrl.PrintDisplay(xAxisGraphics, (int)graphWidth, (int)xAxisHeight);
 
                 //output image
                 g.DrawImage(xAxisImage, yAxisWidth, titleHeight + graphHeight);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
-using GLOBALS = FTSCommon.GLOBALS;
 using FTSTimeSeries;
 using FTSCommon;
 using System.Runtime.InteropServices;
@@ -261,7 +260,7 @@ namespace FTSGUI
                         FTSCommon.PhyscialValue threshold = m_parameterSetupPanel.SelectedThreshold;
                         laot.setup.yThreshold = threshold;
                     }
-                    var parameters = m_parameterSetupPanel.Parameters;
+                    laot.parameters = m_parameterSetupPanel.Parameters;
                 }
                 else
                 {
@@ -316,9 +315,7 @@ namespace FTSGUI
                     {
                         m_parameterSetupPanel.SelectedThreshold = laot.setup.yThreshold;
                     }
-                    // Builds a fresh dictionary. Entries that are not KeyValuePair<String, bool>
-                    // throw on cast, and duplicate keys throw in ToDictionary.
-                    m_parameterSetupPanel.Parameters = laot.parameters.Cast<KeyValuePair<String, bool>>().ToDictionary(x => x.Key, x => x.Value); ;
+                    m_parameterSetupPanel.Parameters = laot.parameters;
                     m_parameterSetupPanel.UpdateDisplay();
                 }
                 else
@@ -328,7 +325,7 @@ namespace FTSGUI
                     {
                         m_parameterSetupPanel.QueryXAxisRange = false;
                         m_parameterSetupPanel.QueryThreshold = false;
-                        m_parameterSetupPanel.Parameters = laod.parameters.Cast<KeyValuePair<String, bool>>().ToDictionary(x => x.Key, x => x.Value); ;
+                        m_parameterSetupPanel.Parameters = laod.parameters;
                         m_parameterSetupPanel.UpdateDisplay();
                     }
                     else
@@ -338,7 +335,7 @@ namespace FTSGUI
                         {
                             m_parameterSetupPanel.QueryXAxisRange = false;
                             m_parameterSetupPanel.QueryThreshold = false;
-                            m_parameterSetupPanel.Parameters = ld.parameters.Cast<KeyValuePair<String, bool>>().ToDictionary(x => x.Key, x => x.Value); ;
+                            m_parameterSetupPanel.Parameters = ld.parameters;
                             m_parameterSetupPanel.UpdateDisplay();
                         }
                     }

@@ -389,7 +389,7 @@ namespace FTSGUI
             // The options panel only holds the selected node's settings, so they must be saved
             // before starting or edits to the current node are lost.
             if (this.tree_Parameters.SelectedNode != null)
-                this.m_controller.SaveSettingsOfNode(this.tree_Parameters.SelectedNode.Tag, (Control)this.panel_Options);
+                this.m_controller.SaveSettingsOfNode(this.tree_Parameters.SelectedNode.Tag, this.panel_Options);
             try
             {
                 char separator;
@@ -555,7 +555,7 @@ namespace FTSGUI
             if (this.IsFirstLevel(e.Node) && (childNodes = e.Node.Nodes) != null)
                 this.tree_Parameters.SelectedNode = childNodes[0];
             else
-                this.m_controller.LoadNewNode(e.Node.Tag, (Control)this.panel_Options);
+                this.m_controller.LoadNewNode(e.Node.Tag, this.panel_Options);
         }
 
         /// <summary>
@@ -575,7 +575,7 @@ namespace FTSGUI
             {
                 if (this.tree_Parameters.SelectedNode == null)
                     return;
-                this.m_controller.SaveSettingsOfNode(this.tree_Parameters.SelectedNode.Tag, (Control)this.panel_Options);
+                this.m_controller.SaveSettingsOfNode(this.tree_Parameters.SelectedNode.Tag, this.panel_Options);
             }
         }
 

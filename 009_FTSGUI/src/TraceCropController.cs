@@ -1,12 +1,10 @@
 using FTSCommon;
 using FTSGUI;
-using FTSLib;
 using FTSTraceMath;
 using System;
 using System.Text;
 using System.Windows.Forms;
 using ChromaticityPlot;
-using ChromPlotTools;
 using FTSScripting;
 
 namespace FTSGUI

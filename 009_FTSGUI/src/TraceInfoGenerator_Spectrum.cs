@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows.Forms;
 
 using FTSCommon;
@@ -7,6 +8,29 @@ namespace FTSGUI
 {
 	internal partial class TraceInfoGenerator_Spectrum : TraceInfoGenerator
 	{	
+		public TraceInfoGenerator_Spectrum (Trace t)
+		{
+			trace = t;
+			m_numberFormat = NumberFormatInfo.CurrentInfo;
+		}
+
+		/// <summary>
+		/// The resolution is kept in wavenumbers. It is shown in the user's x-axis unit; a
+		/// wavelength unit takes it at the centre of the spectrum, in the spectrum's own air
+		/// conditions.
+		/// </summary>
+		private string FormatResolution (IFourierTransformSpectrum ftSpectrum)
+		{
+			Resolution resolution = new Resolution();
+			resolution.SetTemperature(ftSpectrum.Temperature);
+			resolution.SetPressure(ftSpectrum.Pressure);
+			resolution.SetRelativeHumidity(ftSpectrum.RelativeHumidity);
+			Unit unit = GlobalData.UserSettings().SpectrumXAxisUnit;
+			double xMin = unit.ConvertValueTo(ftSpectrum.XMin, (int)ftSpectrum.xAxisUnit, ftSpectrum.Pressure, ftSpectrum.Temperature, ftSpectrum.RelativeHumidity);
+			double xMax = unit.ConvertValueTo(ftSpectrum.XMax, (int)ftSpectrum.xAxisUnit, ftSpectrum.Pressure, ftSpectrum.Temperature, ftSpectrum.RelativeHumidity);
+			return FTSCommon.NumberFormat.FormatValue((float)resolution.CalculateResolution(ftSpectrum.Resolution, 0.5 * (xMin + xMax), unit), unit);
+		}
+
 		#region Setup
 
 		/// <summary>

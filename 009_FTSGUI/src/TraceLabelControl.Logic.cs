@@ -52,7 +52,7 @@ namespace FTSGUI
         {
             get
             {
-                return Trace.GetLetterStringFromIndex ( m_number );
+                return FTSCommon.Trace.GetLetterStringFromIndex ( m_number );
             }
         }
 
@@ -321,7 +321,7 @@ namespace FTSGUI
         }
 
 
-        public Trace GetTrace ()
+        public FTSCommon.Trace GetTrace ()
         {
             return m_traces.GetTraceInfo ( m_number );
         }
@@ -349,12 +349,12 @@ namespace FTSGUI
             StringBuilder text = new StringBuilder ();
             if ( m_traces.IsActive ( m_number ) )
             {
-                string letter = Trace.GetLetterStringFromIndex ( m_number );
+                string letter = FTSCommon.Trace.GetLetterStringFromIndex ( m_number );
                 text.Append ( "Trace " + letter + " is the active trace" );
             }
             else
             {
-                string letter = Trace.GetLetterStringFromIndex ( m_number );
+                string letter = FTSCommon.Trace.GetLetterStringFromIndex ( m_number );
                 text.Append ( "Trace " + letter + " is not the active trace" );
             }
             text.Append ( "\r\n  This trace is a " );
@@ -384,7 +384,7 @@ namespace FTSGUI
 
         public string GetClearTraceWarning ()
         {
-            string letter = Trace.GetLetterStringFromIndex ( m_number );
+            string letter = FTSCommon.Trace.GetLetterStringFromIndex ( m_number );
             return "This will remove trace " + letter + " and all data in the trace. Proceed?";
         }
 
@@ -486,14 +486,31 @@ namespace FTSGUI
             }
             return text.ToString ();
         }
+        /// <summary>
+        /// One row per point of the displayed spectrum, in the same layout as the functional
+        /// overload.
+        /// </summary>
+        protected string GetTraceDataText ( TraceData_ArrayData data, string separator )
+        {
+            ISpectrum spectrum = data.GetDisplayedSpectrum ();
+            StringBuilder text = new StringBuilder ( 65536 );
+            text.Append ( "X [" + data.GetXAxisUnit () + "]" + separator );
+            text.Append ( "Y [" + data.GetYAxisUnit () + "]" + "\r\n" );
+            for ( uint index = 0; index < spectrum.Length; index++ )
+            {
+                text.Append ( spectrum.GetXAtIndex ( index ).ToString ( "G", NumberFormatInfo.InvariantInfo ) + separator );
+                text.Append ( spectrum.get_Value ( index ).ToString ( "G", NumberFormatInfo.InvariantInfo ) + "\r\n" );
+            }
+            return text.ToString ();
+        }
         public string GetTraceDataText ( TraceData data, string separator )
         {
             if ( ( data.IsSpectrum () ) ||
                  ( data.IsInterferogram () ) )
             {
-                // Spectra and interferograms go to the array-data overload, which is outside this
-                // file. Every other kind of data is cast to functional data, so any other type
-                // that is not TraceData_FunctionalData throws InvalidCastException.
+                // Spectra and interferograms go to the array-data overload. Every other kind of
+                // data is cast to functional data, so any other type that is not
+                // TraceData_FunctionalData throws InvalidCastException.
                 return GetTraceDataText ( ( TraceData_ArrayData ) data, separator ); ;
             }
             else

@@ -474,6 +474,53 @@ namespace FTSGUI
         {
         }
 
+        void TraceLabelPanel_DragEnter(object sender, DragEventArgs e)
+        {
+            // Only a label of this panel, sent by BeginDragAndDropReorder, can be dropped.
+            e.Effect = (m_traceLabelBeingDragged >= 0 && e.Data.GetDataPresent(DataFormats.StringFormat)) ? DragDropEffects.Move : DragDropEffects.None;
+        }
+
+        void TraceLabelPanel_DragOver(object sender, DragEventArgs e)
+        {
+            try
+            {
+                m_traceLabelDraggedTo = GetDragDestinationLabel(e.X, e.Y);
+                e.Effect = DragDropEffects.Move;
+            }
+            catch (Exception)
+            {
+                e.Effect = DragDropEffects.None;
+            }
+        }
+
+        /// <summary>
+        /// Moves the dragged trace to the slot under the pointer; the labels keep their places and
+        /// show the traces in the new order.
+        /// </summary>
+        void TraceLabelPanel_DragDrop(object sender, DragEventArgs e)
+        {
+            ushort from = UInt16.Parse((string)e.Data.GetData(DataFormats.StringFormat));
+            int to;
+            try
+            {
+                to = GetDragDestinationLabel(e.X, e.Y);
+            }
+            catch (Exception)
+            {
+                return;
+            }
+            finally
+            {
+                m_traceLabelBeingDragged = -1;
+            }
+            if (to != from)
+            {
+                m_traces.MoveTrace((ushort)to, from);
+                UpdateDisplay();
+                raise_TraceChange((ushort)to, true);
+            }
+        }
+
         /// <summary>
         /// Finds which label slot the pointer is over during a drag, from screen coordinates x and
         /// y. Walking tableLayoutPanel.Controls in order, result counts every control passed before

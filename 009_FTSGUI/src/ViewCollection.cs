@@ -22,6 +22,21 @@ namespace FTSGUI
 
         private AnalysisPanel_Main[] panels;
 
+        public AnalysisPanelCollection()
+        {
+            fixedMarker = new AnalysisPanel_FixedMarker();
+            OSNR = new AnalysisPanel_OSNR();
+            peakTrack = new AnalysisPanel_PeakTrack();
+            valleyTrack = new AnalysisPanel_ValleyTrack();
+            color = new AnalysisPanel_Color();
+            wavemeter = new AnalysisPanel_WavelengthMeter();
+            coherence = new AnalysisPanel_Coherence();
+            signal = new AnalysisPanel_Intensity();
+            power = new AnalysisPanel_Power();
+            statistics = new AnalysisPanel_Statistics();
+            panels = new AnalysisPanel_Main[] { fixedMarker, OSNR, peakTrack, valleyTrack, color, wavemeter, coherence, signal, power, statistics };
+        }
+
         /// <summary>
         /// Sets the background colour on every panel held in panels; the named fields are not
         /// looped over separately.

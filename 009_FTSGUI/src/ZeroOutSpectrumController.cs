@@ -1,13 +1,11 @@
 using FTSCommon;
 using FTSGUI;
-using FTSLib;
 using FTSTraceMath;
 using System;
 using System.Text;
 using System.Windows.Forms;
 using System.Globalization;
 using ChromaticityPlot;
-using ChromPlotTools;
 using FTSScripting;
 
 namespace FTSGUI

@@ -7,6 +7,15 @@ namespace FTSCommon
     // ------------------------------------
     public abstract class AnalysisResult
     {
+        /// The status codes a wavelength-meter or coherence reading comes with (0 = valid).
+        public enum ERRORS
+        {
+            INTERFEROGRAM_SATURATED = 275,
+            INTERFEROGRAM_INTENSITY_TOO_LOW = 276,
+            IRREGULAR_INTERFEROGRAM_STRUCTURE = 277,
+            ERROR_TOO_LARGE = 278,
+        }
+
         public string   Description;
         public DateTime TimeStamp;
 
@@ -26,6 +35,13 @@ namespace FTSCommon
     {
         protected Unit m_xAxisUnit;
         protected Unit m_yAxisUnit;
+
+        // A new result has no units yet; the first SetXAxisUnit / SetYAxisUnit gives them.
+        public AnalysisData()
+        {
+            m_xAxisUnit = new Unit_No_Unit();
+            m_yAxisUnit = new Unit_No_Unit();
+        }
 
         // Data array functions
         public abstract void Clear();
@@ -122,6 +138,9 @@ namespace FTSCommon
             if( UnitProperties.IsLegalSpectrumXaxisUnit( newUnit ) &&
                 m_xAxisUnit.ToInt() != newUnit.ToInt() )
             {
+                // A result without a unit yet (or one that cannot be converted) only takes the new unit.
+                if( UnitProperties.IsLegalSpectrumXaxisUnit( m_xAxisUnit ) )
+                {
                 xMin = (float)newUnit.ConvertValueTo( xMin, m_xAxisUnit, env );
                 float xMax_tmp = (float)newUnit.ConvertValueTo( xMax, m_xAxisUnit, env );
                 xMax = xMax_tmp;
@@ -131,6 +150,7 @@ namespace FTSCommon
                     float scratch = xMin;
                     xMin = xMax_tmp;
                     xMax = scratch;
+                }
                 }
                 m_xAxisUnit = newUnit;
             }

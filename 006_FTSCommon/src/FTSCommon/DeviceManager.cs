@@ -18,15 +18,15 @@ namespace FTSCommon
         #endregion
         #region CTORs
         /// <summary>
-        /// Starts with empty device arrays so counts and loops work before any plugin is
-        /// registered. The single-value plugin array stays null until plugins are registered, so
-        /// SingleValueDeviceTypeNum needs that call first.
+        /// Starts with empty device and plugin arrays so counts and loops work before any plugin is
+        /// registered.
         /// </summary>
         public DeviceManager()
         {
             m_activeDevice = 0;
             m_valueDevices = new ISingleValueDevice[0];
             m_spectrumDevices = new ISpectrumDevice[0];
+            m_singleValueDevicePlugins = new ISingleValueDevicePlugin[0];
             // Slot 0 of the spectrum plugin list always holds the built-in OSA plugin;
             // CreateVirtualOSA, ConfigureVirtualOSA and RegisterSpectrumDevicePlugins all rely on
             // that position.

@@ -48,6 +48,16 @@ namespace FTSCommon
         public byte Apodisation { get { return (byte)data->apodisation; } set { data->apodisation = value; } }
         public int SmoothType { get { return data->smoothType; } set { data->smoothType = value; } }
         public int get_SmoothParam(int index) { return data->smoothParam[index]; }
+        /// spectrum_t has no field for it, so it is held here (see Spectrum.CopyHeaderTo).
+        public int PhaseCorrection { get; set; }
+        public bool IsInterferogram() { return SpectrumType.TYPE_INTERFEROGRAM == Type || SpectrumType.TYPE_INTERFEROGRAM_ENVELOPE == Type; }
+
+        protected override void CopyHeaderTo(Spectrum destination)
+        {
+            base.CopyHeaderTo(destination);
+            FTSpectrum ft = destination as FTSpectrum;
+            if (null != ft) ft.PhaseCorrection = PhaseCorrection;
+        }
         public double OPDMin { get { return data->opdMin; } set { data->opdMin = value; } }
         public double OPDMax { get { return data->opdMax; } set { data->opdMax = value; } }
         public double SamplingDistance_cm { get { return data->samplingDistance_cm; } set { data->samplingDistance_cm = value; } }

@@ -439,6 +439,13 @@ namespace FTSCommon
             // The zero fill factor is kept so the debug status property can show the value used
             // for the latest spectrum.
             m_status.lastSpectrum_ZeroFillFactorUsed = (uint)ifts.ZeroFillFactor;
+
+            // The header values spectrum_t has no field for come from the instrument and its options.
+            ifts.InstrumentModel = GetDeviceModel();
+            ifts.InstrumentOperator = Environment.UserName;
+            ifts.RollingAverage = Module1.FTS_GetAcquisitionOption_RollingAverage(m_specIndex);
+            ifts.PhaseCorrection = Module1.FTS_GetAcquisitionOption_PhaseCorrectionType(m_specIndex);
+            ifts.IsSaturated = d.IsLastInterferogramSaturated(m_specIndex);
         }
 
         [DeviceStatus("Resolution Mode", 0)]

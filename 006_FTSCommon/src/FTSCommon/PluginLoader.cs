@@ -95,7 +95,7 @@ namespace FTSCommon
 
         private string GetPluginsDirectory()
         {
-            return AppDomain.CurrentDomain.BaseDirectory + "Plugins\\"; 
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Plugins"); 
         }
 
         [return: MarshalAs(UnmanagedType.U1)]

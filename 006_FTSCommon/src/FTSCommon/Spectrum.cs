@@ -141,6 +141,7 @@ namespace FTSCommon
                     // Any non-zero native result is treated as failure and raised as a general
                     // exception.
                     if (0 != result) throw new System.Exception(System.String.Format("Failed to copy trace in TraceCollection::CopySpectrumToTrace, error given was {0:D}", (System.Int32)result));
+                    CopyHeaderTo(thatDestination);
                 }
             }
             else

@@ -85,6 +85,7 @@ namespace FTSCommon
         {
             if (null == destination.data) destination.Allocate(Length, false, false);
             SpectrumManagement.CopySpectrum(destination.data, data);
+            CopyHeaderTo(destination);
         }
 
         /// <summary>
@@ -224,6 +225,23 @@ namespace FTSCommon
         public virtual int Air_measureOptions { get { return data->airMeasureOptions; } set { data->airMeasureOptions = value; } }
         public virtual uint AverageNum { get { return data->averageNum; } set { data->averageNum = value; } }
         public virtual ushort ADCBitCount { get { return data->adcBitCount; } set { data->adcBitCount = value; } }
+        public virtual double YMin { get { return data->yMin; } }
+        public virtual double YMax { get { return data->yMax; } }
+
+        /// Header values spectrum_t has no field for: they stay with this object, and copies made
+        /// by CopySpectrumTo or CopyTo carry them.
+        public virtual bool RollingAverage { get; set; }
+        public virtual string InstrumentModel { get; set; }
+        public virtual string InstrumentOperator { get; set; }
+        public virtual bool IsSaturated { get; set; }
+
+        protected virtual void CopyHeaderTo(Spectrum destination)
+        {
+            destination.RollingAverage = RollingAverage;
+            destination.InstrumentModel = InstrumentModel;
+            destination.InstrumentOperator = InstrumentOperator;
+            destination.IsSaturated = IsSaturated;
+        }
 
         internal static string GetString(sbyte* text)
         {

@@ -52,13 +52,19 @@ namespace FTSCommon
         bool HasHumiditySensor { get; set; }
         int Air_measureOptions { get; set; }
         uint AverageNum { get; set; }
+        bool RollingAverage { get; set; }
         ushort ADCBitCount { get; set; }
+        string InstrumentModel { get; set; }
+        string InstrumentOperator { get; set; }
+        double YMin { get; }
+        double YMax { get; }
+        bool IsSaturated { get; set; }
     }
 
     /// <summary>
     /// A spectrum calculated from an interferogram by a Fourier transform spectrometer.
     /// </summary>
-    public interface IFourierTransformSpectrum
+    public interface IFourierTransformSpectrum : ISpectrum
     {
         enum OSA_SensitivityMode
         {
@@ -80,12 +86,17 @@ namespace FTSCommon
         int ZeroFillFactor { get; set; }
         OSA_SensitivityMode SensitivityMode { get; set; }
         OSA_ResolutionMode ResolutionMode { get; set; }
+        bool IsInterferogram();
+        byte Apodisation { get; set; }
+        int SmoothType { get; set; }
+        int get_SmoothParam(int index);
+        int PhaseCorrection { get; set; }
     }
 
     /// <summary>
     /// A spectrum from a grating spectrometer with a CCD line camera.
     /// </summary>
-    public interface IGratingSpectrum
+    public interface IGratingSpectrum : ISpectrum
     {
         enum TriggerMode
         {

@@ -16,6 +16,7 @@ namespace FTSCommon
     {
         LINEAR = 0,
         LOG = 1,
+        SQRT = 2,
         // Other spellings the callers use.
         LIN = LINEAR,
         AXIS_SCALING_LIN = LINEAR,
@@ -95,6 +96,8 @@ namespace FTSCommon
         TYPE_KUBELKA_MUNK = 5,
         TYPE_LOG_1_R = 6,
         TYPE_INTERFEROGRAM_ENVELOPE = 7,
+        // Read from a file that does not tell its type; the user is asked for it.
+        SPECT_SPECTRUM_FILE = 8,
     }
 
     /// <summary>

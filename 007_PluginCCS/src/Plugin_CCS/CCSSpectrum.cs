@@ -24,14 +24,6 @@ namespace Plugin_CCS
         {
         }
         
-        #region Header values
-        // FTSCommon's Spectrum (spectrum_t) has no field for these yet; until it has, they stay
-        // with this object and are not copied by SetData. Remove them once Spectrum holds them.
-        public string InstrumentModel { get; set; }
-        public string InstrumentOperator { get; set; }
-        public bool IsSaturated { get; set; }
-        #endregion
-
         #region Destructor
         [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
         protected override void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)

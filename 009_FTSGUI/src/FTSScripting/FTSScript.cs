@@ -15,6 +15,11 @@ namespace FTSScripting
         protected BackgroundWorker m_worker;
         protected string m_currentCommandDescription;
 
+        public FTSScript()
+        {
+            m_commands = new LinkedList<VirtualScript>();
+        }
+
         public void RegisterBackgroundWorker(BackgroundWorker worker)
         {
             m_worker = worker;

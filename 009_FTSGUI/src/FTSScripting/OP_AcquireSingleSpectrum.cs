@@ -12,6 +12,13 @@ namespace FTSScripting
         protected FTSGUI.FTSGUIMainUserInterface m_userInterface;
         bool m_spectrumRetrieved = false;
         System.Exception m_retrievalException = null;
+
+        public OP_AcquireSingleSpectrum(OSADevice device, FTSGUI.FTSGUIMainUserInterface userInterface)
+            : base(device)
+        {
+            m_userInterface = userInterface;
+        }
+
         /// <summary>
         /// Blocks until this device delivers a spectrum or reports an error, and has no timeout.
         /// </summary>

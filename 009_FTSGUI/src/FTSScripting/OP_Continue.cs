@@ -5,6 +5,11 @@ namespace FTSScripting
     /// </summary>
     public class OP_Continue : OP_ControlFlowStatement
     {
+        public OP_Continue(FTSScript script)
+            : base(script)
+        {
+        }
+
         public override string GetDescription()
         {
             return "Restarting Current Script";

@@ -10,6 +10,16 @@ namespace FTSScripting
         protected UInt16 m_modeToSet;
         protected bool m_successfullySetMode = false;
         protected abstract UInt16 MaxAllowedModeValue();        
+
+        protected OP_SetIntrumentMode(FTSCommon.ISpectrumDevice device, UInt16 modeToSet)
+            : base(device)
+        {
+            if (modeToSet > MaxAllowedModeValue())
+            {
+                throw new ArgumentOutOfRangeException("modeToSet");
+            }
+            m_modeToSet = modeToSet;
+        }
        
         /// <summary>
         /// Only a confirmation from this operation's own device counts.

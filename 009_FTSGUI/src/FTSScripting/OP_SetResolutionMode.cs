@@ -19,7 +19,7 @@ namespace FTSScripting
             m_successfullySetMode = false;
             OSADevice osaDevice = m_device as OSADevice;
             osaDevice.OnResolutionChanged += new DeviceEvent(OnModeChanged);
-            osaDevice.SetResolutionMode((int)m_modeToSet);
+            osaDevice.SetResolutionMode(m_modeToSet);
             uint counter = 0;
             // Polls every 100 ms; 300 polls give the 30 second limit. On timeout it returns
             // quietly with m_successfullySetMode still false.
