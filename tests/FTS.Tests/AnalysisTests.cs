@@ -90,6 +90,26 @@ namespace FTS.Tests
         }
 
         [Test]
+        public void ValleyTrack_RunsThroughTheAnalysisManager()
+        {
+            UserSettings settings = new UserSettings();
+            // Valleys use the peak-find settings (threshold 0.5 mW: the notch lies below it).
+            ((PeakFindSettings)settings.m_analysisSettings[typeof(PeakTrackAnalysis)]).threshold = 0.5;
+            DataCollection data = new DataCollection(4);
+            data.RegisterUserSettings(settings);
+            data.m_spectrumTraces.SetData(0, MakeSpectrum(2001, 1520, 1580, new Unit_Y_mW(), x => 1 - 0.99 * Gauss(x, 1560, 1.0)));
+            AnalysisManager manager = new AnalysisManager();
+            manager.RegisterUserSettings(settings);
+            manager.RegisterDataCollection(data);
+            manager.EnableAnalysis(typeof(ValleyTrackAnalysis), true);
+            Assert.IsTrue(manager.IsEnabled_ValleyTrack());
+            manager.Update_ValleyTrack();
+            ValleyTrackData r = manager.m_result.GetResult(typeof(ValleyTrackData)) as ValleyTrackData;
+            Assert.AreEqual(1, r.Number);
+            Assert.AreEqual(1560, r.Position[0], 0.02);
+        }
+
+        [Test]
         public void WavelengthMeterAndCoherence_OfVirtualLaser()
         {
             GC.Collect();

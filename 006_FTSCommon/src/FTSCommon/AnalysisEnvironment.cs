@@ -159,7 +159,8 @@ namespace FTSCommon
 
             if( null != analyzer as IAnalysisWithThreshold )
             {
-                ISettingsWithThreshold thisSetting = m_settings.m_analysisSettings[analyzer.GetType()] as ISettingsWithThreshold;
+                // Peak and valley search share the PeakTrackAnalysis settings.
+                ISettingsWithThreshold thisSetting = m_settings.m_analysisSettings[analyzer is ExtremePointAnalysis ? typeof( PeakTrackAnalysis ) : analyzer.GetType()] as ISettingsWithThreshold;
                 if( null != thisSetting )
                 {
                     setup.yThreshold.Value = thisSetting.threshold;
@@ -193,9 +194,9 @@ namespace FTSCommon
 
             if( null != analyzer as IAnalysisWithXLimits )
             {
-                // PeakTrackAnalysis takes its range from its peak-find limits in wavenumbers;
+                // Peak and valley track take their range from the peak-find limits in wavenumbers;
                 // other analyzers take the user range as is, with its own unit.
-                if( typeof( PeakTrackAnalysis ) == analyzer.GetType() )
+                if( analyzer is ExtremePointAnalysis )
                 {
                     PeakFindSettings thisSetting = m_settings.m_analysisSettings[typeof( PeakTrackAnalysis )] as PeakFindSettings;
                     setup.xAxisRange.Low  = thisSetting.minWavenumber;

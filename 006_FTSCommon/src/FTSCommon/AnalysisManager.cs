@@ -204,9 +204,7 @@ namespace FTSCommon
         public virtual void Update_ValleyTrack()
         {
             TraceCollection traces = m_data.dataSet.m_spectrumTraces;
-            // The ValleyTrackData type is passed as the key, but the lookup table is keyed by
-            // analysis types and has no entry for it. That lookup returns no analyser.
-            Update_TraceAnalysis(typeof(ValleyTrackData), traces);
+            Update_TraceAnalysis(typeof(ValleyTrackAnalysis), traces);
         }
 
         /// <summary>
@@ -395,13 +393,11 @@ namespace FTSCommon
             return m_analysisModes.ContainsKey(objType);
         }
 
-        /// <summary>
-        /// ValleyTrack always reports itself as disabled.
-        /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
         public bool IsEnabled_ValleyTrack()
         {
-            return false;
+            System.Type objType = typeof(ValleyTrackAnalysis);
+            return m_analysisModes.ContainsKey(objType);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -672,6 +668,7 @@ namespace FTSCommon
             m_result.Update(new FixedMarker());
             m_result.Update(new OSNRData(1));
             m_result.Update(new PeakTrackData(2048));
+            m_result.Update(new ValleyTrackData(2048));
             m_result.Update(new PowerData());
             m_result.Update(new StatisticsData());
             m_result.Update(new ColorData());
@@ -686,6 +683,7 @@ namespace FTSCommon
             m_existingAnalysisModes.Add(typeof(DetectorSignalAnalysis), (IAnalysisMode)(m_analyserFactory.GetSignalAnalysis()));
             m_existingAnalysisModes.Add(typeof(OSNRAnalysis), (IAnalysisMode)(m_analyserFactory.GetOSNRAnalysis(m_osnrData)));
             m_existingAnalysisModes.Add(typeof(PeakTrackAnalysis), (IAnalysisMode)(m_analyserFactory.GetPeakTrackAnalysis()));
+            m_existingAnalysisModes.Add(typeof(ValleyTrackAnalysis), (IAnalysisMode)(m_analyserFactory.GetValleyTrackAnalysis()));
             m_existingAnalysisModes.Add(typeof(PowerAnalysis), (IAnalysisMode)(m_analyserFactory.GetPowerAnalysis()));
             m_existingAnalysisModes.Add(typeof(StatisticsAnalysis), (IAnalysisMode)(m_analyserFactory.GetStatisticsAnalysis()));
             m_existingAnalysisModes.Add(typeof(WavemeterAnalysis), (IAnalysisMode)(m_analyserFactory.GetWavemeterAnalysis()));

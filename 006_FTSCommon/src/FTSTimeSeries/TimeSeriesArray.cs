@@ -63,9 +63,9 @@ namespace FTSTimeSeries {
         /// <param name="A_0"></param>
         /// <returns></returns>
         public override double get_Value(uint A_0) {
-                // Reads parameter A_0 of the first entry, so this returns NaN when nothing is
-                // stored.
-                return get_Value(A_0, 0);
+                // Reads the first parameter of entry A_0, so this returns NaN when nothing is
+                // stored there.
+                return get_Value(0, A_0);
         }
 
         /// <summary>
