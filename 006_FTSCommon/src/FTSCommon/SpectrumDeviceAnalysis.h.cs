@@ -18,7 +18,7 @@ namespace FTSCommon
         /// is called.
         /// </summary>
         protected UserSettings                    m_settings;
-        protected SpectrumDeviceAnalysisSettings  m_analysisSetup;
+        protected SpectrumDeviceAnalysisSettings  m_analysisSetup = new SpectrumDeviceAnalysisSettings();
         protected OSADevice                       m_deviceUnderTest;       // would be generic, if changed the type of m_analysisSetup
         protected DeviceInterface                 m_deviceInterface;       // would not be needed, if changed the type of m_analysisSetup
         
