@@ -23,6 +23,8 @@ namespace FTSGUI
 			m_model = model;
 			m_analysisType = typeof(StatisticsAnalysis);
 			m_listViewManager = new ListViewController();
+			// The values have units, and the variance row writes its unit cell itself.
+			m_listViewManager.m_showUnitColumn = true;
 			m_listDescription_parameter = new string[] { "Mean", "Variance", "Standard Deviation", "RMS", "Weighted Center", "Minimum", "Maximum", "Valid Values", "Contains NaN", "Contains Inf" };
 		}
 

@@ -90,6 +90,8 @@ namespace FTSGUI
 			// Spectrum devices are added before sensors, so the sensor group comes last in the
 			// tree.
 			deviceTree.Nodes.Clear();
+			// Devices added since the last rebuild, such as a new virtual device, are listed too.
+			this.RebuildSpectrumDeviceList();
 			this.PopulateDeviceListWithSpectrumDevices( deviceTree );
 			this.PopulateDeviceListWithSVDevices( deviceTree );
 		}

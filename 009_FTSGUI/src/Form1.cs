@@ -15,16 +15,16 @@ namespace FTSGUI
     /// </summary>
     internal partial class Form1 : ThorlabsPrintableForm, FTSGUIMainUserInterface
     {
-        MainViewController m_mainView;
-        DataPlotControl m_display;
-        LinePlotControl m_secondaryDisplay;
-        CursorPanel m_cursorPanel;
-        SettingsRow m_settingsView;
-        DataCollection m_data;
-        AnalysisControllerCollection m_analysisControllers;
-        AnalysisPanelCollection m_analysisViews;
-        AnalysisManager m_analysisModels;
-        MainMenuSystem m_menu;
+        internal MainViewController m_mainView;
+        internal DataPlotControl m_display;
+        internal LinePlotControl m_secondaryDisplay;
+        internal CursorPanel m_cursorPanel;
+        internal SettingsRow m_settingsView;
+        internal DataCollection m_data;
+        internal AnalysisControllerCollection m_analysisControllers;
+        internal AnalysisPanelCollection m_analysisViews;
+        internal AnalysisManager m_analysisModels;
+        internal MainMenuSystem m_menu;
         TimeSeriesController m_timeSeries;
         // Devices whose data events are already routed here.
         readonly List<ISpectrumDevice> m_connectedDevices = new List<ISpectrumDevice>();
@@ -67,9 +67,13 @@ namespace FTSGUI
             m_secondaryDisplay.Dock = DockStyle.Fill;
             splitView.Panel1.Controls.Add(m_display);
             splitView.Panel2.Controls.Add(m_secondaryDisplay);
-            m_cursorPanel.Dock = DockStyle.Bottom;
+            // The cursor panel is a narrow column beside the plot; the menu and the settings row
+            // take the height of their strips.
+            m_cursorPanel.Dock = DockStyle.Left;
             m_settingsView.Dock = DockStyle.Bottom;
             m_menu.Dock = DockStyle.Top;
+            m_settingsView.AutoSize = m_menu.AutoSize = true;
+            m_settingsView.AutoSizeMode = m_menu.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             Controls.Add(m_cursorPanel);
             Controls.Add(m_settingsView);
             Controls.Add(m_menu);
@@ -77,12 +81,12 @@ namespace FTSGUI
             Controls.SetChildIndex(splitView, 0);
             ResumeLayout(true);
 
+            m_analysisModels.RegisterDataCollection(m_data);
+            m_analysisModels.RegisterTraceCollection(ShownTraces());
             m_mainView.RegisterView(this);
             m_mainView.RegisterAnalysis(m_analysisControllers);
             m_mainView.RegisterData(m_data);
             m_mainView.RegisterTraces(ShownTraces());
-            m_analysisModels.RegisterDataCollection(m_data);
-            m_analysisModels.RegisterTraceCollection(ShownTraces());
             m_analysisControllers.RegisterLineMarkers(m_display.m_lineMarker);
             m_analysisControllers.RegisterLevelMarkers(m_display.m_levelMarker);
             m_mainView.GetMainMenuController().RegisterSpectrumTraces(m_data.m_spectrumTraces);
@@ -98,10 +102,9 @@ namespace FTSGUI
             SetupMenuConnections();
             SetupTraceLabels();
 
-            // Devices found from now on get their data events routed here; those already listed
-            // are connected at once.
+            // Every device listed from now on gets its data events routed here.
             GlobalData.DeviceManager().OnActiveInstrumentChanged += OnDeviceListChanged;
-            OnDeviceListChanged(GlobalData.DeviceManager().GetActiveISpectrumDevice());
+            GlobalData.DeviceManager().InitializeDeviceList(settings.pluginsSettings);
 
             SetSplitView(settings.ShowingZoomOutSpectrum ? 1 : (settings.ShowingZoomOutInterferogram ? 2 : 0));
             m_mainView.OnUserSettingsChange();
@@ -110,7 +113,17 @@ namespace FTSGUI
             ShowStatusMessage("Ready");
         }
 
-        TraceCollection ShownTraces()
+        /// <summary>
+        /// The settings are written once more on exit, so the last change is kept even when its
+        /// background write was skipped.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            base.OnFormClosing(e);
+            if (!e.Cancel) new UserSettingsFileHandler(GlobalData.UserSettings()).WriteSettings();
+        }
+
+        internal TraceCollection ShownTraces()
         {
             return GlobalData.UserSettings().IsShowingSpectrum ? m_data.m_spectrumTraces : m_data.m_inteferogramTraces;
         }
@@ -240,7 +253,7 @@ namespace FTSGUI
         {
             RunOnUIThread(delegate
             {
-                uint idx = m_data.OnNewSpectrum(device);
+                uint updated = m_data.OnNewSpectrum(device);
                 if (GlobalData.UserSettings().IsShowingSpectrum)
                 {
                     m_mainView.OnTraceChange();
@@ -248,9 +261,10 @@ namespace FTSGUI
                 }
                 if (m_timeSeries != null) m_timeSeries.OnNewSpectrumArrived(device);
                 m_mainView.GetMainMenuController().OnNewSpectrumArrived(device);
-                m_mainView.OnUpdateGraph(m_display.DisplayedArrayNum == 0, false, false);
+                bool first = m_display.DisplayedArrayNum == 0;
+                m_mainView.OnUpdateGraph(first, first, first);
                 m_mainView.UpdateAcquisitionControls();
-                ShowStatusMessage(String.Format("Spectrum from {0} stored in trace {1}", device.GetDeviceModel(), (char)('A' + idx)));
+                ShowStatusMessage(String.Format("Spectrum from {0} stored in {1} trace(s)", device.GetDeviceModel(), updated));
             });
         }
 

@@ -130,14 +130,26 @@ internal class Module1
         // This must run before the first window is created, or Windows Forms throws; Form1 is only
         // built further down.
         Application.SetCompatibleTextRenderingDefault(false);
+        Application.Run(CreateMainWindow());
+        // This runs only after Application.Run returns when the main window closes, so devices are
+        // released at the end of the session.
+        GlobalData.DeviceManager().CleanupAllDevices();
+        return 0;
+    }
+
+    /// <summary>
+    /// Loads the settings and the device plug-ins, builds the models, controllers and views and
+    /// hands them to the main window, which Main then runs.
+    /// </summary>
+    internal static Form1 CreateMainWindow()
+    {
         // Settings are loaded and corrected first because every controller, collection and plot
         // below reads them.
         SetupUserSettings();
-        // Device plug-ins come from the Plugins folder beside the program; the device list is built
-        // once they are registered, before anything listens to its changes.
+        // Device plug-ins come from the Plugins folder beside the program; Form1.Setup builds the
+        // device list once the views that show it listen to its changes.
         GlobalData.DeviceManager().RegisterSpectrumDevicePlugins(new PluginLoader<ISpectrumDevicePlugin>().LoadPlugins());
         GlobalData.DeviceManager().RegisterSingleValueDevicePlugins(new PluginLoader<ISingleValueDevicePlugin>().LoadPlugins());
-        GlobalData.DeviceManager().InitializeDeviceList(GlobalData.UserSettings().pluginsSettings);
         var analysisManager = new AnalysisManager();
         var analysisPanelCollection = new AnalysisPanelCollection();
         var analysisControllerCollection = new AnalysisControllerCollection(analysisPanelCollection, analysisManager);
@@ -198,11 +210,7 @@ internal class Module1
         form1.SetAnalysisModels(analysisManager);
         form1.SetMainMenuSystem(mainMenuSystem);
         form1.Setup();
-        Application.Run(form1);
-        // This runs only after Application.Run returns when the main window closes, so devices are
-        // released at the end of the session.
-        GlobalData.DeviceManager().CleanupAllDevices();
-        return 0;
+        return form1;
     }
 
     /// <summary>

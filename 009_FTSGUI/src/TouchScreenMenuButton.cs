@@ -68,6 +68,7 @@ namespace FTSGUI {
 
         private void InitializeComponent() {
             this.AutoSize = false;
+            this.Text = String.Empty;
             this.Size = DefaultSize();
             this.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
             this.ImageTransparentColor = Color.Silver;

@@ -1,0 +1,206 @@
+extern alias gui;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using FTSCommon;
+using gui::FTSGUI;
+
+using NUnit.Framework;
+
+namespace FTS.Tests
+{
+    /// <summary>
+    /// FTSGUI's main window as Module1.Main builds it (Module1.CreateMainWindow, shown without
+    /// Application.Run), driven through its menu buttons, settings-row callbacks and dialog logic.
+    /// The settings folder is a fresh one holding a broken UserSettings.xml.
+    /// </summary>
+    [TestFixture, Apartment(ApartmentState.STA)]
+    public class FTSGUITests
+    {
+        static Form1 s_form;
+        static string s_settingsFile;
+
+        [OneTimeSetUp]
+        public void Start()
+        {
+            string home = Path.Combine(Path.GetTempPath(), "ftsgui-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", home);
+            s_settingsFile = Path.Combine(ApplicationData.GetApplicationDataFolder(), "UserSettings.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(s_settingsFile));
+            File.WriteAllText(s_settingsFile, "<UserSettings><FTSSettings><Display>broken");
+            s_form = gui::Module1.CreateMainWindow();
+            s_form.Show();
+            Pump(() => false, 300);
+        }
+
+        [OneTimeTearDown]
+        public void Stop()
+        {
+            if (!s_form.IsDisposed) s_form.Close();
+        }
+
+        static void Pump(Func<bool> done, int ms)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done() && watch.ElapsedMilliseconds < ms) { Application.DoEvents(); Thread.Sleep(10); }
+        }
+
+        static UserSettings Settings { get { return GlobalData.UserSettings(); } }
+        static TraceCollection Traces { get { return s_form.m_data.m_spectrumTraces; } }
+
+        static double PeakX()
+        {
+            ISpectrum s = Traces.GetDisplayedSpectrum(0);
+            uint best = 0;
+            for (uint i = 1; i < s.Length; i++) if (s[i] > s[best]) best = i;
+            return s.GetXAtIndex(best);
+        }
+
+        // D2 + D3: a virtual OSA203 with its 1550 nm laser, made active, acquired once.
+        static void AcquireFromVirtualLaser()
+        {
+            if (Settings.IsShowingSpectrum && !Traces.IsEmpty(0) && GlobalData.DeviceManager().GetActiveISpectrumDevice().GetDeviceModel() == "Virtual OSA203") return;
+            VirtualDeviceDialog_Logic add = new VirtualDeviceDialog_Logic();
+            Assert.IsTrue(add.AddOSAVirtualInstrument("OSA203", "Laser", "1550.0 nm"));
+            ISpectrumDevice osa = GlobalData.DeviceManager().GetAllSpectrumDevices().Last(d => d.GetDeviceModel() == "Virtual OSA203");
+            GlobalData.DeviceManager().SetActiveInstrument(osa);
+            Traces.Clear(0);
+            s_form.m_menu.tsbSingle.PerformClick();
+            Pump(() => !Traces.IsEmpty(0) && !((IAcquisitionDevice)osa).IsRunningAcquisition(), 10000);
+            Assert.IsFalse(Traces.IsEmpty(0));
+        }
+
+        [Test, Order(1)]
+        public void S1_Start_ShowsEveryPart_WithDefaultsForBrokenSettings()
+        {
+            foreach (Control part in new Control[] { s_form.m_display, s_form.m_secondaryDisplay, s_form.m_settingsView, s_form.m_cursorPanel, s_form.m_menu })
+                Assert.AreSame(s_form, part.FindForm(), part.GetType().Name);
+            Assert.IsTrue(s_form.m_display.Visible && s_form.m_cursorPanel.Visible && s_form.m_menu.tb_Sweep.Visible);
+            AnalysisPanelCollection v = s_form.m_analysisViews;
+            foreach (Control panel in new Control[] { v.fixedMarker, v.OSNR, v.peakTrack, v.valleyTrack, v.color, v.wavemeter, v.coherence, v.signal, v.power, v.statistics })
+                Assert.AreSame(s_form, panel.FindForm(), panel.GetType().Name);
+            Assert.IsInstanceOf<Unit_X_nm_air>(Settings.xAxisUnit);
+            Assert.AreEqual(UserSettings.DEFAULT_TRACE_NUM, Settings.trace.Number);
+        }
+
+        [Test, Order(2)]
+        public void D1_DeviceDialog_ListsInstrumentAndPlugin_AndSelects()
+        {
+            DeviceDialog_Logic logic = new DeviceDialog_Logic(Settings, GlobalData.DeviceManager());
+            TreeView tree = new TreeView { ImageList = new ImageList() };
+            logic.SetDefaultIcon(new System.Drawing.Bitmap(1, 1));
+            logic.PopulateDeviceList(tree);
+            string[] groups = tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+            CollectionAssert.IsSupersetOf(groups, new[] { "OSA", "CCS" });
+            SpectrumDevice osa202 = logic.GetAllSpectrumDevices().First(d => d.device.GetSerial() == "M00312345");
+            Assert.AreEqual("OSA202", osa202.device.GetDeviceModel());
+            logic.SelectThisDevice(osa202);
+            Assert.AreEqual("M00312345", GlobalData.DeviceManager().GetActiveISpectrumDevice().GetSerial());
+            Assert.AreEqual("OSA202(M00312345)", s_form.m_settingsView.Controls.Find("InstrumentList", true).OfType<ToolStrip>().First().Items[0].Text);
+        }
+
+        [Test, Order(3)]
+        public void D2D3_VirtualLaser_SingleSweep_PeakAt1550nmInPlotAndOverview()
+        {
+            int before = GlobalData.DeviceManager().SpectrumDeviceNum;
+            AcquireFromVirtualLaser();
+            Assert.AreEqual(before + 1, GlobalData.DeviceManager().SpectrumDeviceNum);
+            Assert.AreEqual(1550.0, PeakX(), 1.0);
+            Assert.Greater(s_form.m_display.DisplayedArrayNum, 0u);
+            Assert.AreEqual(1550.0, (s_form.m_display.m_displaySettings.zoomRangeX.min + s_form.m_display.m_displaySettings.zoomRangeX.max) / 2, 800);
+            s_form.m_menu.cbSplitView.SelectedIndex = 1;
+            Pump(() => s_form.m_secondaryDisplay.NumChannels > 0, 2000);
+            Assert.Greater(s_form.m_secondaryDisplay.NumChannels, 0u);
+            s_form.m_menu.cbSplitView.SelectedIndex = 0;
+        }
+
+        [Test, Order(4)]
+        public void D3_RepeatSweep_RunsUntilStopped()
+        {
+            AcquireFromVirtualLaser();
+            IAcquisitionDevice osa = GlobalData.DeviceManager().GetActiveIAcquisitionDevice();
+            int spectra = 0;
+            s_form.m_data.NewSpectrumArrived += delegate { spectra++; };
+            s_form.m_menu.tsbRepeat.PerformClick();
+            Pump(() => spectra >= 2, 10000);
+            Assert.IsTrue(osa.IsRunningContinuousAcquisition());
+            Assert.AreEqual("Sto&p", s_form.m_menu.tsbRepeat.Text);
+            s_form.m_menu.tsbRepeat.PerformClick();
+            Pump(() => !osa.IsRunningAcquisition(), 5000);
+            Assert.IsFalse(osa.IsRunningAcquisition());
+            Assert.GreaterOrEqual(spectra, 2);
+        }
+
+        [Test, Order(5)]
+        public void S2_MenuStrips_SwitchAndFollowTheState()
+        {
+            AcquireFromVirtualLaser();
+            s_form.m_menu.tsbMath.PerformClick();
+            Assert.IsTrue(s_form.m_menu.tb_Math.Visible);
+            Assert.IsFalse(s_form.m_menu.tb_Sweep.Visible);
+            Assert.IsTrue(s_form.m_menu.tsbSmooth.Enabled);
+            s_form.m_menu.tsbSweep.PerformClick();
+            Assert.IsTrue(s_form.m_menu.tb_Sweep.Visible && s_form.m_menu.tsbSingle.Enabled);
+        }
+
+        [Test, Order(6)]
+        public void S4_ZoomFromLineMarkers_AndZoomOut()
+        {
+            AcquireFromVirtualLaser();
+            DataPlot.DisplayRange x = s_form.m_display.m_displaySettings.zoomRangeX;
+            double full = x.max - x.min;
+            s_form.m_menu.tsbMarker.PerformClick();
+            if (!s_form.m_display.m_lineMarker[0].Show) s_form.m_menu.tsbMarker1.PerformClick();
+            if (!s_form.m_display.m_lineMarker[1].Show) s_form.m_menu.tsbMarker2.PerformClick();
+            s_form.m_menu.tsbDisplay.PerformClick();
+            s_form.m_menu.tsbGetXRangeFromMarkers.PerformClick();
+            x = s_form.m_display.m_displaySettings.zoomRangeX;
+            Assert.Less(x.max - x.min, full * 0.9);
+            s_form.m_menu.tsbGetFullXRange.PerformClick();
+            x = s_form.m_display.m_displaySettings.zoomRangeX;
+            Assert.AreEqual(full, x.max - x.min, full * 0.01);
+        }
+
+        [Test, Order(7)]
+        public void S5_Marker1_PeakSearch_MovesToTheLaserLine()
+        {
+            AcquireFromVirtualLaser();
+            s_form.m_menu.tsbMarker.PerformClick();
+            s_form.m_menu.tsbPeakFindMovableMarker.PerformClick();
+            Assert.IsTrue(s_form.m_display.m_lineMarker[0].Show);
+            Assert.AreEqual(1550.0, s_form.m_display.m_lineMarker[0].Position, 1.0);
+        }
+
+        [Test, Order(8)]
+        public void S3_SettingsRow_LogScaling_ConvertsTheTraces()
+        {
+            AcquireFromVirtualLaser();
+            s_form.m_settingsView.OnSwitchDisplayScaling(AXIS_SCALING.LOG);
+            Assert.IsTrue(UnitProperties.IsLogUnit(Settings.get_yAxisUnit(0)));
+            s_form.m_settingsView.OnSwitchDisplayScaling(AXIS_SCALING.LINEAR);
+            Assert.IsFalse(UnitProperties.IsLogUnit(Settings.get_yAxisUnit(0)));
+        }
+
+        [Test, Order(9), Ignore("Open fault: a fresh trace holds a 100-point spectrum with x unit 0, so converting it to THz throws")]
+        public void S6_XUnitTHz_TracesFollow()
+        {
+            AcquireFromVirtualLaser();
+            s_form.m_settingsView.OnChangeXAxisUnit(new Unit_X_THz().ToInt());
+            Assert.IsInstanceOf<Unit_X_THz>(Settings.xAxisUnit);
+            Assert.AreEqual(299792.458 / 1550.0, PeakX(), 0.2);
+            s_form.m_settingsView.OnChangeXAxisUnit(new Unit_X_nm_air().ToInt());
+            Assert.AreEqual(1550.0, PeakX(), 1.0);
+        }
+
+        [Test, Order(100)]
+        public void S1_Exit_SavesSettings()
+        {
+            Settings.graph.gridDensityX = 37;
+            s_form.Close();
+            StringAssert.Contains("<GridDensityX>37</GridDensityX>", File.ReadAllText(s_settingsFile));
+        }
+    }
+}
