@@ -61,7 +61,7 @@ namespace FTSGUI
             // Form1
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.ClientSize = new System.Drawing.Size(1024, 740);
+            this.ClientSize = new System.Drawing.Size(1240, 900);
             this.Controls.Add(this.splitView);
             this.Controls.Add(this.analysisArea);
             this.Controls.Add(this.statusStrip);

@@ -253,15 +253,16 @@ namespace FTSGUI
         {
             RunOnUIThread(delegate
             {
+                bool first = m_display.DisplayedArrayNum == 0;
                 uint updated = m_data.OnNewSpectrum(device);
                 if (GlobalData.UserSettings().IsShowingSpectrum)
                 {
+                    m_mainView.OnNewSpectrum();
                     m_mainView.OnTraceChange();
                     m_analysisControllers.OnNewSpectrumArrived(device);
                 }
                 if (m_timeSeries != null) m_timeSeries.OnNewSpectrumArrived(device);
                 m_mainView.GetMainMenuController().OnNewSpectrumArrived(device);
-                bool first = m_display.DisplayedArrayNum == 0;
                 m_mainView.OnUpdateGraph(first, first, first);
                 m_mainView.UpdateAcquisitionControls();
                 ShowStatusMessage(String.Format("Spectrum from {0} stored in {1} trace(s)", device.GetDeviceModel(), updated));

@@ -114,6 +114,11 @@ namespace FTSGUI
 
         public void OnNewSpectrum()
         {
+            // The primary axis takes the unit the new spectrum was converted to (settings start in counts).
+            TraceCollection traces = m_dataCollection.m_spectrumTraces;
+            Unit unit = traces.IsEmpty(traces.ActiveTraceIdx) ? null : traces.GetTraceData(traces.ActiveTraceIdx).GetYAxisUnit();
+            if (null != unit && unit.ToInt() != GlobalData.UserSettings().get_yAxisUnit(0).ToInt())
+                ApplyNewPrimaryYAxisUnit(unit, GlobalData.UserSettings().get_yAxisUnit(0));
         }
 
         /// <summary>

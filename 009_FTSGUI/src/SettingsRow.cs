@@ -214,6 +214,7 @@ namespace FTSGUI
                 instrument_panel.Margin = new Padding(0);
                 instrument_panel.AutoSize = true;
                 instrument_panel.Dock = DockStyle.None;
+                instrument_panel.MinimumSize = new Size(0, ts_InstrumentList.PreferredSize.Height);
 
                 flowLayoutPanel.Controls.RemoveAt(1);
                 flowLayoutPanel.Controls.Add(panel);

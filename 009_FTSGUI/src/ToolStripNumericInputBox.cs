@@ -286,6 +286,8 @@ namespace FTSGUI
         private void InitializeComponent()
         {
             this.KeyPress += new KeyPressEventHandler(this.On_KeyPressed);
+            // Mono sizes a hosted text box to its text; the boxes keep the 70 px the menu gives them.
+            this.TextBox.MinimumSize = new System.Drawing.Size(70, 0);
         }
 
         /// <summary>

@@ -184,7 +184,7 @@ namespace FTS.Tests
             Assert.IsFalse(UnitProperties.IsLogUnit(Settings.get_yAxisUnit(0)));
         }
 
-        [Test, Order(9), Ignore("Open fault: a fresh trace holds a 100-point spectrum with x unit 0, so converting it to THz throws")]
+        [Test, Order(9)]
         public void S6_XUnitTHz_TracesFollow()
         {
             AcquireFromVirtualLaser();
@@ -193,6 +193,19 @@ namespace FTS.Tests
             Assert.AreEqual(299792.458 / 1550.0, PeakX(), 0.2);
             s_form.m_settingsView.OnChangeXAxisUnit(new Unit_X_nm_air().ToInt());
             Assert.AreEqual(1550.0, PeakX(), 1.0);
+        }
+
+        [Test, Order(10)]
+        public void S6_LogAndPowerDensity_TracesAndAxisFollow()
+        {
+            AcquireFromVirtualLaser();
+            s_form.m_settingsView.OnSwitchDisplayScaling(AXIS_SCALING.LOG);
+            s_form.m_settingsView.OnChangePowerMode(AXIS_POWER_MODE.POWER_DENSITY);
+            Assert.AreEqual(Unit.Y_dBm_norm, Settings.get_yAxisUnit(0).ToInt());
+            Assert.AreEqual(Unit.Y_dBm_norm, Traces.GetTraceData(0).GetYAxisUnit().ToInt());
+            s_form.m_settingsView.OnChangePowerMode(AXIS_POWER_MODE.ABSOLUTE_POWER);
+            s_form.m_settingsView.OnSwitchDisplayScaling(AXIS_SCALING.LINEAR);
+            Assert.AreEqual(Unit.Y_mW, Traces.GetTraceData(0).GetYAxisUnit().ToInt());
         }
 
         [Test, Order(100)]

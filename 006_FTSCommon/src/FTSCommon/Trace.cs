@@ -16,6 +16,7 @@ namespace FTSCommon
             // A fresh trace starts hidden with the Fix option, so it never changes on its own
             // until another option is set.
             data = new TraceData_Spectrum(100, true);
+            data.Clear();
         }
 
         #region Internal Functions
