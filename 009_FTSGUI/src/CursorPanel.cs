@@ -504,7 +504,10 @@ namespace FTSGUI
             if (e.Button == MouseButtons.Left)
                 OnShowLineMarkerDialog(0);
             else
+            {
+                contextMenuStrip.Tag = lbl_Marker1Pos;
                 contextMenuStrip.Show(lbl_Marker1Pos, e.X, e.Y);
+            }
         }
 
         private void lbl_Marker2Pos_Click(object _, MouseEventArgs e)
@@ -513,7 +516,10 @@ namespace FTSGUI
             if (e.Button == MouseButtons.Left)
                 OnShowLineMarkerDialog(1);
             else
+            {
+                contextMenuStrip.Tag = lbl_Marker2Pos;
                 contextMenuStrip.Show(lbl_Marker2Pos, e.X, e.Y);
+            }
         }
 
         private void lbl_Marker3Pos_Click(object _, MouseEventArgs e)
@@ -522,7 +528,10 @@ namespace FTSGUI
             if (e.Button == MouseButtons.Left)
                 OnShowLevelMarkerDialog(0);
             else
+            {
+                contextMenuStrip.Tag = lbl_Marker3Pos;
                 contextMenuStrip.Show(lbl_Marker3Pos, e.X, e.Y);
+            }
         }
 
         private void lbl_Marker4Pos_Click(object _, MouseEventArgs e)
@@ -530,7 +539,10 @@ namespace FTSGUI
             if (e.Button == MouseButtons.Left)
                 OnShowLevelMarkerDialog(1);
             else
+            {
+                contextMenuStrip.Tag = lbl_Marker4Pos;
                 contextMenuStrip.Show(lbl_Marker4Pos, e.X, e.Y);
+            }
         }
 
         private void cbLockLevelMarkers_Click(object _, EventArgs __)
@@ -677,14 +689,16 @@ namespace FTSGUI
         private void tsm_CopyValueToClipboard_Click(object sender, EventArgs e)
         {
             // SourceControl is the label that opened the context menu. Values 1 to 4 match marker
-            // labels 1 to 4. A different source, or none, copies nothing.
-            if (contextMenuStrip.SourceControl == lbl_Marker1Pos)
+            // labels 1 to 4. A different source, or none, copies nothing. Mono's Show(control, x, y)
+            // leaves SourceControl empty, so the label that opened the menu is also kept in Tag.
+            Control source = contextMenuStrip.SourceControl ?? contextMenuStrip.Tag as Control;
+            if (source == lbl_Marker1Pos)
                 m_controller.CopyValueToClipboard(1);
-            else if (contextMenuStrip.SourceControl == lbl_Marker2Pos)
+            else if (source == lbl_Marker2Pos)
                 m_controller.CopyValueToClipboard(2);
-            else if (contextMenuStrip.SourceControl == lbl_Marker3Pos)
+            else if (source == lbl_Marker3Pos)
                 m_controller.CopyValueToClipboard(3);
-            else if (contextMenuStrip.SourceControl == lbl_Marker4Pos)
+            else if (source == lbl_Marker4Pos)
                 m_controller.CopyValueToClipboard(4);
         }
     }

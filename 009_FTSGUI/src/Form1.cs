@@ -468,10 +468,10 @@ namespace FTSGUI
 
             foreach (ToolStripButton marker in new ToolStripButton[] { m.tsbMarker1, m.tsbMarker2, m.tsbMarker3, m.tsbMarker4 })
                 marker.Click += tsbMarker_Click;
-            m.tsbPeakFindMovableMarker.Click += delegate { MoveLineMarker(NewMarkerSearch().FindNextPeak()); };
-            m.tsbValleyFindMovableMarker.Click += delegate { MoveLineMarker(NewMarkerSearch().FindNextValley()); };
-            m.tsbMovableMarkerSearchLeft.Click += delegate { MoveLineMarker(NewMarkerSearch().FindNextPeakLeft(m_display.m_lineMarker[0].Position)); };
-            m.tsbMovableMarkerSearchRight.Click += delegate { MoveLineMarker(NewMarkerSearch().FindNextPeakRight(m_display.m_lineMarker[0].Position)); };
+            m.tsbPeakFindMovableMarker.Click += delegate { MoveLineMarker(() => NewMarkerSearch().FindNextPeak()); };
+            m.tsbValleyFindMovableMarker.Click += delegate { MoveLineMarker(() => NewMarkerSearch().FindNextValley()); };
+            m.tsbMovableMarkerSearchLeft.Click += delegate { MoveLineMarker(() => NewMarkerSearch().FindNextPeakLeft(m_display.m_lineMarker[0].Position)); };
+            m.tsbMovableMarkerSearchRight.Click += delegate { MoveLineMarker(() => NewMarkerSearch().FindNextPeakRight(m_display.m_lineMarker[0].Position)); };
             m.tsbPeakFindMarker.Click += delegate { AddFixedMarker(NewMarkerSearch().FindNextPeak()); };
             m.tsbValleyFindMarker.Click += delegate { AddFixedMarker(NewMarkerSearch().FindNextValley()); };
             m.tsbAddFixedMarker.Click += delegate { AddFixedMarker(m_display.m_lineMarker[0].Position); };
@@ -612,13 +612,21 @@ namespace FTSGUI
             {
                 int i = (sender == m.tsbMarker3) ? 0 : 1;
                 LevelMarker marker = m_display.m_levelMarker[i];
+                RectangleF zoom2 = m_display.get_ZoomArea(1);
                 if (marker.Show) marker.Show = false;
-                else marker.EnableAt(zoom.Top + zoom.Height * (i + 1) / 3.0, 0);
+                else marker.EnableAt(zoom.Top + zoom.Height * (i + 1) / 3.0, zoom2.Top + zoom2.Height * (i + 1) / 3.0);
                 m_analysisControllers.RegisterLevelMarkers(m_display.m_levelMarker);
             }
             m_display.ForceUpdate();
             m_mainView.OnUpdateCursors();
             m_mainView.UpdateMenu();
+        }
+
+        // The searches throw when there is no peak/valley to go to; that is reported in the status bar.
+        void MoveLineMarker(Func<double> search)
+        {
+            try { MoveLineMarker(search()); }
+            catch (Exception e) { ShowStatusMessage(e.Message); }
         }
 
         void MoveLineMarker(double position)

@@ -208,6 +208,19 @@ namespace FTS.Tests
             Assert.AreEqual(Unit.Y_mW, Traces.GetTraceData(0).GetYAxisUnit().ToInt());
         }
 
+        [Test, Order(11)]
+        public void S5_LevelMarkerReadsBothAxes_SearchLeftWithoutPeakStays()
+        {
+            AcquireFromVirtualLaser();
+            s_form.m_menu.tsbMarker.PerformClick();
+            if (s_form.m_display.m_levelMarker[0].Show) s_form.m_menu.tsbMarker3.PerformClick();
+            s_form.m_menu.tsbMarker3.PerformClick();
+            Assert.AreNotEqual(0.0, s_form.m_display.m_levelMarker[0].Value2);
+            s_form.m_display.m_lineMarker[0].EnableAt(s_form.m_display.MinX());
+            Assert.DoesNotThrow(() => s_form.m_menu.tsbMovableMarkerSearchLeft.PerformClick());
+            Assert.AreEqual(s_form.m_display.MinX(), s_form.m_display.m_lineMarker[0].Position, 1e-9);
+        }
+
         [Test, Order(100)]
         public void S1_Exit_SavesSettings()
         {

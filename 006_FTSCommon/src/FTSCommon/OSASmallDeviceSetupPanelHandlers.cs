@@ -19,11 +19,13 @@ namespace FTSCommon
 		private void OnUserChangeSensitivityMode(object sender, EventArgs e)
 		{
 			SetSensitivityMode((UInt16)(uint)((ToolStripMenuItem)sender).Tag);
+			Update_SensitivityMode();
 		}
 
 		private void OnUserChangeResolutionMode(object sender, EventArgs e)
 		{
 			SetResolutionMode((UInt16)(uint)((ToolStripMenuItem)sender).Tag);
+			Update_ResolutionMode();
 		}
 	}
 }
