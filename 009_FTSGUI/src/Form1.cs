@@ -313,6 +313,7 @@ namespace FTSGUI
             GlobalData.UserSettings().trace.Number = newTraceNum;
             m_data.m_spectrumTraces.SetCapacity(newTraceNum);
             m_data.m_inteferogramTraces.SetCapacity(newTraceNum);
+            m_data.RegisterUserSettings(GlobalData.UserSettings());
             traceLabels.ChangeTraceLabelNum((ushort)newTraceNum);
             m_mainView.OnTraceChange();
             m_mainView.OnUpdateGraph();

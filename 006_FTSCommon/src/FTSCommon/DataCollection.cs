@@ -68,6 +68,12 @@ namespace FTSCommon
         public void RegisterUserSettings(UserSettings uSettings)
         {
             m_settings = uSettings;
+            // The traces are drawn in the colours the settings hold for them.
+            for (ushort i = 0; i < Math.Min(uSettings.trace.Number, m_spectrumTraces.Count()); ++i)
+            {
+                m_spectrumTraces.SetColor(i, uSettings.trace[i]);
+                m_inteferogramTraces.SetColor(i, uSettings.trace[i]);
+            }
         }
 
         /// <summary>
