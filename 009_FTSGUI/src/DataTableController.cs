@@ -15,12 +15,12 @@ namespace FTSGUI
         public bool readOnly;
         public bool showing = true;
 
-        public DataTableColumn(string name, Type dataType, string format, bool readOnly)
+        public DataTableColumn(string name, Type dataType, string format, bool showing)
         {
             this.name = name;
             this.dataType = dataType;
             this.format = format;
-            this.readOnly = readOnly;
+            this.showing = showing;
         }
     }
 
@@ -49,6 +49,7 @@ namespace FTSGUI
             for (int i = 0; i < columnCollection.Columns.Length && i < grid.Columns.Count; i++)
             {
                 grid.Columns[i].Visible = columnCollection.Columns[i].showing;
+                grid.Columns[i].DefaultCellStyle.Format = columnCollection.Columns[i].format;
             }
         }
 

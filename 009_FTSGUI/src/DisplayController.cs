@@ -269,9 +269,9 @@ namespace FTSGUI
 
             // Get the display data for the fixed marker controller
             markerData = m_analysis.GetFixedMarkerController().GetMarkerData();
-            // Fixed markers are registered only when there is at least one position. A null result
-            // or an empty list leaves the previous registration in place.
-            if (markerData != null && markerData.position != null && markerData.position.Count > 0)
+            // An empty list is registered too, so cleared markers leave the plot; a null result
+            // leaves the previous registration in place.
+            if (markerData != null && markerData.position != null)
                 m_view.RegisterFixedMarkers(markerData.position, markerData.level, markerData.axis);
 
             // Update the secondary display

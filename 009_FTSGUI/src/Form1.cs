@@ -146,6 +146,7 @@ namespace FTSGUI
             {
                 panel.Visible = false;
                 panel.Width = analysisArea.Width - 24;
+                panel.Dock = DockStyle.None;
                 panel.OnQuitAnalysis += OnAnalysisQuit;
                 analysisArea.Controls.Add(panel);
             }
@@ -167,7 +168,10 @@ namespace FTSGUI
         {
             if (m_analysisModels.IsEnabled(analysisType) == enable) return;
             if (analysisType == typeof(FixedMarkerAnalysis))
+            {   // once disabled, the update finds no analyser and clears the markers
                 m_analysisModels.EnableFixedMarker(enable);
+                m_analysisModels.Update_FixedMarkers();
+            }
             else
                 m_analysisModels.EnableAnalysis(analysisType, enable);
             m_panelOfAnalysis[analysisType].Visible = enable;
@@ -644,6 +648,7 @@ namespace FTSGUI
             EnableAnalysis(typeof(FixedMarkerAnalysis), true);
             m_analysisControllers.GetFixedMarkerController().AddMarker(ShownTraces().ActiveTraceIdx, (float)position);
             m_mainView.OnUpdateGraph();
+            m_mainView.UpdateMenu();
         }
 
         void tsbRemoveFixedMarker_Click(object sender, EventArgs e)
@@ -652,6 +657,7 @@ namespace FTSGUI
             if (markers != null && markers.position != null && markers.position.Count > 0)
                 m_analysisControllers.GetFixedMarkerController().RemoveMarker((uint)markers.position.Count - 1);
             m_mainView.OnUpdateGraph();
+            m_mainView.UpdateMenu();
         }
 
         void MathButton_Click(object sender, EventArgs e)

@@ -31,6 +31,8 @@ namespace FTSGUI
             this.DoubleBuffered = true;
             this.AllowUserToAddRows = false;
             this.DataSource = this.Contents;
+            // Mono's grid makes its columns only when bound: columns added or renamed later need a rebind.
+            ((System.ComponentModel.IBindingList)this.Contents.DefaultView).ListChanged += delegate(object s, System.ComponentModel.ListChangedEventArgs e) { if (e.ListChangedType >= System.ComponentModel.ListChangedType.PropertyDescriptorAdded) { this.DataSource = null; this.DataSource = this.Contents; } };
         }
 
         public void SuspendDrawing()

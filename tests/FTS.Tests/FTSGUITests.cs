@@ -221,6 +221,29 @@ namespace FTS.Tests
             Assert.AreEqual(s_form.m_display.MinX(), s_form.m_display.m_lineMarker[0].Position, 1e-9);
         }
 
+        [Test, Order(12)]
+        public void S5_FixedMarkerAndPeakTables_FillAndUpdateInPlace()
+        {
+            AcquireFromVirtualLaser();
+            s_form.m_menu.tsbMarker.PerformClick();
+            s_form.m_menu.tsbPeakFindMarker.PerformClick();
+            s_form.m_menu.tsbAddFixedMarker.PerformClick();
+            s_form.m_menu.tb_Analysis.Items.OfType<ToolStripButton>().First(b => typeof(PeakTrackAnalysis).Equals(b.Tag)).PerformClick();
+            Assert.DoesNotThrow(() => s_form.m_analysisControllers.OnTraceChange());
+            DataGridView markers = s_form.m_analysisViews.fixedMarker.Controls.Find("dataTable", true).OfType<DataGridView>().First();
+            DataGridView peaks = s_form.m_analysisViews.peakTrack.Controls.Find("dataTable", true).OfType<DataGridView>().First();
+            Pump(() => peaks.Rows.Count > 0, 3000);
+            Assert.DoesNotThrow(() => { s_form.m_analysisControllers.OnTraceChange(); Pump(() => false, 300); });
+            Assert.AreEqual(2, markers.Rows.Count);
+            Assert.AreEqual(1550.0, (double)markers.Rows[0].Cells[2].Value, 1.0);
+            Assert.Greater(peaks.Rows.Count, 0);
+            Assert.Greater(s_form.m_analysisViews.fixedMarker.Width, 0);
+            s_form.m_menu.tb_Analysis.Items.OfType<ToolStripButton>().First(b => typeof(PeakTrackAnalysis).Equals(b.Tag)).PerformClick();
+            s_form.m_menu.tsbClearFixedMarkers.PerformClick();
+            Assert.IsFalse(s_form.m_analysisViews.fixedMarker.Visible);
+            Assert.AreEqual(0, s_form.m_analysisControllers.GetFixedMarkerController().GetMarkerData().Count);
+        }
+
         [Test, Order(100)]
         public void S1_Exit_SavesSettings()
         {
