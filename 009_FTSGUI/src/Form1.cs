@@ -473,12 +473,12 @@ namespace FTSGUI
 
             foreach (ToolStripButton marker in new ToolStripButton[] { m.tsbMarker1, m.tsbMarker2, m.tsbMarker3, m.tsbMarker4 })
                 marker.Click += tsbMarker_Click;
-            m.tsbPeakFindMovableMarker.Click += delegate { MoveLineMarker(() => NewMarkerSearch().FindNextPeak()); };
-            m.tsbValleyFindMovableMarker.Click += delegate { MoveLineMarker(() => NewMarkerSearch().FindNextValley()); };
-            m.tsbMovableMarkerSearchLeft.Click += delegate { MoveLineMarker(() => NewMarkerSearch().FindNextPeakLeft(m_display.m_lineMarker[0].Position)); };
-            m.tsbMovableMarkerSearchRight.Click += delegate { MoveLineMarker(() => NewMarkerSearch().FindNextPeakRight(m_display.m_lineMarker[0].Position)); };
-            m.tsbPeakFindMarker.Click += delegate { AddFixedMarker(NewMarkerSearch().FindNextPeak()); };
-            m.tsbValleyFindMarker.Click += delegate { AddFixedMarker(NewMarkerSearch().FindNextValley()); };
+            m.tsbPeakFindMovableMarker.Click += delegate { MoveLineMarker(() => MarkerSearch().FindNextPeak()); };
+            m.tsbValleyFindMovableMarker.Click += delegate { MoveLineMarker(() => MarkerSearch().FindNextValley()); };
+            m.tsbMovableMarkerSearchLeft.Click += delegate { MoveLineMarker(() => MarkerSearch().FindNextPeakLeft(m_display.m_lineMarker[0].Position)); };
+            m.tsbMovableMarkerSearchRight.Click += delegate { MoveLineMarker(() => MarkerSearch().FindNextPeakRight(m_display.m_lineMarker[0].Position)); };
+            m.tsbPeakFindMarker.Click += delegate { AddFixedMarkersAtAll(search => search.FindNextPeak()); };
+            m.tsbValleyFindMarker.Click += delegate { AddFixedMarkersAtAll(search => search.FindNextValley()); };
             m.tsbAddFixedMarker.Click += delegate { AddFixedMarker(m_display.m_lineMarker[0].Position); };
             m.tsbRemoveFixedMarker.Click += tsbRemoveFixedMarker_Click;
             m.tsbClearFixedMarkers.Click += delegate { EnableAnalysis(typeof(FixedMarkerAnalysis), false); m_mainView.OnUpdateGraph(); };
@@ -589,6 +589,17 @@ namespace FTSGUI
             m_menu.tsbLoadAcquisitionSettings.DropDownItems.AddRange(m_menu.tsbLoadAcquisitionSettings_QuickSetItem);
         }
 
+        // One search for the line-marker buttons, so that each press goes on to the next peak or valley.
+        MovableMarkerSearch m_markerSearch;
+
+        MovableMarkerSearch MarkerSearch()
+        {
+            if (m_markerSearch == null) m_markerSearch = NewMarkerSearch();
+            m_markerSearch.SetXAxisUnit(GlobalData.UserSettings().xAxisUnit);
+            m_markerSearch.SetYAxisUnit(GlobalData.UserSettings().get_yAxisUnit(0));
+            return m_markerSearch;
+        }
+
         MovableMarkerSearch NewMarkerSearch()
         {
             MovableMarkerSearch search = new MovableMarkerSearch(m_analysisModels, GlobalData.UserSettings());
@@ -643,6 +654,19 @@ namespace FTSGUI
             m_mainView.UpdateMenu();
         }
 
+        // The search steps through every peak (valley) and comes back to the first one.
+        void AddFixedMarkersAtAll(Func<MovableMarkerSearch, double> next)
+        {
+            try
+            {
+                MovableMarkerSearch search = NewMarkerSearch();
+                double first = next(search);
+                AddFixedMarker(first);
+                for (double p = next(search); p != first; p = next(search)) AddFixedMarker(p);
+            }
+            catch (Exception e) { ShowStatusMessage(e.Message); }
+        }
+
         void AddFixedMarker(double position)
         {
             EnableAnalysis(typeof(FixedMarkerAnalysis), true);
@@ -655,7 +679,7 @@ namespace FTSGUI
         {
             FixedMarker markers = m_analysisControllers.GetFixedMarkerController().GetMarkerData();
             if (markers != null && markers.position != null && markers.position.Count > 0)
-                m_analysisControllers.GetFixedMarkerController().RemoveMarker((uint)markers.position.Count - 1);
+                m_analysisControllers.GetFixedMarkerController().RemoveMarker(markers.GetNearestMarker(m_display.m_lineMarker[0].Position));
             m_mainView.OnUpdateGraph();
             m_mainView.UpdateMenu();
         }
