@@ -69,7 +69,7 @@ namespace FTSGUI
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.KeyPreview = true;
             this.Name = "Form1";
-            this.Text = "Thorlabs OSA Software";
+            this.Text = "OSA Software";
             ((System.ComponentModel.ISupportInitialize)(this.splitView)).EndInit();
             this.splitView.ResumeLayout(false);
             this.statusStrip.ResumeLayout(false);

@@ -764,7 +764,7 @@ namespace FTSGUI
         void LoadTrace()
         {
             OpenFileDialog dialog = new OpenFileDialog();
-            dialog.Filter = "Thorlabs OSA spectrum files|*.spf2|All files|*.*";
+            dialog.Filter = "Spectrum files|*.spf2|All files|*.*";
             if (dialog.ShowDialog(this) != DialogResult.OK) return;
             LoadTraceFromFileController loader = new LoadTraceFromFileController();
             loader.RegisterTraces(ShownTraces());

@@ -149,7 +149,7 @@ int tlccs_identificationQuery(unsigned vi, char *manufacturerName, char *deviceN
 {
     session_t *s = get_session(vi);
     if (NULL == s) return VI_ERROR_INV_OBJECT;
-    if (manufacturerName) strcpy(manufacturerName, "Thorlabs");
+    if (manufacturerName) strcpy(manufacturerName, "Stand-in");
     if (deviceName) strcpy(deviceName, s->model);
     if (serialNumber) strcpy(serialNumber, s->serial);
     if (firmwareRevision) strcpy(firmwareRevision, "2.0.0");
