@@ -15,10 +15,12 @@ namespace FTS.Tests
     /// <summary>
     /// FTSGUI's main window as Module1.Main builds it (Module1.CreateMainWindow, shown without
     /// Application.Run), driven through its menu buttons, settings-row callbacks and dialog logic.
-    /// The settings folder is a fresh one holding a broken UserSettings.xml.
+    /// The settings folder is a fresh one holding a broken UserSettings.xml. One window serves every
+    /// test of the program (the parts of this partial class, one file per group of jobs); the
+    /// Order numbers keep the tests of one job group together and the exit last.
     /// </summary>
     [TestFixture, Apartment(ApartmentState.STA)]
-    public class FTSGUITests
+    public partial class FTSGUITests
     {
         static Form1 s_form;
         static string s_settingsFile;
@@ -245,7 +247,7 @@ namespace FTS.Tests
             Assert.AreEqual(0, s_form.m_analysisControllers.GetFixedMarkerController().GetMarkerData().Count);
         }
 
-        [Test, Order(100)]
+        [Test, Order(10000)]
         public void S1_Exit_SavesSettings()
         {
             Settings.graph.gridDensityX = 37;
