@@ -35,13 +35,13 @@ namespace FTSGUI
             this.splitView.Size = new System.Drawing.Size(1024, 500);
             this.splitView.SplitterDistance = 380;
             // 
-            // analysisArea: the panels of the enabled analyses
+            // analysisArea: the panels of the enabled analyses, side by side under the plot
             // 
             this.analysisArea.AutoScroll = true;
-            this.analysisArea.Dock = System.Windows.Forms.DockStyle.Right;
-            this.analysisArea.FlowDirection = System.Windows.Forms.FlowDirection.TopDown;
+            this.analysisArea.Dock = System.Windows.Forms.DockStyle.Bottom;
+            this.analysisArea.FlowDirection = System.Windows.Forms.FlowDirection.LeftToRight;
             this.analysisArea.Name = "analysisArea";
-            this.analysisArea.Size = new System.Drawing.Size(320, 500);
+            this.analysisArea.Size = new System.Drawing.Size(1024, 300);
             this.analysisArea.Visible = false;
             this.analysisArea.WrapContents = false;
             // 

@@ -145,7 +145,7 @@ namespace FTSGUI
             foreach (AnalysisPanel_Main panel in m_panelOfAnalysis.Values)
             {
                 panel.Visible = false;
-                panel.Width = analysisArea.Width - 24;
+                panel.Size = new Size(782, analysisArea.Height - 24);   // the panels' designed width
                 panel.Dock = DockStyle.None;
                 panel.OnQuitAnalysis += OnAnalysisQuit;
                 analysisArea.Controls.Add(panel);

@@ -641,6 +641,7 @@ namespace FTSGUI
 				if (showingSpectrumNotInterferogram && !emptyTrace)
 				{
 					m_view.tsbPeakTracking.Enabled = true;
+					m_view.tsbValleyTracking.Enabled = true;
 					if (IsActiveTrace_Spectrum())
 					{
 						if (IsActiveTrace_VisibleRange() && IsActiveTrace_Calibrated())
@@ -664,6 +665,7 @@ namespace FTSGUI
 				{
 					m_view.tsbColor.Visible = false;
 					m_view.tsbPeakTracking.Enabled = false;
+					m_view.tsbValleyTracking.Enabled = false;
 					m_view.tsbOSNR.Visible = false;
 				}
 

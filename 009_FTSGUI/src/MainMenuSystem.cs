@@ -1202,6 +1202,7 @@ namespace FTSGUI {
                 new System.Windows.Forms.ToolStripSeparator(),
                 this.tsbOSNR,
                 this.tsbPeakTracking,
+                this.tsbValleyTracking,
                 this.tsbColor,
                 this.tsbStatistics,
                 this.tsbPower,
