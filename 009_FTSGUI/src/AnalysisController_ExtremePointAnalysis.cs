@@ -503,6 +503,7 @@ namespace FTSGUI
 				// meaningless for dB values.
 				if (FTSCommon.UnitProperties.IsLogUnit( currYAxisUnit ))
 				{
+					thresholdPrefixOrder = thresholdInputPrefixOrder = 0;
 					nud_Threshold.Minimum = -150;
 					nud_Threshold.Maximum = 100;
 					nud_Threshold.DecimalPlaces = 2;
@@ -586,7 +587,9 @@ namespace FTSGUI
 			{
 				if (null != m_horizontalMarkers[0] && null != m_horizontalMarkers[1])
 				{
-					// Marker 0 takes priority over marker 1 when both are shown.
+					// Marker 0 takes priority over marker 1 when both are shown. Marker values
+					// are in the trace's unit, without the shown prefix.
+					thresholdPrefixOrder = thresholdInputPrefixOrder;
 					if (m_horizontalMarkers[0].Show)
 					{
 						UserChangedThreshold( m_horizontalMarkers[0].Value1 );
@@ -603,9 +606,9 @@ namespace FTSGUI
 		{
 			if (!m_isUpdatingUI)
 			{
-				PeakFindSettings.threshold = newThreshold;
-				// The threshold is stored together with the unit it was entered in, so later reads
-				// can convert it.
+				// The value was entered with the shown prefix; it is stored in the unit's own
+				// prefix, together with the unit, so later reads can convert it.
+				PeakFindSettings.threshold = newThreshold * Math.Pow( 10.0, thresholdPrefixOrder - thresholdInputPrefixOrder );
 				PeakFindSettings.thresholdUnit = GetThresholdUnit();
 				if (OnPeakTrackSettingsChanged != null)
 				{

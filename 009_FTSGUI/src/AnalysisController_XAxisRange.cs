@@ -57,9 +57,19 @@ namespace FTSGUI
             return ((ISettingsWithXAxisLimits)uSettings.m_analysisSettings[m_analysisType]).xRange;
         }
 
+        /// <summary>
+        /// An unset range (both ends equal) covers the whole analysed trace, so that trace's range
+        /// is shown.
+        /// </summary>
         private void GetLimitsInXAxisUnit(out double low, out double high)
         {
             GetLimitsIn(uSettings.xAxisUnit, out low, out high);
+            ISpectrum spectrum = m_model.GetspectrumToAnalyze();
+            if (low == high && null != spectrum && spectrum.Length > 0)
+            {
+                low = Math.Min(spectrum.XMin, spectrum.XMax);
+                high = Math.Max(spectrum.XMin, spectrum.XMax);
+            }
         }
 
         /// <summary>
