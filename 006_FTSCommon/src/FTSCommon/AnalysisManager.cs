@@ -39,11 +39,12 @@ namespace FTSCommon
         // all necessary input data for the analysis
         protected AnalysisInputDataSet m_data;
 
-        //used by the background worker thread to update analysis
-        protected bool m_peakTrackUpdateThreadHasMoreWork;
+        //used by the background worker thread to update analysis: the analyses asked for while it
+        //was busy, each run once after it
+        protected List<System.Type> m_pendingAsynchAnalyses = new List<System.Type>();
         /// <summary>
-        /// One worker is shared by all asynchronous analyses, so only one can run at a time. A peak
-        /// or valley request made while it is busy only sets the more-work flag.
+        /// One worker is shared by all asynchronous analyses, so only one can run at a time. A
+        /// request made while it is busy is kept in m_pendingAsynchAnalyses.
         /// </summary>
         protected BackgroundWorker m_analysisUpdateThread;
 
@@ -186,18 +187,23 @@ namespace FTSCommon
         }
 
         /// <summary>
-        /// At most one pending rerun is remembered. Several requests made while the worker is busy
-        /// collapse into one rerun after completion.
+        /// At most one pending rerun per analysis is remembered. Several requests made while the
+        /// worker is busy collapse into one rerun after completion.
         /// </summary>
         public virtual void Update_PeakTrack_Asynch()
         {
+            Update_Asynch(typeof(PeakTrackAnalysis));
+        }
+
+        protected void Update_Asynch(System.Type analysisType)
+        {
             if (!m_analysisUpdateThread.IsBusy)
             {
-                m_analysisUpdateThread.RunWorkerAsync(typeof(PeakTrackAnalysis));
+                m_analysisUpdateThread.RunWorkerAsync(analysisType);
             }
-            else
+            else if (!m_pendingAsynchAnalyses.Contains(analysisType))
             {
-                m_peakTrackUpdateThreadHasMoreWork = true;
+                m_pendingAsynchAnalyses.Add(analysisType);
             }
         }
 
@@ -207,20 +213,9 @@ namespace FTSCommon
             Update_TraceAnalysis(typeof(ValleyTrackAnalysis), traces);
         }
 
-        /// <summary>
-        /// This uses the same more-work flag as PeakTrack. The rerun that follows completion always
-        /// starts PeakTrack.
-        /// </summary>
         public virtual void Update_ValleyTrack_Asynch()
         {
-            if (!m_analysisUpdateThread.IsBusy)
-            {
-                m_analysisUpdateThread.RunWorkerAsync(typeof(ValleyTrackAnalysis));
-            }
-            else
-            {
-                m_peakTrackUpdateThreadHasMoreWork = true;
-            }
+            Update_Asynch(typeof(ValleyTrackAnalysis));
         }
 
         public virtual void Update_OSNR()
@@ -229,15 +224,9 @@ namespace FTSCommon
             Update_TraceAnalysis(typeof(OSNRAnalysis), traces);
         }
 
-        /// <summary>
-        /// A request made while the worker is busy is dropped, not queued.
-        /// </summary>
         public virtual void Update_OSNR_Asynch()
         {
-            if (!m_analysisUpdateThread.IsBusy)
-            {
-                m_analysisUpdateThread.RunWorkerAsync(typeof(OSNRAnalysis));
-            }
+            Update_Asynch(typeof(OSNRAnalysis));
         }
 
         public virtual void Update_Power()
@@ -691,11 +680,10 @@ namespace FTSCommon
             //The analysis update thread
             m_analysisUpdateThread = new BackgroundWorker();
             // DoWork picks the analysis from the Type argument. The completion handler invokes the
-            // callback returned in e.Result and starts any pending PeakTrack rerun.
+            // callback returned in e.Result and starts the first pending rerun.
             m_analysisUpdateThread.DoWork += new DoWorkEventHandler(OnStartAsynchAnalysis);
             m_analysisUpdateThread.RunWorkerCompleted += new RunWorkerCompletedEventHandler(OnDoneAsynchAnalysis);
             m_analysisUpdateThread.WorkerSupportsCancellation = true;
-            m_peakTrackUpdateThreadHasMoreWork = false;
         }
 
         /// <summary>
@@ -760,8 +748,8 @@ namespace FTSCommon
         }
 
         /// <summary>
-        /// After an error, neither the callback nor the pending rerun runs, and the more-work flag
-        /// stays set until the next completed run.
+        /// After an error, neither the callback nor the pending reruns run; they stay pending until
+        /// the next completed run.
         /// </summary>
         protected void OnDoneAsynchAnalysis(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -774,12 +762,13 @@ namespace FTSCommon
                     ((OnAsynchDone)(e.Result)).Invoke();
                 }
 
-                // running peak track as asynchronous work and there is more work to do
-                if (m_peakTrackUpdateThreadHasMoreWork)
+                // there is more work to do: run the first analysis asked for meanwhile
+                if (m_pendingAsynchAnalyses.Count > 0)
                 {
-                    m_peakTrackUpdateThreadHasMoreWork = false;
+                    System.Type next = m_pendingAsynchAnalyses[0];
+                    m_pendingAsynchAnalyses.RemoveAt(0);
 
-                    Update_PeakTrack_Asynch();
+                    Update_Asynch(next);
                 }
             }
         }
