@@ -120,6 +120,19 @@ namespace FTSCommon
             }
         }
 
+        /// <summary>
+        /// The x values of the analysed data as an array (the native searches and integrals need
+        /// one).
+        /// </summary>
+        protected unsafe float* GetXArrayOfAnalyzedData()
+        {
+            if (ValueFormat.VALUE_FORMAT_ARRAY != m_analyzedData.xValueFormat)
+            {
+                m_analyzedData.Allocate(m_analyzedData.Length, true, false);
+            }
+            return m_analyzedData.GetXArray();
+        }
+
         protected double GetYAtIndex(int index)
         {
             // The raw value minus the offset, times the scale; e.g. raw 5, offset 1, scale 2 gives

@@ -23,18 +23,6 @@ namespace FTSCommon
             m_startIndex = (uint)Math.Ceiling(start);
             m_stopIndex = (uint)Math.Floor(stop);
         }
-
-        /// <summary>
-        /// The x values of the analysed data as an array (the native searches need one).
-        /// </summary>
-        protected unsafe float* GetXArrayOfAnalyzedData()
-        {
-            if (ValueFormat.VALUE_FORMAT_ARRAY != m_analyzedData.xValueFormat)
-            {
-                m_analyzedData.Allocate(m_analyzedData.Length, true, false);
-            }
-            return m_analyzedData.GetXArray();
-        }
     }
 
     public partial class PeakTrackAnalysis

@@ -243,7 +243,7 @@ namespace FTSCommon
         protected unsafe double IntegrateSpectrum(XAxisRange range)
         {
             double result = 0.0;
-            int r = m_ftsAnalysis.OpticalPower_Array(m_analyzedData.GetXArray(), m_analyzedData.GetSpectralData(), m_analyzedData.Length,
+            int r = m_ftsAnalysis.OpticalPower_Array(GetXArrayOfAnalyzedData(), m_analyzedData.GetSpectralData(), m_analyzedData.Length,
                 (int)m_analyzedData.xAxisUnit, (int)m_analyzedData.yAxisUnit, (uint)m_analyzedData.xValueFormat, (float)m_resolution_wnr,
                 (float)range.Low, (float)range.High, &result);
             if (0 != r)
