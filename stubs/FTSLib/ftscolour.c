@@ -1,6 +1,6 @@
 /* Stand-in for FTSLib.dll (see ftslib.h): colour of an emission spectrum - CIE 1931 chromaticity x, y, z (2 degree
- * observer, colour-matching functions at 10 nm below), dominant wavelength and excitation purity against the
- * equal-energy white E, correlated colour temperature (McCamy's approximation). */
+ * observer, colour-matching functions at 10 nm below, interpolated linearly), dominant wavelength and excitation
+ * purity against the equal-energy white E, correlated colour temperature (McCamy's approximation). */
 #include <math.h>
 #include <stdlib.h>
 #include "ftslib.h"
@@ -26,6 +26,16 @@ static void locus(int j, double *x, double *y)
     *x = cmf[j][0] / s, *y = cmf[j][1] / s;
 }
 
+/* Colour-matching function k at wavelength l (nm), linear between the 10 nm entries, 0 outside 380..780 nm. */
+static double cmf_at(double l, int k)
+{
+    double f = (l - 380) / 10;
+    int j = (int)floor(f);
+    if (f < 0 || f > 40) return 0;
+    if (j == 40) return cmf[40][k];
+    return cmf[j][k] + (f - j) * (cmf[j + 1][k] - cmf[j][k]);
+}
+
 /* Ray from (wx, wy) along (dx, dy) against segment a-b: t along the ray, u along the segment; 1 if they cross. */
 static int cross(double wx, double wy, double dx, double dy, double ax, double ay, double bx, double by, double *t, double *u)
 {
@@ -42,7 +52,6 @@ static int colour(const spectrum_t *s, float thr, float *x, float *y, float *z, 
     uint32_t i, n = s->length, above = 0;
     float *lam, *dens;
     double XYZ[3] = { 0, 0, 0 }, sum, cx, cy, dx, dy, t, u, tp = HUGE_VAL, tn = HUGE_VAL, lp = 0, ln = 0, lx, ly, ax, ay, nn;
-    spectrum_t v;
     int j, k;
     if (!x || !y || !z || !dom || !purity || !cct) return FTSLIB_NULL_POINTER;
     if (n < 2) return FTSLIB_INVALID_ARGUMENT;
@@ -58,12 +67,7 @@ static int colour(const spectrum_t *s, float thr, float *x, float *y, float *z, 
         int on = s->I[i] >= thr;
         above += on;
         dens[i] = on && dl > 0 ? (float)(fts_lin(s->I[i], s->yAxisUnit) * (s->yAxisUnit == Y_MW_NORM || s->yAxisUnit == Y_DBM_NORM ? dxs : 1) / dl) : 0;
-    }
-    fts_view(&v, lam, dens, n, X_NM_AIR, Y_MW, VALUE_FORMAT_ARRAY);
-    for (j = 0; j < 41; j++) {
-        double l = 380 + 10 * j, d;
-        if (l < fmin(lam[0], lam[n - 1]) || l > fmax(lam[0], lam[n - 1])) continue;
-        for (d = fts_y_at(&v, l), k = 0; k < 3; k++) XYZ[k] += d * cmf[j][k] * 10;
+        for (k = 0; k < 3; k++) XYZ[k] += dens[i] * cmf_at(lam[i], k) * dl / 2; /* over the sample's own width */
     }
     free(lam);
     if (!above) return FTSLIB_NO_DATA_ABOVE_THRESHOLD;
