@@ -57,8 +57,8 @@ namespace FTSGUI
 			m_errorMessage = "";
 
 			// The text may fill 90% of the width and 80% of the height.
-			m_FontScaleFactorWidth = 0.9f;
-			m_FontScaleFactorHeight = 0.8f;
+			m_FontScaleFactorWidth = 0.1f;
+			m_FontScaleFactorHeight = 0.2f;
 
 			// Paint is handled here rather than by the default painting; UserPaint and
 			// AllPaintingInWmPaint are set above.
@@ -164,12 +164,13 @@ namespace FTSGUI
 		protected float m_FontScaleFactorHeight;
 
 		/// <summary>
-		/// The centred part of a print area of the given size that the text may fill.
+		/// The centred part of a print area of the given size that the text may fill: the factors
+		/// are the parts of the width and height kept free.
 		/// </summary>
 		protected RectangleF GetDrawingRegion(uint plotWidth, uint plotHeight)
 		{
-			float width = plotWidth * m_FontScaleFactorWidth;
-			float height = plotHeight * m_FontScaleFactorHeight;
+			float width = plotWidth * (1f - m_FontScaleFactorWidth);
+			float height = plotHeight * (1f - m_FontScaleFactorHeight);
 			return new RectangleF((plotWidth - width) * 0.5f, (plotHeight - height) * 0.5f, width, height);
 		}
 

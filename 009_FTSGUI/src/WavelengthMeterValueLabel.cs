@@ -21,8 +21,8 @@ namespace FTSGUI
 			// This call is required by the Windows.Forms Designer.
 			InitializeComponent();
 
-            // Font sizing ratios handed to the base class for fitting the text to the control; the
-            // width factor of 1/12 leaves room for about twelve characters.
+            // Font sizing ratios handed to the base class for fitting the text to the control: the
+            // text keeps 1/12 of the width and half of the height free.
             m_FontScaleFactorWidth = 1.0f / 12.0f;
             m_FontScaleFactorHeight = 0.5f;
             // -1 marks that no value has been received yet.
