@@ -90,7 +90,7 @@ namespace FTSCommon
         /// </summary>
         public uint errorFlag;
 
-        public ValueHistory history_wavenumberValues;
+        public ValueHistory history_wavenumberValues = new ValueHistory();
 
         /// <summary>
         /// history_wavenumberValues and the unit are kept.
@@ -233,7 +233,12 @@ namespace FTSCommon
         /// </summary>
         public uint errorFlag;
 
-        public ValueHistory history_length_cm;
+        public ValueHistory history_length_cm = new ValueHistory();
+
+        public CoherenceLengthData()
+        {
+            Clear();
+        }
 
         public override void Clear()
         {
