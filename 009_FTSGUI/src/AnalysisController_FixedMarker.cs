@@ -287,6 +287,7 @@ namespace FTSGUI
             }
 
             m_model.Update_FixedMarkers();
+            m_view.UpdateResult();
 
             temp = OnDataChange;
             if (temp != null)

@@ -64,10 +64,11 @@ namespace FTSGUI
         public void RegisterAnalysis(AnalysisControllerCollection c)
         {
             m_analysis = c;
-            // Peak, valley and OSNR results all trigger a redraw without rescaling axes.
+            // Peak, valley, OSNR and fixed-marker results all trigger a redraw without rescaling axes.
             m_analysis.GetPeakTrackController().OnDataChange += OnUpdateGraph;
             m_analysis.GetValleyTrackController().OnDataChange += OnUpdateGraph;
             m_analysis.GetOSNRController().OnDataChange += OnUpdateGraph;
+            m_analysis.GetFixedMarkerController().OnDataChange += OnUpdateGraph;
         }
 
         public void RegisterTraces(TraceCollection A_0)
