@@ -218,6 +218,7 @@ namespace FTSGUI
 			SaveFileDialog saveFileDialog = new SaveFileDialog();
 			StreamWriter sw;
 			QueryCSVExportOptionsDialog dialog = new QueryCSVExportOptionsDialog();
+			dialog.QueryForDecimalMark = true;
 			
 			saveFileDialog.Filter =	"Comma Separated Values (csv)|*.csv|All files|*.*";
 			
@@ -233,7 +234,7 @@ namespace FTSGUI
 					DataTableController dtController = controller.GetDataTableController();
 					// The chosen separator character becomes a one-character string, so a ';'
 					// choice writes fields like "1.5;2.0".
-					sw.Write (dtController.GetTableText (dataTable, new String(dialog.ColumnSeparator, 1) ) );
+					sw.Write (dtController.GetTableText (dataTable, new String(dialog.ColumnSeparator, 1), dialog.DecimalMark ) );
 					sw.Close();
 				}
 			}

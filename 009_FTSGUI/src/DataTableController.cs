@@ -54,10 +54,13 @@ namespace FTSGUI
         }
 
         /// <summary>
-        /// Header and rows of the shown columns, each cell followed by the separator, rows ending in CRLF.
+        /// Header and rows of the shown columns, each cell followed by the separator, rows ending in CRLF;
+        /// numbers are written with the given decimal mark.
         /// </summary>
-        public string GetTableText(ThorlabsGridView grid, string separator)
+        public string GetTableText(ThorlabsGridView grid, string separator, char decimalMark = '.')
         {
+            System.Globalization.NumberFormatInfo numbers = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
+            numbers.NumberDecimalSeparator = decimalMark.ToString();
             StringBuilder text = new StringBuilder(1024);
             DataTable table = grid.Contents;
             for (int i = 0; i < table.Columns.Count; i++)
@@ -71,7 +74,7 @@ namespace FTSGUI
                 {
                     if (!columnCollection.Columns[i].showing) continue;
                     IFormattable value = row[i] as IFormattable;
-                    text.Append(null != value ? value.ToString(columnCollection.Columns[i].format, System.Globalization.CultureInfo.InvariantCulture) : row[i].ToString());
+                    text.Append(null != value ? value.ToString(columnCollection.Columns[i].format, numbers) : row[i].ToString());
                     text.Append(separator);
                 }
                 text.Append("\r\n");
