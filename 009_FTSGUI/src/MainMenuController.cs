@@ -199,6 +199,7 @@ namespace FTSGUI
 			// Start from the idle layout. The running-state checks further down override these
 			// enables.
 			m_view.tsbViewDeviceDialog.Enabled = true;
+			m_view.tsbViewSingleValueDeviceDialog.Visible = ExistsAttachedSingleValueDevices();
 
 			//Active Acquisition Device
 			IAcquisitionDevice activeAcqDevice = m_deviceMgr.GetActiveIAcquisitionDevice();

@@ -89,9 +89,10 @@ namespace FTSCommon
       /// </summary>
       public virtual uint InitializeDevices()
       {
-         // The devices replaced are closed now, not later by their finalizers (which would close
-         // the index of a new device); FTS_InitializeSpectrometers then opens every instrument.
-         if (null != m_osaDevices) foreach (OSADevice old in m_osaDevices) old.Dispose();
+         // The devices replaced are not closed by their finalizers (that would close the index of
+         // a new device), and the views still holding them can read them until they refresh;
+         // FTS_InitializeSpectrometers opens every instrument again.
+         if (null != m_osaDevices) foreach (OSADevice old in m_osaDevices) GC.SuppressFinalize(old);
          m_osaDevices = new List<OSADevice>();
           int numDevs = m_OSAInterface.InitializeSpectrometers();
           if (numDevs > 0 && numDevs < 8)
