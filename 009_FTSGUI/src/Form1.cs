@@ -259,13 +259,15 @@ namespace FTSGUI
             {
                 bool first = m_display.DisplayedArrayNum == 0;
                 uint updated = m_data.OnNewSpectrum(device);
+                // The long-term test analyses the spectrum before the analysis panels start their
+                // background searches on the same analyses; a closed test's controller is spent.
+                if (m_timeSeries != null && m_timeSeries.IsRunning) m_timeSeries.OnNewSpectrumArrived(device);
                 if (GlobalData.UserSettings().IsShowingSpectrum)
                 {
                     m_mainView.OnNewSpectrum();
                     m_mainView.OnTraceChange();
                     m_analysisControllers.OnNewSpectrumArrived(device);
                 }
-                if (m_timeSeries != null) m_timeSeries.OnNewSpectrumArrived(device);
                 m_mainView.GetMainMenuController().OnNewSpectrumArrived(device);
                 m_mainView.OnUpdateGraph(first, first, first);
                 m_mainView.UpdateAcquisitionControls();
@@ -731,10 +733,15 @@ namespace FTSGUI
             FTSTimeSeries.LongTermTest experiment = new FTSTimeSeries.LongTermTest();
             TimeSeriesSetupController setup = new TimeSeriesSetupController(m_analysisModels, GlobalData.DeviceManager());
             setup.RegisterLongTermTest(experiment);
+            setup.Configuration = GlobalData.UserSettings().GetDialogConfiguration(typeof(TimeSeriesSetupController));
             TimeSeriesSetupWindow window = new TimeSeriesSetupWindow();
             window.AddController(setup);
             if (window.ShowDialog(this) != DialogResult.OK) return;
+            GlobalData.UserSettings().StoreDialogConfiguration(typeof(TimeSeriesSetupController), setup.Configuration);
             m_timeSeries = new TimeSeriesController(experiment, m_analysisModels);
+            // The test records from the active device's repeat sweep, started with it and on Continue.
+            m_timeSeries.OnStartLongTermTest = delegate { if (!GlobalData.DeviceManager().GetActiveIAcquisitionDevice().IsRunningContinuousAcquisition()) tsbRepeat_Click(null, null); };
+            m_timeSeries.OnExitLongTermTest = delegate { RunOnUIThread(m_mainView.UpdateMenu); };
             m_mainView.GetMainMenuController().RegisterLongTermController(m_timeSeries);
             m_timeSeries.StartLongTermExperiment(this);
             m_mainView.UpdateMenu();

@@ -7,14 +7,14 @@ namespace FTSGUI
     public unsafe partial class TimeSeriesPanel_Controller
     {
         /// <summary>
-        /// Copies the time series into the plot buffers, one curve per dimension with the time
+        /// Copies the time series into the plot buffers, one curve per dimension in use with the time
         /// offsets as x values, and adds the values not seen before to the statistics. A series
         /// shorter than what was copied before starts the statistics over.
         /// </summary>
         public void CopyData(FTSTimeSeries.ITimeSeries data)
         {
             uint length = data.Length;
-            uint dimension = Math.Max(1u, data.Dimension);
+            uint dimension = Math.Max(1u, data.GetMaximumDimension());
             if (length < m_dataSumLength)
                 ClearData();
             if (length > allocatedArraySize || dimension > m_allocatedParameterNum)

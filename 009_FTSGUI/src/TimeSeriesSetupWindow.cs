@@ -43,6 +43,10 @@ namespace FTSGUI
             try
             {
                 this.InitializeComponent();
+                // Mono draws neither check box nor selection of a node drawn by its owner, so
+                // there the tree draws every node itself.
+                if (Type.GetType("Mono.Runtime") != null)
+                    this.tree_Parameters.DrawMode = TreeViewDrawMode.Normal;
                 initialized = true;
             }
             finally
@@ -493,8 +497,8 @@ namespace FTSGUI
             FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
             if (folderBrowserDialog.ShowDialog() != DialogResult.OK)
                 return;
-            // A trailing backslash is appended so the label text ends in a path separator.
-            this.lbl_StreamFolderName.Text = folderBrowserDialog.SelectedPath + "\\";
+            // A trailing separator is appended so the label text ends in a path separator.
+            this.lbl_StreamFolderName.Text = folderBrowserDialog.SelectedPath + System.IO.Path.DirectorySeparatorChar;
         }
 
         /// <summary>

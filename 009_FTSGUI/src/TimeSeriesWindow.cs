@@ -668,8 +668,9 @@ namespace FTSGUI
         private void CalculateLayout()
         {
             // Minimizing can report a zero size; layout is skipped then so the heights are not
-            // computed from it.
-            if (Height == 0 || Width == 0) return;
+            // computed from it. So is a resize before Load made the panels (Mono scales the form
+            // to its font within InitializeComponent).
+            if (Height == 0 || Width == 0 || cPanel == null) return;
             int subPosition;
             float height;
             const int pad = 30;

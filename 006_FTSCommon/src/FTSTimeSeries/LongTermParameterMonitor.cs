@@ -495,7 +495,9 @@ namespace FTSTimeSeries
                 m_measurementDuration = TimeSpan.Zero;
                 return true;
             }
-            if ((timeStamp - (DateTime)m_lastUpdateTimeStamp).TotalMilliseconds < UpdateInterval_ms)
+            // A stamp that is not later is the spectrum already taken, analysed once more.
+            double sinceLast_ms = (timeStamp - (DateTime)m_lastUpdateTimeStamp).TotalMilliseconds;
+            if (sinceLast_ms <= 0 || sinceLast_ms < UpdateInterval_ms)
             {
                 return false;
             }

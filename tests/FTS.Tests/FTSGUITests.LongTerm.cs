@@ -1,0 +1,145 @@
+extern alias gui;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using FTSCommon;
+using FTSTimeSeries;
+using gui::FTSGUI;
+
+using NUnit.Framework;
+
+namespace FTS.Tests
+{
+    /// <summary>
+    /// F5, the long-term measurement: the Analysis strip's Long Term button, its setup window and
+    /// its result window, fed by the main window's repeat sweep.
+    /// </summary>
+    public partial class FTSGUITests
+    {
+        static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in AllControls(c)) yield return d;
+            }
+        }
+
+        static T Find<T>(Control parent, string name) where T : Control
+        {
+            return AllControls(parent).OfType<T>().First(c => name == null || c.Name == name);
+        }
+
+        /// <summary>
+        /// Presses Long Term; the modal setup window is handed to fill once it shows.
+        /// </summary>
+        static void OpenLongTermSetup(Action<Form> fill)
+        {
+            EventHandler onIdle = null;
+            onIdle = delegate
+            {
+                Form setup = Application.OpenForms.OfType<TimeSeriesSetupWindow>().FirstOrDefault(f => f.Visible);
+                if (setup == null) return;
+                Application.Idle -= onIdle;
+                Find<TabControl>(setup, "tabCtrl_Main").SelectedIndex = 1;
+                Pump(() => false, 200);
+                fill(setup);
+            };
+            Application.Idle += onIdle;
+            s_form.m_menu.tsbAnalysis.PerformClick();
+            s_form.m_menu.tsbTimeSeries.PerformClick();
+        }
+
+        /// <summary>
+        /// Ticks the analysis' node in the setup tree, which shows its parameters, and keeps only
+        /// the named parameter.
+        /// </summary>
+        static void TickParameter(Form setup, string analysis, string parameter)
+        {
+            Find<TreeView>(setup, "tree_Parameters").Nodes.Cast<TreeNode>().First(n => n.Text == analysis).Nodes[0].Checked = true;
+            ListBox list = Find<ListBox>(setup, null);
+            for (int i = 0; i < list.Items.Count; i++)
+                ((CheckBox)list.Controls[i]).Checked = list.Items[i].ToString() == parameter;
+        }
+
+        static ISpectrumDevice AddVirtualLaser(string wavelength)
+        {
+            Assert.IsTrue(new VirtualDeviceDialog_Logic().AddOSAVirtualInstrument("OSA201", "Laser", wavelength));
+            return GlobalData.DeviceManager().GetAllSpectrumDevices().Last(d => d.GetDeviceModel() == "Virtual OSA201");
+        }
+
+        static double[] Column(string csvFile, int column)
+        {
+            return File.ReadAllLines(csvFile).Skip(2).Select(l => double.Parse(l.Split(';')[column], System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+        }
+
+        [Test, Order(1700)]
+        public void F5_LongTerm_OneRowPerSpectrum_PeakFollowsTheSource_StopContinue()
+        {
+            ISpectrumDevice previous = GlobalData.DeviceManager().GetActiveISpectrumDevice();
+            ISpectrumDevice green = AddVirtualLaser("543.0 nm"), red = AddVirtualLaser("633.0 nm");
+            GlobalData.DeviceManager().SetActiveInstrument(green);
+            s_form.m_menu.tsbSingle.PerformClick();
+            Pump(() => !((IAcquisitionDevice)green).IsRunningAcquisition() && !Traces.IsEmpty(0), 10000);
+            string dir = Path.Combine(Path.GetTempPath(), "ftsgui-longterm-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(dir);
+            OpenLongTermSetup(setup =>
+            {
+                TickParameter(setup, "OSNR Analysis", "Peak Position");
+                TickParameter(setup, "Power Analysis", "Calculated Power");
+                Find<CheckBox>(setup, "cbEnableDataStreamToFile").Checked = true;
+                Find<Label>(setup, "lbl_StreamFolderName").Text = dir;
+                Find<Button>(setup, "btnOk").PerformClick();
+            });
+            TimeSeriesWindow window = Application.OpenForms.OfType<TimeSeriesWindow>().Single();
+            LongTermTest test = window.m_longTermTest;
+            ToolStripItem startStop = Find<ToolStrip>(window, "toolStripMenu").Items["tsbStartStop"];
+            int recorded = 0;
+            TraceArrivalNotification count = delegate { if (test.Running) recorded++; };
+            s_form.m_data.NewSpectrumArrived += count;
+            try
+            {
+                // Start set the repeat sweep going; Stop and Continue, with the other laser between.
+                Pump(() => recorded >= 3, 20000);
+                startStop.PerformClick();
+                Assert.IsFalse(test.Running);
+                s_form.m_menu.tsbSweep.PerformClick();
+                s_form.m_menu.tsbRepeat.PerformClick();
+                Pump(() => !((IAcquisitionDevice)green).IsRunningAcquisition(), 5000);
+                GlobalData.DeviceManager().SetActiveInstrument(red);
+                int before = recorded;
+                startStop.PerformClick();
+                Pump(() => recorded >= before + 3, 20000);
+                startStop.PerformClick();
+                s_form.m_menu.tsbRepeat.PerformClick();
+                Pump(() => !((IAcquisitionDevice)red).IsRunningAcquisition(), 5000);
+            }
+            finally { s_form.m_data.NewSpectrumArrived -= count; }
+
+            double[] peak = Column(dir + "OSNR_Analysis_Result.csv", 1), power = Column(dir + "Power_Analysis_Results.csv", 1);
+            Assert.AreEqual(recorded, peak.Length);
+            Assert.AreEqual(recorded, power.Length);
+            Assert.AreEqual(recorded, (int)test[0]);
+            Assert.AreEqual(543.0, peak.First(), 1.0);
+            Assert.AreEqual(633.0, peak.Last(), 1.0);
+            Assert.IsTrue(power.All(p => p > 0));
+
+            window.Close();
+            // The next setup starts from the last one; spectra after the close leave the spent test alone.
+            OpenLongTermSetup(setup =>
+            {
+                TreeNode osnr = Find<TreeView>(setup, "tree_Parameters").Nodes.Cast<TreeNode>().First(n => n.Text == "OSNR Analysis");
+                Assert.IsTrue(osnr.Nodes[0].Checked);
+                Find<Button>(setup, "btnCancel").PerformClick();
+            });
+            Assert.IsEmpty(Application.OpenForms.OfType<TimeSeriesWindow>());
+            Assert.DoesNotThrow(() => { s_form.m_menu.tsbSingle.PerformClick(); Pump(() => !((IAcquisitionDevice)red).IsRunningAcquisition(), 10000); });
+            foreach (Type analysis in new[] { typeof(OSNRAnalysis), typeof(PowerAnalysis) })
+                s_form.EnableAnalysisMode(s_form.m_analysisModels.GetAllAnalysisModes().First(m => m.GetType() == analysis), false);
+            GlobalData.DeviceManager().SetActiveInstrument(previous);
+            Traces.Clear(0);
+        }
+    }
+}
