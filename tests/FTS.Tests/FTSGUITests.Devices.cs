@@ -22,11 +22,6 @@ namespace FTS.Tests
     {
         static OSADevice OSA202 { get { return GlobalData.DeviceManager().GetAllOSAs().First(d => d.GetSerial() == "M00312345"); } }
 
-        static T Find<T>(Control parent, string name) where T : Control
-        {
-            return parent.Controls.Find(name, true).OfType<T>().First();
-        }
-
         /// <summary>
         /// Opens a modal dialog with open() and works it with work(form) from inside its message
         /// loop; work must close it. A failure in work closes the dialog and fails the test.

@@ -18,20 +18,6 @@ namespace FTS.Tests
     /// </summary>
     public partial class FTSGUITests
     {
-        static IEnumerable<Control> AllControls(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (Control d in AllControls(c)) yield return d;
-            }
-        }
-
-        static T Find<T>(Control parent, string name) where T : Control
-        {
-            return AllControls(parent).OfType<T>().First(c => name == null || c.Name == name);
-        }
-
         /// <summary>
         /// Presses Long Term; the modal setup window is handed to fill once it shows.
         /// </summary>

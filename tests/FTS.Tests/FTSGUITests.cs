@@ -1,5 +1,6 @@
 extern alias gui;
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -48,6 +49,21 @@ namespace FTS.Tests
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!done() && watch.ElapsedMilliseconds < ms) { Application.DoEvents(); Thread.Sleep(10); }
+        }
+
+        static IEnumerable<Control> AllControls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control d in AllControls(c)) yield return d;
+            }
+        }
+
+        // The first control of type T below parent named name (any name when null).
+        static T Find<T>(Control parent, string name) where T : Control
+        {
+            return AllControls(parent).OfType<T>().First(c => name == null || c.Name == name);
         }
 
         static UserSettings Settings { get { return GlobalData.UserSettings(); } }
