@@ -19,7 +19,7 @@ namespace FTS.Tests
         // The plug-in lives in Plugins only: this test assembly binds to that file. Until the resolver is
         // set no method signature here may name a Plugin_CCS type (NUnit reflects on them first).
         [OneTimeSetUp]
-        public void BindToThePluginsCopy()
+        public static void BindToThePluginsCopy()
         {
             AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
                 e.Name.StartsWith("Plugin_CCS,") ? Assembly.LoadFile(PluginFile) : null;
@@ -111,6 +111,35 @@ namespace FTS.Tests
             Assert.That(factors, Is.EqualTo(new[] { 0, 0, 4.0 / 3, 2, 1 }).Within(1e-12));
             // max 6 over min 3 inside 502..504 nm
             Assert.That(calculator.GetNoiseAmplificationValueWlRange(), Is.EqualTo(10 * Math.Log10(2)).Within(1e-12));
+        }
+
+        [Test]
+        public void SaturatedScansAndRefusedCalibrationPointsShowInTheDeviceHealth()
+        {
+            var plugin = new CCSDevicePlugin();
+            plugin.InitializeDevices();
+            var device = (CCSDeviceBase)plugin.GetAllConnectedDevices()[0];
+            try
+            {
+                // ten times the 10 ms signal: the strongest lines clip at the full scale 1.0
+                device.IntegrationTime_ms = 100;
+                Acquire(device);
+                Assert.That(device.GetInstrumentHealth(), Is.EqualTo(DeviceHealthLevel.Warning));
+                Assert.That(device.GetErrorMessage(), Does.EndWith("Spectrum is Saturated"));
+                // wavelengths falling with the pixel: the driver refuses them, the axis stays
+                double first = device.GetWavelengthData()[0];
+                device.SetWavelengthCalibrationPoints(new List<PixelWavelengthData> {
+                    new PixelWavelengthData(100, 300), new PixelWavelengthData(200, 290),
+                    new PixelWavelengthData(300, 310), new PixelWavelengthData(400, 320) });
+                Assert.That(device.GetInstrumentHealth(), Is.EqualTo(DeviceHealthLevel.Error));
+                StringAssert.Contains("Invalid user wavelength adjustment data", device.GetErrorMessage());
+                device.EnableUserWavelengthCalibration = true;
+                Assert.That(device.GetWavelengthData()[0], Is.EqualTo(first));
+            }
+            finally
+            {
+                device.Dispose();
+            }
         }
 
         [Test]
