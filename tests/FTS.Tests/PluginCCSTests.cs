@@ -101,14 +101,18 @@ namespace FTS.Tests
             double[] wavelengths = { 500, 501, 502, 503, 504 };
             double[] user = { 8, 2, 4, 6, 3 };
             var calculator = new CCSSpectrumCalculator(5, user, wavelengths, 500, 504);
+            Func<double[]> factors = () => Enumerable.Range(0, 5).Select(i => calculator.GetAmplitudeCorrectionForIndex((uint)i)).ToArray();
             Assert.That(calculator.GetAmplitudeCorrectionForIndex(0), Is.EqualTo(1.0), "off: factor 1");
             calculator.EnableAmplitudeCorrection = true;
-            calculator.AmplCorrSetupMode = CCSSpectrumCalculator.AMPL_CORR_SETUP_MODE.WavelengthRange;
+            double[] noiseWindow = factors();
+            // each mode keeps its window: a limit of the wavelength-range mode (the user wavelength
+            // calibration sets them) leaves the noise-amplification curve alone, and back
             calculator.MinWavelengthLimitAmplCorr = 502;
-            var factors = new double[5];
-            for (uint i = 0; i < 5; i++)
-                factors[i] = calculator.GetAmplitudeCorrectionForIndex(i);
-            Assert.That(factors, Is.EqualTo(new[] { 0, 0, 4.0 / 3, 2, 1 }).Within(1e-12));
+            Assert.That(factors(), Is.EqualTo(noiseWindow));
+            calculator.AmplCorrSetupMode = CCSSpectrumCalculator.AMPL_CORR_SETUP_MODE.WavelengthRange;
+            Assert.That(factors(), Is.EqualTo(new[] { 0, 0, 4.0 / 3, 2, 1 }).Within(1e-12));
+            calculator.NoiseAmplificationValue = 3;
+            Assert.That(factors(), Is.EqualTo(new[] { 0, 0, 4.0 / 3, 2, 1 }).Within(1e-12));
             // max 6 over min 3 inside 502..504 nm
             Assert.That(calculator.GetNoiseAmplificationValueWlRange(), Is.EqualTo(10 * Math.Log10(2)).Within(1e-12));
         }

@@ -85,9 +85,8 @@ namespace Plugin_CCS
                 throw new ArgumentOutOfRangeException("minWavelengthDevice must be lower than maxWavelengthDevice!");
             }
 
-            // The limits are set through the properties so their pixel indices and the current
-            // curve are computed. The min setter runs while the max index is still 0, so the max
-            // setter has to follow it.
+            // The limits are set through the properties so their pixel indices are computed. The
+            // min setter runs while the max index is still 0, so the max setter has to follow it.
             MinWavelengthLimitAmplCorr = minWavelengthDevice;
             MaxWavelengthLimitAmplCorr = maxWavelengthDevice;
             m_NoiseAmplificationValue = 1.0;
@@ -212,8 +211,10 @@ namespace Plugin_CCS
         }
 
         /// <summary>
-        /// Setting a limit maps it to the first pixel at or above it and rebuilds the curve from
-        /// the stored min and max indices, whatever the current mode.
+        /// Setting a limit maps it to the first pixel at or above it; in the wavelength-range mode
+        /// the curve is rebuilt from the stored min and max indices. Each mode keeps its own window,
+        /// so a limit (or the noise amplification and centre) set in the other mode leaves the
+        /// current curve alone.
         /// </summary>
         public double MinWavelengthLimitAmplCorr
         {
@@ -228,7 +229,8 @@ namespace Plugin_CCS
                     m_MinWavelengthLimitAmplCorr = value;
                     uint index = FindIndexForWaveLength(value);
                     m_MinWavelengthLimitAmplCorrIndex = index;
-                    CalculateCurrentAmplCorrData(index, m_MaxWavelengthLimitAmplCorrIndex, m_pCurrentAmplitudeCorrectionData, m_pUserAmplitudeCorrectionData);
+                    if (m_AmplCorrSetupMode == AMPL_CORR_SETUP_MODE.WavelengthRange)
+                        CalculateCurrentAmplCorrData(index, m_MaxWavelengthLimitAmplCorrIndex, m_pCurrentAmplitudeCorrectionData, m_pUserAmplitudeCorrectionData);
                     CalculateNoiseAmplificationValueWlRange();
                 }
                 return;
@@ -248,7 +250,8 @@ namespace Plugin_CCS
                     m_MaxWavelengthLimitAmplCorr = value;
                     uint index = FindIndexForWaveLength(value);
                     m_MaxWavelengthLimitAmplCorrIndex = index;
-                    CalculateCurrentAmplCorrData(m_MinWavelengthLimitAmplCorrIndex, index, m_pCurrentAmplitudeCorrectionData, m_pUserAmplitudeCorrectionData);
+                    if (m_AmplCorrSetupMode == AMPL_CORR_SETUP_MODE.WavelengthRange)
+                        CalculateCurrentAmplCorrData(m_MinWavelengthLimitAmplCorrIndex, index, m_pCurrentAmplitudeCorrectionData, m_pUserAmplitudeCorrectionData);
                     CalculateNoiseAmplificationValueWlRange();
                 }
                 return;
@@ -275,7 +278,8 @@ namespace Plugin_CCS
                 {
                     m_NoiseAmplificationValue = value;
                     CalculateMinMaxWL(value, m_CenterWavelength, out nMinWlIndex, out nMaxWlIndex);
-                    CalculateCurrentAmplCorrData(nMinWlIndex, nMaxWlIndex, m_pCurrentAmplitudeCorrectionData, m_pUserAmplitudeCorrectionData);
+                    if (m_AmplCorrSetupMode == AMPL_CORR_SETUP_MODE.NoiseAmplification)
+                        CalculateCurrentAmplCorrData(nMinWlIndex, nMaxWlIndex, m_pCurrentAmplitudeCorrectionData, m_pUserAmplitudeCorrectionData);
                 }
             }
         }
@@ -305,7 +309,8 @@ namespace Plugin_CCS
                 {
                     m_CenterWavelength = value;
                     CalculateMinMaxWL(m_NoiseAmplificationValue, value, out nMinWlIndex, out nMaxWlIndex);
-                    CalculateCurrentAmplCorrData(nMinWlIndex, nMaxWlIndex, m_pCurrentAmplitudeCorrectionData, m_pUserAmplitudeCorrectionData);
+                    if (m_AmplCorrSetupMode == AMPL_CORR_SETUP_MODE.NoiseAmplification)
+                        CalculateCurrentAmplCorrData(nMinWlIndex, nMaxWlIndex, m_pCurrentAmplitudeCorrectionData, m_pUserAmplitudeCorrectionData);
 
                 }
             }
