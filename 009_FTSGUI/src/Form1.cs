@@ -120,7 +120,10 @@ namespace FTSGUI
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
-            if (!e.Cancel) new UserSettingsFileHandler(GlobalData.UserSettings()).WriteSettings();
+            if (e.Cancel) return;
+            // the devices' own settings (each plug-in's Configuration) go into the file too
+            GlobalData.UserSettings().pluginsSettings = GlobalData.DeviceManager().GetConfigurationOfPlugins();
+            new UserSettingsFileHandler(GlobalData.UserSettings()).WriteSettings();
         }
 
         internal TraceCollection ShownTraces()

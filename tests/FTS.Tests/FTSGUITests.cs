@@ -253,6 +253,7 @@ namespace FTS.Tests
             Settings.graph.gridDensityX = 37;
             s_form.Close();
             StringAssert.Contains("<GridDensityX>37</GridDensityX>", File.ReadAllText(s_settingsFile));
+            StringAssert.Contains("<Plugin_CCS.CCSDevicePlugin>", File.ReadAllText(s_settingsFile), "the devices' settings");
         }
     }
 }

@@ -118,6 +118,38 @@ namespace FTS.Tests
         }
 
         [Test]
+        public void CCSSettingsGoIntoThePluginConfigurationUnderTheSerialAndComeBack()
+        {
+            var plugin = new CCSDevicePlugin();
+            plugin.InitializeDevices();
+            var device = (CCSDeviceBase)plugin.GetAllConnectedDevices()[0];
+            CCSSpectrumCalculator calculator = device.GetCCSSpectrumCalculator();
+            try
+            {
+                device.IntegrationTime_ms = 25;
+                device.TriggerMode = CCSDeviceBase.TRIGGER_MODE.External;
+                calculator.AmplCorrSetupMode = CCSSpectrumCalculator.AMPL_CORR_SETUP_MODE.WavelengthRange;
+                calculator.MinWavelengthLimitAmplCorr = 500;
+                calculator.EnableAmplitudeCorrection = true;
+                var saved = new System.Xml.Linq.XElement(plugin.Configuration);
+                Assert.That(saved.Element("M00123456").Attribute("InstrumentModel").Value, Is.EqualTo("CCS200"));
+                device.ResetToDefaultSettings();
+                calculator.AmplCorrSetupMode = CCSSpectrumCalculator.AMPL_CORR_SETUP_MODE.NoiseAmplification;
+                calculator.MinWavelengthLimitAmplCorr = device.MinimumWavelength();
+                plugin.Configuration = saved;
+                Assert.That(device.IntegrationTime_ms, Is.EqualTo(25.0));
+                Assert.That(device.TriggerMode, Is.EqualTo(CCSDeviceBase.TRIGGER_MODE.External));
+                Assert.That(calculator.AmplCorrSetupMode, Is.EqualTo(CCSSpectrumCalculator.AMPL_CORR_SETUP_MODE.WavelengthRange));
+                Assert.That(calculator.MinWavelengthLimitAmplCorr, Is.EqualTo(500.0));
+                Assert.That(calculator.EnableAmplitudeCorrection, Is.True);
+            }
+            finally
+            {
+                device.Dispose();
+            }
+        }
+
+        [Test]
         public void SaturatedScansAndRefusedCalibrationPointsShowInTheDeviceHealth()
         {
             var plugin = new CCSDevicePlugin();
