@@ -19,7 +19,7 @@ namespace FTS.Tests
         // The plug-in lives in Plugins only: this test assembly binds to that file. Until the resolver is
         // set no method signature here may name a Plugin_CCS type (NUnit reflects on them first).
         [OneTimeSetUp]
-        public void BindToThePluginsCopy()
+        public static void BindToThePluginsCopy()
         {
             AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
                 e.Name.StartsWith("Plugin_CCS,") ? Assembly.LoadFile(PluginFile) : null;
@@ -101,16 +101,81 @@ namespace FTS.Tests
             double[] wavelengths = { 500, 501, 502, 503, 504 };
             double[] user = { 8, 2, 4, 6, 3 };
             var calculator = new CCSSpectrumCalculator(5, user, wavelengths, 500, 504);
+            Func<double[]> factors = () => Enumerable.Range(0, 5).Select(i => calculator.GetAmplitudeCorrectionForIndex((uint)i)).ToArray();
             Assert.That(calculator.GetAmplitudeCorrectionForIndex(0), Is.EqualTo(1.0), "off: factor 1");
             calculator.EnableAmplitudeCorrection = true;
-            calculator.AmplCorrSetupMode = CCSSpectrumCalculator.AMPL_CORR_SETUP_MODE.WavelengthRange;
+            double[] noiseWindow = factors();
+            // each mode keeps its window: a limit of the wavelength-range mode (the user wavelength
+            // calibration sets them) leaves the noise-amplification curve alone, and back
             calculator.MinWavelengthLimitAmplCorr = 502;
-            var factors = new double[5];
-            for (uint i = 0; i < 5; i++)
-                factors[i] = calculator.GetAmplitudeCorrectionForIndex(i);
-            Assert.That(factors, Is.EqualTo(new[] { 0, 0, 4.0 / 3, 2, 1 }).Within(1e-12));
+            Assert.That(factors(), Is.EqualTo(noiseWindow));
+            calculator.AmplCorrSetupMode = CCSSpectrumCalculator.AMPL_CORR_SETUP_MODE.WavelengthRange;
+            Assert.That(factors(), Is.EqualTo(new[] { 0, 0, 4.0 / 3, 2, 1 }).Within(1e-12));
+            calculator.NoiseAmplificationValue = 3;
+            Assert.That(factors(), Is.EqualTo(new[] { 0, 0, 4.0 / 3, 2, 1 }).Within(1e-12));
             // max 6 over min 3 inside 502..504 nm
             Assert.That(calculator.GetNoiseAmplificationValueWlRange(), Is.EqualTo(10 * Math.Log10(2)).Within(1e-12));
+        }
+
+        [Test]
+        public void CCSSettingsGoIntoThePluginConfigurationUnderTheSerialAndComeBack()
+        {
+            var plugin = new CCSDevicePlugin();
+            plugin.InitializeDevices();
+            var device = (CCSDeviceBase)plugin.GetAllConnectedDevices()[0];
+            CCSSpectrumCalculator calculator = device.GetCCSSpectrumCalculator();
+            try
+            {
+                device.IntegrationTime_ms = 25;
+                device.TriggerMode = CCSDeviceBase.TRIGGER_MODE.External;
+                calculator.AmplCorrSetupMode = CCSSpectrumCalculator.AMPL_CORR_SETUP_MODE.WavelengthRange;
+                calculator.MinWavelengthLimitAmplCorr = 500;
+                calculator.EnableAmplitudeCorrection = true;
+                var saved = new System.Xml.Linq.XElement(plugin.Configuration);
+                Assert.That(saved.Element("M00123456").Attribute("InstrumentModel").Value, Is.EqualTo("CCS200"));
+                device.ResetToDefaultSettings();
+                calculator.AmplCorrSetupMode = CCSSpectrumCalculator.AMPL_CORR_SETUP_MODE.NoiseAmplification;
+                calculator.MinWavelengthLimitAmplCorr = device.MinimumWavelength();
+                plugin.Configuration = saved;
+                Assert.That(device.IntegrationTime_ms, Is.EqualTo(25.0));
+                Assert.That(device.TriggerMode, Is.EqualTo(CCSDeviceBase.TRIGGER_MODE.External));
+                Assert.That(calculator.AmplCorrSetupMode, Is.EqualTo(CCSSpectrumCalculator.AMPL_CORR_SETUP_MODE.WavelengthRange));
+                Assert.That(calculator.MinWavelengthLimitAmplCorr, Is.EqualTo(500.0));
+                Assert.That(calculator.EnableAmplitudeCorrection, Is.True);
+            }
+            finally
+            {
+                device.Dispose();
+            }
+        }
+
+        [Test]
+        public void SaturatedScansAndRefusedCalibrationPointsShowInTheDeviceHealth()
+        {
+            var plugin = new CCSDevicePlugin();
+            plugin.InitializeDevices();
+            var device = (CCSDeviceBase)plugin.GetAllConnectedDevices()[0];
+            try
+            {
+                // ten times the 10 ms signal: the strongest lines clip at the full scale 1.0
+                device.IntegrationTime_ms = 100;
+                Acquire(device);
+                Assert.That(device.GetInstrumentHealth(), Is.EqualTo(DeviceHealthLevel.Warning));
+                Assert.That(device.GetErrorMessage(), Does.EndWith("Spectrum is Saturated"));
+                // wavelengths falling with the pixel: the driver refuses them, the axis stays
+                double first = device.GetWavelengthData()[0];
+                device.SetWavelengthCalibrationPoints(new List<PixelWavelengthData> {
+                    new PixelWavelengthData(100, 300), new PixelWavelengthData(200, 290),
+                    new PixelWavelengthData(300, 310), new PixelWavelengthData(400, 320) });
+                Assert.That(device.GetInstrumentHealth(), Is.EqualTo(DeviceHealthLevel.Error));
+                StringAssert.Contains("Invalid user wavelength adjustment data", device.GetErrorMessage());
+                device.EnableUserWavelengthCalibration = true;
+                Assert.That(device.GetWavelengthData()[0], Is.EqualTo(first));
+            }
+            finally
+            {
+                device.Dispose();
+            }
         }
 
         [Test]
