@@ -34,6 +34,8 @@ namespace FTS.Tests
         static ISpectrum SingleSweep(IAcquisitionDevice device)
         {
             Pump(() => !device.IsRunningAcquisition(), 5000);
+            // spectra of the device active before may still be on their way to the traces
+            Pump(() => false, 300);
             Traces.Clear(0);
             s_form.m_menu.tsbSingle.PerformClick();
             Pump(() => !Traces.IsEmpty(0) && !device.IsRunningAcquisition(), 10000);
@@ -57,11 +59,6 @@ namespace FTS.Tests
             s_form.m_data.NewSpectrumArrived -= count;
             Assert.GreaterOrEqual(spectra, 2);
             Assert.IsFalse(device.IsRunningAcquisition());
-        }
-
-        static T Find<T>(Control parent, string name) where T : Control
-        {
-            return parent.Controls.Find(name, true).OfType<T>().First();
         }
 
         [Test, Order(1800)]
