@@ -30,6 +30,8 @@ namespace LinePlot
                 Single lo, hi;
                 DortaTo.Statistics.CalculateMinMax(d.m_yAxisData, start, stop, &lo, &hi);
                 Double a = (lo - d.m_yOffset) * d.m_yScaleFactor, b = (hi - d.m_yOffset) * d.m_yScaleFactor;
+                // NaN marks a missing value (a long-term array entry holds fewer values than another).
+                if (Double.IsNaN(a) || Double.IsNaN(b)) continue;
                 min = Math.Min(min, Math.Min(a, b));
                 max = Math.Max(max, Math.Max(a, b));
             }

@@ -125,6 +125,7 @@ namespace FTS.Tests
             Assert.AreEqual(543.0, peak.First(), 1.0);
             Assert.AreEqual(633.0, peak.Last(), 1.0);
             Assert.IsTrue(power.All(p => p > 0));
+            Assert.Greater(Find<LinePlot.LinePlotControl>(window, "graphCtrl").MaxY(0), 633.0);
 
             window.Close();
             // The next setup starts from the last one; spectra after the close leave the spent test alone.
