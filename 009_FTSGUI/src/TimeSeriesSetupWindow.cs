@@ -44,9 +44,13 @@ namespace FTSGUI
             {
                 this.InitializeComponent();
                 // Mono draws neither check box nor selection of a node drawn by its owner, so
-                // there the tree draws every node itself.
+                // there the tree draws every node itself; it also hides right-aligned numbers
+                // under the spin buttons.
                 if (Type.GetType("Mono.Runtime") != null)
+                {
                     this.tree_Parameters.DrawMode = TreeViewDrawMode.Normal;
+                    this.nudSweepInterval.TextAlign = this.nud_Hours.TextAlign = this.nud_Minutes.TextAlign = HorizontalAlignment.Left;
+                }
                 initialized = true;
             }
             finally
@@ -391,8 +395,9 @@ namespace FTSGUI
         private void btnOk_Click(object sender, EventArgs e)
         {
             // The options panel only holds the selected node's settings, so they must be saved
-            // before starting or edits to the current node are lost.
-            if (this.tree_Parameters.SelectedNode != null)
+            // before starting or edits to the current node are lost. Until the Parameters page
+            // was shown the panel holds none.
+            if (this.tree_Parameters.SelectedNode != null && this.panel_Options.Controls.Count > 0)
                 this.m_controller.SaveSettingsOfNode(this.tree_Parameters.SelectedNode.Tag, this.panel_Options);
             try
             {

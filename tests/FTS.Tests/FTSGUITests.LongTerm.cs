@@ -43,8 +43,6 @@ namespace FTS.Tests
                 Form setup = Application.OpenForms.OfType<TimeSeriesSetupWindow>().FirstOrDefault(f => f.Visible);
                 if (setup == null) return;
                 Application.Idle -= onIdle;
-                Find<TabControl>(setup, "tabCtrl_Main").SelectedIndex = 1;
-                Pump(() => false, 200);
                 fill(setup);
             };
             Application.Idle += onIdle;
@@ -58,6 +56,8 @@ namespace FTS.Tests
         /// </summary>
         static void TickParameter(Form setup, string analysis, string parameter)
         {
+            Find<TabControl>(setup, "tabCtrl_Main").SelectedIndex = 1;
+            Pump(() => false, 200);
             Find<TreeView>(setup, "tree_Parameters").Nodes.Cast<TreeNode>().First(n => n.Text == analysis).Nodes[0].Checked = true;
             ListBox list = Find<ListBox>(setup, null);
             for (int i = 0; i < list.Items.Count; i++)
@@ -128,13 +128,19 @@ namespace FTS.Tests
             Assert.Greater(Find<LinePlot.LinePlotControl>(window, "graphCtrl").MaxY(0), 633.0);
 
             window.Close();
-            // The next setup starts from the last one; spectra after the close leave the spent test alone.
+            // The next setup starts from the last one, with every parameter of its analyses;
+            // spectra after the close leave the spent test alone.
             OpenLongTermSetup(setup =>
             {
-                TreeNode osnr = Find<TreeView>(setup, "tree_Parameters").Nodes.Cast<TreeNode>().First(n => n.Text == "OSNR Analysis");
-                Assert.IsTrue(osnr.Nodes[0].Checked);
-                Find<Button>(setup, "btnCancel").PerformClick();
+                Assert.IsTrue(Find<TreeView>(setup, "tree_Parameters").Nodes.Cast<TreeNode>().First(n => n.Text == "OSNR Analysis").Nodes[0].Checked);
+                Find<Button>(setup, "btnOk").PerformClick();
             });
+            window = Application.OpenForms.OfType<TimeSeriesWindow>().Single();
+            Assert.AreEqual(4u, window.m_longTermTest.ParameterNum);
+            window.Close();
+            s_form.m_menu.tsbSweep.PerformClick();
+            s_form.m_menu.tsbRepeat.PerformClick();
+            Pump(() => !((IAcquisitionDevice)red).IsRunningAcquisition(), 5000);
             Assert.IsEmpty(Application.OpenForms.OfType<TimeSeriesWindow>());
             Assert.DoesNotThrow(() => { s_form.m_menu.tsbSingle.PerformClick(); Pump(() => !((IAcquisitionDevice)red).IsRunningAcquisition(), 10000); });
             foreach (Type analysis in new[] { typeof(OSNRAnalysis), typeof(PowerAnalysis) })
