@@ -318,7 +318,7 @@ namespace FTSGUI
             DisplayRange r = m_view.m_displaySettings.zoomRangeX;
             m_secondaryDisplayController.UpdateHighLight((float)r.min, (float)r.max);
 
-            // Power, peak-track and OSNR tools work only on spectra, so they get the visible range
+            // Power, peak/valley-track and OSNR tools work only on spectra, so they get the visible range
             // only in that mode. Statistics are updated in every mode.
             if (m_settings.IsShowingSpectrum)
             {
@@ -327,6 +327,7 @@ namespace FTSGUI
 
                 zoomArea = m_view.get_ZoomArea((uint)DataPlotControl.AXIS_LEFT);
                 m_analysis.GetPeakTrackController().DisplayedRange = zoomArea;
+                m_analysis.GetValleyTrackController().DisplayedRange = zoomArea;
 
                 zoomArea = m_view.get_ZoomArea((uint)DataPlotControl.AXIS_LEFT);
                 m_analysis.GetOSNRController().DisplayedRange = zoomArea;
