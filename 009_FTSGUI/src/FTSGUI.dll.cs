@@ -539,8 +539,7 @@ namespace FTSGUI
 namespace FTSGUI
 {
     /// <summary>
-    /// List view that can print its items and copy them as text. Printing lays out only two
-    /// columns.
+    /// List view that can print its items and copy them as text.
     /// </summary>
     public class ThorlabsListView : ListView, IPrintableUserControl
     {
@@ -644,10 +643,9 @@ namespace FTSGUI
         
         /// <summary>
         /// There is one row for the header plus one per item. The font height is a fortieth of the
-        /// plot height, so a 400-unit plot gets a font of 10. Each of the two columns takes half
-        /// the plot width, starting at the left margin, so with any left margin above zero the
-        /// second column runs past the right edge. Row height is the measured height of sample
-        /// text.
+        /// plot height, so a 400-unit plot gets a font of 10. The columns share the plot width
+        /// equally, starting at the left margin, so with any left margin above zero the last
+        /// column runs past the right edge. Row height is the measured height of sample text.
         /// </summary>
         private void PrintDisplay_CalculateLayout(Graphics g, uint plotWidth, uint plotHeight, ThorlabsListView.ThorlabsListView_PrintProperties printProperties)
         {
@@ -657,14 +655,14 @@ namespace FTSGUI
             printProperties.dataFont = font;
             printProperties.headerFont = font;
             float width = (float)plotWidth;
-            float columnWidth = width * 0.5f;
+            float columnWidth = width / this.Columns.Count;
             SizeF textSize = g.MeasureString("Test", font);
-            printProperties.elementRect = new RectangleF[rowCount, 2];
+            printProperties.elementRect = new RectangleF[rowCount, this.Columns.Count];
             float y = (float)(this.PrintProperties.TopMargin_percent * height);
             for (int row = 0; row < rowCount; ++row)
             {
                 float x = (float)(this.PrintProperties.LeftMargin_percent * width);
-                for (int column = 0; column < 2; ++column)
+                for (int column = 0; column < this.Columns.Count; ++column)
                 {
                     printProperties.elementRect[row, column] = new RectangleF(x, y, columnWidth, textSize.Height);
                     x += columnWidth;
@@ -686,8 +684,7 @@ namespace FTSGUI
                 SolidBrush solidBrush1 = new SolidBrush(listViewItem.ForeColor);
                 SolidBrush solidBrush2 = new SolidBrush(listViewItem.BackColor);
                 int index2 = 0;
-                // Only the first two subitems are drawn, to match the two layout columns. An item
-                // with fewer than two subitems would fail here.
+                // One subitem per layout column; an item with fewer subitems would fail here.
                 do
                 {
                     g.FillRectangle((Brush)solidBrush2, printProperties.elementRect[index1, index2]);
@@ -696,7 +693,7 @@ namespace FTSGUI
                     g.DrawRectangle(pen, rectangle);
                     ++index2;
                 }
-                while (index2 < 2);
+                while (index2 < this.Columns.Count);
                 ++index1;
             }
             while (index1 - 1 < this.Items.Count);
@@ -707,8 +704,6 @@ namespace FTSGUI
             Pen pen = new Pen(SystemColors.ControlDark, 1f);
             SolidBrush textBrush = new SolidBrush(Color.Black);
             SolidBrush backBrush = new SolidBrush(Color.LightGray);
-            // The header loop runs over all columns, but the layout only has two. A list with more
-            // than two columns would index past the rectangle array.
             for (int index = 0; index < this.Columns.Count; ++index)
             {
                 g.FillRectangle((Brush)backBrush, printProperties.elementRect[0, index]);
