@@ -35,6 +35,17 @@ namespace FTSGUI
             ((System.ComponentModel.IBindingList)this.Contents.DefaultView).ListChanged += delegate(object s, System.ComponentModel.ListChangedEventArgs e) { if (e.ListChangedType >= System.ComponentModel.ListChangedType.PropertyDescriptorAdded) { this.DataSource = null; this.DataSource = this.Contents; } };
         }
 
+        // Mono's grid keeps the cell and header fonts and the row heights it started with: they
+        // follow the grid's font here.
+        protected override void OnFontChanged(EventArgs e)
+        {
+            this.DefaultCellStyle.Font = this.ColumnHeadersDefaultCellStyle.Font = this.Font;
+            base.OnFontChanged(e);
+            this.RowTemplate.MinimumHeight = this.Font.Height + 6;
+            foreach (DataGridViewRow row in this.Rows) row.MinimumHeight = this.RowTemplate.MinimumHeight;
+            this.ColumnHeadersHeight = this.RowTemplate.MinimumHeight;
+        }
+
         public void SuspendDrawing()
         {
             this.SuspendLayout();
