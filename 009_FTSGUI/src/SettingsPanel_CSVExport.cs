@@ -64,6 +64,10 @@ namespace FTSGUI
         /// </summary>
         public void StoreValuesInDialog()
         {
+            // The decimal mark controls start hidden and are shown only when asked for.
+            lbl_decimalMark.Visible = QueryForDecimalMark;
+            cb_decimalMark.Visible = QueryForDecimalMark;
+
             switch (this.ColumnSeparator)
             {
                 case ';':
@@ -213,11 +217,6 @@ namespace FTSGUI
         {
             toolTipCtrl.SetToolTip(cb_decimalMark, "Select which character is used to separate the decimals from the integral part");
             toolTipCtrl.SetToolTip(cb_Separator, "Select which character is used to separate the values");
-
-            // QueryForDecimalMark must be set before the panel loads; the decimal mark controls
-            // start hidden and are only shown here.
-            lbl_decimalMark.Visible = QueryForDecimalMark;
-            cb_decimalMark.Visible = QueryForDecimalMark;
 
             // Runs on load so the combo boxes reflect the defaults or any values assigned before
             // display.
