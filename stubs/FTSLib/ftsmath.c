@@ -674,12 +674,27 @@ int FTS_OpticalPower_Array(float *x, float *y, uint32_t n, int xunit, int yunit,
     return FTSLIB_RESULT_OK;
 }
 
-/* OSNR per channel: noise taken at the minimum between a channel and each neighbour (or the trace end), as the RMS
- * level of the samples within 4 of it (an acquired floor is noise about zero), interpolated under the peak and referred to the bandwidth br (nm) from the resolution bandwidth (the spectrum's
- * resolution in cm^-1, else the sample spacing). noisePt/noiseLevel: 2 per peak (left, right). */
+/* Median magnitude (linear) of the samples a..b. */
+static double median_level(const spectrum_t *s, uint32_t a, uint32_t b)
+{
+    uint32_t i, m = b - a + 1;
+    float *v = malloc(m * sizeof *v);
+    double r;
+    if (!v) return 0;
+    for (i = 0; i < m; i++) v[i] = (float)fabs(fts_lin(s->I[a + i], s->yAxisUnit));
+    qsort(v, m, sizeof *v, cmp_up);
+    r = v[m / 2];
+    free(v);
+    return r;
+}
+
+/* OSNR per channel: noise level taken between a channel and each neighbour (or the trace end) as the median magnitude
+ * of the samples there (an acquired floor is noise about zero: its minimum is no level), interpolated under the peak
+ * and referred to the bandwidth br (nm) from the resolution bandwidth (the spectrum's resolution in cm^-1, else the
+ * sample spacing). noisePt/noiseLevel (2 per peak, left and right): the minimum on each side. */
 int FTS_OSNR_Ext(spectrum_t *s, float *c, float *pw, float *nz, float *osnr, uint32_t np, float br, float *npt, float *nlv)
 {
-    uint32_t k, i, j, m, n;
+    uint32_t k, i, n;
     if (!s || !c || !pw || !nz || !osnr || !s->I) return FTSLIB_NULL_POINTER;
     if (!(n = s->length)) return FTSLIB_INVALID_ARGUMENT;
     for (k = 0; k < np; k++) {
@@ -690,9 +705,7 @@ int FTS_OSNR_Ext(spectrum_t *s, float *c, float *pw, float *nz, float *osnr, uin
             uint32_t b = side ? (k + 1 < np ? (uint32_t)(index_at(s, c[k + 1]) + 0.5) : n - 1) : pk;
             if (a > b) { uint32_t t = a; a = b; b = t; }
             for (at[side] = a, i = a; i <= b; i++) if (s->I[i] < s->I[at[side]]) at[side] = i;
-            for (lin[side] = 0, m = 0, j = at[side] > a + 4 ? at[side] - 4 : a; j <= b && j <= at[side] + 4; j++, m++)
-                lin[side] += pow(fts_lin(s->I[j], s->yAxisUnit), 2);
-            lin[side] = sqrt(lin[side] / m);
+            lin[side] = median_level(s, a, b);
             if (npt) npt[2 * k + side] = (float)fts_x(s, at[side]);
             if (nlv) nlv[2 * k + side] = s->I[at[side]];
         }
