@@ -59,6 +59,68 @@ namespace FTS.Tests
             Pump(() => false, 200);
         }
 
+        static void Sweep()
+        {
+            IAcquisitionDevice osa = GlobalData.DeviceManager().GetActiveIAcquisitionDevice();
+            int spectra = 0;
+            TraceArrivalNotification count = delegate { spectra++; };
+            s_form.m_data.NewSpectrumArrived += count;
+            s_form.m_menu.tsbSweep.PerformClick();
+            s_form.m_menu.tsbSingle.PerformClick();
+            Pump(() => spectra > 0 && !osa.IsRunningAcquisition(), 10000);
+            s_form.m_data.NewSpectrumArrived -= count;
+            Pump(() => false, 100);
+        }
+
+        [Test, Order(1300)]
+        public void A1_PeakAndValleyTrack_TablesOptionsAndMarkerActions()
+        {
+            AcquireFromVirtualLaser();
+            PeakFindSettings peakFind = (PeakFindSettings)Settings.m_analysisSettings[typeof(PeakTrackAnalysis)];
+            double threshold = peakFind.threshold;
+            Analysis(typeof(PeakTrackAnalysis), true);
+            Analysis(typeof(ValleyTrackAnalysis), true);
+            AnalysisPanel_PeakTrack panel = s_form.m_analysisViews.peakTrack;
+            ThorlabsGridView peaks = Table(panel), valleys = Table(s_form.m_analysisViews.valleyTrack);
+            Assert.Greater(valleys.Rows.Count, 0, "valley table filled while the peak track ran too");
+            // An unset search range shows the trace's range; 5000 typed with the shown prefix nW is 5 uW.
+            Assert.AreEqual(Traces.GetDisplayedSpectrum(0).XMin, (double)Find<NumericUpDown>(panel, "nud_From").Value, 0.01);
+            Assert.AreEqual("nW", Find<Label>(panel, "lbl_ThresholdUnit").Text);
+            Find<NumericUpDown>(panel, "nud_Threshold").Value = 5000;
+            Pump(() => peaks.Rows.Count == 1, 3000);
+            Assert.AreEqual(1, peaks.Rows.Count);
+            Assert.AreEqual(5e-3, peakFind.threshold, 1e-9);
+            Assert.AreEqual(PeakX(), (double)peaks.Rows[0].Cells[1].Value, 0.5);
+            Assert.AreEqual(PeakY() * 1000, (double)peaks.Rows[0].Cells[2].Value, 2);   // uW
+            peaks.CurrentCell = peaks.Rows[0].Cells[1];
+            Field<ToolStripMenuItem>(panel, "dtcm_MoveMovableMarkersHere").PerformClick();
+            Assert.AreEqual((double)peaks.Rows[0].Cells[1].Value, s_form.m_display.m_lineMarker[0].Position, 1e-3);
+            Field<ToolStripMenuItem>(panel, "dtcm_AddFixedMarkereHere").PerformClick();
+            Assert.IsTrue(s_form.m_analysisViews.fixedMarker.Visible);
+            Assert.AreEqual(1, s_form.m_analysisControllers.GetFixedMarkerController().GetMarkerData().Count);
+            s_form.m_menu.tsbMarker.PerformClick();
+            s_form.m_menu.tsbClearFixedMarkers.PerformClick();
+            peakFind.threshold = threshold;
+            Analysis(typeof(ValleyTrackAnalysis), false);
+            Field<Button>(panel, "btn_Close").PerformClick();
+            Assert.IsFalse(panel.Visible || AnalysisButton(typeof(PeakTrackAnalysis)).Checked);
+        }
+
+        [Test, Order(1301)]
+        public void A2_OSNR_LevelNoiseAndRatioOfTheLaserLine()
+        {
+            AcquireFromVirtualLaser();
+            Analysis(typeof(OSNRAnalysis), true);
+            ThorlabsGridView table = Table(s_form.m_analysisViews.OSNR);
+            DataGridViewRow line = table.Rows.Cast<DataGridViewRow>().OrderByDescending(r => (double)r.Cells[3].Value).First();
+            Assert.AreEqual(PeakX(), (double)line.Cells[1].Value, 0.5);
+            Assert.AreEqual(10 * Math.Log10(PeakY()), (double)line.Cells[3].Value, 0.5);   // dBm
+            double noise = (double)line.Cells[5].Value;
+            Assert.That(noise, Is.GreaterThan(-100).And.LessThan((double)line.Cells[3].Value));
+            Assert.AreEqual((double)line.Cells[3].Value - noise, (double)line.Cells[6].Value, 1e-6);
+            Analysis(typeof(OSNRAnalysis), false);
+        }
+
         [Test, Order(1302)]
         public void A3_Power_OverTypedRangeLineMarkersAndDisplayRange()
         {
@@ -124,20 +186,10 @@ namespace FTS.Tests
             Assert.AreEqual(inRange.Length, value(7), 1);
             Assert.AreEqual(inRange.Max() * 1000, value(6), 0.1);   // uW
             Assert.AreEqual(inRange.Average(), s_form.m_analysisModels.m_statisticsData.mean, Math.Abs(inRange.Average()) * 0.01);
+            string mean = list.Items[0].SubItems[1].Text;
+            Sweep();   // the next spectrum's noise gives another mean
+            Assert.AreNotEqual(mean, list.Items[0].SubItems[1].Text);
             Analysis(typeof(StatisticsAnalysis), false);
-        }
-
-        static void Sweep()
-        {
-            IAcquisitionDevice osa = GlobalData.DeviceManager().GetActiveIAcquisitionDevice();
-            int spectra = 0;
-            TraceArrivalNotification count = delegate { spectra++; };
-            s_form.m_data.NewSpectrumArrived += count;
-            s_form.m_menu.tsbSweep.PerformClick();
-            s_form.m_menu.tsbSingle.PerformClick();
-            Pump(() => spectra > 0 && !osa.IsRunningAcquisition(), 10000);
-            s_form.m_data.NewSpectrumArrived -= count;
-            Pump(() => false, 100);
         }
 
         [Test, Order(1305)]
@@ -307,54 +359,6 @@ namespace FTS.Tests
             s_form.m_menu.tsbMarker.PerformClick();
             s_form.m_menu.tsbClearFixedMarkers.PerformClick();
         }
-
-        [Test, Order(1300)]
-        public void A1_PeakAndValleyTrack_TablesOptionsAndMarkerActions()
-        {
-            AcquireFromVirtualLaser();
-            PeakFindSettings peakFind = (PeakFindSettings)Settings.m_analysisSettings[typeof(PeakTrackAnalysis)];
-            double threshold = peakFind.threshold;
-            Analysis(typeof(PeakTrackAnalysis), true);
-            Analysis(typeof(ValleyTrackAnalysis), true);
-            AnalysisPanel_PeakTrack panel = s_form.m_analysisViews.peakTrack;
-            ThorlabsGridView peaks = Table(panel), valleys = Table(s_form.m_analysisViews.valleyTrack);
-            Assert.Greater(valleys.Rows.Count, 0, "valley table filled while the peak track ran too");
-            // An unset search range shows the trace's range; 5000 typed with the shown prefix nW is 5 uW.
-            Assert.AreEqual(Traces.GetDisplayedSpectrum(0).XMin, (double)Find<NumericUpDown>(panel, "nud_From").Value, 0.01);
-            Assert.AreEqual("nW", Find<Label>(panel, "lbl_ThresholdUnit").Text);
-            Find<NumericUpDown>(panel, "nud_Threshold").Value = 5000;
-            Pump(() => peaks.Rows.Count == 1, 3000);
-            Assert.AreEqual(1, peaks.Rows.Count);
-            Assert.AreEqual(5e-3, peakFind.threshold, 1e-9);
-            Assert.AreEqual(PeakX(), (double)peaks.Rows[0].Cells[1].Value, 0.5);
-            Assert.AreEqual(PeakY() * 1000, (double)peaks.Rows[0].Cells[2].Value, 2);   // uW
-            peaks.CurrentCell = peaks.Rows[0].Cells[1];
-            Field<ToolStripMenuItem>(panel, "dtcm_MoveMovableMarkersHere").PerformClick();
-            Assert.AreEqual((double)peaks.Rows[0].Cells[1].Value, s_form.m_display.m_lineMarker[0].Position, 1e-3);
-            Field<ToolStripMenuItem>(panel, "dtcm_AddFixedMarkereHere").PerformClick();
-            Assert.IsTrue(s_form.m_analysisViews.fixedMarker.Visible);
-            Assert.AreEqual(1, s_form.m_analysisControllers.GetFixedMarkerController().GetMarkerData().Count);
-            s_form.m_menu.tsbMarker.PerformClick();
-            s_form.m_menu.tsbClearFixedMarkers.PerformClick();
-            peakFind.threshold = threshold;
-            Analysis(typeof(ValleyTrackAnalysis), false);
-            Field<Button>(panel, "btn_Close").PerformClick();
-            Assert.IsFalse(panel.Visible || AnalysisButton(typeof(PeakTrackAnalysis)).Checked);
-        }
-
-        [Test, Order(1301)]
-        public void A2_OSNR_LevelNoiseAndRatioOfTheLaserLine()
-        {
-            AcquireFromVirtualLaser();
-            Analysis(typeof(OSNRAnalysis), true);
-            ThorlabsGridView table = Table(s_form.m_analysisViews.OSNR);
-            DataGridViewRow line = table.Rows.Cast<DataGridViewRow>().OrderByDescending(r => (double)r.Cells[3].Value).First();
-            Assert.AreEqual(PeakX(), (double)line.Cells[1].Value, 0.5);
-            Assert.AreEqual(10 * Math.Log10(PeakY()), (double)line.Cells[3].Value, 0.5);   // dBm
-            double noise = (double)line.Cells[5].Value;
-            Assert.That(noise, Is.GreaterThan(-100).And.LessThan((double)line.Cells[3].Value));
-            Assert.AreEqual((double)line.Cells[3].Value - noise, (double)line.Cells[6].Value, 1e-6);
-            Analysis(typeof(OSNRAnalysis), false);
-        }
     }
 }
+
