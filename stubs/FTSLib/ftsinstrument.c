@@ -282,6 +282,7 @@ static void *acquire(void *arg)
         old[0] = in->igram, old[1] = in->spec;
         in->igram = ig, in->hasIgram = 1, in->saturated = cfg.saturated, in->p2p = cfg.p2p, in->p2pPos = cfg.p2pPos;
         in->igrams = cfg.igrams, in->data_MB = cfg.data_MB, in->acqTime_s += scan_s, in->seed = cfg.seed, in->stored = cfg.stored;
+        if (in->opt.autoGain) in->opt.singleGain = ig.gainLevel; /* the gain level in use, as the device reports it */
         if (!st) {
             in->spec = sp, in->hasSpec = 1, in->mono = cfg.mono, in->resultDate = cfg.resultDate, in->resultTime = cfg.resultTime;
             memcpy(in->wm, cfg.wm, sizeof in->wm), memcpy(in->cl, cfg.cl, sizeof in->cl);

@@ -240,7 +240,9 @@ namespace FTS.Tests
             double autoSignal = signal.MaxPeakToPeakSignal_percent, autoGain = signal.LastUsedGainLevel;
             Assert.Greater(autoSignal, 0);
             Assert.AreEqual(0, signal.MaxPeakToPeakPosition_cm, 0.01);   // the centre burst
-            auto.Checked = false;
+            auto.Checked = false;   // keeps the level in use
+            Sweep();
+            Assert.AreEqual(autoGain, signal.LastUsedGainLevel, 1e-6);
             gains.SelectedIndex = 0;
             Sweep();
             Assert.AreEqual(float.Parse(gains.Items[0].ToString(), System.Globalization.CultureInfo.InvariantCulture), signal.LastUsedGainLevel, 1e-6);
