@@ -83,10 +83,18 @@ namespace FTS.Tests
             AnalysisPanel_PeakTrack panel = s_form.m_analysisViews.peakTrack;
             ThorlabsGridView peaks = Table(panel), valleys = Table(s_form.m_analysisViews.valleyTrack);
             Assert.Greater(valleys.Rows.Count, 0, "valley table filled while the peak track ran too");
-            // An unset search range shows the trace's range; 5000 typed with the shown prefix nW is 5 uW.
+            // An unset search range shows the trace's range. The threshold shown in nW is taken
+            // from level marker 3 as it is, a typed one in the shown prefix (uW after that).
             Assert.AreEqual(Traces.GetDisplayedSpectrum(0).XMin, (double)Find<NumericUpDown>(panel, "nud_From").Value, 0.01);
             Assert.AreEqual("nW", Find<Label>(panel, "lbl_ThresholdUnit").Text);
-            Find<NumericUpDown>(panel, "nud_Threshold").Value = 5000;
+            s_form.m_display.m_levelMarker[0].EnableAt(PeakY() / 2, 0);
+            s_form.m_analysisControllers.RegisterLevelMarkers(s_form.m_display.m_levelMarker);
+            Find<Button>(panel, "btnGetThresholdFromMarker").PerformClick();
+            Assert.AreEqual(PeakY() / 2, peakFind.threshold, 1e-6);
+            s_form.m_display.m_levelMarker[0].Show = false;
+            Pump(() => false, 300);
+            Assert.AreEqual("µW", Find<Label>(panel, "lbl_ThresholdUnit").Text.Replace('\u03bc', '\u00b5'));
+            Find<NumericUpDown>(panel, "nud_Threshold").Value = 5;
             Pump(() => peaks.Rows.Count == 1, 3000);
             Assert.AreEqual(1, peaks.Rows.Count);
             Assert.AreEqual(5e-3, peakFind.threshold, 1e-9);
