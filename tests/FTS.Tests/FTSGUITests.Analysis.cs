@@ -17,11 +17,6 @@ namespace FTS.Tests
     /// </summary>
     public partial class FTSGUITests
     {
-        static T Find<T>(Control parent, string name) where T : Control
-        {
-            return parent.Controls.Find(name, true).OfType<T>().First();
-        }
-
         // Designer fields that carry no control name.
         static T Field<T>(object owner, string name)
         {
@@ -157,8 +152,7 @@ namespace FTS.Tests
         [Test, Order(1303)]
         public void A4_Colour_OfAGreenLaser_OnTheSpectralLocus()
         {
-            Assert.IsTrue(new VirtualDeviceDialog_Logic().AddOSAVirtualInstrument("OSA201", "Laser", "543.0 nm"));
-            GlobalData.DeviceManager().SetActiveInstrument(GlobalData.DeviceManager().GetAllSpectrumDevices().Last(d => d.GetDeviceModel() == "Virtual OSA201"));
+            GlobalData.DeviceManager().SetActiveInstrument(VirtualLaser("OSA201", "543.0 nm"));
             Traces.Clear(0);
             s_form.m_menu.tsbSingle.PerformClick();
             Pump(() => !Traces.IsEmpty(0) && !GlobalData.DeviceManager().GetActiveIAcquisitionDevice().IsRunningAcquisition(), 10000);

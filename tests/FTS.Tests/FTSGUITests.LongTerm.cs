@@ -50,12 +50,6 @@ namespace FTS.Tests
                 ((CheckBox)list.Controls[i]).Checked = list.Items[i].ToString() == parameter;
         }
 
-        static ISpectrumDevice AddVirtualLaser(string wavelength)
-        {
-            Assert.IsTrue(new VirtualDeviceDialog_Logic().AddOSAVirtualInstrument("OSA201", "Laser", wavelength));
-            return GlobalData.DeviceManager().GetAllSpectrumDevices().Last(d => d.GetDeviceModel() == "Virtual OSA201");
-        }
-
         static double[] Column(string csvFile, int column)
         {
             return File.ReadAllLines(csvFile).Skip(2).Select(l => double.Parse(l.Split(';')[column], System.Globalization.CultureInfo.InvariantCulture)).ToArray();
@@ -65,7 +59,7 @@ namespace FTS.Tests
         public void F5_LongTerm_OneRowPerSpectrum_PeakFollowsTheSource_StopContinue()
         {
             ISpectrumDevice previous = GlobalData.DeviceManager().GetActiveISpectrumDevice();
-            ISpectrumDevice green = AddVirtualLaser("543.0 nm"), red = AddVirtualLaser("633.0 nm");
+            ISpectrumDevice green = VirtualLaser("OSA201", "543.0 nm"), red = VirtualLaser("OSA201", "633.0 nm");
             GlobalData.DeviceManager().SetActiveInstrument(green);
             s_form.m_menu.tsbSingle.PerformClick();
             Pump(() => !((IAcquisitionDevice)green).IsRunningAcquisition() && !Traces.IsEmpty(0), 10000);

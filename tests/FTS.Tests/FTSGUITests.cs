@@ -77,13 +77,30 @@ namespace FTS.Tests
             return s.GetXAtIndex(best);
         }
 
+        // The serial of the virtual OSA made for each model and laser line: the library holds
+        // eight instruments at most, so each is made once and used again.
+        static readonly Dictionary<string, string> s_virtualLasers = new Dictionary<string, string>();
+
+        // D2: a virtual OSA of this model with a laser at this wavelength, added as the Devices
+        // dialog adds it (once).
+        static ISpectrumDevice VirtualLaser(string model, string wavelength)
+        {
+            string serial;
+            ISpectrumDevice osa = null;
+            if (s_virtualLasers.TryGetValue(model + wavelength, out serial))
+                osa = GlobalData.DeviceManager().GetAllSpectrumDevices().FirstOrDefault(d => d.GetSerial() == serial);
+            if (osa != null) return osa;
+            Assert.IsTrue(new VirtualDeviceDialog_Logic().AddOSAVirtualInstrument(model, "Laser", wavelength));
+            osa = GlobalData.DeviceManager().GetAllSpectrumDevices().Last(d => d.GetDeviceModel() == "Virtual " + model);
+            s_virtualLasers[model + wavelength] = osa.GetSerial();
+            return osa;
+        }
+
         // D2 + D3: a virtual OSA203 with its 1550 nm laser, made active, acquired once.
         static void AcquireFromVirtualLaser()
         {
             if (Settings.IsShowingSpectrum && !Traces.IsEmpty(0) && GlobalData.DeviceManager().GetActiveISpectrumDevice().GetDeviceModel() == "Virtual OSA203") return;
-            VirtualDeviceDialog_Logic add = new VirtualDeviceDialog_Logic();
-            Assert.IsTrue(add.AddOSAVirtualInstrument("OSA203", "Laser", "1550.0 nm"));
-            ISpectrumDevice osa = GlobalData.DeviceManager().GetAllSpectrumDevices().Last(d => d.GetDeviceModel() == "Virtual OSA203");
+            ISpectrumDevice osa = VirtualLaser("OSA203", "1550.0 nm");
             GlobalData.DeviceManager().SetActiveInstrument(osa);
             Traces.Clear(0);
             s_form.m_menu.tsbSingle.PerformClick();
