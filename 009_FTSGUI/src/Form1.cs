@@ -799,7 +799,8 @@ namespace FTSGUI
                 m_mainView.OnUpdateGraph();
             };
             dialog.RestoreDefaultSettings += m_mainView.RestoreDefaultSettings;
-            dialog.ShowDialog(this);
+            // Disposing it detaches its device panel from the instrument's events.
+            using (dialog) dialog.ShowDialog(this);
         }
         #endregion
     }

@@ -854,6 +854,7 @@ namespace FTSGUI
                     // mode.
                     this.panel_DeviceSetup.ToggleUserXPMode();
                 }
+                this.btn_AdvSimpleMode.Text = m_controller.GetUserXPModeButtonText();
 
                 Load_DisplayPage();
 

@@ -52,6 +52,7 @@ static pthread_mutex_t g_lock = PTHREAD_MUTEX_INITIALIZER, g_loglock = PTHREAD_M
 static pthread_once_t g_once = PTHREAD_ONCE_INIT;
 static const double g_gains[] = { 1, 2, 4, 8, 16 };
 static const double g_range_nm[6][2] = { { 0, 0 }, { 350, 1100 }, { 600, 1700 }, { 1000, 2500 }, { 1000, 3300 }, { 1500, 5000 } };
+#define RANGE(in) g_range_nm[(in)->model % 256 ? (in)->model : (in)->model / 256]
 static char g_log[LOG_LINES][192];
 static unsigned g_logn, g_logseq;
 
@@ -107,6 +108,8 @@ static void default_options(instrument *in)
     in->opt.readTemperature = in->opt.readPressure = in->opt.readRelativeHumidity = 1;
     in->opt.temperature = 20, in->opt.pressure = 1013.25, in->opt.relativeHumidity = 0;
     in->opt.apodisationType = 6, in->opt.zeroFillFactor = 1, in->opt.sensitivityMode = 1, in->opt.autoGain = 1, in->opt.averageNum = 1;
+    /* spectra cover the whole range of the model */
+    in->opt.minWavenumber = 1e7 / RANGE(in)[1], in->opt.maxWavenumber = 1e7 / RANGE(in)[0];
 }
 
 static void default_autostore(instrument *in)
@@ -242,12 +245,18 @@ static int measure(int i, spectrum_t *ig, spectrum_t *sp, instrument *cfg)
     return 0;
 }
 
+/* Files go to the directory as the program gives it (Windows separators allowed), named prefix, number, suffix and the
+ * format's extension. */
 static void autostore(instrument *cfg, int kind, spectrum_t *s)
 {
+    static const char *ext[] = { ".spc", ".csv", ".spf2", ".txt", ".mat", ".jdx", ".xml", ".csv.zip", ".txt.zip" };
     autostore_option_t *o = &cfg->store[kind];
-    char path[512];
+    size_t n = strlen(o->directory);
+    char path[512], *c;
     if (!o->enabled) return;
-    snprintf(path, sizeof path, "%s%s%s%05u%s", o->directory, *o->directory ? "/" : "", o->filePrefix, cfg->stored++, o->fileSuffix);
+    snprintf(path, sizeof path, "%s%s%s%05u%s%s", o->directory, n && !strchr("/\\", o->directory[n - 1]) ? "/" : "", o->filePrefix,
+             cfg->stored++, o->fileSuffix, o->fileFormat >= 0 && o->fileFormat < 9 ? ext[o->fileFormat] : "");
+    for (c = path; *c; c++) if (*c == '\\') *c = '/';
     fts_log("auto-store %s -> %s: %d", kind ? "interferogram" : "spectrum", path, FTS_WriteSpectrum(s, path, o->fileFormat));
 }
 
@@ -494,7 +503,6 @@ int FTS_SetAcquisitionOption_SensitivityMode(uint16_t i, uint16_t mode, fts_call
 #define PROPERTY(name, type, value, fmt) type FTS_GetInstrumentProperty_##name(uint16_t i) \
     { instrument *in = inst(i); type v = in ? (type)(value) : 0; \
       fts_log("FTS_GetInstrumentProperty_" #name "(%u) = " fmt, i, v); return v; }
-#define RANGE(in) g_range_nm[(in)->model % 256 ? (in)->model : (in)->model / 256]
 
 PROPERTY(Model, uint16_t, in->model, "%u")
 PROPERTY(ADCBits, uint16_t, ADC_BITS, "%u")

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using FTSCommon;
@@ -28,43 +29,35 @@ namespace FTS.Tests
         }
 
         /// <summary>
-        /// Opens a modal dialog with open() and works it with work(form) from inside its message
-        /// loop; work must close it. A failure in work closes the dialog and fails the test.
+        /// Opens a modal dialog with open() and works the new form of type T with work(form) from
+        /// inside its message loop; work must close it. A failure in work closes the dialog and
+        /// fails the test.
         /// </summary>
         static void InDialog<T>(Action open, Action<T> work) where T : Form
         {
+            Form[] before = Application.OpenForms.Cast<Form>().ToArray();
             Exception failure = null;
-            Timer timer = new Timer { Interval = 50 };
+            bool worked = false;
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
             timer.Tick += delegate
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible && !before.Contains(f));
                 if (null == form) return;
                 timer.Dispose();
+                worked = true;
                 try { work(form); }
                 catch (Exception e) { failure = e; form.Close(); }
             };
             timer.Start();
             open();
+            timer.Dispose();
             if (null != failure) throw failure;
+            Assert.IsTrue(worked, typeof(T).Name + " was not shown");
         }
 
-        static void ClickYesInMessageBox()
+        static void ClickYes(Form messageBox)
         {
-            InDialogLater<Form>(box => box.Controls.OfType<Button>().First(b => b.Text.Contains("Yes")).PerformClick());
-        }
-
-        static void InDialogLater<T>(Action<T> work) where T : Form
-        {
-            Form shown = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += delegate
-            {
-                T form = Application.OpenForms.OfType<T>().LastOrDefault(f => f.Visible && f != shown);
-                if (null == form) return;
-                timer.Dispose();
-                work(form);
-            };
-            timer.Start();
+            messageBox.Controls.OfType<Button>().First(b => b.Text.Contains("Yes")).PerformClick();
         }
 
         static void Acquire(IAcquisitionDevice device, int spectra)
@@ -196,6 +189,164 @@ namespace FTS.Tests
                 s_form.m_mainView.UpdateAcquisitionControls();
             }
             Assert.IsFalse(s_form.m_menu.tsbViewSingleValueDeviceDialog.Available);
+        }
+
+        static float MaxOfTrace0()
+        {
+            ISpectrum s = Traces.GetDisplayedSpectrum(0);
+            float max = float.MinValue;
+            for (uint i = 0; i < s.Length; i++) max = Math.Max(max, s[i]);
+            return max;
+        }
+
+        [Test, Order(1502)]
+        public void D3_Background_RollingAverage_AutoSave()
+        {
+            AcquireFromVirtualLaser();
+            OSADevice osa = GlobalData.DeviceManager().GetActiveOSA();
+            float peak = MaxOfTrace0();
+            s_form.m_menu.tsbCollectBackground.PerformClick();
+            Assert.IsTrue(s_form.m_menu.tsbCollectBackground.Checked);
+            Acquire(osa, 1);
+            Assert.Less(MaxOfTrace0(), peak * 0.5);
+            s_form.m_menu.tsbCollectBackground.PerformClick();
+            Assert.IsFalse(s_form.m_menu.tsbCollectBackground.Checked);
+
+            // Trace A averages the last 4 spectra (its label's Average 4).
+            Traces.Clear(0);
+            Traces.SetToAverage(0, 4, false, osa.GetSerial());
+            Acquire(osa, 6);
+            Assert.AreEqual(4u, Traces.GetDisplayedSpectrum(0).AverageNum);
+            Assert.AreEqual(peak, MaxOfTrace0(), peak * 0.1);
+            Traces.SetToWrite(0, osa.GetSerial());
+
+            // Auto save as the Auto Save page sets it (the folder as its Browse button gives it).
+            string folder = Path.Combine(Path.GetTempPath(), "autosave-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            foreach (bool enable in new[] { true, false })
+            {
+                InDialog<SetupWindow>(() => s_form.m_menu.tsbSetup.PerformClick(), w =>
+                {
+                    Find<CheckBox>(w, "cbSpecEnable").Checked = enable;
+                    Find<Label>(w, "lblSpecOutputDir").Text = folder + "\\";
+                    Find<ComboBox>(w, "cbSpecFileFormat").SelectedIndex = 1;
+                    Find<TextBox>(w, "tbSpecPrefix").Text = "run_";
+                    Find<TextBox>(w, "tbSpecSuffix").Text = "_a";
+                    Find<Button>(w, "btnOK").PerformClick();
+                });
+                if (enable) Acquire(osa, 2);
+            }
+            string[] files = Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f).ToArray();
+            Assert.GreaterOrEqual(files.Length, 2);
+            StringAssert.IsMatch(@"^run_\d{5}_a\.csv$", files[0]);
+            Assert.Greater(File.ReadAllLines(Path.Combine(folder, files[0])).Length, 1000);
+            Acquire(osa, 1);
+            Assert.AreEqual(files.Length, Directory.GetFiles(folder).Length);
+        }
+
+        [Test, Order(1503)]
+        public void D4_SetupWindow_ValuesReachTheInstrument_ReadBack_Reset()
+        {
+            AcquireFromVirtualLaser();
+            OSADevice osa = GlobalData.DeviceManager().GetActiveOSA();
+            FTSAcquisitionSettings options = new FTSAcquisitionSettings(osa.SpecIndex);
+            InDialog<SetupWindow>(() => s_form.m_menu.tsbSetup.PerformClick(), w =>
+            {
+                if (Settings.basicSettings.userXPMode == USER_XP_LEVEL.BASIC) Find<Button>(w, "btn_AdvSimpleMode").PerformClick();
+                Find<NumericUpDown>(w, "nud_acqInterval").Value = 250;
+                Find<ComboBox>(w, "cb_sensitivity").SelectedIndex = 3;
+                Find<RadioButton>(w, "rb_ManuallySet_Pressure").Checked = true;
+                Find<NumericUpDown>(w, "nud_Pressure").Value = 990;
+                Find<ComboBox>(w, "cbApodisation").SelectedIndex = 3;
+                Find<NumericUpDown>(w, "nud_zeroFill").Value = 2;
+                Find<NumericUpDown>(w, "nudLineWidth").Value = 3;
+                Find<NumericUpDown>(w, "nud_minPeakHeight").Value = 5;
+                Find<Button>(w, "btnOK").PerformClick();
+            });
+            Assert.AreEqual(250u, options.AcquisitionInterval_ms);
+            Assert.AreEqual(3, osa.SensitivityMode);
+            Assert.AreEqual(3, options.ApodisationType);
+            Assert.AreEqual(2, options.ZeroFillFactor);
+            Assert.AreEqual(3u, Settings.graph.LineWidth);
+            Assert.AreEqual(5.0, ((PeakFindSettings)Settings.m_analysisSettings[typeof(PeakTrackAnalysis)]).minPeakHeight_dB);
+
+            InDialog<SetupWindow>(() => s_form.m_menu.tsbSetup.PerformClick(), w =>
+            {
+                Assert.AreEqual(250, Find<NumericUpDown>(w, "nud_acqInterval").Value);
+                Assert.AreEqual(990, Find<NumericUpDown>(w, "nud_Pressure").Value);
+                Assert.IsTrue(Find<RadioButton>(w, "rb_ManuallySet_Pressure").Checked);
+                Assert.AreEqual(3, Find<ComboBox>(w, "cbApodisation").SelectedIndex);
+                Assert.AreEqual(2, Find<NumericUpDown>(w, "nud_zeroFill").Value);
+                Assert.AreEqual(3, Find<NumericUpDown>(w, "nudLineWidth").Value);
+                TabPage reset = Find<TabPage>(w, "tabPage_Reset");
+                ((TabControl)reset.Parent).SelectedTab = reset;
+                InDialog<Form>(() => Find<Button>(w, "btn_RestoreDefaultSettings").PerformClick(), ClickYes);
+                Assert.AreEqual("Switch to Advanced Mode", Find<Button>(w, "btn_AdvSimpleMode").Text);
+                w.Close();
+            });
+            Assert.AreEqual(0u, options.AcquisitionInterval_ms);
+            Assert.AreEqual(1, osa.SensitivityMode);
+            Assert.AreEqual(6, options.ApodisationType);
+            Assert.AreEqual(1u, Settings.graph.LineWidth);
+
+            // The small setup panel in the settings row.
+            ToolStrip strip = Find<Control>(s_form.m_settingsView, "OSASmallDeviceSetupPanel").Controls.OfType<ToolStrip>().First();
+            Func<string, ToolStripItem> item = name => strip.Items.OfType<ToolStripDropDownButton>().SelectMany(b => b.DropDownItems.Find(name, false)).First();
+            item("tsbd_QuickSelectSensitivity_Medium_Low").PerformClick();
+            item("tsbd_QuickSelectResolution_High").PerformClick();
+            item("tsbd_QuickSelectApodisation_Hann").PerformClick();
+            Assert.AreEqual(0, osa.SensitivityMode);
+            Assert.AreEqual(1, osa.ResolutionMode);
+            Assert.AreEqual(3, options.ApodisationType);
+            item("tsbd_QuickSelectResolution_Low").PerformClick();
+            osa.ResetToDefaultSettings();
+        }
+
+        // Mono's window context posts through one control for the whole process, made on the
+        // thread of the first test fixture that made a control; here the main window's thread is
+        // used, and new controls must not put Mono's back.
+        class WindowContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback work, object state) { s_form.BeginInvoke(work, state); }
+        }
+
+        [Test, Order(1505)]
+        public void D6_Pulsed_VisitsEachSensitivityModeInOrder_UntilStopped()
+        {
+            AcquireFromVirtualLaser();
+            OSADevice osa = GlobalData.DeviceManager().GetActiveOSA();
+            List<int> modes = new List<int>();
+            int spectra = 0;
+            DeviceEvent record = delegate { lock (modes) modes.Add(osa.SensitivityMode); };
+            TraceArrivalNotification count = delegate { spectra++; };
+            osa.OnSensitivityChanged += record;
+            s_form.m_data.NewSpectrumArrived += count;
+            // As under Application.Run, the script's end is reported on the window's thread.
+            SynchronizationContext context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(new WindowContext());
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+            try
+            {
+                s_form.m_menu.tsbPulsedAcquisition.PerformClick();
+                Pump(() => spectra >= 5, 20000);
+                Assert.IsTrue(GlobalData.ScriptEngine().IsBusy);
+                Assert.IsFalse(s_form.m_menu.tsbSingle.Enabled);
+                ScriptInformationDialog progress = Application.OpenForms.OfType<ScriptInformationDialog>().Single();
+                Find<Button>(progress, "btn_StopScript").PerformClick();
+                Pump(() => !GlobalData.ScriptEngine().IsBusy && progress.IsDisposed, 10000);
+            }
+            finally
+            {
+                WindowsFormsSynchronizationContext.AutoInstall = true;
+                SynchronizationContext.SetSynchronizationContext(context);
+                osa.OnSensitivityChanged -= record;
+                s_form.m_data.NewSpectrumArrived -= count;
+            }
+            Assert.IsFalse(GlobalData.ScriptEngine().IsBusy);
+            Assert.IsTrue(s_form.m_menu.tsbSingle.Enabled);
+            lock (modes) CollectionAssert.AreEqual(new[] { 1, 0, 2, 3, 1 }, modes.Take(5));
+            Assert.GreaterOrEqual(spectra, 5);
+            osa.SetSensitivityMode(1);
         }
     }
 }

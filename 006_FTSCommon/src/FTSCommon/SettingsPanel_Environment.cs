@@ -382,8 +382,7 @@ internal class SettingsPanel_Environment : OSASettingsPanel {
 
     /// <summary>
     /// The designer leaves these NumericUpDown controls at the default range of 0 to 100, so the
-    /// real ranges are set here: -50 to 100 °C, 500 to 1300 hPa and 0 to 100 %. Before this runs, a
-    /// pressure like 1013 is outside the control's range.
+    /// real ranges are set here: -50 to 100 °C, 500 to 1300 hPa and 0 to 100 %.
     /// </summary>
     private void SettingsPanel_Environment_Load(object sender, EventArgs e) {
         nud_Temperature.Minimum = (decimal)(-50);
@@ -477,9 +476,11 @@ internal class SettingsPanel_Environment : OSASettingsPanel {
 
     /// <summary>
     /// The casts from double to decimal throw OverflowException for NaN, infinity or values outside
-    /// the decimal range.
+    /// the decimal range. The ranges are set first, so a pressure like 1013 is not clipped to the
+    /// designer's 0 to 100 while the page has not been shown yet.
     /// </summary>
     public override void StoreValuesToDialog() {
+        SettingsPanel_Environment_Load(this, EventArgs.Empty);
         WinFormUtil.SetValueOfNud(nud_Temperature, (decimal)Value_Temperature);
         WinFormUtil.SetValueOfNud(nud_Pressure, (decimal)Value_Pressure);
         WinFormUtil.SetValueOfNud(nud_Humidity, (decimal)Value_Humidity);
