@@ -18,7 +18,7 @@ namespace FTSGUI
         /// </summary>
         public static string GenerateSmlFilename( DateTime time )
         {
-            return "AcquisitionSettings_" + time.ToString( "yyyy-MM-dd_HH-mm-ss", System.Globalization.CultureInfo.InvariantCulture ) + ".sml";
+            return "AcquisitionSettings_" + time.ToString( FTSCommon.AcquisitionSettingsLibraryItem.FileNameTimeFormat, System.Globalization.CultureInfo.InvariantCulture ) + ".sml";
         }
 
         // Add a settings tree view, updating all settings

@@ -470,6 +470,11 @@ namespace FTSGUI
             m.tsbPulsedAcquisition.Click += delegate { m_mainView.RunScript(new StandardScriptGenerator().GetPulsedMeasurementScript(this, GlobalData.DeviceManager().GetActiveOSA())); };
             m.tsbCollectBackground.Click += tsbCollectBackground_Click;
             m.tsbLoadAcquisitionSettings.DropDownOpening += delegate { FillAcquisitionSettingsList(); };
+            m.tsbSaveAcquisitionSettings.Click += delegate
+            {   // the preset holds the instruments' present settings
+                GlobalData.UserSettings().pluginsSettings = GlobalData.DeviceManager().GetConfigurationOfPlugins();
+                new SaveAcquisitionSettingsDialog(GlobalData.UserSettings()).ShowDialog(this);
+            };
 
             foreach (ToolStripButton marker in new ToolStripButton[] { m.tsbMarker1, m.tsbMarker2, m.tsbMarker3, m.tsbMarker4 })
                 marker.Click += tsbMarker_Click;
@@ -567,7 +572,7 @@ namespace FTSGUI
 
         /// <summary>
         /// Lists the saved acquisition settings under the load button; a click applies one to the
-        /// active device.
+        /// settings and the instruments. Rename and Delete list them once more.
         /// </summary>
         void FillAcquisitionSettingsList()
         {
@@ -575,18 +580,39 @@ namespace FTSGUI
             library.LoadFromDisk();
             m_menu.tsbLoadAcquisitionSettings.DropDownItems.Clear();
             m_menu.tsbLoadAcquisitionSettings_QuickSetItem = new ToolStripMenuItem[library.Count()];
+            ToolStripMenuItem rename = new ToolStripMenuItem("Rename"), delete = new ToolStripMenuItem("Delete");
             for (uint i = 0; i < library.Count(); i++)
             {
-                ToolStripMenuItem item = new ToolStripMenuItem(library.GetItem(i).Description());
-                item.Tag = i;
+                uint index = i;
+                string description = library.GetItem(i).Description();
+                ToolStripMenuItem item = new ToolStripMenuItem(description);
                 item.Click += delegate
-                {
-                    library.ApplyElement((uint)item.Tag, GlobalData.UserSettings());
+                {   // the traces change to the preset's units first, as from the settings row
+                    UserSettings preset = library.GetUserSettings(index);
+                    m_mainView.OnUserChangeXAxisUnit(preset.xAxisUnit.ToInt());
+                    m_mainView.OnUserChangeYAxisScaling(preset.yAxisScaling);
+                    m_mainView.OnUserChangePowerMode(preset.spectrumDisplay.yAxisPowerMode);
+                    library.ApplyElement(index, GlobalData.UserSettings());
+                    GlobalData.DeviceManager().UpdatePluginConfigurations(GlobalData.UserSettings().pluginsSettings);
                     m_mainView.OnUserSettingsChange();
                 };
                 m_menu.tsbLoadAcquisitionSettings_QuickSetItem[i] = item;
+                rename.DropDownItems.Add(description, null, delegate
+                {
+                    QuerySelectionDialog query = new QuerySelectionDialog();
+                    query.Query = "New name of " + description;
+                    query.Mode = 3;
+                    if (query.ShowDialog(this) == DialogResult.OK) library.RenameElement(index, query.SelectedString);
+                });
+                delete.DropDownItems.Add(description, null, delegate
+                {
+                    if (MessageBox.Show("Delete the settings " + description + "?", "Delete", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                        library.DeleteElement(index);
+                });
             }
             m_menu.tsbLoadAcquisitionSettings.DropDownItems.AddRange(m_menu.tsbLoadAcquisitionSettings_QuickSetItem);
+            if (library.Count() > 0)
+                m_menu.tsbLoadAcquisitionSettings.DropDownItems.AddRange(new ToolStripItem[] { new ToolStripSeparator(), rename, delete });
         }
 
         // One search for the line-marker buttons, so that each press goes on to the next peak or valley.

@@ -94,7 +94,7 @@ namespace FTSGUI
             string settingsFileName = AcquisitionSettingsHelper.GenerateSmlFilename( DateTime.Now );
             // The file name comes from the current time, so two saves with the same timestamp
             // produce the same path.
-            settingsFilePath = string.Format("{0}\\{1}", path, settingsFileName );
+            settingsFilePath = string.Format("{0}{1}", path, settingsFileName );
 
             SaveSettings( decription, settingsFilePath );
         }

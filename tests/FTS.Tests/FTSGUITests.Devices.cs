@@ -302,6 +302,43 @@ namespace FTS.Tests
             osa.ResetToDefaultSettings();
         }
 
+        [Test, Order(1504)]
+        public void D5_Preset_SavedWithoutUncheckedNodes_Loaded_Renamed_Deleted()
+        {
+            AcquireFromVirtualLaser();
+            OSADevice osa = GlobalData.DeviceManager().GetActiveOSA();
+            string folder = ApplicationData.GetApplicationDataFolder();
+            string[] before = Directory.GetFiles(folder, "*.sml");
+            osa.SetSensitivityMode(3);
+            InDialog<SaveAcquisitionSettingsDialog>(() => s_form.m_menu.tsbSaveAcquisitionSettings.PerformClick(), d =>
+            {
+                d.tb_Description.Text = "Preset D5";
+                d.tv_Settings.Nodes[0].Checked = false;
+                d.btn_Save.PerformClick();
+            });
+            string file = Directory.GetFiles(folder, "*.sml").Except(before).Single();
+            XElement saved = XElement.Load(file);
+            Assert.AreEqual("Preset D5", saved.Element("UserSettings_Name").Value);
+            Assert.IsFalse(saved.Descendants("spec_DisplaySettings").Any());
+            Assert.AreEqual("3", saved.Descendants(osa.GetSerial()).Single().Element("SensitivityMode").Value);
+
+            osa.SetSensitivityMode(1);
+            ToolStripSplitButton load = s_form.m_menu.tsbLoadAcquisitionSettings;
+            Func<string, ToolStripItem> item = text => { load.HideDropDown(); load.ShowDropDown(); return load.DropDownItems.Cast<ToolStripItem>().First(i => i.Text == text); };
+            item("Preset D5").PerformClick();
+            Assert.AreEqual(3, osa.SensitivityMode);
+            InDialog<QuerySelectionDialog>(() => ((ToolStripMenuItem)item("Rename")).DropDownItems[before.Length].PerformClick(), q =>
+            {
+                Find<TextBox>(q, "textBox").Text = "Renamed D5";
+                Find<Button>(q, "btn_OK").PerformClick();
+            });
+            Assert.AreEqual("Renamed D5", item("Renamed D5").Text);
+            InDialog<Form>(() => ((ToolStripMenuItem)item("Delete")).DropDownItems[before.Length].PerformClick(), ClickYes);
+            load.HideDropDown();
+            Assert.IsFalse(File.Exists(file));
+            osa.SetSensitivityMode(1);
+        }
+
         // Mono's window context posts through one control for the whole process, made on the
         // thread of the first test fixture that made a control; here the main window's thread is
         // used, and new controls must not put Mono's back.
