@@ -472,8 +472,9 @@ namespace FTSGUI
             m.tsbLoadAcquisitionSettings.DropDownOpening += delegate { FillAcquisitionSettingsList(); };
             m.tsbSaveAcquisitionSettings.Click += delegate
             {   // the preset holds the instruments' present settings
-                GlobalData.UserSettings().pluginsSettings = GlobalData.DeviceManager().GetConfigurationOfPlugins();
-                new SaveAcquisitionSettingsDialog(GlobalData.UserSettings()).ShowDialog(this);
+                UserSettings settings = new UserSettings(GlobalData.UserSettings());
+                settings.pluginsSettings = GlobalData.DeviceManager().GetConfigurationOfPlugins();
+                new SaveAcquisitionSettingsDialog(settings).ShowDialog(this);
             };
 
             foreach (ToolStripButton marker in new ToolStripButton[] { m.tsbMarker1, m.tsbMarker2, m.tsbMarker3, m.tsbMarker4 })
