@@ -223,19 +223,22 @@ namespace FTS.Tests
             // Auto save as the Auto Save page sets it (the folder as its Browse button gives it).
             string folder = Path.Combine(Path.GetTempPath(), "autosave-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            foreach (bool enable in new[] { true, false })
+            InDialog<SetupWindow>(() => s_form.m_menu.tsbSetup.PerformClick(), w =>
             {
-                InDialog<SetupWindow>(() => s_form.m_menu.tsbSetup.PerformClick(), w =>
-                {
-                    Find<CheckBox>(w, "cbSpecEnable").Checked = enable;
-                    Find<Label>(w, "lblSpecOutputDir").Text = folder + "\\";
-                    Find<ComboBox>(w, "cbSpecFileFormat").SelectedIndex = 1;
-                    Find<TextBox>(w, "tbSpecPrefix").Text = "run_";
-                    Find<TextBox>(w, "tbSpecSuffix").Text = "_a";
-                    Find<Button>(w, "btnOK").PerformClick();
-                });
-                if (enable) Acquire(osa, 2);
-            }
+                Find<CheckBox>(w, "cbSpecEnable").Checked = true;
+                Find<Label>(w, "lblSpecOutputDir").Text = folder + "\\";
+                Find<ComboBox>(w, "cbSpecFileFormat").SelectedIndex = 1;
+                Find<TextBox>(w, "tbSpecPrefix").Text = "run_";
+                Find<TextBox>(w, "tbSpecSuffix").Text = "_a";
+                Find<Button>(w, "btnOK").PerformClick();
+            });
+            Acquire(osa, 2);
+            InDialog<SetupWindow>(() => s_form.m_menu.tsbSetup.PerformClick(), w =>
+            {
+                Assert.AreEqual("run_", Find<TextBox>(w, "tbSpecPrefix").Text);
+                Find<CheckBox>(w, "cbSpecEnable").Checked = false;
+                Find<Button>(w, "btnOK").PerformClick();
+            });
             string[] files = Directory.GetFiles(folder).Select(Path.GetFileName).OrderBy(f => f).ToArray();
             Assert.GreaterOrEqual(files.Length, 2);
             StringAssert.IsMatch(@"^run_\d{5}_a\.csv$", files[0]);

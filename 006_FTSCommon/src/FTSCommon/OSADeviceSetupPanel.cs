@@ -373,8 +373,9 @@ namespace FTSCommon
                 SetupPage_Environment();
                 SetupPage_Interferogram();
                 SetupPage_SpectrumCalculation();
-                SetupPage_AutoSave();
             }
+            // Both modes show the auto save page.
+            SetupPage_AutoSave();
 
         }
     }
