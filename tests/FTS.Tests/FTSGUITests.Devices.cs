@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using FTSCommon;
 using gui::FTSGUI;
-using gui::FTSScripting;
 
 using NUnit.Framework;
 
