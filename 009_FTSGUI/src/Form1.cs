@@ -475,6 +475,12 @@ namespace FTSGUI
             m.tsbPulsedAcquisition.Click += delegate { m_mainView.RunScript(new StandardScriptGenerator().GetPulsedMeasurementScript(this, GlobalData.DeviceManager().GetActiveOSA())); };
             m.tsbCollectBackground.Click += tsbCollectBackground_Click;
             m.tsbLoadAcquisitionSettings.DropDownOpening += delegate { FillAcquisitionSettingsList(); };
+            m.tsbSaveAcquisitionSettings.Click += delegate
+            {   // the preset holds the instruments' present settings
+                UserSettings settings = new UserSettings(GlobalData.UserSettings());
+                settings.pluginsSettings = GlobalData.DeviceManager().GetConfigurationOfPlugins();
+                new SaveAcquisitionSettingsDialog(settings).ShowDialog(this);
+            };
 
             foreach (ToolStripButton marker in new ToolStripButton[] { m.tsbMarker1, m.tsbMarker2, m.tsbMarker3, m.tsbMarker4 })
                 marker.Click += tsbMarker_Click;
@@ -572,7 +578,7 @@ namespace FTSGUI
 
         /// <summary>
         /// Lists the saved acquisition settings under the load button; a click applies one to the
-        /// active device.
+        /// settings and the instruments. Rename and Delete list them once more.
         /// </summary>
         void FillAcquisitionSettingsList()
         {
@@ -580,18 +586,39 @@ namespace FTSGUI
             library.LoadFromDisk();
             m_menu.tsbLoadAcquisitionSettings.DropDownItems.Clear();
             m_menu.tsbLoadAcquisitionSettings_QuickSetItem = new ToolStripMenuItem[library.Count()];
+            ToolStripMenuItem rename = new ToolStripMenuItem("Rename"), delete = new ToolStripMenuItem("Delete");
             for (uint i = 0; i < library.Count(); i++)
             {
-                ToolStripMenuItem item = new ToolStripMenuItem(library.GetItem(i).Description());
-                item.Tag = i;
+                uint index = i;
+                string description = library.GetItem(i).Description();
+                ToolStripMenuItem item = new ToolStripMenuItem(description);
                 item.Click += delegate
-                {
-                    library.ApplyElement((uint)item.Tag, GlobalData.UserSettings());
+                {   // the traces change to the preset's units first, as from the settings row
+                    UserSettings preset = library.GetUserSettings(index);
+                    m_mainView.OnUserChangeXAxisUnit(preset.xAxisUnit.ToInt());
+                    m_mainView.OnUserChangeYAxisScaling(preset.yAxisScaling);
+                    m_mainView.OnUserChangePowerMode(preset.spectrumDisplay.yAxisPowerMode);
+                    library.ApplyElement(index, GlobalData.UserSettings());
+                    GlobalData.DeviceManager().UpdatePluginConfigurations(GlobalData.UserSettings().pluginsSettings);
                     m_mainView.OnUserSettingsChange();
                 };
                 m_menu.tsbLoadAcquisitionSettings_QuickSetItem[i] = item;
+                rename.DropDownItems.Add(description, null, delegate
+                {
+                    QuerySelectionDialog query = new QuerySelectionDialog();
+                    query.Query = "New name of " + description;
+                    query.Mode = 3;
+                    if (query.ShowDialog(this) == DialogResult.OK) library.RenameElement(index, query.SelectedString);
+                });
+                delete.DropDownItems.Add(description, null, delegate
+                {
+                    if (MessageBox.Show("Delete the settings " + description + "?", "Delete", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+                        library.DeleteElement(index);
+                });
             }
             m_menu.tsbLoadAcquisitionSettings.DropDownItems.AddRange(m_menu.tsbLoadAcquisitionSettings_QuickSetItem);
+            if (library.Count() > 0)
+                m_menu.tsbLoadAcquisitionSettings.DropDownItems.AddRange(new ToolStripItem[] { new ToolStripSeparator(), rename, delete });
         }
 
         // One search for the line-marker buttons, so that each press goes on to the next peak or valley.
@@ -809,7 +836,8 @@ namespace FTSGUI
                 m_mainView.OnUpdateGraph();
             };
             dialog.RestoreDefaultSettings += m_mainView.RestoreDefaultSettings;
-            dialog.ShowDialog(this);
+            // Disposing it detaches its device panel from the instrument's events.
+            using (dialog) dialog.ShowDialog(this);
         }
         #endregion
     }
