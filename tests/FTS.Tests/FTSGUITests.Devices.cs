@@ -212,7 +212,7 @@ namespace FTS.Tests
             Acquire(osa, 6);
             Assert.AreEqual(4u, Traces.GetDisplayedSpectrum(0).AverageNum);
             Assert.AreEqual(peak, MaxOfTrace0(), peak * 0.1);
-            Traces.SetToWrite(0, osa.GetSerial());
+            Traces.SetToWrite(0);
 
             // Auto save as the Auto Save page sets it (the folder as its Browse button gives it).
             string folder = Path.Combine(Path.GetTempPath(), "autosave-" + Guid.NewGuid().ToString("N"));
@@ -365,12 +365,13 @@ namespace FTS.Tests
                 Pump(() => spectra >= 5, 20000);
                 Assert.IsTrue(GlobalData.ScriptEngine().IsBusy);
                 Assert.IsFalse(s_form.m_menu.tsbSingle.Enabled);
-                ScriptInformationDialog progress = Application.OpenForms.OfType<ScriptInformationDialog>().Single();
-                Find<Button>(progress, "btn_StopScript").PerformClick();
-                Pump(() => !GlobalData.ScriptEngine().IsBusy && progress.IsDisposed, 10000);
             }
             finally
             {
+                // Stop ends the script, also when an assertion above failed.
+                ScriptInformationDialog progress = Application.OpenForms.OfType<ScriptInformationDialog>().Single();
+                Find<Button>(progress, "btn_StopScript").PerformClick();
+                Pump(() => !GlobalData.ScriptEngine().IsBusy && progress.IsDisposed, 10000);
                 WindowsFormsSynchronizationContext.AutoInstall = true;
                 SynchronizationContext.SetSynchronizationContext(context);
                 osa.OnSensitivityChanged -= record;
