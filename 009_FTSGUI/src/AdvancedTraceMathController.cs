@@ -234,7 +234,7 @@ namespace FTSGUI
         /// Integer used to fix the output trace to a particular value, negative and invalid values 
         /// are ignored (i.e. such a request will not be addressed).
         /// </summary>
-        protected int m_fixedOutputTrace;
+        protected int m_fixedOutputTrace = -1;
         #endregion Members_protected
     }
 

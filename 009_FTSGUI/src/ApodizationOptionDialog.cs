@@ -92,6 +92,11 @@ namespace FTSGUI
             }
         }
 
+        protected override unsafe void CalculatePreview(float* x, float* y, uint length)
+        {
+            Module1.FTS_Apodisation_Array(y, length, this.cbApodisationType.SelectedIndex);
+        }
+
         protected override void ExtractValuesFromDialog()
         {
         }

@@ -6,6 +6,12 @@ namespace FTSGUI
 		protected double m_temperature;
 		protected FTSCommon.BlackBodySpectrumGenerator m_generator;
 
+		public BlackBodySpectrumGenerationController()
+		{
+			m_generator = new FTSCommon.BlackBodySpectrumGenerator();
+			m_temperature = GetMinimumTemperature();
+		}
+
 		public double Temperature_K
 		{
 			get { return m_temperature; }

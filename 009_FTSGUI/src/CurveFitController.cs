@@ -176,8 +176,13 @@ namespace FTSGUI
 					m_selectedHighIndeX = (Int32)(m_activeTrace.Length);
 					break;
 				case FIT_REGION_OPTION.DATA_USER_DEFINED_RANGE:
-					m_selectedLowIndeX = (Int32)dlg.UserDefinedRegion_LowIndex;
-					m_selectedHighIndeX = (Int32)dlg.UserDefinedRegion_HighIndex;
+					{
+						// The dialog gives the range as x values of the trace.
+						Int32 t1 = (Int32)this.m_activeTrace.GetIndexAtX(dlg.UserDefinedRegion_LowIndex);
+						Int32 t2 = (Int32)this.m_activeTrace.GetIndexAtX(dlg.UserDefinedRegion_HighIndex);
+						this.m_selectedLowIndeX = Math.Min(t1, t2);
+						this.m_selectedHighIndeX = Math.Max(t1, t2);
+					}
 					break;
 				case FIT_REGION_OPTION.DATA_TRACE_BETWEEN_MARKERS:
 					{

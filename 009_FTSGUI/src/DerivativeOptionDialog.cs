@@ -87,6 +87,11 @@ namespace FTSGUI
             UpdatePreview(false);
         }
 
+        protected override unsafe void CalculatePreview(float* x, float* y, uint length)
+        {
+            Module1.FTS_Derivative_Array(x, y, length, (uint)ValueFormat.VALUE_FORMAT_ARRAY, (byte)nudOrder.Value, (byte)cbDerivationType.SelectedIndex);
+        }
+
         protected override void ExtractValuesFromDialog()
         {
             m_selectedType = cbDerivationType.SelectedIndex;

@@ -299,11 +299,23 @@ namespace FTSGUI
         {
             RunOnUIThread(delegate
             {
+                TraceData data = ShownTraces().GetTraceData(traceIndex);
+                if (!data.IsInterferogram()) ConvertToSpectrumView(data);
                 ShownTraces().ActiveTraceIdx = traceIndex;
                 m_mainView.OnTraceChange();
                 m_analysisControllers.OnTraceChange();
                 m_mainView.OnUpdateGraph(rescaleGraph, rescaleGraph, rescaleGraph);
             });
+        }
+
+        /// <summary>
+        /// A spectrum comes in its own units; it is shown in the units of the spectrum view.
+        /// </summary>
+        static void ConvertToSpectrumView(TraceData data)
+        {
+            UserSettings settings = GlobalData.UserSettings();
+            data.ConvertXAxisDataTo(settings.spectrumDisplay.m_xAxisUnit);
+            data.ConvertYAxisDataTo(settings.yAxisScaling, settings.spectrumDisplay.yAxisPowerMode);
         }
 
         public void ShowStatusMessage(string status)
@@ -488,7 +500,7 @@ namespace FTSGUI
                 m.tsbSyntheticSpectrum_QuickSetItem[0] })
                 item.Click += MathButton_Click;
             m.tsbSpectrumMath.Click += delegate { RunTraceOperation(new AdvancedTraceMathController()); };
-            m.tsbCalculateSpectrum.Click += delegate { m_data.m_spectrumTraces.Calculate(ShownTraces().ActiveTraceIdx, GlobalData.UserSettings().xAxisUnit, GlobalData.UserSettings().yAxisScaling, GlobalData.UserSettings().spectrumDisplay.yAxisPowerMode); m_mainView.OnUpdateGraph(); };
+            m.tsbCalculateSpectrum.Click += delegate { CalculateSpectrum(); };
             m.tsbUndo.Click += delegate { AfterUndoRedo(ShownTraces().Undo()); };
             m.tsbRedo.Click += delegate { AfterUndoRedo(ShownTraces().Redo()); };
 
@@ -710,6 +722,32 @@ namespace FTSGUI
                 m_mainView.OnTraceChange();
                 m_analysisControllers.OnTraceChange();
                 m_mainView.OnUpdateGraph();
+            }
+        }
+
+        /// <summary>
+        /// Int->Spec: the active interferogram becomes, with the active instrument's spectrum
+        /// calculation settings, the spectrum trace of the same letter.
+        /// </summary>
+        void CalculateSpectrum()
+        {
+            ushort idx = m_data.m_inteferogramTraces.ActiveTraceIdx;
+            try
+            {
+                using (InterferogramToSpectrum transform = new InterferogramToSpectrum())
+                {
+                    transform.SetSpectrometerIndex(GlobalData.DeviceManager().GetActiveOSA().SpecIndex);
+                    transform.SetData((TraceData_Interferogram)m_data.m_inteferogramTraces.GetTraceData(idx));
+                    transform.Calculate();
+                    m_data.m_spectrumTraces.PushUndo(idx);
+                    m_data.m_spectrumTraces.SetData(idx, transform.GetCalculateSpectrum());
+                }
+                ConvertToSpectrumView(m_data.m_spectrumTraces.GetTraceData(idx));
+                ShowStatusMessage("Spectrum calculated into spectrum trace " + Trace.GetLetterStringFromIndex(idx));
+            }
+            catch (Exception e)
+            {
+                ShowStatusMessage(e.Message);
             }
         }
 

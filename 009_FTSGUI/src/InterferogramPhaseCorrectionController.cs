@@ -62,8 +62,7 @@ namespace FTSGUI
         /// </summary>
         protected override void GenerateSuccessStatusMessage()
         {
-            // This text is the same one the inversion controller uses.
-            m_statusMessage = "Spectrum inverted.";
+            m_statusMessage = "Interferogram phase corrected.";
         }
 
         /// <summary>

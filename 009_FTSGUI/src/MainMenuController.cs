@@ -560,7 +560,8 @@ namespace FTSGUI
 
 				// Computing a spectrum is offered only for a non-empty interferogram trace read
 				// from an OSA while no acquisition runs. The interferogram and synthetic-spectrum
-				// actions are offered only in spectrum view.
+				// actions are offered only in spectrum view, the interferogram phase correction only in
+				// interferogram view.
 				if (showingInt)
 				{
 					if (WooTraceIsEmpty)
@@ -582,6 +583,7 @@ namespace FTSGUI
 					}
 					m_view.tsbCalculateInterferogram.Visible = false;
 					m_view.tsbSyntheticSpectrum.Visible = false;
+					m_view.tsbPhaseCorrectInterferogram.Visible = true;
 				}
 				else
 				{
@@ -589,6 +591,7 @@ namespace FTSGUI
 					m_view.tsbCalculateInterferogram.Visible = true;
 					m_view.tsbCalculateInterferogram.Enabled = traceIsOSARead;
 					m_view.tsbSyntheticSpectrum.Visible = true;
+					m_view.tsbPhaseCorrectInterferogram.Visible = false;
 				}
 			}
 		}

@@ -1049,6 +1049,7 @@ namespace FTSGUI {
                 this.tsbResample,
                 this.tsbStitch,
                 this.tsbCalculateSpectrum,
+                this.tsbPhaseCorrectInterferogram,
                 this.tsbSyntheticSpectrum,
                 this.tsbUndo,
                 this.tsbRedo});

@@ -10,7 +10,8 @@ namespace FTSGUI
     /// <summary>
     /// Base of the trace math dialogs with a preview plot of the trace they work on (spec).
     /// AllocateDataForPlot copies the trace into plot buffers when the dialog loads; without a
-    /// trace there is no preview.
+    /// trace there is no preview. The preview shows the trace with the dialog's operation, as now
+    /// set, applied to a copy (CalculatePreview).
     /// </summary>
     abstract class MathOperationOptionDialog : OptionDialog
     {
@@ -24,6 +25,7 @@ namespace FTSGUI
 
         private IntPtr m_xPlotData = IntPtr.Zero;
         private IntPtr m_yPlotData = IntPtr.Zero;
+        private IntPtr m_previewData = IntPtr.Zero;
         private uint m_plotLength;
 
         protected unsafe void AllocateDataForPlot()
@@ -36,6 +38,7 @@ namespace FTSGUI
             m_plotLength = spec.Length;
             m_xPlotData = Marshal.AllocHGlobal((int)(m_plotLength * sizeof(float)));
             m_yPlotData = Marshal.AllocHGlobal((int)(m_plotLength * sizeof(float)));
+            m_previewData = Marshal.AllocHGlobal((int)(m_plotLength * sizeof(float)));
             float* x = (float*)m_xPlotData;
             float* y = (float*)m_yPlotData;
             float* xSource = spec.GetXArray();
@@ -50,7 +53,15 @@ namespace FTSGUI
         }
 
         /// <summary>
-        /// Draws the trace in the preview; recalcAxes fits the axes to it.
+        /// Applies the dialog's operation to y (length values at x) for the preview; without an
+        /// override the trace is shown as it is.
+        /// </summary>
+        protected virtual unsafe void CalculatePreview(float* x, float* y, uint length)
+        {
+        }
+
+        /// <summary>
+        /// Draws the previewed trace; recalcAxes fits the axes to it.
         /// </summary>
         protected unsafe void UpdatePreview(bool recalcAxes = true)
         {
@@ -58,7 +69,9 @@ namespace FTSGUI
                 return;
 
             float* x = (float*)m_xPlotData;
-            float* y = (float*)m_yPlotData;
+            float* y = (float*)m_previewData;
+            Buffer.MemoryCopy((void*)m_yPlotData, y, m_plotLength * sizeof(float), m_plotLength * sizeof(float));
+            CalculatePreview(x, y, m_plotLength);
             lpGraph.RegisterData(&x, &y, 1, new uint[] { m_plotLength }, new short[] { 0 },
                                  new Color[] { Color.Blue }, new uint[] { 0 }, recalcAxes, recalcAxes);
         }
@@ -67,8 +80,10 @@ namespace FTSGUI
         {
             if (IntPtr.Zero != m_xPlotData) Marshal.FreeHGlobal(m_xPlotData);
             if (IntPtr.Zero != m_yPlotData) Marshal.FreeHGlobal(m_yPlotData);
+            if (IntPtr.Zero != m_previewData) Marshal.FreeHGlobal(m_previewData);
             m_xPlotData = IntPtr.Zero;
             m_yPlotData = IntPtr.Zero;
+            m_previewData = IntPtr.Zero;
         }
 
         protected override void Dispose(bool disposing)

@@ -231,7 +231,11 @@ namespace FTSGUI
             m_isInUpdate = false;
             m_resamplingFactor = 1.0;
             //FinalLength settings
+            // Raising the minimum raises the length to 20; the factor is not made to follow, as its
+            // own minimum is still 1 here.
+            m_isInUpdate = true;
             nud_FinalLength.Minimum = (decimal)(MINIMUM_OUTPUT_LENGTH);
+            m_isInUpdate = false;
             // The designer caps the final length at 1000000. This upper limit is lifted so that
             // any initial length is accepted.
             nud_FinalLength.Maximum = decimal.MaxValue;

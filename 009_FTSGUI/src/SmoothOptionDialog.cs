@@ -76,6 +76,10 @@ namespace FTSGUI
             decimal n_param2 = nudParam2.Value;
             m_param2 = (int)n_param2;
             m_outputTrace = cbOutputTrace.SelectedIndex;
+            // The region is given in the x unit of the previewed trace.
+            m_limitLow = (double)nudRangeLow.Value;
+            m_limitHigh = (double)nudRangeHigh.Value;
+            m_limitUnit = Unit.Create((int)spec.xAxisUnit);
         }
 
         protected override void UpdateValuesInDialog()
@@ -154,6 +158,17 @@ namespace FTSGUI
                     UpdatePreview(false);
                 lpGraph.Focus();
             }
+        }
+
+        /// <summary>
+        /// The chosen smoothing over the chosen region.
+        /// </summary>
+        protected override unsafe void CalculatePreview(float* x, float* y, uint length)
+        {
+            uint from = (uint)Math.Ceiling(spec.GetIndexAtX((double)nudRangeLow.Value));
+            uint to = (uint)Math.Floor(spec.GetIndexAtX((double)nudRangeHigh.Value));
+            MinMax.Order<uint>(ref from, ref to);
+            Module1.FTS_Smooth_Array(y, cbSmoothType.SelectedIndex, (int)nudParam1.Value, (int)nudParam2.Value, from, Math.Min(to, length - 1));
         }
 
         private void btnOk_Click(object sender, System.EventArgs e)

@@ -107,7 +107,7 @@ namespace LinePlot
             {
                 CurveData.curve chnCurve = this.m_data.m_curves[chn];
                 
-                if (chnCurve != null)
+                if (chnCurve != null && chnCurve.data != null)
                 {
                     return chnCurve.data.GetValueAt(XPosition);
                 };

@@ -332,7 +332,7 @@ int FTS_ResampleSpectrum_xArray(spectrum_t *s, double *x, uint32_t n)
     return resample(s, x, n);
 }
 
-/* factor > 1 gives more points over the same x range. */
+/* factor times as many points over the same x range (the resampling dialog's final length = length * factor). */
 int FTS_ResampleSpectrum(spectrum_t *s, double factor)
 {
     uint32_t i, n;
@@ -340,7 +340,7 @@ int FTS_ResampleSpectrum(spectrum_t *s, double factor)
     int e;
     if (!s) return FTSLIB_NULL_POINTER;
     if (factor <= 0 || s->length < 2) return FTSLIB_INVALID_ARGUMENT;
-    n = (uint32_t)floor((s->length - 1) * factor + 0.5) + 1;
+    n = (uint32_t)floor(s->length * factor + 0.5);
     if (!(x = malloc(n * sizeof(double)))) return FTSLIB_OUT_OF_MEMORY;
     for (i = 0; i < n; i++) {
         double f = n > 1 ? (double)i * (s->length - 1) / (n - 1) : 0;

@@ -39,13 +39,14 @@ namespace FTSCommon
     }
 
     /// <summary>
-    /// The apodisation functions of the spectrum calculation, by type code 0 to 11.
+    /// The apodisation functions of the spectrum calculation, by type code 0 to 10, in the order
+    /// of the apodization dialog's list.
     /// </summary>
     public static class ApodisationTypes
     {
         private static readonly string[] s_names = {
-            "None", "Happ-Genzel", "Hamming", "Hann", "Triangular", "Cosine", "Gaussian",
-            "Blackman-Harris 3-Term", "Blackman-Harris 4-Term", "Norton-Beer Weak", "Norton-Beer Medium", "Norton-Beer Strong" };
+            "None", "Norton-Beer Weak", "Norton-Beer Medium", "Norton-Beer Strong", "Triangular", "Cosine", "Hann",
+            "Hamming", "Blackman-Harris 3-Term", "Blackman-Harris 4-Term", "Gaussian" };
 
         public static uint GetApodizationTypeNum() { return (uint)s_names.Length; }
 

@@ -15,7 +15,7 @@ namespace FTSCommon
 
         /// <summary>
         /// Resamples the trace's spectrum in place over its own x range, with factor times as many
-        /// intervals (factor > 1 gives more points).
+        /// points (factor > 1 gives more points).
         /// </summary>
         public unsafe void ResampleData(TraceData_ArrayData data, double factor)
         {

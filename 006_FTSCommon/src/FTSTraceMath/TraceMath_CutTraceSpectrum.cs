@@ -6,8 +6,9 @@ namespace FTSTraceMath
     public partial class TraceMath_CutTrace
     {
         /// <summary>
-        /// Keeps only the samples whose x lies within the limits (converted to the trace's x
-        /// unit): the output is a copy of the input moved down to start at the first kept sample.
+        /// Keeps only the samples whose x lies within the limits (converted to the x unit of the
+        /// stored spectrum): the output is a copy of the input moved down to start at the first
+        /// kept sample.
         /// </summary>
         private unsafe void DoMath_Spectrum()
         {
@@ -15,7 +16,7 @@ namespace FTSTraceMath
             ISpectrum spectrum = input.GetSpectrum();
             double lower = 0.0;
             double upper = 0.0;
-            this.GetLimitsInUnitOfTrace(input.GetXAxisUnit(), new AtmosphericEnvironment(spectrum), ref lower, ref upper);
+            this.GetLimitsInUnitOfTrace(Unit.Create((int)spectrum.xAxisUnit), new AtmosphericEnvironment(spectrum), ref lower, ref upper);
             uint from = (uint)Math.Ceiling(spectrum.GetIndexAtX(lower));
             uint to = (uint)Math.Floor(spectrum.GetIndexAtX(upper));
             MinMax.Order<uint>(ref from, ref to);

@@ -56,13 +56,14 @@ namespace FTSTraceMath
         } /* end of GetLimitsInUnitOfTrace() */
 
         /// <summary>
-        /// The sample indices of the output spectrum that lie within the limits.
+        /// The sample indices of the output spectrum that lie within the limits, in the unit of the
+        /// stored spectrum (the trace may be displayed in another).
         /// </summary>
         protected unsafe void GetIndexRangeInTrace(TraceData_ArrayData trace, ref uint fromIndex, ref uint toIndex)
         {
             double lower = 0.0;
             double upper = 0.0;
-            this.GetLimitsInUnitOfTrace(trace.GetXAxisUnit(), new AtmosphericEnvironment(trace.GetSpectrum()), ref lower, ref upper);
+            this.GetLimitsInUnitOfTrace(Unit.Create((int)trace.GetSpectrum().xAxisUnit), new AtmosphericEnvironment(trace.GetSpectrum()), ref lower, ref upper);
             double from = trace.GetSpectrum().GetIndexAtX(lower);
             double to = trace.GetSpectrum().GetIndexAtX(upper);
             FTSCommon.MinMax.Order<double>(ref from, ref to);
