@@ -356,7 +356,13 @@ namespace FTSGUI
             traceLabels.TraceChange += redraw;
             traceLabels.OnTraceVisibilityChange += redraw;
             traceLabels.OnTraceAxisChange += delegate { m_mainView.OnUpdateGraph(false, true, true); };
-            traceLabels.OnTraceUpdateOptionChange += delegate(ushort idx) { redraw(idx, true); };
+            traceLabels.OnTraceUpdateOptionChange += delegate(ushort idx)
+            {
+                // A trace calculated from others is computed at once; it follows them from now on.
+                UserSettings s = GlobalData.UserSettings();
+                ShownTraces().Calculate(idx, s.IsShowingSpectrum ? s.xAxisUnit : null, s.yAxisScaling, s.spectrumDisplay.yAxisPowerMode);
+                redraw(idx, true);
+            };
             traceLabels.OnChangeActiveTrace += delegate { redraw(ShownTraces().ActiveTraceIdx, true); };
             traceLabels.OnTraceNameChanged += delegate { m_mainView.OnUpdateGraph(); };
             traceLabels.OnRequestClearTrace += delegate(ushort idx, bool redrawRequired)

@@ -45,6 +45,7 @@ namespace FTSGUI
         {
             m_logic = new TraceLabelControl_Logic(traces, number);
             m_logic.m_averageEnabled = m_averageEnabled;
+            m_logic.m_envelopeEnabled = !m_averageEnabled;
             m_forceRedraw = true;
         }
 
@@ -76,11 +77,17 @@ namespace FTSGUI
             window.Show(FindForm());
         }
 
+        /// <summary>
+        /// Averages are offered for spectra, the envelope for interferograms.
+        /// </summary>
         public void EnableAverage(bool enable)
         {
             m_averageEnabled = enable;
             if (m_logic != null)
+            {
                 m_logic.m_averageEnabled = enable;
+                m_logic.m_envelopeEnabled = !enable;
+            }
         }
         #endregion /* METHODS */
 
@@ -203,8 +210,55 @@ namespace FTSGUI
                 item.Checked = menu_Average.Checked && (UInt32)item.Tag == averageNum;
             foreach (ToolStripMenuItem item in menu_AverageAndStop.DropDownItems)
                 item.Checked = menu_AverageAndStop.Checked && (UInt32)item.Tag == averageNum;
+            FillCalculationMenu(menu_Transmission, FTSCommon.TraceCalculationOption.TRACE_OPTION_TRANSMISSION, "T");
+            FillCalculationMenu(menu_Absorbance, FTSCommon.TraceCalculationOption.TRACE_OPTION_ABSORBANCE, "A");
             menu_RevertSettings.Visible = m_logic.IsTraceFromOSA();
             menu_CopyData.Enabled = menu_Save.Enabled = !traces.IsEmpty(n);
+        }
+
+        /// <summary>
+        /// One item per (sample, reference) pair of the other traces; it makes this trace that
+        /// calculation of the pair.
+        /// </summary>
+        void FillCalculationMenu(ToolStripMenuItem menu, FTSCommon.TraceCalculationOption option, string symbol)
+        {
+            FTSCommon.TraceCollection traces = m_logic.GetTraceCollection();
+            ushort n = m_logic.Number;
+            menu.DropDownItems.Clear();
+            for (ushort sample = 0; sample < traces.Count(); sample++)
+                for (ushort reference = 0; reference < traces.Count(); reference++)
+                {
+                    if (sample == n || reference == n || sample == reference)
+                        continue;
+                    ushort s = sample, r = reference;
+                    string text = String.Format("{0}({1}, {2})", symbol, FTSCommon.Trace.GetLetterStringFromIndex(s), FTSCommon.Trace.GetLetterStringFromIndex(r));
+                    menu.DropDownItems.Add(text, null, delegate
+                    {
+                        traces.SetCalculateAsBinaryOp(n, option, s, r);
+                        traces.Show(n);
+                        UpdateOptionChanged();
+                    });
+                }
+            menu.Enabled = menu.DropDownItems.Count > 0;
+        }
+
+        /// <summary>
+        /// The trace is calculated from an expression over the other traces, again on each
+        /// new spectrum.
+        /// </summary>
+        void menu_Calculate_Click(object sender, EventArgs e)
+        {
+            FTSCommon.TraceCollection traces = m_logic.GetTraceCollection();
+            AdvancedRealTimeTraceMathController calculation = new AdvancedRealTimeTraceMathController(traces);
+            calculation.RegisterTraces(traces);
+            calculation.RegisterSettings(GlobalData.UserSettings());
+            calculation.FixOutputTrace(m_logic.Number);
+            if (calculation.Run() && null != calculation.GetUserSetOption())
+            {
+                m_logic.GetTrace().SetOption(calculation.GetUserSetOption());
+                traces.Show(m_logic.Number);
+                UpdateOptionChanged();
+            }
         }
 
         void UpdateOptionChanged()
@@ -300,6 +354,9 @@ namespace FTSGUI
             this.menu_Average = new System.Windows.Forms.ToolStripMenuItem("Average");
             this.menu_AverageAndStop = new System.Windows.Forms.ToolStripMenuItem("Average and stop");
             this.menu_Fix = new System.Windows.Forms.ToolStripMenuItem("Fix", null, this.menu_Fix_Click);
+            this.menu_Calculate = new System.Windows.Forms.ToolStripMenuItem("Calculate...", null, this.menu_Calculate_Click);
+            this.menu_Transmission = new System.Windows.Forms.ToolStripMenuItem("Transmission");
+            this.menu_Absorbance = new System.Windows.Forms.ToolStripMenuItem("Absorbance");
             this.menu_Clear = new System.Windows.Forms.ToolStripMenuItem("Clear", null, this.menu_Clear_Click);
             this.menu_Remove = new System.Windows.Forms.ToolStripMenuItem("Remove trace", null, this.menu_Remove_Click);
             this.menu_Load = new System.Windows.Forms.ToolStripMenuItem("Load...", null, this.menu_Load_Click);
@@ -315,7 +372,7 @@ namespace FTSGUI
             this.contextMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
                 this.menu_Show, this.menu_HideOthers, this.menu_RightAxis, new System.Windows.Forms.ToolStripSeparator(),
                 this.menu_Write, this.menu_Min, this.menu_Max, this.menu_Envelope, this.menu_Average, this.menu_AverageAndStop,
-                this.menu_Fix, new System.Windows.Forms.ToolStripSeparator(),
+                this.menu_Fix, this.menu_Calculate, this.menu_Transmission, this.menu_Absorbance, new System.Windows.Forms.ToolStripSeparator(),
                 this.menu_Clear, this.menu_Remove, this.menu_Load, this.menu_Save, this.menu_CopyData, this.menu_RevertSettings,
                 new System.Windows.Forms.ToolStripSeparator(), this.menu_Info});
             this.contextMenu.Name = "contextMenu";
@@ -349,6 +406,9 @@ namespace FTSGUI
         private System.Windows.Forms.ToolStripMenuItem menu_Average;
         private System.Windows.Forms.ToolStripMenuItem menu_AverageAndStop;
         private System.Windows.Forms.ToolStripMenuItem menu_Fix;
+        private System.Windows.Forms.ToolStripMenuItem menu_Calculate;
+        private System.Windows.Forms.ToolStripMenuItem menu_Transmission;
+        private System.Windows.Forms.ToolStripMenuItem menu_Absorbance;
         private System.Windows.Forms.ToolStripMenuItem menu_Clear;
         private System.Windows.Forms.ToolStripMenuItem menu_Remove;
         private System.Windows.Forms.ToolStripMenuItem menu_Load;
