@@ -54,19 +54,6 @@ namespace FTS.Tests
             Pump(() => false, 200);
         }
 
-        static void Sweep()
-        {
-            IAcquisitionDevice osa = GlobalData.DeviceManager().GetActiveIAcquisitionDevice();
-            int spectra = 0;
-            TraceArrivalNotification count = delegate { spectra++; };
-            s_form.m_data.NewSpectrumArrived += count;
-            s_form.m_menu.tsbSweep.PerformClick();
-            s_form.m_menu.tsbSingle.PerformClick();
-            Pump(() => spectra > 0 && !osa.IsRunningAcquisition(), 10000);
-            s_form.m_data.NewSpectrumArrived -= count;
-            Pump(() => false, 100);
-        }
-
         [Test, Order(1300)]
         public void A1_PeakAndValleyTrack_TablesOptionsAndMarkerActions()
         {

@@ -291,10 +291,10 @@ namespace FTS.Tests
             Func<string, ToolStripItem> item = name => strip.Items.OfType<ToolStripDropDownButton>().SelectMany(b => b.DropDownItems.Find(name, false)).First();
             item("tsbd_QuickSelectSensitivity_Medium_Low").PerformClick();
             item("tsbd_QuickSelectResolution_High").PerformClick();
-            item("tsbd_QuickSelectApodisation_Hann").PerformClick();
+            item("tsbd_QuickSelectApodisation_Triangular").PerformClick();
             Assert.AreEqual(0, osa.SensitivityMode);
             Assert.AreEqual(1, osa.ResolutionMode);
-            Assert.AreEqual(3, options.ApodisationType);
+            Assert.AreEqual(4, options.ApodisationType);
             item("tsbd_QuickSelectResolution_Low").PerformClick();
             osa.ResetToDefaultSettings();
         }

@@ -33,16 +33,6 @@ namespace FTS.Tests
 
         static bool IsMessageBox(Form f) { return f.GetType().Name == "MessageBoxForm"; }
 
-        static IEnumerable<Control> AllControls(Control c)
-        {
-            foreach (Control x in c.Controls) { yield return x; foreach (Control y in AllControls(x)) yield return y; }
-        }
-
-        static T Child<T>(Control parent, string name) where T : Control
-        {
-            return AllControls(parent).OfType<T>().First(c => name == null || c.Name == name);
-        }
-
         static void Press(Form form, string text)
         {
             AllControls(form).OfType<Button>().First(b => string.Equals(b.Text.Replace("&", ""), text, StringComparison.OrdinalIgnoreCase)).PerformClick();
@@ -62,20 +52,6 @@ namespace FTS.Tests
             }
             item.PerformClick();
             label.ContextMenuStrip.Close();
-        }
-
-        static void Sweep()
-        {
-            IAcquisitionDevice osa = GlobalData.DeviceManager().GetActiveIAcquisitionDevice();
-            int arrived = 0;
-            TraceArrivalNotification count = delegate { arrived++; };
-            s_form.m_data.NewSpectrumArrived += count;
-            s_form.m_data.NewInterferogramArrived += count;
-            s_form.m_menu.tsbSingle.PerformClick();
-            Pump(() => arrived > 0 && !osa.IsRunningAcquisition(), 10000);
-            s_form.m_data.NewSpectrumArrived -= count;
-            s_form.m_data.NewInterferogramArrived -= count;
-            Assert.Greater(arrived, 0);
         }
 
         static uint MaxIndex(ISpectrum s)
@@ -132,7 +108,7 @@ namespace FTS.Tests
             ISpectrumDevice laser = GlobalData.DeviceManager().GetActiveISpectrumDevice();
             Traces.CopyTrace(1, 0);
             Traces.SetToFix(1);
-            Answer(f => f is AdvancedMathWindow, f => { Child<TextBox>(f, null).Text = "A-B"; Press(f, "OK"); });
+            Answer(f => f is AdvancedMathWindow, f => { Find<TextBox>(f, null).Text = "A-B"; Press(f, "OK"); });
             Menu(2, "Calculate...");
             Menu(3, "Transmission", "T(A, B)");
             Assert.AreEqual("A - B", Traces.GetTraceInfo(2).UpdateOption().ToString_Compact());
@@ -149,7 +125,7 @@ namespace FTS.Tests
             Assert.AreEqual(100 * a[i] / b[i], d[i], 1e-3 * Math.Abs(d[i]));
 
             // A held maximum keeps its last result as its reference: max(B, A - B) on the next spectrum.
-            Answer(f => f is AdvancedMathWindow, f => { Child<TextBox>(f, null).Text = "Max_hold(B)"; Press(f, "OK"); });
+            Answer(f => f is AdvancedMathWindow, f => { Find<TextBox>(f, null).Text = "Max_hold(B)"; Press(f, "OK"); });
             Menu(2, "Calculate...");
             Sweep();
             Assert.AreEqual(b[MaxIndex(b)], Traces.GetSpectrum(2)[MaxIndex(b)], 1e-9);
@@ -167,7 +143,7 @@ namespace FTS.Tests
             s_form.m_menu.tsbMath.PerformClick();
             float peak = Traces.GetDisplayedSpectrum(0)[MaxIndex(Traces.GetDisplayedSpectrum(0))];
 
-            Answer(f => f is SmoothOptionDialog, f => { Child<NumericUpDown>(f, "nudParam1").Value = 20; Child<ComboBox>(f, "cbOutputTrace").SelectedIndex = 1; Press(f, "OK"); });
+            Answer(f => f is SmoothOptionDialog, f => { Find<NumericUpDown>(f, "nudParam1").Value = 20; Find<ComboBox>(f, "cbOutputTrace").SelectedIndex = 1; Press(f, "OK"); });
             s_form.m_menu.tsbSmooth.PerformClick();
             StringAssert.StartsWith("Gaussian smoothing applied", Status());
             Assert.Less(Traces.GetDisplayedSpectrum(1)[MaxIndex(Traces.GetDisplayedSpectrum(1))], peak / 2);
@@ -183,11 +159,11 @@ namespace FTS.Tests
 
             Answer(f => f is CurveFitDialog, f =>
             {
-                Child<ComboBox>(f, "cb_curveType").SelectedIndex = 1;
-                Child<RadioButton>(f, "rb_data5").Checked = true;
-                Child<NumericUpDown>(f, "nud_from").Value = 1545;
-                Child<NumericUpDown>(f, "nud_to").Value = 1555;
-                Child<ComboBox>(f, "cb_outputTrace").SelectedIndex = 3;
+                Find<ComboBox>(f, "cb_curveType").SelectedIndex = 1;
+                Find<RadioButton>(f, "rb_data5").Checked = true;
+                Find<NumericUpDown>(f, "nud_from").Value = 1545;
+                Find<NumericUpDown>(f, "nud_to").Value = 1555;
+                Find<ComboBox>(f, "cb_outputTrace").SelectedIndex = 3;
                 Press(f, "OK");
             });
             s_form.m_menu.tsbCurveFit.PerformClick();
@@ -196,19 +172,19 @@ namespace FTS.Tests
             Assert.AreEqual(1550, ((DortaTo.Lorentzian)((TraceData_FunctionalData)Traces.GetTraceData(3)).GetFunction()).center, 1.0);
 
             Traces.ActiveTraceIdx = 0;
-            Answer(f => f is BlackBodySpectrumDialog, f => { Child<NumericUpDown>(f, "nud_Temperature").Value = 5000; Child<ComboBox>(f, "combo_OutputTrace").SelectedIndex = 2; Press(f, "OK"); });
+            Answer(f => f is BlackBodySpectrumDialog, f => { Find<NumericUpDown>(f, "nud_Temperature").Value = 5000; Find<ComboBox>(f, "combo_OutputTrace").SelectedIndex = 2; Press(f, "OK"); });
             s_form.m_menu.tsbSyntheticSpectrum_QuickSetItem[0].PerformClick();
             Assert.AreEqual("Black body spectrum generated successfully.", Status());
             Assert.AreEqual(Traces.GetSpectrum(0).Length, Traces.GetSpectrum(2).Length);
 
             Traces.ActiveTraceIdx = 0;
-            Answer(f => f is AdvancedMathWindow, f => { Child<ComboBox>(f, null).SelectedIndex = 1; Child<TextBox>(f, null).Text = "Sqrt(A*A)*2+C"; Press(f, "OK"); });
+            Answer(f => f is AdvancedMathWindow, f => { Find<ComboBox>(f, null).SelectedIndex = 1; Find<TextBox>(f, null).Text = "Sqrt(A*A)*2+C"; Press(f, "OK"); });
             s_form.m_menu.tsbSpectrumMath.PerformClick();
             uint p = MaxIndex(Traces.GetSpectrum(0));
             Assert.AreEqual(Traces.GetSpectrum(0)[p] * 2 + Traces.GetSpectrum(2)[p], Traces.GetSpectrum(1)[p], 1e-6);
 
             Traces.ActiveTraceIdx = 0;
-            Answer(f => f is ResamplingDialog, f => { Child<NumericUpDown>(f, "nud_FinalLength").Value = 1000; Press(f, "OK"); });
+            Answer(f => f is ResamplingDialog, f => { Find<NumericUpDown>(f, "nud_FinalLength").Value = 1000; Press(f, "OK"); });
             s_form.m_menu.tsbResample.PerformClick();
             Assert.AreEqual(1000u, Traces.GetSpectrum(0).Length);
             s_form.m_menu.tsbUndo.PerformClick();
@@ -231,7 +207,7 @@ namespace FTS.Tests
             s_form.m_menu.tsbMath.PerformClick();
             Assert.IsTrue(s_form.m_menu.tsbPhaseCorrectInterferogram.Visible && s_form.m_menu.tsbApodise.Visible);
 
-            Answer(f => f is ApodizationOptionDialog, f => { Child<ComboBox>(f, null).SelectedIndex = 4; Press(f, "OK"); });
+            Answer(f => f is ApodizationOptionDialog, f => { Find<ComboBox>(f, null).SelectedIndex = 4; Press(f, "OK"); });
             s_form.m_menu.tsbApodise.PerformClick();
             Assert.AreEqual("Triangular applied on entire interferogram", Status());
             Answer(IsMessageBox, f => { Press(f, "OK"); Answer(g => g is QueryInstrumentPropertiesDlg, g => Press(g, "OK")); });

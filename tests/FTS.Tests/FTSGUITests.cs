@@ -96,6 +96,24 @@ namespace FTS.Tests
             return osa;
         }
 
+        // One Single sweep of the active device from the Sweep strip, until its spectrum (or
+        // interferogram) has arrived.
+        static void Sweep()
+        {
+            IAcquisitionDevice osa = GlobalData.DeviceManager().GetActiveIAcquisitionDevice();
+            int arrived = 0;
+            TraceArrivalNotification count = delegate { arrived++; };
+            s_form.m_data.NewSpectrumArrived += count;
+            s_form.m_data.NewInterferogramArrived += count;
+            s_form.m_menu.tsbSweep.PerformClick();
+            s_form.m_menu.tsbSingle.PerformClick();
+            Pump(() => arrived > 0 && !osa.IsRunningAcquisition(), 10000);
+            s_form.m_data.NewSpectrumArrived -= count;
+            s_form.m_data.NewInterferogramArrived -= count;
+            Assert.Greater(arrived, 0);
+            Pump(() => false, 100);
+        }
+
         // D2 + D3: a virtual OSA203 with its 1550 nm laser, made active, acquired once.
         static void AcquireFromVirtualLaser()
         {
