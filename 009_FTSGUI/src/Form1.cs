@@ -299,6 +299,14 @@ namespace FTSGUI
         {
             RunOnUIThread(delegate
             {
+                // A trace read from a file holds the file's units; it is shown in the displayed ones.
+                TraceData loaded = ShownTraces().GetTraceData(traceIndex);
+                UserSettings settings = GlobalData.UserSettings();
+                if (!ShownTraces().IsEmpty(traceIndex) && !ShownTraces().IsInterferogram(traceIndex))
+                {
+                    loaded.ConvertXAxisDataTo(settings.xAxisUnit);
+                    loaded.ConvertYAxisDataTo(settings.yAxisScaling, settings.spectrumDisplay.yAxisPowerMode);
+                }
                 ShownTraces().ActiveTraceIdx = traceIndex;
                 m_mainView.OnTraceChange();
                 m_analysisControllers.OnTraceChange();
@@ -781,6 +789,7 @@ namespace FTSGUI
             ReplayDialog dialog = new ReplayDialog();
             dialog.m_traces = ShownTraces();
             dialog.m_gui = this;
+            dialog.TraceLoaded += delegate(uint trace) { OnRawTraceLoaded((ushort)trace, true); };
             dialog.Show(this);
         }
 

@@ -187,6 +187,7 @@ namespace FTSGUI
             this.m_traces = new TraceCollection(1);
             this.m_settings = new UserSettings();
             this.graph = new DataPlotControl(m_settings, m_traces);
+            this.graph.Traces = m_traces;
             this.tableLayoutPanel1.SuspendLayout();
             this.SuspendLayout();
 

@@ -132,11 +132,12 @@ static int add_point(points_t *p, const double *v, int nv)
     return 0;
 }
 
-/* Fill dst from the collected points; x kept as an array only if the file says so (or has no x format). */
+/* Fill dst from the collected points; x kept as an array only if the file says so (or has no x format: then the file
+ * does not tell its type or units either, and the spectrum says so, SPECT_SPECTRUM_FILE). */
 static int finish(spectrum_t *dst, points_t *p, int nphi)
 {
     int arr = dst->xValueFormat == VALUE_FORMAT_ARRAY, phi = nphi && dst->phiValueFormat == VALUE_FORMAT_ARRAY;
-    if (!dst->xValueFormat && p->n) arr = 1, dst->xValueFormat = VALUE_FORMAT_ARRAY, dst->type = TYPE_EMISSION;
+    if (!dst->xValueFormat && p->n) arr = 1, dst->xValueFormat = VALUE_FORMAT_ARRAY, dst->type = SPECT_SPECTRUM_FILE;
     if (fts_resize(dst, p->n, arr, phi)) return FTSLIB_OUT_OF_MEMORY;
     if (p->n) {
         memcpy(dst->I, p->v[1], p->n * sizeof(float));

@@ -68,13 +68,13 @@ public abstract bool ExistsNextFile();
 public abstract uint GetTotalMatchingFileNum();
 public abstract uint GetCurFileIndex();
 /// <summary>
-/// A trailing backslash is ensured so file names can be appended directly.
+/// A trailing directory separator is ensured so file names can be appended directly.
 /// </summary>
 protected void SetDirectoryName(string dir) {
-if (dir.EndsWith("\\"))
+if (dir.EndsWith(Path.DirectorySeparatorChar.ToString()))
 this.m_directory = dir;
 else
-this.m_directory = (dir + "\\");
+this.m_directory = (dir + Path.DirectorySeparatorChar);
 }
 /// <summary>
 /// Format is chosen by priority, not count: any .spf2 wins over .csv, and .csv over .spc. Returns
@@ -156,25 +156,24 @@ if (false == ExistsPreviousFile()) {
 throw new System.ArgumentException("AutoFileLoader_FileList::GetPreviousFileName called passed the end of the array.");
 }
 else {
-// Steps back and returns the file before nextIndex, leaving nextIndex on it.
-uint idx = (nextIndex - 1);
-nextIndex = idx;
+// Steps back past the file shown (nextIndex - 1) to the one before it, leaving nextIndex one past it.
+uint idx = (nextIndex - 2);
+nextIndex = (idx + 1);
 return m_fileList[((int)(idx))];
 };
 }
 public override bool ExistsPreviousFile() {
-return ((0 != nextIndex));
+return ((1 < nextIndex));
 }
 public override bool ExistsNextFile() {
-// Stops one short of the last entry, so with 3 files only indexes 0 and 1 are returned by
-// GetNextFileName.
-return (nextIndex < (m_fileList.Length - 1));
+return (nextIndex < m_fileList.Length);
 }
 public override uint GetTotalMatchingFileNum() {
 return ((uint)(m_fileList.Length));
 }
+// The file shown: the one last returned.
 public override uint GetCurFileIndex() {
-return nextIndex;
+return (nextIndex - 1);
 }
 }
 }

@@ -16,14 +16,14 @@ namespace FTSCommon
         protected uint m_nMatchingFileNum;
 
         /// <summary>
-        /// A trailing backslash is added so later code can append sub-folder and file names
+        /// A trailing directory separator is added so later code can append sub-folder and file names
         /// directly; every setter resets nextIndex so navigation restarts from the first file.
         /// </summary>
         public void SetDirectory(string dir)
         {
-            if (!dir.EndsWith(@"\"))
+            if (!dir.EndsWith(System.IO.Path.DirectorySeparatorChar.ToString()))
             {
-                m_directory = dir + @"\";
+                m_directory = dir + System.IO.Path.DirectorySeparatorChar;
             }
             else
             {
@@ -154,7 +154,7 @@ namespace FTSCommon
             if (fileType >= 0)
                 return fileType;    // already determined
 
-            string[] files = this.fileFinder.GetFiles(m_directory + @"00000\","*.spf2");
+            string[] files = this.fileFinder.GetFiles(m_directory + "00000" + System.IO.Path.DirectorySeparatorChar,"*.spf2");
             if(files.Length > 0)
             {
                 this.m_fileFormat = 2;
@@ -162,7 +162,7 @@ namespace FTSCommon
                 return 2;
             }
 
-            files = this.fileFinder.GetFiles(m_directory + @"00000\","*.spc");
+            files = this.fileFinder.GetFiles(m_directory + "00000" + System.IO.Path.DirectorySeparatorChar,"*.spc");
             if(files.Length > 0)
             {
                 this.m_fileFormat = 0;
@@ -170,7 +170,7 @@ namespace FTSCommon
                 return 0;
             }
 
-            files = this.fileFinder.GetFiles(m_directory + @"00000\", "*.csv");
+            files = this.fileFinder.GetFiles(m_directory + "00000" + System.IO.Path.DirectorySeparatorChar, "*.csv");
             if (files.Length > 0)
             {
                 this.m_fileFormat = 1;
@@ -193,7 +193,7 @@ namespace FTSCommon
             {
                 int i = (int)(index / nFilesPerSubdir);
                 index -= nFilesPerSubdir * (uint)i;
-                stringBuilder.AppendFormat(@"{0:D5}\", i);
+                stringBuilder.AppendFormat("{0:D5}", i).Append(System.IO.Path.DirectorySeparatorChar);
             }
 
             // Need to pass an object so there appear to be args to String.Format.
@@ -242,7 +242,7 @@ namespace FTSCommon
         /// </summary>
         protected string GetSampleFileName(string[] files)
         {
-            int lastPathDelimiter = files[0].LastIndexOf('\\');
+            int lastPathDelimiter = files[0].LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             if (lastPathDelimiter < 0)
                 return files[0];
             return files[0].Substring(lastPathDelimiter + 1);
@@ -255,7 +255,7 @@ namespace FTSCommon
                 return this.fileFinder.GetFiles(this.m_directory, "*" + GetFileEnding());
             }
 
-            return this.fileFinder.GetFiles(this.m_directory + @"00000\", "*" + GetFileEnding());
+            return this.fileFinder.GetFiles(this.m_directory + "00000" + System.IO.Path.DirectorySeparatorChar, "*" + GetFileEnding());
         }
 
         /// <summary>
@@ -302,51 +302,54 @@ namespace FTSCommon
         {
             if (!IsInitialized())
                 throw (new Exception("AutoFileLoader::GetPreviousFileName was called before the directory or file type was set"));
-            if(nextIndex == 0)
+            if(nextIndex <= 1)
             {
                 this.m_nMatchingFileNum = GetTotalMatchingFileNum();
                 return "";
             }
+            // The search starts before the file shown (nextIndex - 1) and leaves nextIndex one
+            // past the file found.
+            nextIndex--;
             uint idx = --nextIndex;
             String prevFile = BuildFileName(idx);
-            if (fileFinder.DoesFileExist(prevFile))
-                return prevFile;
-
-            prevFile = BuildFileName(--nextIndex);
-            if (nextIndex > 0)
+            if (!fileFinder.DoesFileExist(prevFile))
             {
-                while(!fileFinder.DoesFileExist(prevFile))
+                prevFile = BuildFileName(--nextIndex);
+                if (nextIndex > 0)
                 {
-                    prevFile = BuildFileName(--nextIndex);
-                    if (nextIndex <= 0)
-                        break;
+                    while(!fileFinder.DoesFileExist(prevFile))
+                    {
+                        prevFile = BuildFileName(--nextIndex);
+                        if (nextIndex <= 0)
+                            break;
+                    }
                 }
             }
+            nextIndex++;
             return prevFile;
         }
 
 
         /// <summary>
-        /// Steps backward from the current position; the search may move nextIndex.
+        /// Looks for a file before the one shown (nextIndex - 1).
         /// </summary>
         public override bool ExistsPreviousFile()
         {
             if (!IsInitialized())
                 return false;
-            if (nextIndex == 0)
+            if (nextIndex <= 1)
             {
                 this.m_nMatchingFileNum = GetTotalMatchingFileNum();
                 return false;
             }
-            else if (ExistsAnotherFile(nextIndex - 1, -1))
+            else if (ExistsAnotherFile(nextIndex - 2, -1))
                 return true;
             else
                 return false;
         }
 
         /// <summary>
-        /// Checks forward from nextIndex; during the search ExistsAnotherFile moves nextIndex past
-        /// the missing files it skips.
+        /// Checks forward from nextIndex.
         /// </summary>
         public override bool ExistsNextFile()
         {
@@ -373,7 +376,7 @@ namespace FTSCommon
             uint totalFiles = 0;
 
             string path = this.m_directory + String.Format(@"{0:D5}", 0);
-            uint currentFiles = (uint)this.fileFinder.GetFiles(path + @"\", "*" + GetFileEnding()).Length;
+            uint currentFiles = (uint)this.fileFinder.GetFiles(path + System.IO.Path.DirectorySeparatorChar, "*" + GetFileEnding()).Length;
             uint subdirNumber = 1;
 
             if (currentFiles != 0)
@@ -382,7 +385,7 @@ namespace FTSCommon
                 {
                     totalFiles += currentFiles;
                     path = this.m_directory + String.Format(@"{0:D5}", subdirNumber);
-                    currentFiles = (uint)this.fileFinder.GetFiles(path + @"\", "*" + GetFileEnding()).Length;
+                    currentFiles = (uint)this.fileFinder.GetFiles(path + System.IO.Path.DirectorySeparatorChar, "*" + GetFileEnding()).Length;
                     subdirNumber++;
                 }
                 while (currentFiles != 0);
@@ -390,9 +393,12 @@ namespace FTSCommon
             return totalFiles;
         }
 
+        /// <summary>
+        /// The file shown: the one last returned.
+        /// </summary>
         public override uint GetCurFileIndex()
         {
-            return this.nextIndex;
+            return this.nextIndex - 1;
         }
 
         /// <summary>
@@ -411,8 +417,8 @@ namespace FTSCommon
         }
 
         /// <summary>
-        /// Side effect: nextIndex is left wherever the search stopped. The search gives up at the
-        /// cached count going forward, or at index 0 going back.
+        /// Leaves nextIndex where it is. The search gives up at the cached count going forward, or
+        /// at index 0 going back.
         /// </summary>
         protected bool ExistsAnotherFile(uint nextToTry, int direction)
         {
@@ -422,8 +428,7 @@ namespace FTSCommon
 
             // Going back from index 0 the uint wraps around to a large value, which is at or above
             // the count and therefore ends the search.
-            uint tryIdx = (uint)(nextIndex+direction);
-            this.nextIndex = tryIdx;
+            uint tryIdx = (uint)(nextToTry+direction);
             if (tryIdx > 0)
             {
                 do
@@ -435,8 +440,7 @@ namespace FTSCommon
                     existingFile = BuildFileName(tryIdx);
                     if (fileFinder.DoesFileExist(existingFile))
                         return true;
-                    tryIdx = (uint)(nextIndex + direction);
-                    this.nextIndex = tryIdx;
+                    tryIdx = (uint)(tryIdx + direction);
 
                     if (tryIdx <= 0)
                     {
