@@ -304,8 +304,9 @@ namespace FTSGUI
         {
             RunOnUIThread(delegate
             {
-                TraceData data = ShownTraces().GetTraceData(traceIndex);
-                if (!data.IsInterferogram()) ConvertToSpectrumView(data);
+                // A trace read from a file or restored by undo holds its own units; it is shown in the displayed ones.
+                if (!ShownTraces().IsEmpty(traceIndex) && !ShownTraces().IsInterferogram(traceIndex))
+                    ConvertToSpectrumView(ShownTraces().GetTraceData(traceIndex));
                 ShownTraces().ActiveTraceIdx = traceIndex;
                 m_mainView.OnTraceChange();
                 m_analysisControllers.OnTraceChange();
@@ -862,6 +863,7 @@ namespace FTSGUI
             ReplayDialog dialog = new ReplayDialog();
             dialog.m_traces = ShownTraces();
             dialog.m_gui = this;
+            dialog.TraceLoaded += delegate(uint trace) { OnRawTraceLoaded((ushort)trace, true); };
             dialog.Show(this);
         }
 
