@@ -127,6 +127,8 @@ SetDirectoryName(dir);
 if (((DetermineFileType() == -1)))
 return false;
 string[] fileList = ListFilesInDirectory();
+// In name order, as Windows lists a folder; other systems list it in no set order.
+Array.Sort(fileList, StringComparer.OrdinalIgnoreCase);
 m_fileList = fileList;
 if (((false == (fileList == null)) && ((fileList.Length > 0)))) {
 nextIndex = 0;
