@@ -5,22 +5,25 @@ namespace FTSGUI
 {
 	/// <summary>
 	/// Layout, rendering and merging of the screenshot parts: the status row as a band at the top,
-	/// the plot below it, then the cursor panel band and the analysis panels side by side in a band
-	/// at the bottom. Parts that are not shown give their height to the plot.
+	/// the cursor panel and the plot beside each other below it, and the analysis panels side by
+	/// side in a band at the bottom. Parts that are not shown give their room to the plot.
 	/// </summary>
 	partial class ImageRenderer
 	{
 		private void DoLayoutCalculation()
 		{
 			float width = this.totalWidth;
-			float statusHeight = (null != this.statusRow) ? this.totalHeight * 0.06f : 0f;
-			float cursorHeight = ShowCursorPanel() ? this.totalHeight * 0.12f : 0f;
+			// The status row fills the height of its band with one line of text, so the band is
+			// thin; the cursor panel prints its readings one below the other across its width, so
+			// it is a column beside the plot, as on screen.
+			float statusHeight = (null != this.statusRow) ? this.totalHeight * 0.03f : 0f;
+			float cursorWidth = ShowCursorPanel() ? width * 0.15f : 0f;
 			float analysisHeight = ShowAnalysisArea() ? this.totalHeight * 0.3f : 0f;
-			float displayHeight = this.totalHeight - statusHeight - cursorHeight - analysisHeight;
+			float displayHeight = this.totalHeight - statusHeight - analysisHeight;
 
 			this.StatusRect = new RectangleF(0f, 0f, width, statusHeight);
-			this.DisplayRect = new RectangleF(0f, statusHeight, width, displayHeight);
-			this.CursorRect = new RectangleF(0f, statusHeight + displayHeight, width, cursorHeight);
+			this.CursorRect = new RectangleF(0f, statusHeight, cursorWidth, displayHeight);
+			this.DisplayRect = new RectangleF(cursorWidth, statusHeight, width - cursorWidth, displayHeight);
 
 			float x = 0f;
 			float analysisWidth = ShowAnalysisArea() ? width / NumberOfAnalysisAreasShown() : 0f;
