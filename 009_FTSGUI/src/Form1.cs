@@ -101,6 +101,10 @@ namespace FTSGUI
             SetupAnalysisPanels();
             SetupMenuConnections();
             SetupTraceLabels();
+            // The status bar shows the last message; a click on it opens the log of all of them.
+            statusStrip.ShowItemToolTips = true;
+            statusLabel.ToolTipText = "Click for the system message log";
+            statusLabel.Click += delegate { new TraceLogDialog().Show(this); };
 
             // Every device listed from now on gets its data events routed here.
             GlobalData.DeviceManager().OnActiveInstrumentChanged += OnDeviceListChanged;
