@@ -227,6 +227,7 @@ namespace FTS.Tests
                 Find<Button>(w, "btnOK").PerformClick();
             });
             Acquire(osa, 2);
+            Pump(() => false, 500);   // a spectrum read while stopping is still saved
             InDialog<SetupWindow>(() => s_form.m_menu.tsbSetup.PerformClick(), w =>
             {
                 Assert.AreEqual("run_", Find<TextBox>(w, "tbSpecPrefix").Text);
@@ -336,14 +337,6 @@ namespace FTS.Tests
             osa.SetSensitivityMode(1);
         }
 
-        // Mono's window context posts through one control for the whole process, made on the
-        // thread of the first test fixture that made a control; here the main window's thread is
-        // used, and new controls must not put Mono's back.
-        class WindowContext : SynchronizationContext
-        {
-            public override void Post(SendOrPostCallback work, object state) { s_form.BeginInvoke(work, state); }
-        }
-
         [Test, Order(1505)]
         public void D6_Pulsed_VisitsEachSensitivityModeInOrder_UntilStopped()
         {
@@ -355,10 +348,6 @@ namespace FTS.Tests
             TraceArrivalNotification count = delegate { spectra++; };
             osa.OnSensitivityChanged += record;
             s_form.m_data.NewSpectrumArrived += count;
-            // As under Application.Run, the script's end is reported on the window's thread.
-            SynchronizationContext context = SynchronizationContext.Current;
-            SynchronizationContext.SetSynchronizationContext(new WindowContext());
-            WindowsFormsSynchronizationContext.AutoInstall = false;
             try
             {
                 s_form.m_menu.tsbPulsedAcquisition.PerformClick();
@@ -372,8 +361,6 @@ namespace FTS.Tests
                 ScriptInformationDialog progress = Application.OpenForms.OfType<ScriptInformationDialog>().Single();
                 Find<Button>(progress, "btn_StopScript").PerformClick();
                 Pump(() => !GlobalData.ScriptEngine().IsBusy && progress.IsDisposed, 10000);
-                WindowsFormsSynchronizationContext.AutoInstall = true;
-                SynchronizationContext.SetSynchronizationContext(context);
                 osa.OnSensitivityChanged -= record;
                 s_form.m_data.NewSpectrumArrived -= count;
             }

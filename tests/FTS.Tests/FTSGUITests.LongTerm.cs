@@ -59,6 +59,7 @@ namespace FTS.Tests
         public void F5_LongTerm_OneRowPerSpectrum_PeakFollowsTheSource_StopContinue()
         {
             ISpectrumDevice previous = GlobalData.DeviceManager().GetActiveISpectrumDevice();
+            Traces.ActiveTraceIdx = 0;
             ISpectrumDevice green = VirtualLaser("OSA201", "543.0 nm"), red = VirtualLaser("OSA201", "633.0 nm");
             GlobalData.DeviceManager().SetActiveInstrument(green);
             s_form.m_menu.tsbSingle.PerformClick();

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using FTSCommon;
@@ -36,6 +37,8 @@ namespace FTS.Tests
             File.WriteAllText(s_settingsFile, "<UserSettings><FTSSettings><Display>broken");
             s_form = gui::Module1.CreateMainWindow();
             s_form.Show();
+            s_firstInvokeControl = s_invokeControl.GetValue(null);
+            s_invokeControl.SetValue(null, s_form);
             Pump(() => false, 300);
         }
 
@@ -43,7 +46,15 @@ namespace FTS.Tests
         public void Stop()
         {
             if (!s_form.IsDisposed) s_form.Close();
+            s_invokeControl.SetValue(null, s_firstInvokeControl);
         }
+
+        // Background workers report back through WindowsFormsSynchronizationContext, whose Mono
+        // version posts to one control made on the first thread that used it: in the test process
+        // another fixture's thread. While these tests run it is the main window, as under
+        // Application.Run.
+        static readonly FieldInfo s_invokeControl = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.NonPublic | BindingFlags.Static);
+        static object s_firstInvokeControl;
 
         static void Pump(Func<bool> done, int ms)
         {
