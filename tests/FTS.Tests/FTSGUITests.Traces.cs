@@ -170,6 +170,11 @@ namespace FTS.Tests
             Assert.IsTrue(Traces.IsFunction(3));
             Assert.AreEqual(1545, Traces.GetTraceData(3).XMin(), 0.5);
             Assert.AreEqual(1550, ((DortaTo.Lorentzian)((TraceData_FunctionalData)Traces.GetTraceData(3)).GetFunction()).center, 1.0);
+            // Over the entire trace the function covers the trace's whole x range.
+            Traces.ActiveTraceIdx = 0;
+            Answer(f => f is CurveFitDialog, f => { Find<RadioButton>(f, "rb_data1").Checked = true; Find<ComboBox>(f, "cb_outputTrace").SelectedIndex = 3; Press(f, "OK"); });
+            s_form.m_menu.tsbCurveFit.PerformClick();
+            Assert.AreEqual(Traces.GetTraceData(0).XMax(), Traces.GetTraceData(3).XMax(), 1.0);
 
             Traces.ActiveTraceIdx = 0;
             Answer(f => f is BlackBodySpectrumDialog, f => { Find<NumericUpDown>(f, "nud_Temperature").Value = 5000; Find<ComboBox>(f, "combo_OutputTrace").SelectedIndex = 2; Press(f, "OK"); });
