@@ -1,13 +1,15 @@
 /* Stand-in for FTSLib.dll (see ftslib.h): spectrum files in the SPECTRUM_FILE_FORMATs the program saves and loads
  * - SPF2 (this library's binary: the spectrum_t header and arrays, several spectra per file), CSV and TXT (comma /
- * tab separated, "#Key,Value" property lines), JCAMP-DX (##$Key=Value, XYPOINTS), XML, Galactic SPC (new format,
- * x array, properties in the log block), MATLAB 5 MAT (x<k>, y<k>, p<k>, n<k> name, h<k> numeric properties) and
- * CSV/TXT inside a zip (stored). Reading detects the format from the content. Also the library's trace table
+ * tab separated, "#Key,Value" property lines), JCAMP-DX 4.24 (the required labels: units, first and last x, number of
+ * points, factors 1, first y; ##$Key=Value, XYPOINTS), XML, Galactic SPC (new format, x array, properties in the log
+ * block), MATLAB 5 MAT (x<k>, y<k>, p<k>, n<k> name, h<k> numeric properties) and CSV/TXT inside a zip (stored,
+ * dated at saving). Reading detects the format from the content. Also the library's trace table
  * (FTS_GetFTSTraceData, FTS_Trace_*). */
 #include <math.h>
 #include <stddef.h>
 #include <stdlib.h>
 #include <string.h>
+#include <time.h>
 #include "ftslib.h"
 
 /* ---- spectrum properties kept in the files ---- */
@@ -90,11 +92,23 @@ static void clear_header(spectrum_t *s)
 static int has_phi(const spectrum_t *s) { return s->phi && s->phiValueFormat == VALUE_FORMAT_ARRAY; }
 
 /* ---- text formats ---- */
+/* JCAMP-DX name of a unit code (Unit.Create's codes); a power density's name ends in "/" and the x unit's follows */
+static const char *jdx_unit(int u)
+{
+    static const char *const x[] = { "ARBITRARY UNITS", "CENTIMETERS", "1/CM", "TERAHERTZ", "NANOMETERS", "NANOMETERS",
+        "ELECTRONVOLTS", "INDEX", "SECONDS", "PIXELS" };
+    static const char *const y[] = { "ARBITRARY UNITS", "COUNTS", "DBM", "DBM/", "MILLIWATTS", "MILLIWATTS/", "PERCENT",
+        "RADIANS", "DEGREES", "CELSIUS", "KELVIN", "HECTOPASCALS", "LOG UNITS", "DB", "PERCENTAGE POINTS", "MIXED",
+        "INTENSITY", "LOG INTENSITY", "CALIBRATED INTENSITY", "LOG CALIBRATED INTENSITY" };
+    return u >= 0 && u < 10 ? x[u] : u > 0x8000 && u <= 0x8014 ? y[u - 0x8001] : "ARBITRARY UNITS";
+}
+
 typedef struct { const char *head, *begin, *field, *points, *point3, *point2, *end, *tail; } style_t;
 static const style_t styles[] = {
     { "", "#FTSSpectrum,1\n", "#%s,%s\n", "", "%.9g,%.9g,%.9g\n", "%.9g,%.9g\n", "", "" },        /* CSV */
     { "", "#FTSSpectrum\t1\n", "#%s\t%s\n", "", "%.9g\t%.9g\t%.9g\n", "%.9g\t%.9g\n", "", "" },    /* TXT */
-    { "", "##TITLE=FTS spectrum\n##JCAMP-DX=4.24\n##DATA TYPE=SPECTRUM\n", "##$%s=%s\n", "##XYPOINTS=(XY..XY)\n",
+    { "", "##TITLE=FTS spectrum\n##JCAMP-DX=4.24\n##DATA TYPE=SPECTRUM\n", "##$%s=%s\n", "##XUNITS=%s\n##YUNITS=%s%s\n"
+      "##FIRSTX=%.9g\n##LASTX=%.9g\n##NPOINTS=%u\n##XFACTOR=1\n##YFACTOR=1\n##FIRSTY=%.9g\n##XYPOINTS=(XY..XY)\n",
       "%.9g, %.9g, %.9g\n", "%.9g, %.9g\n", "##END=\n", "" },                                     /* JDX */
     { "<?xml version=\"1.0\"?>\n<Spectra>\n", "<Spectrum>\n", "<H k=\"%s\">%s</H>\n", "",
       "<P x=\"%.9g\" y=\"%.9g\" p=\"%.9g\"/>\n", "<P x=\"%.9g\" y=\"%.9g\"/>\n", "</Spectrum>\n", "</Spectra>\n" }, /* XML */
@@ -107,9 +121,11 @@ static void write_text(FILE *f, spectrum_t **sp, uint32_t n, const style_t *st)
     fputs(st->head, f);
     for (k = 0; k < n; k++) {
         const spectrum_t *s = sp[k];
+        const char *xu = jdx_unit(s->xAxisUnit), *yu = jdx_unit(s->yAxisUnit);
         fputs(st->begin, f);
         for (j = 0; j < NFIELDS; j++) put_field(f, s, (int)j, st->field);
-        fputs(st->points, f);
+        fprintf(f, st->points, xu, yu, yu[strlen(yu) - 1] == '/' ? xu : "", s->length ? fts_x(s, 0) : 0,
+            s->length ? fts_x(s, s->length - 1) : 0, s->length, s->length ? s->I[0] : 0);
         for (i = 0; i < s->length; i++)
             if (has_phi(s)) fprintf(f, st->point3, fts_x(s, i), s->I[i], s->phi[i]);
             else fprintf(f, st->point2, fts_x(s, i), s->I[i]);
@@ -437,8 +453,13 @@ static void write_zip(FILE *f, const char *entry, const char *data, size_t n)
 {
     unsigned char l[30] = { 'P', 'K', 3, 4, 10 }, c[46] = { 'P', 'K', 1, 2, 20, 0, 10 }, e[22] = { 'P', 'K', 5, 6 };
     uint32_t crc = crc32((const unsigned char *)data, n), nl = (uint32_t)strlen(entry);
+    time_t now = time(NULL);
+    struct tm t;
+    localtime_r(&now, &t); /* DOS time and date of saving */
+    put16(l + 10, (uint32_t)(t.tm_hour << 11 | t.tm_min << 5 | t.tm_sec / 2));
+    put16(l + 12, (uint32_t)((t.tm_year - 80) << 9 | (t.tm_mon + 1) << 5 | t.tm_mday));
     put32(l + 14, crc), put32(l + 18, (uint32_t)n), put32(l + 22, (uint32_t)n), put16(l + 26, nl);
-    memcpy(c + 16, l + 14, 12), put16(c + 28, nl);
+    memcpy(c + 12, l + 10, 16), put16(c + 28, nl);
     put16(e + 8, 1), put16(e + 10, 1), put32(e + 12, 46 + nl), put32(e + 16, 30 + nl + (uint32_t)n);
     fwrite(l, 1, 30, f), fwrite(entry, 1, nl, f), fwrite(data, 1, n, f);
     fwrite(c, 1, 46, f), fwrite(entry, 1, nl, f), fwrite(e, 1, 22, f);
