@@ -688,22 +688,26 @@ static double median_level(const spectrum_t *s, uint32_t a, uint32_t b)
     return r;
 }
 
-/* OSNR per channel: noise level taken between a channel and each neighbour (or the trace end) as the median magnitude
- * of the samples there (an acquired floor is noise about zero: its minimum is no level), interpolated under the peak
- * and referred to the bandwidth br (nm) from the resolution bandwidth (the spectrum's resolution in cm^-1, else the
- * sample spacing). noisePt/noiseLevel (2 per peak, left and right): the minimum on each side. */
+/* OSNR per channel (c in any order, outputs in its order): noise level taken between a channel and its nearest channel
+ * in x on each side (or the trace end) as the median magnitude of the samples there (an acquired floor is noise about
+ * zero: its minimum is no level), interpolated under the peak and referred to the bandwidth br (nm) from the resolution
+ * bandwidth (the spectrum's resolution in cm^-1, else the sample spacing). noisePt/noiseLevel (2 per peak, left and
+ * right): the minimum on each side. */
 int FTS_OSNR_Ext(spectrum_t *s, float *c, float *pw, float *nz, float *osnr, uint32_t np, float br, float *npt, float *nlv)
 {
     uint32_t k, i, n;
     if (!s || !c || !pw || !nz || !osnr || !s->I) return FTSLIB_NULL_POINTER;
     if (!(n = s->length)) return FTSLIB_INVALID_ARGUMENT;
     for (k = 0; k < np; k++) {
-        uint32_t pk = (uint32_t)(index_at(s, c[k]) + 0.5), side, at[2];
+        uint32_t pk = (uint32_t)(index_at(s, c[k]) + 0.5), side, at[2], nb[2] = {0, n - 1}, j, q;
         double lin[2], noise, sig, rbw, wn, nm, x, h;
+        for (j = 0; j < np; j++) {
+            q = (uint32_t)(index_at(s, c[j]) + 0.5);
+            if (q < pk && q > nb[0]) nb[0] = q;
+            if (q > pk && q < nb[1]) nb[1] = q;
+        }
         for (side = 0; side < 2; side++) {
-            uint32_t a = side ? pk : (k ? (uint32_t)(index_at(s, c[k - 1]) + 0.5) : 0);
-            uint32_t b = side ? (k + 1 < np ? (uint32_t)(index_at(s, c[k + 1]) + 0.5) : n - 1) : pk;
-            if (a > b) { uint32_t t = a; a = b; b = t; }
+            uint32_t a = side ? pk : nb[0], b = side ? nb[1] : pk;
             for (at[side] = a, i = a; i <= b; i++) if (s->I[i] < s->I[at[side]]) at[side] = i;
             lin[side] = median_level(s, a, b);
             if (npt) npt[2 * k + side] = (float)fts_x(s, at[side]);

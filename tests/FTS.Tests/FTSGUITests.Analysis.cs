@@ -100,9 +100,19 @@ namespace FTS.Tests
         public void A2_OSNR_LevelNoiseAndRatioOfTheLaserLine()
         {
             AcquireFromVirtualLaser();
+            ((PeakFindSettings)Settings.m_analysisSettings[typeof(PeakTrackAnalysis)]).threshold = 1e-3;   // 1000 nW: the side lobes count
             Analysis(typeof(OSNRAnalysis), true);
             ThorlabsGridView table = Table(s_form.m_analysisViews.OSNR);
             DataGridViewRow line = table.Rows.Cast<DataGridViewRow>().OrderByDescending(r => (double)r.Cells[3].Value).First();
+            // The peaks come sorted by power; each one's noise points lie between it and its nearest peaks in x.
+            OSNRData osnr = Field<AnalysisManager>(s_form.m_analysisControllers, "m_models").m_osnrData;
+            Assert.Greater(osnr.Number, 1, "several peaks");
+            for (int i = 0; i < osnr.Number; i++)
+            {
+                double x = osnr.Position[i], lo = osnr.Position.Take(osnr.Number).Where(p => p < x).DefaultIfEmpty(0).Max();
+                double hi = osnr.Position.Take(osnr.Number).Where(p => p > x).DefaultIfEmpty(1e4).Min();
+                Assert.That(new[] { osnr.NA_Pos[2 * i], osnr.NA_Pos[2 * i + 1] }, Is.All.InRange(lo - 0.3, hi + 0.3), "noise of the peak at {0} nm", x);
+            }
             Assert.AreEqual(PeakX(), (double)line.Cells[1].Value, 0.5);
             Assert.AreEqual(10 * Math.Log10(PeakY()), (double)line.Cells[3].Value, 0.5);   // dBm
             double noise = (double)line.Cells[5].Value;
