@@ -129,7 +129,8 @@ static double *rotated(const float *y, uint32_t n, uint32_t z, double mean, uint
     return c;
 }
 
-/* Interferogram -> spectrum: offset removed, apodised (igram->apodisation) around the ZPD, zero filled to
+/* Interferogram -> spectrum: offset removed, apodised (igram->apodisation) around the ZPD (OPD 0 where the OPD axis
+ * holds it: a narrow line's crests are all alike), zero filled to
  * 2^zeroFillFactor times the next power of two, FFT, Mertz phase correction from the double-sided part around the
  * ZPD (magnitude where there is none), scaled so a cosine of amplitude A gives a line of height A. The output
  * covers xMinWavenr..xMaxWavenr of the interferogram when set, else 0 to the Nyquist wavenumber; the header's
@@ -143,7 +144,9 @@ int FTS_CalculateSpectrum_ext(spectrum_t *ig, spectrum_t *out, fts_instrument_t 
     if (!ig || !out || !ig->I) return FTSLIB_NULL_POINTER;
     n = ig->length, dx = opd_step(ig);
     if (n < 4 || dx <= 0 || window(ig->apodisation, 0) < 0) return FTSLIB_INVALID_ARGUMENT;
-    z = find_zpd(ig->I, n, &mean), half = z > n - 1 - z ? z : n - 1 - z;
+    z = find_zpd(ig->I, n, &mean);
+    if (ig->xAxisUnit == X_CM && fts_x(ig, 0) < 0 && fts_x(ig, n - 1) > 0) z = (uint32_t)(-fts_x(ig, 0) / dx + 0.5);
+    half = z > n - 1 - z ? z : n - 1 - z;
     N = FTS_GetNearestHigherPowerOfTwo(n) << (ig->zeroFillFactor > 0 ? (ig->zeroFillFactor < 4 ? ig->zeroFillFactor : 4) : 0);
     if (!(w = malloc(n * sizeof(double)))) return FTSLIB_OUT_OF_MEMORY;
     for (i = 0; i < n; i++) sum += w[i] = window(ig->apodisation, fabs((double)i - z) / half);

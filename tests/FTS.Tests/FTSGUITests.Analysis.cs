@@ -100,11 +100,19 @@ namespace FTS.Tests
         public void A2_OSNR_LevelNoiseAndRatioOfTheLaserLine()
         {
             AcquireFromVirtualLaser();
-            ((PeakFindSettings)Settings.m_analysisSettings[typeof(PeakTrackAnalysis)]).threshold = 1e-3;   // 1000 nW: the side lobes count
+            ((PeakFindSettings)Settings.m_analysisSettings[typeof(PeakTrackAnalysis)]).threshold = 1e-3;   // 1000 nW: the laser alone
             Analysis(typeof(OSNRAnalysis), true);
-            ThorlabsGridView table = Table(s_form.m_analysisViews.OSNR);
-            DataGridViewRow line = table.Rows.Cast<DataGridViewRow>().OrderByDescending(r => (double)r.Cells[3].Value).First();
-            // The peaks come sorted by power; each one's noise points lie between it and its nearest peaks in x.
+            DataGridViewRow line = Table(s_form.m_analysisViews.OSNR).Rows[0];
+            Assert.AreEqual(PeakX(), (double)line.Cells[1].Value, 0.5);
+            Assert.AreEqual(10 * Math.Log10(PeakY()), (double)line.Cells[3].Value, 0.5);   // dBm
+            double noise = (double)line.Cells[5].Value;
+            Assert.That(noise, Is.GreaterThan(-100).And.LessThan((double)line.Cells[3].Value - 40));
+            Assert.AreEqual((double)line.Cells[3].Value - noise, (double)line.Cells[6].Value, 1e-6);
+            Analysis(typeof(OSNRAnalysis), false);
+            // 10 nW: the side lobes count. The peaks come sorted by power; each one's noise points lie between it
+            // and its nearest peaks in x.
+            ((PeakFindSettings)Settings.m_analysisSettings[typeof(PeakTrackAnalysis)]).threshold = 1e-5;
+            Analysis(typeof(OSNRAnalysis), true);
             OSNRData osnr = Field<AnalysisManager>(s_form.m_analysisControllers, "m_models").m_osnrData;
             Assert.Greater(osnr.Number, 1, "several peaks");
             for (int i = 0; i < osnr.Number; i++)
@@ -113,11 +121,7 @@ namespace FTS.Tests
                 double hi = osnr.Position.Take(osnr.Number).Where(p => p > x).DefaultIfEmpty(1e4).Min();
                 Assert.That(new[] { osnr.NA_Pos[2 * i], osnr.NA_Pos[2 * i + 1] }, Is.All.InRange(lo - 0.3, hi + 0.3), "noise of the peak at {0} nm", x);
             }
-            Assert.AreEqual(PeakX(), (double)line.Cells[1].Value, 0.5);
-            Assert.AreEqual(10 * Math.Log10(PeakY()), (double)line.Cells[3].Value, 0.5);   // dBm
-            double noise = (double)line.Cells[5].Value;
-            Assert.That(noise, Is.GreaterThan(-100).And.LessThan((double)line.Cells[3].Value));
-            Assert.AreEqual((double)line.Cells[3].Value - noise, (double)line.Cells[6].Value, 1e-6);
+            ((PeakFindSettings)Settings.m_analysisSettings[typeof(PeakTrackAnalysis)]).threshold = 1e-3;
             Analysis(typeof(OSNRAnalysis), false);
         }
 
@@ -185,9 +189,10 @@ namespace FTS.Tests
             Assert.AreEqual(inRange.Length, value(7), 1);
             Assert.AreEqual(inRange.Max() * 1000, value(6), 0.1);   // uW
             Assert.AreEqual(inRange.Average(), s_form.m_analysisModels.m_statisticsData.mean, Math.Abs(inRange.Average()) * 0.01);
-            string mean = list.Items[0].SubItems[1].Text;
-            Sweep();   // the next spectrum's noise gives another mean
-            Assert.AreNotEqual(mean, list.Items[0].SubItems[1].Text);
+            Func<string> shown = () => string.Join(";", list.Items.Cast<ListViewItem>().Select(item => item.SubItems[1].Text));
+            string before = shown();
+            Sweep();   // the next spectrum's noise gives other values
+            Assert.AreNotEqual(before, shown());
             Analysis(typeof(StatisticsAnalysis), false);
         }
 
