@@ -689,10 +689,10 @@ static double median_level(const spectrum_t *s, uint32_t a, uint32_t b)
 }
 
 /* OSNR per channel (c in any order, outputs in its order): noise level taken between a channel and its nearest channel
- * in x on each side (or the trace end) as the median magnitude of the samples there (an acquired floor is noise about
- * zero: its minimum is no level), interpolated under the peak and referred to the bandwidth br (nm) from the resolution
- * bandwidth (the spectrum's resolution in cm^-1, else the sample spacing). noisePt/noiseLevel (2 per peak, left and
- * right): the minimum on each side. */
+ * in x on each side (or the trace end), past the falling flanks of both, as the median magnitude of the samples there
+ * (an acquired floor is noise about zero: its minimum is no level), interpolated under the peak and referred to the
+ * bandwidth br (nm) from the resolution bandwidth (the spectrum's resolution in cm^-1, else the sample spacing).
+ * noisePt/noiseLevel (2 per peak, left and right): the minimum on each side. */
 int FTS_OSNR_Ext(spectrum_t *s, float *c, float *pw, float *nz, float *osnr, uint32_t np, float br, float *npt, float *nlv)
 {
     uint32_t k, i, n;
@@ -708,6 +708,8 @@ int FTS_OSNR_Ext(spectrum_t *s, float *c, float *pw, float *nz, float *osnr, uin
         }
         for (side = 0; side < 2; side++) {
             uint32_t a = side ? pk : nb[0], b = side ? nb[1] : pk;
+            while (a < b && fabs(fts_lin(s->I[a + 1], s->yAxisUnit)) < fabs(fts_lin(s->I[a], s->yAxisUnit))) a++;
+            while (b > a && fabs(fts_lin(s->I[b - 1], s->yAxisUnit)) < fabs(fts_lin(s->I[b], s->yAxisUnit))) b--;
             for (at[side] = a, i = a; i <= b; i++) if (s->I[i] < s->I[at[side]]) at[side] = i;
             lin[side] = median_level(s, a, b);
             if (npt) npt[2 * k + side] = (float)fts_x(s, at[side]);

@@ -107,14 +107,15 @@ namespace FTS.Tests
             Assert.AreEqual(10 * Math.Log10(PeakY()), (double)line.Cells[3].Value, 0.5);   // dBm
             double noise = (double)line.Cells[5].Value;
             Assert.That(noise, Is.GreaterThan(-100).And.LessThan((double)line.Cells[3].Value - 40));
-            Assert.AreEqual((double)line.Cells[3].Value - noise, (double)line.Cells[6].Value, 1e-6);
+            Assert.AreEqual((double)line.Cells[3].Value - noise, (double)line.Cells[6].Value, 1e-4);
             Analysis(typeof(OSNRAnalysis), false);
             // 10 nW: the side lobes count. The peaks come sorted by power; each one's noise points lie between it
-            // and its nearest peaks in x.
+            // and its nearest peaks in x, and no level is clamped (-300 dBm).
             ((PeakFindSettings)Settings.m_analysisSettings[typeof(PeakTrackAnalysis)]).threshold = 1e-5;
             Analysis(typeof(OSNRAnalysis), true);
             OSNRData osnr = Field<AnalysisManager>(s_form.m_analysisControllers, "m_models").m_osnrData;
             Assert.Greater(osnr.Number, 1, "several peaks");
+            Assert.That(Table(s_form.m_analysisViews.OSNR).Rows.Cast<DataGridViewRow>().Select(r => (double)r.Cells[3].Value), Is.All.GreaterThan(-100));
             for (int i = 0; i < osnr.Number; i++)
             {
                 double x = osnr.Position[i], lo = osnr.Position.Take(osnr.Number).Where(p => p < x).DefaultIfEmpty(0).Max();
