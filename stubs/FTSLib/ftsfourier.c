@@ -131,7 +131,8 @@ static double *rotated(const float *y, uint32_t n, uint32_t z, double mean, uint
 
 /* Interferogram -> spectrum: offset removed, apodised (igram->apodisation) around the ZPD, zero filled to
  * 2^zeroFillFactor times the next power of two, FFT, Mertz phase correction from the double-sided part around the
- * ZPD (magnitude where there is none), scaled so a cosine of amplitude A gives a line of height A. The output
+ * ZPD (magnitude where there is none), scaled so a cosine of amplitude A gives a line of height A (its area: A times
+ * the resolution 1 / (2 half) times apodizationPowerCompensation, the window's span 2 half over its sum). The output
  * covers xMinWavenr..xMaxWavenr of the interferogram when set, else 0 to the Nyquist wavenumber; the header's
  * smoothing (smoothType, smoothParam) is applied. Instrument, options and buffer are not needed for this. */
 int FTS_CalculateSpectrum_ext(spectrum_t *ig, spectrum_t *out, fts_instrument_t *instr, acquisition_option_t *opt, acquisition_buffer_t *buf)
@@ -178,7 +179,7 @@ int FTS_CalculateSpectrum_ext(spectrum_t *ig, spectrum_t *out, fts_instrument_t 
     out->xMin = out->xMinWavenr = k0 * ds, out->xMax = out->xMaxWavenr = k1 * ds;
     out->opdMin = -(double)z * dx, out->opdMax = (double)(n - 1 - z) * dx, out->samplingDistance_cm = dx;
     out->resolution = (float)(1 / (2 * half * dx));
-    out->apodizationPowerCompensation = (float)(n / sum), out->interferogramOffset = (float)mean;
+    out->apodizationPowerCompensation = (float)(2.0 * half / sum), out->interferogramOffset = (float)mean;
     if (ig->smoothType > 0) FTS_Smooth(out, ig->smoothType, ig->smoothParam[0], ig->smoothParam[1], 0, out->length - 1);
     fts_limits(out);
     return FTSLIB_RESULT_OK;

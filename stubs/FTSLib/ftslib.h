@@ -88,6 +88,7 @@ double fts_lin(double y, int yunit);
 /* ftsmath.c */
 double fts_x(const spectrum_t *s, uint32_t i);                   /* x of sample i */
 double fts_xi(const float *x, uint32_t n, uint32_t opt, uint32_t i); /* x of sample i of a raw array */
+double fts_spacing(const spectrum_t *s, uint32_t i, double res, double *share); /* spacing at i, share of a bandwidth */
 double fts_y_at(const spectrum_t *s, double x);                  /* y linearly interpolated at x */
 int fts_resize(spectrum_t *s, uint32_t n, int withX, int withPhi); /* grow arrays (malloc heap), set length */
 void fts_limits(spectrum_t *s);                                  /* yMin/yMax (and xMin/xMax from an x array) */

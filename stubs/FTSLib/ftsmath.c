@@ -628,22 +628,30 @@ int FTS_FindValleys_ext(float *x, float *y, uint32_t n, int yunit, uint32_t lo, 
 /* ---- power ---- */
 static int is_density(uint32_t u) { return u == Y_MW_NORM || u == Y_DBM_NORM; }
 
+/* Local sample spacing at i in x units; *share: the part of the bandwidth res (cm^-1) that the sample stands for, its
+ * spacing in wavenumbers over res times the spectrum's apodisation power compensation (the apodised line's width, where
+ * set), at most 1 (1 without a bandwidth). */
+double fts_spacing(const spectrum_t *s, uint32_t i, double res, double *share)
+{
+    uint32_t n = s->length;
+    double a = fts_x(s, i ? i - 1 : i), b = fts_x(s, i < n - 1 ? i + 1 : i), d = (i && i < n - 1) ? 2 : 1;
+    double dwn = fabs(fts_to_wn(b, s->xAxisUnit, s->pressure, s->temperature, s->relativeHumidity) -
+                      fts_to_wn(a, s->xAxisUnit, s->pressure, s->temperature, s->relativeHumidity)) / d;
+    res *= s->apodizationPowerCompensation > 0 ? s->apodizationPowerCompensation : 1;
+    *share = res > 0 && dwn < res ? dwn / res : 1;
+    return fabs(b - a) / d;
+}
+
 /* Power (mW) of the samples with x in [x0, x1] (whole trace if x0 >= x1): densities integrated over x, absolute
- * powers summed, scaled by spacing/resolution where the samples are closer than the resolution (cm^-1). */
+ * powers summed, each weighted by its share of the bandwidth (fts_spacing). */
 static double power(const spectrum_t *s, double x0, double x1, double res)
 {
     uint32_t i, n = s->length;
-    double sum = 0;
+    double sum = 0, share;
     for (i = 0; i < n; i++) {
-        double x = fts_x(s, i), a = fts_x(s, i ? i - 1 : i), b = fts_x(s, i < n - 1 ? i + 1 : i), w = 1;
+        double x = fts_x(s, i), dx = fts_spacing(s, i, res, &share);
         if (x0 < x1 && (x < x0 || x > x1)) continue;
-        if (is_density(s->yAxisUnit)) w = fabs(b - a) / ((i && i < n - 1) ? 2 : 1);
-        else if (res > 0) {
-            double dwn = fabs(fts_to_wn(b, s->xAxisUnit, s->pressure, s->temperature, s->relativeHumidity) -
-                              fts_to_wn(a, s->xAxisUnit, s->pressure, s->temperature, s->relativeHumidity)) / ((i && i < n - 1) ? 2 : 1);
-            w = dwn < res ? dwn / res : 1;
-        }
-        sum += fts_lin(s->I[i], s->yAxisUnit) * w;
+        sum += fts_lin(s->I[i], s->yAxisUnit) * (is_density(s->yAxisUnit) ? dx : share);
     }
     return sum;
 }

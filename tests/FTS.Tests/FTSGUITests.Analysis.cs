@@ -118,9 +118,15 @@ namespace FTS.Tests
             Analysis(typeof(PowerAnalysis), true);
             AnalysisPanel_Power panel = s_form.m_analysisViews.power;
             AnalysisController_Power power = s_form.m_analysisControllers.GetPowerController();
-            TypeRange(panel, 1545, 1555);
+            // The laser line's height is its power (about 0.1 mW), with Hamming and with Hann.
+            foreach (int apodisation in new[] { 7, 6 })
+            {
+                s_form.m_settingsView.OnChangeApodisationType(apodisation);
+                Sweep();
+                TypeRange(panel, 1540, 1560);
+                Assert.AreEqual(PeakY(), power.GetPowerValue(), PeakY() * 0.1);
+            }
             double line = power.GetPowerValue();   // mW
-            Assert.That(line, Is.GreaterThan(PeakY()));
             TypeRange(panel, 1600, 1700);
             Assert.That(Math.Abs(power.GetPowerValue()), Is.LessThan(line / 20));
             s_form.m_display.m_lineMarker[0].EnableAt(1540);
@@ -128,10 +134,16 @@ namespace FTS.Tests
             s_form.m_analysisControllers.RegisterLineMarkers(s_form.m_display.m_lineMarker);
             Find<Button>(panel, "btn_GetFromMarkers").PerformClick();
             Assert.AreEqual(1540, (double)Find<NumericUpDown>(panel, "nud_From").Value, 0.01);
-            Assert.AreEqual(line, power.GetPowerValue(), line * 0.05);
+            Assert.AreEqual(line, power.GetPowerValue(), line * 1e-6);
+            // The whole trace, in Absolute Power and in Power Density alike.
             Find<Button>(panel, "btn_GetFromDisplayRange").PerformClick();
             Assert.AreEqual(s_form.m_display.get_ZoomArea(0).Right, (double)Find<NumericUpDown>(panel, "nud_To").Value, 0.01);
-            Assert.AreEqual(line, power.GetPowerValue(), line * 0.2);
+            Assert.AreEqual(line, power.GetPowerValue(), line * 0.1);
+            double whole = power.GetPowerValue();
+            s_form.m_settingsView.OnChangePowerMode(AXIS_POWER_MODE.POWER_DENSITY);
+            Find<Button>(panel, "btn_GetFromDisplayRange").PerformClick();
+            Assert.AreEqual(whole, power.GetPowerValue(), whole * 1e-3);
+            s_form.m_settingsView.OnChangePowerMode(AXIS_POWER_MODE.ABSOLUTE_POWER);
             s_form.m_display.m_lineMarker[0].Show = s_form.m_display.m_lineMarker[1].Show = false;
             Analysis(typeof(PowerAnalysis), false);
         }

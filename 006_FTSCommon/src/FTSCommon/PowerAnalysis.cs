@@ -238,13 +238,16 @@ namespace FTSCommon
         }
         /// <summary>
         /// The optical power of the analysed spectrum between the range limits (in the spectrum's
-        /// x unit), integrated by the library with the spectral resolution in wavenumbers.
+        /// x unit), integrated by the library with the spectral resolution in wavenumbers, times
+        /// the apodization power compensation of an FT spectrum (the apodised line's width).
         /// </summary>
         protected unsafe double IntegrateSpectrum(XAxisRange range)
         {
             double result = 0.0;
+            IFourierTransformSpectrum asFT = m_analyzedData as IFourierTransformSpectrum;
+            double compensation = (null != asFT && asFT.ApodizationPowerCompensation > 0) ? asFT.ApodizationPowerCompensation : 1.0;
             int r = m_ftsAnalysis.OpticalPower_Array(GetXArrayOfAnalyzedData(), m_analyzedData.GetSpectralData(), m_analyzedData.Length,
-                (int)m_analyzedData.xAxisUnit, (int)m_analyzedData.yAxisUnit, (uint)m_analyzedData.xValueFormat, (float)m_resolution_wnr,
+                (int)m_analyzedData.xAxisUnit, (int)m_analyzedData.yAxisUnit, (uint)m_analyzedData.xValueFormat, (float)(m_resolution_wnr * compensation),
                 (float)range.Low, (float)range.High, &result);
             if (0 != r)
             {
