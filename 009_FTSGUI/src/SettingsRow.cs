@@ -630,8 +630,9 @@ namespace FTSGUI
         {
             tsdb_PowerModeQuickSelect.Visible = m_controller.ShouldEnable_PowerModeToggle();
 
-            // While the button is hidden, its text and checkmarks are not updated.
-            if (tsdb_PowerModeQuickSelect.Visible)
+            // While the button is hidden, its text and checkmarks are not updated (Available: its
+            // own state, Visible reads false too before the window is shown).
+            if (tsdb_PowerModeQuickSelect.Available)
             {
                 // Every mode other than absolute power is shown as power density.
                 switch (GlobalData.UserSettings().spectrumDisplay.yAxisPowerMode)

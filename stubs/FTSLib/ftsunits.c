@@ -128,18 +128,19 @@ static int convert_y(spectrum_t *s, int toLog, int density)
 int FTS_ConvertSpectrum_To_dBm(spectrum_t *s, uint8_t density) { return convert_y(s, 1, density); }
 int FTS_ConvertSpectrum_To_mW(spectrum_t *s, uint8_t density) { return convert_y(s, 0, density); }
 
-/* Absolute power per sample <-> power density per x unit: divide (multiply) by the local sample spacing. */
+/* Absolute power per sample <-> power density per x unit: divide (multiply) by the bandwidth that a sample stands for
+ * in x units (its spacing over its share of the resolution bandwidth, fts_spacing), as the optical power counts it. */
 static int power_mode(spectrum_t *s, int density)
 {
     uint32_t i, n;
+    double share;
     if (!s) return FTSLIB_NULL_POINTER;
     n = s->length;
     if (n < 2) return FTSLIB_INVALID_ARGUMENT;
     if (s->yAxisUnit < Y_DBM || s->yAxisUnit > Y_MW_NORM) return FTSLIB_UNSUPPORTED_UNIT;
     if ((s->yAxisUnit == Y_DBM_NORM || s->yAxisUnit == Y_MW_NORM) == density) return FTSLIB_RESULT_OK;
     for (i = 0; i < n; i++) {
-        double dx = fabs(fts_x(s, i < n - 1 ? i + 1 : i) - fts_x(s, i ? i - 1 : i)) / ((i && i < n - 1) ? 2 : 1);
-        double f = density ? 1 / dx : dx;
+        double dx = fts_spacing(s, i, s->resolution, &share), f = density ? share / dx : dx / share;
         s->I[i] = (float)(fts_is_log(s->yAxisUnit) ? s->I[i] + 10 * log10(f) : s->I[i] * f);
     }
     s->yAxisUnit = fts_is_log(s->yAxisUnit) ? (density ? Y_DBM_NORM : Y_DBM) : (density ? Y_MW_NORM : Y_MW);

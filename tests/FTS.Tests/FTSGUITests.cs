@@ -263,13 +263,32 @@ namespace FTS.Tests
         public void S6_LogAndPowerDensity_TracesAndAxisFollow()
         {
             AcquireFromVirtualLaser();
-            s_form.m_settingsView.OnSwitchDisplayScaling(AXIS_SCALING.LOG);
+            // Power density: per x unit, over the bandwidth one sample stands for (resolution
+            // times apodization power compensation, in cm^-1; in nm times lambda^2 / 1e7).
+            ISpectrum stored = ((TraceData_ArrayData)Traces.GetTraceData(0)).GetSpectrum();
+            double bandwidth = stored.Resolution * ((IFourierTransformSpectrum)stored).ApodizationPowerCompensation;
+            double peak = PeakY(), perNm = peak / (bandwidth * PeakX() * PeakX() / 1e7);
             s_form.m_settingsView.OnChangePowerMode(AXIS_POWER_MODE.POWER_DENSITY);
+            Assert.AreEqual(Unit.Y_mW_norm, Traces.GetTraceData(0).GetYAxisUnit().ToInt());
+            Assert.AreEqual(perNm, PeakY(), perNm * 0.01);
+            s_form.m_settingsView.OnSwitchDisplayScaling(AXIS_SCALING.LOG);
             Assert.AreEqual(Unit.Y_dBm_norm, Settings.get_yAxisUnit(0).ToInt());
             Assert.AreEqual(Unit.Y_dBm_norm, Traces.GetTraceData(0).GetYAxisUnit().ToInt());
+            Assert.AreEqual(10 * Math.Log10(perNm), PeakY(), 0.05);
+            s_form.m_settingsView.OnChangeXAxisUnit(new Unit_X_THz().ToInt());
+            Assert.AreEqual(10 * Math.Log10(peak / (bandwidth * 0.0299792458)), PeakY(), 0.05);
+            s_form.m_settingsView.OnChangeXAxisUnit(new Unit_X_nm_air().ToInt());
+            // On start the settings row reads the saved mode before the window shows.
+            ToolStripDropDownButton mode = Field<ToolStripDropDownButton>(s_form.m_settingsView, "tsdb_PowerModeQuickSelect");
+            s_form.m_settingsView.Hide();
+            mode.Text = "";
+            s_form.m_settingsView.Update();
+            s_form.m_settingsView.Show();
+            Assert.AreEqual("Power Density", mode.Text);
             s_form.m_settingsView.OnChangePowerMode(AXIS_POWER_MODE.ABSOLUTE_POWER);
             s_form.m_settingsView.OnSwitchDisplayScaling(AXIS_SCALING.LINEAR);
             Assert.AreEqual(Unit.Y_mW, Traces.GetTraceData(0).GetYAxisUnit().ToInt());
+            Assert.AreEqual(peak, PeakY(), peak * 1e-6);
         }
 
         [Test, Order(11)]

@@ -198,7 +198,8 @@ namespace FTSCommon
 
         /**
          * This function converts the spectrum record into this unit: the x axis when this is an
-         * x-axis unit (the axis becomes an array, kept ascending), else every y value.
+         * x-axis unit (the axis becomes an array, kept ascending), else every y value (absolute
+         * power to or from power density per x unit by the library first).
          * @param spectrum The spectrum who is being converted
          */
         public virtual unsafe void ConvertSpectrumTo(spectrum_t* spectrum)
@@ -210,6 +211,12 @@ namespace FTSCommon
                 return;
             if (!isXUnit)
             {
+                if (IsNormalized() != Create(previousUnit).IsNormalized())
+                {
+                    if (IsNormalized()) Module1.FTS_ConvertSpectrum_To_PowerDensity(spectrum);
+                    else Module1.FTS_ConvertSpectrum_To_AbsolutePower(spectrum);
+                    previousUnit = spectrum->yAxisUnit;
+                }
                 for (uint i = 0; i < spectrum->length; i++)
                     spectrum->I[i] = (float)ConvertValueTo(spectrum->I[i], previousUnit, env);
                 spectrum->yAxisUnit = ToInt();
