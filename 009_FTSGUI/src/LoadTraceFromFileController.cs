@@ -43,9 +43,9 @@ namespace FTSGUI
 		/// </summary>
 		public override bool Run()
 		{
-			// A file that holds only one spectrum falls back to single-trace loading, even when
-			// multi-trace mode was requested.
-			if (this.m_multiTraceMode && 1 == CountSpectraInFile())
+			// A file that holds only one spectrum (or none, whose read then fails) falls back to
+			// single-trace loading, even when multi-trace mode was requested.
+			if (this.m_multiTraceMode && 1 >= CountSpectraInFile())
 				m_multiTraceMode = false;
 
 			if (m_multiTraceMode)

@@ -198,6 +198,7 @@ static int read_text(char *buf, int idx, spectrum_t *dst)
     }
     if (dst && count > 0) {
         if (idx >= count) count = -FTSLIB_INVALID_ARGUMENT;
+        else if (!p.n) count = -FTSLIB_FILE_ERROR; /* no data points */
         else if ((e = finish(dst, &p, nphi && p.n))) count = -e;
     }
     free(p.v[0]), free(p.v[1]), free(p.v[2]);

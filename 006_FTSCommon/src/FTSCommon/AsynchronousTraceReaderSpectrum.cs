@@ -33,7 +33,10 @@ namespace FTSCommon
         {
             int phase = cancelled ? (int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_CANCEL_FILE_IO
                 : (0 == result) ? (int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_SUCCESS : (int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_FILE_READ_ERROR;
-            AsyncFileReadProgressCB(identifier, phase, 100.0, data, null);
+            IntPtr message = ((int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_FILE_READ_ERROR == phase)
+                ? Marshal.StringToHGlobalAnsi(String.Format("Failed to read file, error given was {0:D}", result)) : IntPtr.Zero;
+            AsyncFileReadProgressCB(identifier, phase, 100.0, data, (sbyte*)(void*)message);
+            Marshal.FreeHGlobal(message);
         }
 
         /// <summary>
