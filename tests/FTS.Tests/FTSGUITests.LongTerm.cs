@@ -70,6 +70,7 @@ namespace FTS.Tests
             {
                 TickParameter(setup, "OSNR Analysis", "Peak Position");
                 TickParameter(setup, "Power Analysis", "Calculated Power");
+                TickParameter(setup, "Wavelength Meter Analysis", "Wavelength Meter Value");
                 Find<CheckBox>(setup, "cbEnableDataStreamToFile").Checked = true;
                 Find<Label>(setup, "lbl_StreamFolderName").Text = dir;
                 Find<Button>(setup, "btnOk").PerformClick();
@@ -99,6 +100,10 @@ namespace FTS.Tests
             }
             finally { s_form.m_data.NewSpectrumArrived -= count; }
 
+            // One stream file per analysis, named (and titled) after its result.
+            CollectionAssert.AreEquivalent(new[] { "OSNR_Analysis_Result.csv", "Power_Analysis_Results.csv", "FTSCommon.WavemeterData.csv" },
+                Directory.GetFiles(dir).Select(Path.GetFileName));
+            Assert.AreEqual("FTSCommon.WavemeterData", File.ReadLines(dir + "FTSCommon.WavemeterData.csv").First());
             double[] peak = Column(dir + "OSNR_Analysis_Result.csv", 1), power = Column(dir + "Power_Analysis_Results.csv", 1);
             Assert.AreEqual(recorded, peak.Length);
             Assert.AreEqual(recorded, power.Length);
@@ -117,14 +122,14 @@ namespace FTS.Tests
                 Find<Button>(setup, "btnOk").PerformClick();
             });
             window = Application.OpenForms.OfType<TimeSeriesWindow>().Single();
-            Assert.AreEqual(4u, window.m_longTermTest.ParameterNum);
+            Assert.AreEqual(9u, window.m_longTermTest.ParameterNum);
             window.Close();
             s_form.m_menu.tsbSweep.PerformClick();
             s_form.m_menu.tsbRepeat.PerformClick();
             Pump(() => !((IAcquisitionDevice)red).IsRunningAcquisition(), 5000);
             Assert.IsEmpty(Application.OpenForms.OfType<TimeSeriesWindow>());
             Assert.DoesNotThrow(() => { s_form.m_menu.tsbSingle.PerformClick(); Pump(() => !((IAcquisitionDevice)red).IsRunningAcquisition(), 10000); });
-            foreach (Type analysis in new[] { typeof(OSNRAnalysis), typeof(PowerAnalysis) })
+            foreach (Type analysis in new[] { typeof(OSNRAnalysis), typeof(PowerAnalysis), typeof(WavemeterAnalysis) })
                 s_form.EnableAnalysisMode(s_form.m_analysisModels.GetAllAnalysisModes().First(m => m.GetType() == analysis), false);
             GlobalData.DeviceManager().SetActiveInstrument(previous);
             Traces.Clear(0);

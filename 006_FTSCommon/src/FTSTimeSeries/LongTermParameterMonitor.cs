@@ -599,7 +599,7 @@ namespace FTSTimeSeries
         public override string ToString()
         {
             // m_analysisResult must be non-null here or this throws.
-            if (null != m_analysisResult.Description)
+            if (!String.IsNullOrEmpty(m_analysisResult.Description))
                 return m_analysisResult.Description;
 
             return m_analysisResultType.ToString();
