@@ -70,7 +70,6 @@ namespace FTS.Tests
             {
                 TickParameter(setup, "OSNR Analysis", "Peak Position");
                 TickParameter(setup, "Power Analysis", "Calculated Power");
-                TickParameter(setup, "Wavelength Meter Analysis", "Wavelength Meter Value");
                 Find<CheckBox>(setup, "cbEnableDataStreamToFile").Checked = true;
                 Find<Label>(setup, "lbl_StreamFolderName").Text = dir;
                 Find<Button>(setup, "btnOk").PerformClick();
@@ -100,10 +99,6 @@ namespace FTS.Tests
             }
             finally { s_form.m_data.NewSpectrumArrived -= count; }
 
-            // One stream file per analysis, named (and titled) after its result.
-            CollectionAssert.AreEquivalent(new[] { "OSNR_Analysis_Result.csv", "Power_Analysis_Results.csv", "FTSCommon.WavemeterData.csv" },
-                Directory.GetFiles(dir).Select(Path.GetFileName));
-            Assert.AreEqual("FTSCommon.WavemeterData", File.ReadLines(dir + "FTSCommon.WavemeterData.csv").First());
             double[] peak = Column(dir + "OSNR_Analysis_Result.csv", 1), power = Column(dir + "Power_Analysis_Results.csv", 1);
             Assert.AreEqual(recorded, peak.Length);
             Assert.AreEqual(recorded, power.Length);
@@ -114,16 +109,22 @@ namespace FTS.Tests
             Assert.Greater(Find<LinePlot.LinePlotControl>(window, "graphCtrl").MaxY(0), 633.0);
 
             window.Close();
-            // The next setup starts from the last one, with every parameter of its analyses;
-            // spectra after the close leave the spent test alone.
+            // The next setup starts from the last one, with every parameter of its analyses; an
+            // analysis added there streams into a file of its own, named and titled after its
+            // result; spectra after the close leave the spent test alone.
             OpenLongTermSetup(setup =>
             {
                 Assert.IsTrue(Find<TreeView>(setup, "tree_Parameters").Nodes.Cast<TreeNode>().First(n => n.Text == "OSNR Analysis").Nodes[0].Checked);
+                TickParameter(setup, "Wavelength Meter Analysis", "Wavelength Meter Value");
                 Find<Button>(setup, "btnOk").PerformClick();
             });
             window = Application.OpenForms.OfType<TimeSeriesWindow>().Single();
-            Assert.AreEqual(9u, window.m_longTermTest.ParameterNum);
+            Assert.AreEqual(5u, window.m_longTermTest.ParameterNum);
+            Pump(() => File.Exists(dir + "FTSCommon.WavemeterData.csv"), 10000);
             window.Close();
+            CollectionAssert.AreEquivalent(new[] { "OSNR_Analysis_Result.csv", "Power_Analysis_Results.csv", "FTSCommon.WavemeterData.csv" },
+                Directory.GetFiles(dir).Select(Path.GetFileName));
+            Assert.AreEqual("FTSCommon.WavemeterData", File.ReadLines(dir + "FTSCommon.WavemeterData.csv").First());
             s_form.m_menu.tsbSweep.PerformClick();
             s_form.m_menu.tsbRepeat.PerformClick();
             Pump(() => !((IAcquisitionDevice)red).IsRunningAcquisition(), 5000);
