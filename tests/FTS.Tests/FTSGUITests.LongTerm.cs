@@ -109,22 +109,28 @@ namespace FTS.Tests
             Assert.Greater(Find<LinePlot.LinePlotControl>(window, "graphCtrl").MaxY(0), 633.0);
 
             window.Close();
-            // The next setup starts from the last one, with every parameter of its analyses;
-            // spectra after the close leave the spent test alone.
+            // The next setup starts from the last one, with every parameter of its analyses; an
+            // analysis added there streams into a file of its own, named and titled after its
+            // result; spectra after the close leave the spent test alone.
             OpenLongTermSetup(setup =>
             {
                 Assert.IsTrue(Find<TreeView>(setup, "tree_Parameters").Nodes.Cast<TreeNode>().First(n => n.Text == "OSNR Analysis").Nodes[0].Checked);
+                TickParameter(setup, "Wavelength Meter Analysis", "Wavelength Meter Value");
                 Find<Button>(setup, "btnOk").PerformClick();
             });
             window = Application.OpenForms.OfType<TimeSeriesWindow>().Single();
-            Assert.AreEqual(4u, window.m_longTermTest.ParameterNum);
+            Assert.AreEqual(5u, window.m_longTermTest.ParameterNum);
+            Pump(() => File.Exists(dir + "FTSCommon.WavemeterData.csv"), 10000);
             window.Close();
+            CollectionAssert.AreEquivalent(new[] { "OSNR_Analysis_Result.csv", "Power_Analysis_Results.csv", "FTSCommon.WavemeterData.csv" },
+                Directory.GetFiles(dir).Select(Path.GetFileName));
+            Assert.AreEqual("FTSCommon.WavemeterData", File.ReadLines(dir + "FTSCommon.WavemeterData.csv").First());
             s_form.m_menu.tsbSweep.PerformClick();
             s_form.m_menu.tsbRepeat.PerformClick();
             Pump(() => !((IAcquisitionDevice)red).IsRunningAcquisition(), 5000);
             Assert.IsEmpty(Application.OpenForms.OfType<TimeSeriesWindow>());
             Assert.DoesNotThrow(() => { s_form.m_menu.tsbSingle.PerformClick(); Pump(() => !((IAcquisitionDevice)red).IsRunningAcquisition(), 10000); });
-            foreach (Type analysis in new[] { typeof(OSNRAnalysis), typeof(PowerAnalysis) })
+            foreach (Type analysis in new[] { typeof(OSNRAnalysis), typeof(PowerAnalysis), typeof(WavemeterAnalysis) })
                 s_form.EnableAnalysisMode(s_form.m_analysisModels.GetAllAnalysisModes().First(m => m.GetType() == analysis), false);
             GlobalData.DeviceManager().SetActiveInstrument(previous);
             Traces.Clear(0);
