@@ -707,7 +707,7 @@ int FTS_OSNR_Ext(spectrum_t *s, float *c, float *pw, float *nz, float *osnr, uin
     if (!s || !c || !pw || !nz || !osnr || !s->I) return FTSLIB_NULL_POINTER;
     if (!(n = s->length)) return FTSLIB_INVALID_ARGUMENT;
     for (k = 0; k < np; k++) {
-        uint32_t pk = (uint32_t)(index_at(s, c[k]) + 0.5), side, at[2], nb[2] = {0, n - 1}, j, q;
+        uint32_t pk = (uint32_t)(index_at(s, c[k]) + 0.5), side, at[2], nb[2] = { 0, n - 1 }, j, q;
         double lin[2], noise, sig, rbw, wn, nm, x, h;
         for (j = 0; j < np; j++) {
             q = (uint32_t)(index_at(s, c[j]) + 0.5);

@@ -82,6 +82,7 @@ namespace FTS.Tests
             Assert.AreEqual(5e-3, peakFind.threshold, 1e-9);
             Assert.AreEqual(PeakX(), (double)peaks.Rows[0].Cells[1].Value, 0.5);
             Assert.AreEqual(PeakY() * 1000, (double)peaks.Rows[0].Cells[2].Value, 2);   // uW
+            Pump(() => false, 300);   // a result still on its way refills the table and drops the selection
             peaks.CurrentCell = peaks.Rows[0].Cells[1];
             Field<ToolStripMenuItem>(panel, "dtcm_MoveMovableMarkersHere").PerformClick();
             Assert.AreEqual((double)peaks.Rows[0].Cells[1].Value, s_form.m_display.m_lineMarker[0].Position, 1e-3);
