@@ -134,13 +134,19 @@ namespace FTSGUI
 
         /// <summary>
         /// The stored range carries its own unit, so it is converted from that unit (rather than
-        /// oldUnit, the unit of the last result) into the new one.
+        /// oldUnit, the unit of the last result) into the new one. The traces are already in the
+        /// new unit, so the selectors' bounds are taken from the analysed trace again.
         /// </summary>
         protected void ChangeUnitOfLimits(Unit newUnit, Unit oldUnit)
         {
             double low, high;
             GetLimitsIn(newUnit, out low, out high);
             StoreLimits(low, high, newUnit);
+            ISpectrum spectrum = m_model.GetspectrumToAnalyze();
+            if (null != spectrum && spectrum.Length > 0)
+            {
+                SetCurTraceRange(spectrum.XMin, spectrum.XMax);
+            }
             UpdateCurrentPrefixOrder();
         }
 

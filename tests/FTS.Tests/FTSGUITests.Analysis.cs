@@ -160,6 +160,15 @@ namespace FTS.Tests
             Find<Button>(panel, "btn_GetFromDisplayRange").PerformClick();
             Assert.AreEqual(whole, power.GetPowerValue(), whole * 1e-3);
             s_form.m_settingsView.OnChangePowerMode(AXIS_POWER_MODE.ABSOLUTE_POWER);
+            // A range typed in THz stays, and is the same range in nm once switched back.
+            s_form.m_settingsView.OnChangeXAxisUnit(new Unit_X_THz().ToInt());
+            TypeRange(panel, 192, 194);
+            Assert.AreEqual(192, (double)Find<NumericUpDown>(panel, "nud_From").Value, 1e-3);
+            Assert.AreEqual(194, (double)Find<NumericUpDown>(panel, "nud_To").Value, 1e-3);
+            Assert.AreEqual(line, power.GetPowerValue(), line * 0.1);
+            s_form.m_settingsView.OnChangeXAxisUnit(new Unit_X_nm_air().ToInt());
+            Assert.AreEqual(1544.9, (double)Find<NumericUpDown>(panel, "nud_From").Value, 0.1);
+            Assert.AreEqual(1561.0, (double)Find<NumericUpDown>(panel, "nud_To").Value, 0.1);
             s_form.m_display.m_lineMarker[0].Show = s_form.m_display.m_lineMarker[1].Show = false;
             Analysis(typeof(PowerAnalysis), false);
         }
