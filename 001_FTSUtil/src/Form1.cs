@@ -42,6 +42,11 @@ namespace FTSUtil
             btn_UpdateFirmware.Enabled = true;
             lp_Spectrometers.Enabled = true;
             gv_Properties.Enabled = true;
+            if (e.Error != null)
+            {
+                MessageBox.Show("Firmware update failed: " + e.Error.Message, "Firmware update",
+                    MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             // Rediscover after flashing so the list and properties reflect the device's new state.
             btn_FTS_Initialize_Click(null, null);
         }
