@@ -74,9 +74,9 @@ namespace GraphAxes
 
          // Maximum Number of Tick Marks that could be Shown
          int maxTickMarkNum = (int)Math.Ceiling(plotWidth / minTickMarkWidth);
-         // The integer division happens before Ceiling; for example, 17 ticks with room for 6
-         // gives 17/6 = 2, so every second tick is labelled.
-         int spacing = (int)Math.Ceiling((float)((m_properties.TickMarkNum) / Math.Min(m_properties.TickMarkNum, maxTickMarkNum)));
+         // The division is done in floating point before Ceiling; for example, 17 ticks with room
+         // for 6 gives 3, so every third tick is labelled.
+         int spacing = (int)Math.Ceiling((float)(m_properties.TickMarkNum) / Math.Min(m_properties.TickMarkNum, maxTickMarkNum));
 
          DetermineAxisLabelFontSize(bmp, minTickMarkWidth, plotHeight, spacing);
 
@@ -109,7 +109,7 @@ namespace GraphAxes
             for (int ii = 0; ii < m_properties.TickMarkNum; ii += spacing)
             {
                // Get the current value
-               double gridValue = Math.Min(m_properties.GraphMax, plotWidth * (ii / (double)m_properties.TickMarkNum) + graphMin);
+               double gridValue = Math.Min(m_properties.GraphMax, (m_properties.GraphMax - graphMin) * (ii / (double)m_properties.TickMarkNum) + graphMin);
                String minString = m_stringGenerator.GetValueString(gridValue);
                SizeF metric = bmp.MeasureString(minString, f, ptl, m_layout.m_formatCenterLR);
 
@@ -121,7 +121,7 @@ namespace GraphAxes
                currentRect.Height = metric.Height;
 
                // Determine which size to use
-               int level = checkForFittingLables(bmp, plotWidth * (ii / (float)m_properties.TickMarkNum) + graphMin, f, upper);
+               int level = checkForFittingLables(bmp, (float)gridValue, f, upper);
                currentRect.Y = tickMarkHeight[level];
 
                switch (ii)
@@ -333,10 +333,9 @@ namespace GraphAxes
          double gridValueMin = m_properties.GraphMin;
          double gridValueMax = m_properties.GraphMax;
 
-         // Both values are the axis maximum, since TickMarkNum/TickMarkNum is 1, so the measured
-         // text is that label twice.
-         double currentGridValueMin = Math.Min(gridValueMax, m_properties.TickMarkNum / (double)m_properties.TickMarkNum * (gridValueMax - gridValueMin) + gridValueMin);
-         double currentGridValueMax = Math.Min(gridValueMax, m_properties.TickMarkNum / (double)m_properties.TickMarkNum * (gridValueMax - gridValueMin) + gridValueMin);
+         // The measured text is the label at this tick followed by the label of the next tick.
+         double currentGridValueMin = Math.Min(gridValueMax, x);
+         double currentGridValueMax = Math.Min(gridValueMax, x + (gridValueMax - gridValueMin) / m_properties.TickMarkNum);
 
          String currentMinString =
              m_stringGenerator.GetValueString(currentGridValueMin) +
@@ -350,9 +349,9 @@ namespace GraphAxes
             m_layout.m_formatCenterLR);
 
          int levelIndex = 0;
-         // Measuring again with the same input gives the same height, so this loop ends only if
-         // the first measurement is already below upper.
-         while (currentMetric.Height >= upper)
+         // Measuring again with the same input gives the same height, so the level stops at the
+         // highest of the three.
+         while (currentMetric.Height >= upper && levelIndex < 2)
          {
             levelIndex++;
             currentMetric = g.MeasureString(
