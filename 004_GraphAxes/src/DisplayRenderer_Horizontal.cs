@@ -77,9 +77,9 @@ namespace GraphAxes
                         PointF point3 = new PointF(num4, (float)(num7 - m_layout.m_supOffset));
                         LayoutCalculator layout3 = m_layout;
                         SizeF sizeF3 = bmp.MeasureString(divisionString.Substring(num + 1, 1), layout3.m_axisLabelFontSup, point3, layout3.m_formatLeftLR);
-                        bmp.DrawString(divisionString.Substring(num + 1, 1), m_layout.m_axisLabelFontSup, labelBrush, sizeF.Width + num4, num7 - 4f, m_layout.m_formatCenterLR);
+                        bmp.DrawString(divisionString.Substring(num + 1, 1), m_layout.m_axisLabelFontSup, labelBrush, sizeF.Width + num4, num7 - 4f, m_layout.m_formatLeftLR);
                         double num5 = (double)sizeF.Width + num4;
-                        bmp.DrawString(divisionString.Substring(num + 2, divisionString.Length - 2 - num), m_layout.m_axisLabelFont, labelBrush, (float)(sizeF3.Width + num5), num7, m_layout.m_formatCenterLR);
+                        bmp.DrawString(divisionString.Substring(num + 2, divisionString.Length - 2 - num), m_layout.m_axisLabelFont, labelBrush, (float)(sizeF3.Width + num5), num7, m_layout.m_formatLeftLR);
                     }
                 }
                 else
