@@ -102,7 +102,7 @@ namespace GraphAxes
             float startPosition, endPosition;
 
             // A right-aligned axis draws 4-pixel tick lines at its right edge; a left-aligned one
-            // draws zero-length lines at x = 0.
+            // draws 4-pixel lines starting at x = 0.
             if (m_properties.IsRightAligned)
                startPosition = plotWidth - 4;
             else
@@ -111,7 +111,7 @@ namespace GraphAxes
             if (m_properties.IsRightAligned)
                endPosition = plotWidth;
             else
-               endPosition = 0.0f;
+               endPosition = 4.0f;
 
             // Reduce Tick Marks Until Labels Fit
             if (!AllLabelsFit(tickMarkLabels, bmp))
