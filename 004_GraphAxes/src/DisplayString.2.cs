@@ -217,8 +217,10 @@ namespace GraphAxes
 
             // Brings the order back into range when it runs past the usable end of SIPrefix or
             // below zero.
-            if (m_prefixOrder > SIPrefix.Length - m_PreEmptyCount || m_prefixOrder < 0)
-               m_prefixOrder--;
+            if (m_prefixOrder >= SIPrefix.Length - m_PreEmptyCount)
+               m_prefixOrder = SIPrefix.Length - m_PreEmptyCount - 1;
+            else if (m_prefixOrder < 0)
+               m_prefixOrder = 0;
 
             double minN = 0.1 * Math.Pow(10, m_inputPrefixOrder - m_prefixOrder) * minG;
             double maxN = 0.1 * Math.Pow(10, m_inputPrefixOrder - m_prefixOrder) * maxG;
@@ -285,7 +287,8 @@ namespace GraphAxes
       {
          uint ex = 0;
 
-         // Values strictly between 0.1 and 10 need no scaling and return 0.
+         // Zero and values strictly between 0.1 and 10 need no scaling and return 0.
+         if (value == 0) return 0;
          if (Math.Abs(value) < 10f && Math.Abs(value) > 0.1f) return 0;
 
          if (Math.Abs(value) > 1.0f)
@@ -299,8 +302,7 @@ namespace GraphAxes
          }
          else
          {
-            // For values under 1 the counter goes below zero in a uint, which wraps around; 0
-            // never ends this loop.
+            // For values under 1 the counter goes below zero in a uint, which wraps around.
             while (Math.Abs(value) < 1.0f)
             {
                value *= 1000f;
@@ -333,12 +335,11 @@ namespace GraphAxes
                   return ((prefixOrder - 1) * 3) + "m";
             }
          }
-         // This reads m_prefixOrder, not the argument, and both conditions can never hold
-         // together, so the array index is used every time.
-         if (m_prefixOrder >= SIPrefix.Length - m_PreEmptyCount && m_prefixOrder < 0)
+         // An order outside the usable part of SIPrefix gives "?".
+         if (prefixOrder >= SIPrefix.Length - m_PreEmptyCount || prefixOrder < 0)
             return "?";
          else
-            return SIPrefix[m_prefixOrder];
+            return SIPrefix[prefixOrder];
       }
 
       // ----------------
