@@ -280,9 +280,10 @@ namespace GraphAxes
       /// </summary>
       public void SetAxisUnitToTime()
       {
-         // The new generator starts with range 0..0, so min and max labels stay at zero until
-         // UpdateGridPoints passes a range different from the stored one.
+         // The new generator receives the current range so its labels match the axis.
          m_stringGenerator = new DisplayString_Time();
+         m_stringGenerator.SetMinMax(m_properties.GraphMin, m_properties.GraphMax);
+         Invalidate();
       }
 
       /// <summary>
@@ -295,11 +296,12 @@ namespace GraphAxes
          DisplayString_General stringGen = new DisplayString_General();
          // The field is assigned before the unit is set; both calls act on the same object.
          m_stringGenerator = stringGen;
+         stringGen.SetMinMax(m_properties.GraphMin, m_properties.GraphMax);
          stringGen.SetUnit(unit);
          m_stringGenerator.SetDifferentialUnit(differenceUnit);
 
-         // Unlike the prefix overload, this one does not pass the current GraphMin/GraphMax to the
-         // new generator, so it keeps 0..0 until the range next changes.
+         // Like the prefix overload, this one passes the current GraphMin/GraphMax to the new
+         // generator.
          Invalidate();
       }
 
@@ -415,6 +417,8 @@ namespace GraphAxes
             if (disposing)
             {
                if (components != null) components.Dispose();
+               if (gdBmpTemplate != null) gdBmpTemplate.Dispose();
+               if (bmpTemplate != null) bmpTemplate.Dispose();
             }
          }
          finally
@@ -478,6 +482,8 @@ namespace GraphAxes
          if (Width != 0 && Height != 0 && m_renderer != null)
          {
             // Create a new template bitmap with the new dimensions
+            if (gdBmpTemplate != null) gdBmpTemplate.Dispose();
+            if (bmpTemplate != null) bmpTemplate.Dispose();
             bmpTemplate = new Bitmap(Width, Height);
 
             // Create the according Graphics object for drawing operations
