@@ -85,6 +85,7 @@ namespace DynaSlider
 		{
 			m_zoomRangeMin = 0.0;
 			m_zoomRangeMax = 10.0;
+			m_zoomRangeCenter = (m_zoomRangeMin + m_zoomRangeMax) * 0.5;
 			bHScrollBar = true;
 			m_fullRangeMin = 0.0;
 			m_fullRangeMax = 99.0;
@@ -283,6 +284,7 @@ namespace DynaSlider
 				m_zoomRangeMin = begin;
 			if(m_zoomRangeMax>end)
 				m_zoomRangeMax = end;
+			m_zoomRangeCenter = (m_zoomRangeMin + m_zoomRangeMax) * 0.5;
 			UpdateDisplay();
 			return true;
 		}
@@ -907,6 +909,8 @@ namespace DynaSlider
 			Size sz = control.Size;
 
 			// Prepare double buffering
+			if(mdcDsp!=null) mdcDsp.Dispose();
+			if(bmpDsp!=null) bmpDsp.Dispose();
 			bmpDsp = new Bitmap( control.Size.Width,  sz.Height);
 			mdcDsp = Graphics.FromImage( bmpDsp);
 			
