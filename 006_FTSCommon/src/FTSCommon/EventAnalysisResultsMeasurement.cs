@@ -129,7 +129,7 @@ namespace FTSCommon
                 }
                 else
                 {
-                    // The error is converted as the span between value+error and value-error. In a
+                    // The error is converted as half the span between value+error and value-error. In a
                     // reciprocal unit the sign flips, so Abs is used. For example, 6451.6 ± 0.1
                     // cm-1 gives about 1550.0 nm ± 0.024 nm.
                     double subtractedErr = newUnit.ConvertValueTo(
@@ -138,7 +138,7 @@ namespace FTSCommon
                     double addedErr 
                         = newUnit.ConvertValueTo(this.value_wavenumber - this.valueError_wavenumber, 
                                                  2, env);
-                    this.valueError = Math.Abs(addedErr - subtractedErr);
+                    this.valueError = Math.Abs(addedErr - subtractedErr) / 2.0;
                     this.value = newUnit.ConvertValueTo(this.value_wavenumber, 2, env);
 					
 										
