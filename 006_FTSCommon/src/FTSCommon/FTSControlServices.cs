@@ -257,9 +257,8 @@ namespace FTSCommon
         /// <returns></returns>
         public override int GetParameterDefaultValue(UInt16 parameterIndex)
         {
-            // Returns 100 for both indices, which exceeds the maximum of 2 allowed for parameter
-            // 1.
-            return 100;
+            // Returns 100 for parameter 0 and the minimum filter type for parameter 1.
+            return parameterIndex == 0 ? 100 : GetParameterMinimumValue(parameterIndex);
         }
 
     };
