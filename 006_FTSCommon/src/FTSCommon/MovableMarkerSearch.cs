@@ -116,8 +116,8 @@ namespace FTSCommon
         }
 
         /// <summary>
-        /// Steps through valleys from the first towards the last, wrapping to 0. The value is
-        /// returned as stored in the result, without conversion to the current x-axis unit.
+        /// Steps through valleys from the first towards the last, wrapping to 0. The result is
+        /// converted into the current x-axis unit.
         /// </summary>
         public double FindNextValley(  )
         {
@@ -127,8 +127,8 @@ namespace FTSCommon
 
             if( 2 != curMode )
             {
-                // The index is not reset here. The next valley call continues from whatever index
-                // the last peak search left behind.
+                // The index is reset here, so the next valley call continues from the first valley.
+                m_lastReturnedItemNo = 0;
                 x = _valleyTrackResult.Position[ 0 ];
                 curMode = 2;
             }
@@ -150,7 +150,7 @@ namespace FTSCommon
 
             m_lastReturnedXPosition = x;
 
-            return x;
+            return m_curXaxisUnit.ConvertValueTo( x, _valleyTrackResult.xAxisUnit, _valleyTrackResult.SpectrumEnvironment );
         }
 
         public double FindNextValleyLeft( double currentPosition )
