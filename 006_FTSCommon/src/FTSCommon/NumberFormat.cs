@@ -58,7 +58,7 @@ namespace FTSCommon
 
         /// <summary>
         /// Uses one prefix for the whole array, chosen from the largest value, so labels line up.
-        /// Throws when the array is empty. Values that scale to 0 give Log10 of 0 and a very large
+        /// Throws when the array is empty. Values that scale to 0 print with the default zero
         /// decimal count.
         /// </summary>
         public static string[,] FormatValues_SeparateUnit( double[] values, Unit unit )
@@ -82,6 +82,10 @@ namespace FTSCommon
                 if( Math.Abs( scaledValue ) >= 100 )
                 {
                     significantFigures = 0;
+                }
+                else if( Math.Abs( scaledValue ) < Single.Epsilon )
+                {
+                    significantFigures = DEFAULT_NUM_OF_SIGNIFICANT_DIGITS - 1;
                 }
                 else
                 {
