@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
+using System.Xml;
 using System.Xml.Linq;
 
 namespace FTSCommon
@@ -43,10 +44,9 @@ namespace FTSCommon
 
                 String devSerial = device.GetSerial();
 
-                // The serial is used as the element name, so it must be a valid XML name or
-                // XElement throws; a null serial falls back to a fixed name, which is not a valid
-                // XML name either.
-                var element = new XElement((null == devSerial ? "Unnamed OSA" : devSerial));
+                // The serial is used as the element name, so it is encoded into a valid XML
+                // name; a null serial falls back to a fixed name, which is encoded the same way.
+                var element = new XElement(XmlConvert.EncodeLocalName(null == devSerial ? "Unnamed OSA" : devSerial));
                 element.SetAttributeValue("InstrumentModel", device.GetDeviceModel());
 
 
@@ -131,7 +131,7 @@ namespace FTSCommon
                 {
                     // Lookup by serial must match the name used when saving; a device saved under
                     // the fallback name is never restored.
-                    var element = configuration.Element(device.GetSerial());
+                    var element = configuration.Element(XmlConvert.EncodeLocalName(device.GetSerial()));
                     if (null != element)
                     {
                         TrySetApodization(element.Element(ApodizationString()), device);
