@@ -309,6 +309,8 @@ namespace FTSCommon
             this.tabPage_acquisition.PerformLayout();
             this.tabPage_environment.ResumeLayout(false);
             this.tabPage_environment.PerformLayout();
+            this.tabPage_interferogram.ResumeLayout(false);
+            this.tabPage_interferogram.PerformLayout();
             this.tabPage_spectrumCalculation.ResumeLayout(false);
             this.tabPage_spectrumCalculation.PerformLayout();
             this.tabPage_autoSave.ResumeLayout(false);
