@@ -69,7 +69,7 @@ namespace FTSCommon
                                 foreach (var iface in type.GetInterfaces())
                                 {
                                     // And we analyze those implemented interfaces for IPluginInterface.
-                                    if (iface == typeof(T))
+                                    if (iface == typeof(T) && !type.IsAbstract)
                                     {
                                         // CreateInstance looks the type up by its full name. It
                                         // returns null if that fails, and the null is still added
