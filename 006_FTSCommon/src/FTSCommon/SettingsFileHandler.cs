@@ -212,6 +212,7 @@ namespace FTSCommon
 
                 m_xmlReader.Close();
                 m_ioStream.Close();
+                m_ioStream = null;
             }
             catch(Exception xmlParseUserSettingsException)
             {
@@ -219,6 +220,7 @@ namespace FTSCommon
                 
                 m_xmlReader.Close();
                 m_ioStream.Close();
+                m_ioStream = null;
 
                 throw;
             }
@@ -239,21 +241,26 @@ namespace FTSCommon
 
                 doc.Add(settingsSerialization);
 
-                CreateXMLWriter();
-
                 // Round-trips through the parser so that malformed content throws before any bytes
                 // are written.
                 XElement.Parse(doc.ToString());
+
+                CreateXMLWriter();
 
                 doc.WriteTo(m_xmlWriter);
 
                 m_xmlWriter.Close();
                 m_ioStream.Close();
+                m_ioStream = null;
             }
             catch(Exception xmlDocSaveException)
             {
                 System.Diagnostics.Debug.WriteLine("Exception happened while writing file. {0} {1}. Exception was: {2}", "FileHandling\\UserSettingsFileHandler.cpp", 116, xmlDocSaveException.ToString());
-                m_ioStream.Close();
+                if (m_ioStream != null)
+                {
+                    m_ioStream.Close();
+                    m_ioStream = null;
+                }
 
                 throw;
             }
