@@ -12,7 +12,7 @@ namespace FTSCommon
     {
         public StatisticsData statData;
         /// <summary>
-        /// These are fractional indices, so the loop bounds are rounded up with Ceiling.
+        /// These are fractional indices: the loop runs from Ceiling(start) to Floor(stop), both included.
         /// </summary>
         protected float m_startIdx;
         protected float m_stopIdx;
@@ -88,8 +88,8 @@ namespace FTSCommon
             // can lie just before the loop range or be NaN.
             minValue = GetYAtIndex((int)m_startIdx);
             maxValue = GetYAtIndex((int)m_startIdx);
-            // Half-open range: the sample at the ceiling of the stop index is left out.
-            for (startVal = (int)Math.Ceiling(m_startIdx); startVal < (int)Math.Ceiling(m_stopIdx); ++startVal)
+            // Closed range: every sample whose index lies within the start and stop indices is included.
+            for (startVal = (int)Math.Ceiling(m_startIdx); startVal <= (int)Math.Floor(m_stopIdx); ++startVal)
             {
                 Y = GetYAtIndex(startVal);
 
