@@ -256,12 +256,15 @@ namespace FTSCommon
                 // check whether m_displayedData is already what we want
                 if (m_displayedData.InputUnit.ToInt() != newUnit.ToInt())
                 {
-                    // The displayed copy is rebuilt from m_data; the old input unit is applied
+                    // The displayed copy is rebuilt from m_data; the old output unit is applied
                     // after newUnit to keep the earlier display conversion.
-                    Unit oldInUnit = m_displayedData.InputUnit.Copy();
+                    Unit oldOutUnit = ((Unit)null != m_displayedData.OutputUnit) ? m_displayedData.OutputUnit.Copy() : null;
                     m_displayedData = m_data.Clone();
                     newUnit.ConvertFunctionTo(this.m_displayedData);
-                    oldInUnit.ConvertFunctionTo(m_displayedData);
+                    if ((Unit)null != oldOutUnit)
+                    {
+                        oldOutUnit.ConvertFunctionTo(m_displayedData);
+                    }
                 }
             }
             else
