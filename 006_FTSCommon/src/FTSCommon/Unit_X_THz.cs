@@ -35,7 +35,7 @@ namespace FTSCommon
 			} else if (function.InputUnit.ToInt () == 0x06) {
 				function.function.InputFilter = new Multiplication (new X (), new Scalar (2.417989448547736573753196831299361472474371086840333339032735397512055879177e2));
 			} else if (function.InputUnit.ToInt () == 0x04 || function.InputUnit.ToInt () == 0x05) {
-				function.function.InputFilter = new Division (new Scalar (10000000), new X ());
+				function.function.InputFilter = new Division (new Scalar (10000000 * 29.9792458 / 1000), new X ());
 			}
 		}
 		public override bool CanUseSIPrefix()
