@@ -118,8 +118,7 @@ namespace FTSGUI
         }
 
         /// <summary>
-        /// The settings are written once more on exit, so the last change is kept even when its
-        /// background write was skipped.
+        /// The settings are written once more on exit, together with the plug-ins' configuration.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {

@@ -14,6 +14,8 @@ namespace FTSCommon
         private UInt32 m_DEBUG_WritingsNum;
         private UInt32 m_DEBUG_WritingsErrors;
         private BackgroundWorker m_fileWriterThread;
+        private UserSettings m_pendingSettings;
+        private readonly object m_writeLock = new object();
 
         public UserSettingsWriter()
         {
@@ -28,14 +30,22 @@ namespace FTSCommon
 
         public void Write(UserSettings uSettings)
         {
-            // A request made while a write is still running is dropped, not queued, so the file
-            // can miss the latest settings until the next call.
-            if (!m_fileWriterThread.IsBusy)
+            // A request made while a write is still running is kept as pending, and only the latest
+            // one is written once the running write completes.
+            lock (m_writeLock)
             {
-                // The settings are copied so the worker never reads an object the caller is still
-                // changing.
-                m_settings = new UserSettings( uSettings );
-                m_fileWriterThread.RunWorkerAsync();
+                if (!m_fileWriterThread.IsBusy)
+                {
+                    // The settings are copied so the worker never reads an object the caller is still
+                    // changing.
+                    m_settings = new UserSettings( uSettings );
+                    m_pendingSettings = null;
+                    m_fileWriterThread.RunWorkerAsync();
+                }
+                else
+                {
+                    m_pendingSettings = new UserSettings( uSettings );
+                }
             }
         }
 
@@ -53,6 +63,16 @@ namespace FTSCommon
             if (e.Error != null)
             {
                 ++m_DEBUG_WritingsErrors;
+            }
+
+            lock (m_writeLock)
+            {
+                if (m_pendingSettings != null && !m_fileWriterThread.IsBusy)
+                {
+                    m_settings = m_pendingSettings;
+                    m_pendingSettings = null;
+                    m_fileWriterThread.RunWorkerAsync();
+                }
             }
         }
     }
