@@ -214,6 +214,10 @@ namespace FTSCommon
             m_wavemeterData.valueError_wavenumber = wavenrError;
             m_wavemeterData.errorFlag = errorFlag;
 
+            // The history holds only this reading so that it matches the sample count of 1.
+            m_wavemeterData.history_wavenumberValues = new ValueHistory();
+            m_wavemeterData.history_wavenumberValues.AppendValue(wavenr, wavenrError);
+
             m_wavemeterData.TimeStamp = timeStamp;
         }
 
