@@ -24,9 +24,10 @@ namespace FTSCommon
             string responseFromServer = new StreamReader(req.GetResponse().GetResponseStream()).ReadToEnd();
 
             // Text before the XML declaration is cut off. If the response has no declaration,
-            // IndexOf returns -1 and Substring throws.
+            // it is left as it is.
             int startAt = responseFromServer.IndexOf("<?xml");
-            responseFromServer = responseFromServer.Substring(startAt);
+            if (startAt >= 0)
+                responseFromServer = responseFromServer.Substring(startAt);
             // Strings are immutable, and the trimmed result is discarded, so this has no effect.
             responseFromServer.Trim();
 
