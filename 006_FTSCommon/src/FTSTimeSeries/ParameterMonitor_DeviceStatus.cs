@@ -54,9 +54,8 @@ namespace FTSTimeSeries
 						object[] data = new object[m_monitoredParameters.Length];
 						for (int i = 0; i < m_monitoredParameters.Length; ++i)
 						{
-							// Values are read by property name through reflection; a parameter
-							// that exists only as a field has no property, so this throws and the
-							// whole row is dropped.
+							// Values are read by name through reflection, from a property or
+							// else from a public field.
 							data[i] = GetParameterValue(device, m_monitoredParameters[i].parameterName);
                         }
 						
@@ -189,11 +188,12 @@ namespace FTSTimeSeries
 		
 
 		/// <summary>
-		/// Throws if no public property has this name.
+		/// Reads a public property of this name, or else a public field; throws if neither exists.
 		/// </summary>
 		private object GetParameterValue(ISpectrumDevice source, string propertyName)
 		{
-			object value = source.GetType().GetProperty(propertyName).GetValue(source, null);
+			PropertyInfo property = source.GetType().GetProperty(propertyName);
+			object value = (null != property) ? property.GetValue(source, null) : source.GetType().GetField(propertyName).GetValue(source);
 			return value;
 		}
 	}
