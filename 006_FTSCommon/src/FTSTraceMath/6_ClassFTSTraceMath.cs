@@ -91,8 +91,10 @@ else if (token.Equals("(")) {
 m_operators.Push(token);
 }
 else if (token.Equals(")")) {
-// Peek throws InvalidOperationException on an empty stack, so a leading ")" escapes without the
-// MathParseException wrapping used below.
+// An empty stack means no "(" can match, so a leading ")" is reported as a MathParseException
+// before Peek.
+if (0 == m_operators.Count)
+throw new MathParseException("Mismatched parenthesis near location: " + m_stringToParse.Substring((int)m_curStringPosition));
 string topOperator = m_operators.Peek();
 // A function token also ends the search because it holds its own "("; it is then built as the
 // operator rather than discarded.
@@ -114,6 +116,8 @@ m_operators.Pop();
 }
 }
 else if (IsArgumentSeparator(token)) {
+if (0 == m_operators.Count)
+throw new MathParseException("Mismatched " + token + " near location: " + m_stringToParse.Substring((int)m_curStringPosition));
 string topOperator = m_operators.Peek();
 while ((false == topOperator.Equals("(") && false == IsFunction(topOperator))) {
 try {
