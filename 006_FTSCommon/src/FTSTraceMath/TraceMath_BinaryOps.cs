@@ -822,8 +822,8 @@ namespace FTSTraceMath
                 ((TraceData_FunctionalData)m_output.GetData()).SetFunction(
                     new DortaTo.Log10(
                         new DortaTo.Division(
-                            ((TraceData_FunctionalData)m_term1.GetData()).GetDisplayedFunction()
-                            , ((TraceData_FunctionalData)m_term2.GetData()).GetDisplayedFunction()
+                            ((TraceData_FunctionalData)m_term2.GetData()).GetDisplayedFunction()
+                            , ((TraceData_FunctionalData)m_term1.GetData()).GetDisplayedFunction()
                         )
                     )
                 );
