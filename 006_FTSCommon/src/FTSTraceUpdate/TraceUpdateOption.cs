@@ -324,16 +324,16 @@ namespace FTSTraceUpdate
 		    // The text order follows the operand order. With scalar 2.5 and operator "-", it reads
 		    // "2.50-T" when reversed and "T-2.50" otherwise.
 		    if(m_reversed)
-                return String.Format("{0:F}{1:S}{2:S}", m_scalar, GetOperator(), Argument.ToString_Compact());
+                return String.Format("{0:F}{1:S}{2:S}", m_scalar, GetOperator(), (null != Argument ? Argument.ToString_Compact() : "Spectrum"));
 		    else
-                return String.Format("{0:S}{1:S}{2:F}", Argument.ToString_Compact(), GetOperator(), m_scalar);
+                return String.Format("{0:S}{1:S}{2:F}", (null != Argument ? Argument.ToString_Compact() : "Spectrum"), GetOperator(), m_scalar);
             
 	    }
 	    public override     String  ToString_Operation()    {
             if(m_reversed)
-                return String.Format("This trace is calculated as {0:F} {1:S} {2:S}", m_scalar, GetOperator(), Argument.ToString_Compact());
+                return String.Format("This trace is calculated as {0:F} {1:S} {2:S}", m_scalar, GetOperator(), (null != Argument ? Argument.ToString_Compact() : "Spectrum"));
             else
-                return  String.Format("This trace is calculated as {0:S} {1:S} {2:F}", Argument.ToString_Compact(), GetOperator(), m_scalar);
+                return  String.Format("This trace is calculated as {0:S} {1:S} {2:F}", (null != Argument ? Argument.ToString_Compact() : "Spectrum"), GetOperator(), m_scalar);
 	    }
 
 	    /// <summary>
