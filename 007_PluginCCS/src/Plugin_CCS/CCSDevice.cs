@@ -156,9 +156,8 @@ namespace Plugin_CCS
                     IsDeviceStatusOK(Module1.tlccs_setIntegrationTime((uint)*m_InstrumentHandle, m_IntegrationTime_s), 254);
                 }
                 System.Threading.Monitor.Exit(m_LockInstrumentHandle);
-                // Polling resumes only for a continuous run; a single run stays paused after the
-                // integration time changes.
-                if (IsRunningContinuousAcquisition())
+                // Polling resumes for any running acquisition after the integration time changes.
+                if (IsRunningAcquisition())
                 {
                     m_WaitForDoCheckDataIsAvailableHandle.Set();
                 }
@@ -294,10 +293,9 @@ namespace Plugin_CCS
 
             m_pCCSSpectrum.InstrumentSerial = GetSerial();
             m_pCCSSpectrum.IntegrationTime_s = this.IntegrationTime_ms * 0.001;
-            // XMin and XMax are taken from the unreversed array, so with descending wavelengths
-            // XMin is larger than XMax.
-            m_pCCSSpectrum.XMin = m_pWavelengthData[0];
-            m_pCCSSpectrum.XMax = m_pWavelengthData[m_pWavelengthData.Length - 1];
+            // XMin and XMax are the smaller and larger of the first and last wavelengths.
+            m_pCCSSpectrum.XMin = Math.Min(m_pWavelengthData[0], m_pWavelengthData[m_pWavelengthData.Length - 1]);
+            m_pCCSSpectrum.XMax = Math.Max(m_pWavelengthData[0], m_pWavelengthData[m_pWavelengthData.Length - 1]);
             m_pCCSSpectrum.UpdateYLimits();
             m_pCCSSpectrum.IsSaturated = m_isSpectrumSaturated;
             FTSCommon.DateTime_SpectrumFormat xNow = new FTSCommon.DateTime_SpectrumFormat(System.DateTime.Now);
