@@ -51,6 +51,7 @@ namespace Plugin_CCS
             {
                 Module1.viClose(*ptr);
                 Module1.delete(this.m_pViResourceManager);
+                this.m_pViResourceManager = null;
             }
         }
 
