@@ -360,9 +360,8 @@ namespace Plugin_CCS
                     return (uint)index;
                 }
             }
-            // If no pixel reaches the wavelength, 0 is returned, the same as a match on the first
-            // pixel.
-            return 0;
+            // If no pixel reaches the wavelength, the last pixel index is returned.
+            return m_CCS_SERIES_NUM_PIXELS - 1;
         }
 
         // NoiseAmplification (WavelengthRange Mode)
@@ -415,7 +414,7 @@ namespace Plugin_CCS
                     stop1 = 0;
                 }
 
-                if (index2 + 1 >= n)
+                if (isLeftRight != 0 && index2 + 1 >= n)
                 {
                     isLeftRight = 0;
                     stop2 = n - 1;
