@@ -73,7 +73,7 @@ namespace DataPlot
 		{
 			if(m_fShowY2)
 			{
-				int ny1Prefix = UserSettings.GetSuitablePrefixOrder(FullDisplayArea1.Bottom, Y1AxisUnit.PrefixOrder());
+				int ny1Prefix = UserSettings.GetSuitablePrefixOrder(ZoomDisplayArea1.Bottom, Y1AxisUnit.PrefixOrder());
 				int ny2Prefix = UserSettings.GetSuitablePrefixOrder(FullDisplayArea2.Bottom, Y2AxisUnit.PrefixOrder());
 
 				// Converts values in the axis unit's own prefix into the display prefix; e.g. a
@@ -239,9 +239,9 @@ namespace DataPlot
 				nudPrimary.Minimum = (decimal)(FullDisplayArea1.Top * realMagnitude);
 				nudPrimary.Maximum = (decimal)(FullDisplayArea1.Bottom * realMagnitude);
 
-				// Unlike the non-power branch, this assignment is not clamped, so a marker outside
-				// the full area makes the setter throw.
-				nudPrimary.Value = (decimal)(m_markerPosition*realMagnitude);
+				// The assignment is clamped, so a marker outside the full area is shown at the
+				// nearest bound.
+				SetNudValue(nudPrimary, (decimal)(m_markerPosition*realMagnitude));
 			}
 			else
 			{
