@@ -1019,7 +1019,7 @@ namespace DataPlot
 					yAxisCtrl.UpdateGridPoints(zoomRange.min, zoomRange.max);
 				}
 				// The primary slider is only moved when its thumbs actually change. The cached
-				// values are static, so every instance of this control shares them.
+				// values belong to this instance of the control.
 				if ((axismove != tempmaxvalue) || (thumbtopold != tempminvalue))
 				{
 					dscYAxis1.SetThumb(axismove, thumbtopold, false);
@@ -1721,8 +1721,8 @@ namespace DataPlot
 		protected static float SliderResolution = 1000.0F;
 
 		// last thumb positions set on the primary Y slider
-		private static float tempmaxvalue = -1.0F;
-		private static float tempminvalue = -1.0F;
+		private float tempmaxvalue = -1.0F;
+		private float tempminvalue = -1.0F;
 
 		// Controls
 		protected LinePlot.GeneralLinePlot lpGraph;
