@@ -40,7 +40,13 @@ namespace FTSGUI
             // The threshold is stored in linear power. From dBm: 10^(dBm/10), e.g. -30 dBm gives
             // 0.001. m_thresholdPrefixOrder+3 scales the entered value in SI-prefixed watts to the
             // stored unit, e.g. prefix order -3 gives a factor of 1.
-            if (uSettings.get_yAxisUnit(0).IsLogPower())
+            if (uSettings.yAxisScaling == AXIS_SCALING.AXIS_SCALING_LOGARITHMIC
+                && !uSettings.get_yAxisUnit(0).IsLogPower())
+            {
+                // Logarithmic scaling of a non-dBm unit shows log10 of the stored value.
+                power = Math.Pow(10.0, newThreshold);
+            }
+            else if (uSettings.get_yAxisUnit(0).IsLogPower())
             {
                 power = Math.Pow(10.0, newThreshold * 0.1);
             }
