@@ -278,8 +278,8 @@ namespace FTSGUI
 			if (peakData.yAxisUnit.IsLinearPower())
 			{
 				// Recovers the prefix shift from the factor, e.g. a factor of 1000 gives -3; the
-				// int cast below truncates a non-integral result.
-				double powerPrefixOrder = -Math.Log10( powerPrefixFactor );
+				// result is rounded to the nearest whole order before the int cast below.
+				double powerPrefixOrder = Math.Round( -Math.Log10( powerPrefixFactor ) );
 
 				String powerUnitString = peakData.yAxisUnit.ToString_NoPrefix();
 				String powerDiffUnitString = peakData.yAxisUnit.Differentiate().ToString_NoPrefix();
@@ -311,7 +311,7 @@ namespace FTSGUI
 			{
 				// Same factor-to-order conversion as for the level header; a factor of 1 gives no
 				// shift.
-				double xPrefixOrder = -Math.Log10( widthPrefixFactor );
+				double xPrefixOrder = Math.Round( -Math.Log10( widthPrefixFactor ) );
 
 				// The width heading carries the minimum peak height because the width is measured
 				// at that many dB below the peak.
@@ -331,7 +331,7 @@ namespace FTSGUI
 		{
 			if (uSettings.xAxisUnit.CanUseSIPrefix())
 			{
-				double prefixOrder = -Math.Log10( widthPrefixFactor );
+				double prefixOrder = Math.Round( -Math.Log10( widthPrefixFactor ) );
 				SetDataTableColumnHeading( dataTable.Contents.Columns[ (int) COLUMN_FWHM ], ("FWHM [" + FTSCommon.Unit.GetSIPrefix( uSettings.xAxisUnit.PrefixOrder() + (int) prefixOrder ) + uSettings.xAxisUnit.ToString_NoPrefix() + "]") );
 			}
 			else
