@@ -165,6 +165,7 @@ namespace FTSGUI
             string xAxisUnit = list.xAxisUnit.ToString_NoPrefix();
             int position_unit_conversion_int = (int)position_unit_conversion_matrix;
             dataTable.Contents.Columns[(int)(COLUMN_POSITION)].ColumnName = "Position [" + Unit.GetSIPrefix(uSettings.xAxisUnit.PrefixOrder() + position_unit_conversion_int) + xAxisUnit + "]";
+            dataTable.Contents.Columns[(int)(COLUMN_OFFSET)].ColumnName = "Offset [" + Unit.GetSIPrefix(uSettings.xAxisUnit.PrefixOrder() + position_unit_conversion_int) + xAxisUnit + "]";
 
             float dposition_prefix_factor = GetDPositionPrefixFactor(uSettings);
             float dposition_unit_conversion_matrix = -(float)Math.Log10(dposition_prefix_factor);
@@ -587,12 +588,14 @@ namespace FTSGUI
 
 
         /// <summary>
-        /// Returns the row shared by all selected cells, or -1 if they span rows. Reading
-        /// SelectedCells[0] throws when nothing is selected.
+        /// Returns the row shared by all selected cells, or -1 if they span rows. Returns -1
+        /// when nothing is selected.
         /// </summary>
         private int GetSelectedRow(ThorlabsGridView dataTable)
         {
             int count = dataTable.GetCellCount(DataGridViewElementStates.Selected);
+            if (count == 0)
+                return -1;
             int row_0 = dataTable.SelectedCells[0].RowIndex;
             int iSelected;
             for (iSelected = 0; iSelected < count; iSelected++)
