@@ -192,8 +192,8 @@ namespace FTSGUI
         /// <param name="newGainLevel"></param>
         public void OnUserChangeGainLevel(int newGainLevel)
         {
-           // The index refers to m_allowedGainLevels and is passed on to ApplyManualGain
-           // unchanged.
+           // The index refers to m_allowedGainLevels and is mapped to the device's raw gain
+           // index before being passed on to ApplyManualGain.
            if (newGainLevel >= 0 && newGainLevel < m_allowedGainLevels.Length)
             {
                 DeviceGain deviceGain = m_analyzedDevice.GetDeviceGainManager();
@@ -202,7 +202,7 @@ namespace FTSGUI
                     try
                     {
                        
-                        deviceGain.ApplyManualGain((ushort)newGainLevel);
+                        deviceGain.ApplyManualGain((ushort)ConvertAllowedGainLevelIndexToGainLevelIndex(newGainLevel));
                         m_view.UpdateOptions();
                         // Recorded only after the device accepted the request, so
                         // SelectCurrentGainLevel keeps the user's choice until the device reports
@@ -297,6 +297,15 @@ namespace FTSGUI
                 // stored as float against a double.
                 if (Math.Abs(m_allowedGainLevels[i] - curGainLevel) < 0.1)  //< The gain levels are in dB and should have a differense of 10dB at most
                     return (int)i;
+            }
+            return -1;
+        }
+        private int ConvertAllowedGainLevelIndexToGainLevelIndex(int allowedIndex)
+        {
+            for (int i = 0; i < m_availableGainLevels.Length; i++)
+            {
+                if (Math.Abs(m_availableGainLevels[i] - m_allowedGainLevels[allowedIndex]) < 0.1)
+                    return i;
             }
             return -1;
         }
