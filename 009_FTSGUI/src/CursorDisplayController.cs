@@ -480,9 +480,9 @@ namespace FTSGUI
                 value = Math.Pow (10, yPrefixOrder - prefixOrder) * value;
                     
                 decimalsToUse = GetNumberOfDigitsToUse (value);
-                // Uses "g" here, not "F", so decimalsToUse acts as significant digits rather than
-                // places after the point.
-                valueFormat = string.Format ("g{0:D0}", decimalsToUse);
+                // In auto mode "g" is used, so decimalsToUse acts as significant digits; an explicit
+                // count uses "F" and means places after the point.
+                valueFormat = string.Format (IsAutoDeterminedDecimalNum () ? "g{0:D0}" : "F{0:D0}", decimalsToUse);
             }
             else
             {
@@ -614,12 +614,12 @@ namespace FTSGUI
 
                 // Ratios aim for about three significant digits: 0.5 gives 2 - (-1) = 3 decimals,
                 // 5 gives 2.
-                if (Math.Abs (position) >= 100)
+                if (Math.Abs (position) >= 100 || IsZero (position) || double.IsNaN (position))
                     decimalsToUse1 = 0;
                 else
                     decimalsToUse1 = 2 - (int)(Math.Floor (Math.Log10 (Math.Abs (position))));
 
-                if (Math.Abs (value) >= 100)
+                if (Math.Abs (value) >= 100 || IsZero (value) || double.IsNaN (value))
                     decimalsToUse2 = 0;
                 else
                     decimalsToUse2 = 2 - (int)(Math.Floor (Math.Log10 (Math.Abs (value))));
@@ -688,7 +688,7 @@ namespace FTSGUI
 
                 int decimalsToUse;
 
-                if (Math.Abs (value1) >= 100)
+                if (Math.Abs (value1) >= 100 || IsZero (value1) || double.IsNaN (value1))
                     decimalsToUse = 0;
                 else
                     decimalsToUse = 2 - (int)(Math.Floor (Math.Log10 (Math.Abs (value1))));
