@@ -171,9 +171,9 @@ namespace FTSGUI
 			{
 				case FIT_REGION_OPTION.DATA_ENTIRE_TRACE:
 					m_selectedLowIndeX = 0;
-					// For the entire trace the high index equals Length, one past the last sample,
-					// whereas the marker cases give an inclusive index.
-					m_selectedHighIndeX = (Int32)(m_activeTrace.Length);
+					// For the entire trace the high index is the last sample, an inclusive index
+					// like the marker cases give.
+					m_selectedHighIndeX = (Int32)(m_activeTrace.Length) - 1;
 					break;
 				case FIT_REGION_OPTION.DATA_USER_DEFINED_RANGE:
 					{

@@ -105,9 +105,8 @@ namespace FTSCommon
             {
                 throw new FitFailureException(String.Format("The curve fit failed, error given was {0:D}", status));
             }
-            // The entire trace is asked for up to Length, one past the last sample.
             fit.xMin = m_inputData.GetXAtIndex(Math.Min(startIdx, stopIdx));
-            fit.xMax = m_inputData.GetXAtIndex(Math.Min(Math.Max(startIdx, stopIdx), m_inputData.Length - 1));
+            fit.xMax = m_inputData.GetXAtIndex(Math.Max(startIdx, stopIdx));
             return fit;
         }
     }
