@@ -25,6 +25,7 @@ namespace FTSScripting
         public override void Run()
         {
             m_spectrumRetrieved = false;
+            m_retrievalException = null;
             
             OSADevice osa = m_device as OSADevice;
             // Handlers are attached before the acquisition starts so that a quick result is not
