@@ -21,6 +21,7 @@ namespace FTSGUI
 
         private TraceCollection m_traces;
         private UserSettings m_settings;
+        private bool m_fillingUnits;
         #region UI-components
         private TableLayoutPanel tableLayoutPanel1;
         private Button btn_Cancel;
@@ -131,8 +132,7 @@ namespace FTSGUI
         private void UpdateUnitsInGraph()
         {
             m_controller.SetSelectedType(combo_Type.SelectedIndex);
-            // Math.Max turns -1 into 0. Unit combos report -1 while their items are being cleared
-            // and refilled, and their change events still reach here.
+            // Math.Max turns -1 into 0, the index a unit combo reports when it has no selection.
             m_controller.SetSelectedXAxisUnit(Math.Max(0,combo_XAxisUnit.SelectedIndex));
             m_controller.SetSelectedYAxisUnit(Math.Max(0,combo_YAxisUnit.SelectedIndex));
 
@@ -150,21 +150,25 @@ namespace FTSGUI
                 MessageBox.Show(a, "Selected spectrum type", MessageBoxButtons.OK);
             }
 
+            m_fillingUnits = true;
             combo_XAxisUnit.Items.Clear();
             combo_XAxisUnit.Items.AddRange(m_controller.GetXAxisUnits(combo_Type.SelectedIndex));
-            // Each of these assignments raises combo_SelectedUnitChanged, so the graph is redrawn
-            // more than once per type change.
+            // combo_SelectedUnitChanged ignores these changes while both lists are refilled;
+            // the graph is redrawn once below.
             combo_XAxisUnit.SelectedIndex = 0;
             
             combo_YAxisUnit.Items.Clear();
             combo_YAxisUnit.Items.AddRange(m_controller.GetYAxisUnits(combo_Type.SelectedIndex));
             combo_YAxisUnit.SelectedIndex = 0;
+            m_fillingUnits = false;
 
             UpdateUnitsInGraph();
         }
 
         private void combo_SelectedUnitChanged(object sender, EventArgs e)
         {
+            if (m_fillingUnits)
+                return;
             UpdateUnitsInGraph();
         }
         #endregion
