@@ -154,8 +154,7 @@ namespace FTSGUI
 
         public UInt32 SelectedArraySize
         {
-            // The control allows negatives down to -100000; casting a negative decimal to UInt32
-            // throws OverflowException.
+            // The control's minimum is 0, so the cast to UInt32 does not see a negative value.
             get { return (UInt32)this.nud_ArraySize.Value; }
             set
             {
@@ -509,10 +508,10 @@ namespace FTSGUI
             0,
             0});
             this.nud_ArraySize.Minimum = new decimal(new int[] {
-            100000,
             0,
             0,
-            -2147483648});
+            0,
+            0});
             this.nud_ArraySize.Name = "nud_ArraySize";
             this.nud_ArraySize.Size = new System.Drawing.Size(118, 20);
             this.nud_ArraySize.TabIndex = 8;
