@@ -39,7 +39,7 @@ namespace FTSGUI
         {
             InitializeComponent();
 
-            m_wasPreviouslyRunning = false;
+            m_wasPreviouslyRunning = true;
             m_previousDirectory = null;
             m_previousUpdateInterval = null;
         }
