@@ -1061,7 +1061,7 @@ namespace FTSGUI
 					// The new top is accepted only if it lies above the current bottom.
 					// TextChanged fires on every keystroke, so partial entries below the bottom
 					// are ignored.
-					if (noRoundingNeeded > m_dataDisplay.m_displaySettings.zoomRangeY[0].min)
+					if ((m_view.cbYRangeOption.SelectedIndex == 1 ? m_dataDisplay.GridDensityY * noRoundingNeeded + m_dataDisplay.m_displaySettings.zoomRangeY[0].min : noRoundingNeeded) > m_dataDisplay.m_displaySettings.zoomRangeY[0].min)
 					{
 						// In option 1 the box holds a value per division, turned back into a top
 						// as density * value + bottom. For example, 6 per division over 10
