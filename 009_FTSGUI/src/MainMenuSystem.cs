@@ -477,7 +477,7 @@ namespace FTSGUI {
 
             cbSplitView = new System.Windows.Forms.ToolStripComboBox();
 
-            m_secondaryMenu = new System.Windows.Forms.ToolStrip[] { tb_File, tb_Sweep, tb_Level, tb_Display, tb_Marker, tb_Marker, tb_Analysis, tb_Help };
+            m_secondaryMenu = new System.Windows.Forms.ToolStrip[] { tb_File, tb_Sweep, tb_Level, tb_Display, tb_Marker, tb_Math, tb_Analysis, tb_Help };
             tb_MainMenu.SuspendLayout();
             tb_Sweep.SuspendLayout();
             tb_Display.SuspendLayout();
