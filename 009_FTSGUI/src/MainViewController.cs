@@ -56,8 +56,7 @@ namespace FTSGUI
             IsMainMenuCollapsed = false;
             IsFullScreen = false;
 
-            // The completion handler closes the script dialog, so RunScript must have created it
-            // before any script finishes.
+            // The completion handler closes the script dialog when RunScript has created one.
             GlobalData.ScriptEngine().RunWorkerCompleted += OnScriptCompleted;
         }
 
@@ -466,9 +465,13 @@ namespace FTSGUI
 
         void OnScriptCompleted(object __unnamed000, RunWorkerCompletedEventArgs e)
         {
-            // Assumes a dialog was opened by RunScript; a script started some other way would
-            // leave m_scriptDialog null.
-            this.m_scriptDialog.Close();
+            // A script started some other way leaves m_scriptDialog null, so there is nothing to
+            // close.
+            if (null != this.m_scriptDialog)
+            {
+                this.m_scriptDialog.Close();
+                this.m_scriptDialog = null;
+            }
             this.m_uiControllers.UpdateAcquisitionControls();
         }
     }
