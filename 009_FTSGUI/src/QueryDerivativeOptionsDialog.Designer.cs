@@ -201,6 +201,7 @@ namespace FTSGUI
             }
 
             selectedOrder = (uint)cb_Order.SelectedIndex + 1;
+            selectedLinearSpace = m_queryLinearSpace && check_LinearSpace.Checked;
 
             DialogResult = DialogResult.OK;
             Close();
