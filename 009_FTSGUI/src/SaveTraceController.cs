@@ -46,11 +46,13 @@ namespace FTSGUI
         /// </summary>
         protected virtual unsafe void SaveTrace(ushort traceToSave, SPECTRUM_FILE_FORMAT fileFormat, string fileName)
         {
+            FileIOProgressDialog progressDlg = null;
             try
             {
-                FileIOProgressDialog progressDlg = new FileIOProgressDialog(FileIOProgressDialog.IOOperationType.FileWrite);
+                progressDlg = new FileIOProgressDialog(FileIOProgressDialog.IOOperationType.FileWrite);
                 // Subscribe before the write starts so no early progress report is missed.
                 m_traces.FileWriteProgress += progressDlg.OnFileProgress;
+                progressDlg.FormClosed += (s, e) => m_traces.FileWriteProgress -= progressDlg.OnFileProgress;
 
                 progressDlg.TopMost = true;
                 progressDlg.Show(m_parent);
@@ -61,6 +63,11 @@ namespace FTSGUI
             }
             catch (Exception ex)
             {
+                if (progressDlg != null)
+                {
+                    m_traces.FileWriteProgress -= progressDlg.OnFileProgress;
+                    progressDlg.Close();
+                }
                 MessageBox.Show("Failed to write file. Error given was: " + ex.Message, "Error",
                         MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
