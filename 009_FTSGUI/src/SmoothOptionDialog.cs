@@ -151,6 +151,8 @@ namespace FTSGUI
                     nudParam2.Increment = n_inc1;
                     decimal n_MaxValue1 = (decimal)n_functionType.GetParameterMaximumValue(1);
                     nudParam2.Maximum = n_MaxValue1;
+                    if (n_selectedType == 2)
+                        nudParam2.Maximum = Math.Min(n_MaxValue1, nudParam1.Value - 1);
                     labelParam2.Visible = true;
                 }
 
