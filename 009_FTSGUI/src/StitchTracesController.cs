@@ -102,6 +102,12 @@ namespace FTSGUI
             }
             m_outputTrace = dlgStitchTraces.SelectedOutputTrace;
             // The selections are indices into the filtered list, not trace numbers.
+            if (dlgStitchTraces.SelectedInputTrace_1 >= m_possibleInputTraces.Length || dlgStitchTraces.SelectedInputTrace_2 >= m_possibleInputTraces.Length)
+            {
+                string Error = String.Format("Cannot stitch traces, two input traces must be selected.");
+                m_statusMessage = Error;
+                throw new ArgumentException(Error);
+            }
             m_inputTrace = m_possibleInputTraces[dlgStitchTraces.SelectedInputTrace_1];
             m_inputTrace2 = m_possibleInputTraces[dlgStitchTraces.SelectedInputTrace_2];
             m_overlappingRegionOption = dlgStitchTraces.SelectedOption;
