@@ -144,6 +144,7 @@ namespace FTSGUI
             drawBounds = ev.MarginBounds;
             // Scales the rendered bitmap to fill the margin rectangle.
             ev.Graphics.DrawImage(pageImage, drawBounds);
+            pageImage.Dispose();
         }
         #endregion
     }
