@@ -141,7 +141,7 @@ namespace FTSGUI
                 // Digit count is the digits before the point plus the precision digits; for
                 // example mean 12.3 gives ceil(1.09) = 2, and with stddev 0.034 that gives 2 + 4 =
                 // 6.
-                fractionalDigits = (int)(Math.Ceiling(log_mean)) + integralDigits;
+                fractionalDigits = Math.Max(1, (int)(Math.Ceiling(log_mean)) + integralDigits);
             }
 
             // Units that cannot take an SI prefix are formatted with the unit separate, and only
