@@ -467,16 +467,17 @@ namespace FTSGUI
             text.Append ( "Y [" + data.GetYAxisUnit () + "]" + endline );
             double range = data.XMax () - data.XMin ();
             double max_point = 65536;
-            // The step is a float, so a very large range or an X value far from zero can make
-            // x_value += step stop changing. If XMax equals XMin the step is zero, but the loop
-            // condition is false at once and only the header is written.
-            float step = ( float ) ( ( range ) / max_point );
-            float x_value = ( float ) data.XMin ();
-            // x_value is advanced as a float and copied into x, so the printed X and the X passed
-            // to GetValueAtX are the same value.
+            // Each X is computed from XMin plus a step count, so the loop always advances. If XMax
+            // equals XMin the step is zero, but the loop condition is false at once and only the
+            // header is written.
+            double step = ( range ) / max_point;
+            double x_value = data.XMin ();
+            int step_index = 0;
+            // x_value is computed from the step count and copied into x, so the printed X and the
+            // X passed to GetValueAtX are the same value.
             for ( double x = x_value;
                   x < data.XMax ();
-                  x = x_value += step )
+                  x = x_value = data.XMin () + ( ++step_index ) * step )
             {
                 // The invariant format keeps the decimal point as '.' whatever the user's culture.
                 // This matters when the separator is a comma.
