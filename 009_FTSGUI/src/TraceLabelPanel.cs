@@ -218,7 +218,7 @@ namespace FTSGUI
             set
             {
                 m_marginLeft = value;
-                leftMarginPanel.Width = value;
+                MainLayoutPanel.ColumnStyles[0].Width = value;
             }
         }
 
@@ -237,7 +237,7 @@ namespace FTSGUI
         public void UpdateDisplay()
         {
             //Preconditions:
-            if (m_traceLabel[0] == null)
+            if (m_traceLabel == null || m_traceLabel.Length == 0 || m_traceLabel[0] == null)
                 return;
 
             //Body:
@@ -361,7 +361,7 @@ namespace FTSGUI
         {
             // -1 means no drag is in progress.
             m_traceLabelBeingDragged = -1;
-            leftMarginPanel.Width = m_marginLeft;
+            MainLayoutPanel.ColumnStyles[0].Width = m_marginLeft;
         }
 
         /// <summary>
