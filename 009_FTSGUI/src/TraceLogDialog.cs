@@ -257,9 +257,9 @@ namespace FTSGUI
             }
 
 
-            // If the box has fewer items than the saved index, setting it throws; -1 clears the
+            // If the box has fewer items than the saved index, the selection is cleared; -1 clears the
             // selection.
-            lb_Messages.SelectedIndex = selectedIndex;
+            lb_Messages.SelectedIndex = (selectedIndex < lb_Messages.Items.Count) ? selectedIndex : -1;
 
             lb_Messages.EndUpdate();
         }
