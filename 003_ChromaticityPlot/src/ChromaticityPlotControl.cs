@@ -112,6 +112,8 @@ namespace ChromaticityPlot
 	    if (this != null && m_colorPlot != null
 		&& Width > 0 && Height > 0)
 	    {
+		if (gDiagram != null) gDiagram.Dispose();
+		if (bmpDiagram != null) bmpDiagram.Dispose();
 		bmpDiagram = new System.Drawing.Bitmap(Width, Height);
 		gDiagram = Graphics.FromImage(bmpDiagram);
 
