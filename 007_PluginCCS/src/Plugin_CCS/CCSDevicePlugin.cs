@@ -121,7 +121,7 @@ namespace Plugin_CCS
                         CCSDeviceBase current = enumerator.Current;
                         // Element lookup by serial requires the serial to be a valid XML name;
                         // otherwise XName conversion throws.
-                        XElement xelement = this.m_pCCSPluginRootElement.Element(current.GetSerial());
+                        XElement xelement = this.m_pCCSPluginRootElement.Element(System.Xml.XmlConvert.EncodeLocalName(current.GetSerial()));
                         XElement configuration = current.Configuration;
                         bool flag = null == xelement;
                         if (flag)
@@ -151,10 +151,10 @@ namespace Plugin_CCS
                         do
                         {
                             CCSDeviceBase current = enumerator.Current;
-                            bool flag2 = this.m_pCCSPluginRootElement.Element(current.GetSerial()) != null;
+                            bool flag2 = this.m_pCCSPluginRootElement.Element(System.Xml.XmlConvert.EncodeLocalName(current.GetSerial())) != null;
                             if (flag2)
                             {
-                                current.Configuration = this.m_pCCSPluginRootElement.Element(current.GetSerial());
+                                current.Configuration = this.m_pCCSPluginRootElement.Element(System.Xml.XmlConvert.EncodeLocalName(current.GetSerial()));
                             }
                         }
                         while (enumerator.MoveNext());

@@ -51,9 +51,8 @@ namespace Plugin_CCS
         {
 	        get 
 	        {
-                // The element is named after the serial number, so the serial must be a valid XML
-                // name or the XElement constructor throws.
-                XElement returnValue = new XElement(m_pCCSDeviceBase.GetSerial());
+                // The element is named after the serial number, encoded into a valid XML name.
+                XElement returnValue = new XElement(XmlConvert.EncodeLocalName(m_pCCSDeviceBase.GetSerial()));
                 returnValue.SetAttributeValue (InstrumentModelAttributeName, m_pCCSDeviceBase.GetDeviceModel());
 
                 // Save the instrument driver settings.
