@@ -166,6 +166,10 @@ namespace FTSCommon
             m_coherenceData.averageNum = (uint)1;
             m_coherenceData.errorFlag = (uint)errorFlag;
 
+            // The history holds only this reading so that it matches the sample count of 1.
+            m_coherenceData.history_length_cm = new ValueHistory();
+            m_coherenceData.history_length_cm.AppendValue(newValue, newValueErr);
+
             m_coherenceData.TimeStamp = timeStamp;
         }
 
