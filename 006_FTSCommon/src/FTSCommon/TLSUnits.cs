@@ -673,9 +673,9 @@ namespace FTSCommon
                 && function.InputUnit.ToInt() != 4)
             {
                 if (function.InputUnit.ToInt() == 3) //THz
-                    function.function.InputFilter = new Division(new X(), new Scalar(0.0299792458));
+                    function.function.InputFilter = new Division(new Scalar(10000000 * 29.9792458 / 1000), new X());
                 else if (function.InputUnit.ToInt() == 6) //eV
-                    function.function.InputFilter = new Division(new X(), new Scalar(0.00012398418743309972)); //eV to nm_vac conversion
+                    function.function.InputFilter = new Division(new Scalar(1e7 * 0.00012398418743309972), new X()); //eV to nm_vac conversion
                 else if (function.InputUnit.ToInt() == 2) //1/cm
                     function.function.InputFilter = new Division(new Scalar(1e7), new X());
             }
