@@ -71,6 +71,11 @@ namespace FTS.Tests
             Assert.AreEqual(Math.Sqrt(5), r.RMS, 1e-9);
             Assert.AreEqual(100.0 / 99, r.variance, 1e-9);
             Assert.AreEqual(1, r.minValue); Assert.AreEqual(3, r.maxValue);
+            // a range that ends on a sample (index 100, a 1) counts it
+            stat.Range = Nm(1500, 1550);
+            stat.RunAnalysis();
+            Assert.AreEqual(101u, stat.statData.numberOfValues);
+            Assert.AreEqual(201.0 / 101, stat.statData.mean, 1e-9);
         }
 
         [Test]
@@ -107,6 +112,10 @@ namespace FTS.Tests
             ValleyTrackData r = manager.m_result.GetResult(typeof(ValleyTrackData)) as ValleyTrackData;
             Assert.AreEqual(1, r.Number);
             Assert.AreEqual(1560, r.Position[0], 0.02);
+            // the marker search steps to it in the shown x unit
+            MovableMarkerSearch search = new MovableMarkerSearch(manager, settings);
+            search.SetXAxisUnit(new Unit_X_THz());
+            Assert.AreEqual(299792.458 / 1560, search.FindNextValley(), 0.01);
         }
 
         [Test]

@@ -231,6 +231,22 @@ namespace FTS.Tests
         }
 
         [Test]
+        public void FunctionTrace_ShownInOtherUnits_KeepsItsPeak()
+        {
+            TraceData_FunctionalData g = Gaussian("g", 1550.0);
+            g.ReInterpretXAxisUnit(new Unit_X_nm_vac());
+            g.ReInterpretYAxisUnit(new Unit_Y_mW());
+            double peak = g.GetValueAtX(1550.0);
+            g.ConvertXAxisDataTo(new Unit_X_THz());
+            Assert.AreEqual(peak, g.GetValueAtX(299792.458 / 1550.0), 1e-6 * peak);
+            // a y unit shown before the next x change stays
+            g.ConvertYAxisDataTo(new Unit_Y_dBm());
+            g.ConvertXAxisDataTo(new Unit_X_wavenumbers());
+            Assert.AreEqual(new Unit_Y_dBm().ToInt(), g.GetYAxisUnit().ToInt());
+            Assert.AreEqual(10 * Math.Log10(peak), g.GetValueAtX(1e7 / 1550.0), 1e-6);
+        }
+
+        [Test]
         public void FunctionTrace_SaveInOtherFormat_IsRejected()
         {
             Assert.Throws<ArgumentException>(() => Gaussian("g", 1.0).SaveToFile(m_file, SPECTRUM_FILE_FORMAT.SPEC_FILE_FORMAT_CSV));

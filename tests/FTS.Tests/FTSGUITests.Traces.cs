@@ -129,6 +129,10 @@ namespace FTS.Tests
             Menu(2, "Calculate...");
             Sweep();
             Assert.AreEqual(b[MaxIndex(b)], Traces.GetSpectrum(2)[MaxIndex(b)], 1e-9);
+            // a formula of numbers alone scales the incoming spectrum, and says so
+            Answer(f => f is AdvancedMathWindow, f => { Find<TextBox>(f, null).Text = "2*3"; Press(f, "OK"); });
+            Menu(2, "Calculate...");
+            StringAssert.Contains("Spectrum", Traces.GetTraceInfo(2).UpdateOption().ToString_Compact());
             foreach (ushort t in new ushort[] { 2, 3 }) { Traces.SetToFix(t); Traces.Clear(t); }
             GlobalData.DeviceManager().SetActiveInstrument(laser);
             Traces.Clear(0);

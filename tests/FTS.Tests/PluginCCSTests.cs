@@ -87,6 +87,13 @@ namespace FTS.Tests
                 Assert.That(strong.get_Value(peak) / weak.get_Value(peak), Is.EqualTo(4.0).Within(0.4));
                 Assert.That(strong.XMin, Is.LessThan(strong.XMax));
                 Assert.That(strong.IntegrationTime_s, Is.EqualTo(0.02).Within(1e-9));
+                // an integration time set while a single scan runs: the scan still ends
+                var retrieved = new ManualResetEventSlim();
+                device.OnRetrievedSpectrum += d => retrieved.Set();
+                device.IntegrationTime_ms = 300;
+                Assert.That(device.StartSingleAcquisition(), Is.EqualTo(0));
+                device.IntegrationTime_ms = 20;
+                Assert.That(retrieved.Wait(5000), Is.True, "no spectrum arrived");
                 Assert.That(device.GetInstrumentHealth(), Is.EqualTo(DeviceHealthLevel.Good));
             }
             finally
@@ -115,6 +122,9 @@ namespace FTS.Tests
             Assert.That(factors(), Is.EqualTo(new[] { 0, 0, 4.0 / 3, 2, 1 }).Within(1e-12));
             // max 6 over min 3 inside 502..504 nm
             Assert.That(calculator.GetNoiseAmplificationValueWlRange(), Is.EqualTo(10 * Math.Log10(2)).Within(1e-12));
+            // a maximum beyond the last pixel ends the window there
+            calculator.MaxWavelengthLimitAmplCorr = 510;
+            Assert.That(factors(), Is.EqualTo(new[] { 0, 0, 4.0 / 3, 2, 1 }).Within(1e-12));
         }
 
         [Test]

@@ -37,7 +37,7 @@ namespace FTS.Tests
             Assert.AreEqual(11u, c.Length);
             for (uint i = 0; i < c.Length; i++) Assert.AreEqual(Math.Sqrt(2 * (1 + i)) + 2, c[i], 1e-5);
 
-            foreach (string bad in new[] { "A+", "(A+B", "SQRT(A,B)", "A B" })
+            foreach (string bad in new[] { "A+", "(A+B", "SQRT(A,B)", "A B", "A)", "A,B" })
                 Assert.Throws<MathParseException>(() => parser.Parse(bad), bad);
         }
     }
