@@ -81,27 +81,27 @@ namespace FTSGUI
 		/// <summary>
 		/// The first valley is the reference: all its differences are zero.
 		/// </summary>
-		protected override void UpdateFirstRow(DataRow row, AnalysisController_ExtremePointAnalysis.DataTableFormat __unnamed001)
+		protected override void UpdateFirstRow(DataRow row, AnalysisController_ExtremePointAnalysis.DataTableFormat format)
 		{
 			ValleyTrackData data = GetValleyTrackData();
 
 			if (null != data) 
 			{
 
-				double minValue = data.lowestPoint[0] * __unnamed001.levelPrefixFactor;
+				double minValue = data.lowestPoint[0] * format.levelPrefixFactor;
 
 				row[(int)ValleyInfoColumn.Valley_Index] = 0;
 				row[(int)ValleyInfoColumn.Valley_Loc]	= data.Position[0];
 				row[(int)ValleyInfoColumn.Valley_Level]	= minValue;
-				row[(int)ValleyInfoColumn.Valley_Width]	= data.Width[0] * __unnamed001.widthPrefixFactor;
-				row[(int)ValleyInfoColumn.Valley_FWHM]	= data.FWHM[0]  * __unnamed001.widthPrefixFactor;
+				row[(int)ValleyInfoColumn.Valley_Width]	= data.Width[0] * format.widthPrefixFactor;
+				row[(int)ValleyInfoColumn.Valley_FWHM]	= data.FWHM[0]  * format.widthPrefixFactor;
 				row[(int)ValleyInfoColumn.Delta_Posi]	= 0.0f;
 				row[(int)ValleyInfoColumn.Delta_Idx]	= 0.0f;
 				row[(int)ValleyInfoColumn.Delta_Level]	= 0.0f;
 			}
 		}
 
-		protected override void UpdateRow(DataRow row, int rowIndex, AnalysisController_ExtremePointAnalysis.DataTableFormat __unnamed002)
+		protected override void UpdateRow(DataRow row, int rowIndex, AnalysisController_ExtremePointAnalysis.DataTableFormat format)
 		{
 			ValleyTrackData data = GetValleyTrackData();
 
@@ -109,14 +109,14 @@ namespace FTSGUI
 			{
 				// Levels are scaled by the same prefix factor, so the level difference stays in
 				// the displayed units.
-				double minValue = data.lowestPoint[0] * __unnamed002.levelPrefixFactor;
-				double levelNormalized = data.lowestPoint[rowIndex] * __unnamed002.levelPrefixFactor;
+				double minValue = data.lowestPoint[0] * format.levelPrefixFactor;
+				double levelNormalized = data.lowestPoint[rowIndex] * format.levelPrefixFactor;
 
 				row[(int)ValleyInfoColumn.Valley_Index] = rowIndex;
 				row[(int)ValleyInfoColumn.Valley_Loc] = data.Position[rowIndex];
 				row[(int)ValleyInfoColumn.Valley_Level] = levelNormalized;
-				row[(int)ValleyInfoColumn.Valley_Width] = data.Width[rowIndex] * __unnamed002.widthPrefixFactor;
-				row[(int)ValleyInfoColumn.Valley_FWHM] = data.FWHM[rowIndex] * __unnamed002.widthPrefixFactor;
+				row[(int)ValleyInfoColumn.Valley_Width] = data.Width[rowIndex] * format.widthPrefixFactor;
+				row[(int)ValleyInfoColumn.Valley_FWHM] = data.FWHM[rowIndex] * format.widthPrefixFactor;
 				// Delta_Posi is the spacing to the previous valley and Delta_Idx the distance to
 				// the first; with positions 1550, 1551 and 1553 row 2 gets 2 and 3. rowIndex must
 				// be at least 1.

@@ -463,7 +463,7 @@ namespace FTSGUI
             return (newUnit.ToInt() == oldUnit.ToInt()) ? null : newUnit;
         }
 
-        void OnScriptCompleted(object __unnamed000, RunWorkerCompletedEventArgs e)
+        void OnScriptCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // A script started some other way leaves m_scriptDialog null, so there is nothing to
             // close.

@@ -420,11 +420,11 @@ namespace FTSGUI
 		/// Column 1 holds the value. The text is written only when it differs, so repeated
 		/// refreshes with the same values leave the row as it is.
 		/// </summary>
-		private void UpdateField (ListView __unnamed000, int index, string text)
+		private void UpdateField (ListView listView, int index, string text)
 		{
-			if (__unnamed000.Items[index].SubItems[1].Text == null || !text.Equals(__unnamed000.Items[index].SubItems[1].Text))
+			if (listView.Items[index].SubItems[1].Text == null || !text.Equals(listView.Items[index].SubItems[1].Text))
 			{
-				__unnamed000.Items[index].SubItems[1].Text = text;
+				listView.Items[index].SubItems[1].Text = text;
 			}
 		}
 

@@ -38,9 +38,9 @@ namespace FTSCommon
         /// The optical power integrated between xMin and xMax is written to result; the spectrum
         /// must not be null, since GetRawData is called on it.
         /// </summary>
-        unsafe public virtual int OpticalPower(Spectrum  __unnamed000, float xMin, float xMax, double* result)
+        unsafe public virtual int OpticalPower(Spectrum  spectrum, float xMin, float xMax, double* result)
         {
-            int rtn = FTSLib.FTS_OpticalPower(  __unnamed000.GetRawData(), xMin, xMax, result);
+            int rtn = FTSLib.FTS_OpticalPower(  spectrum.GetRawData(), xMin, xMax, result);
             return rtn;
         }
 

@@ -28,11 +28,11 @@ namespace FTSCommon
         #endregion
 
         #region Construction/Destruction
-        public MovableMarkerSearch( AnalysisManager analyzer, UserSettings __unnamed001 )
+        public MovableMarkerSearch( AnalysisManager analyzer, UserSettings userSettings )
         {
             curMode = 0;
             m_analyzer = analyzer;
-            m_settings = __unnamed001;
+            m_settings = userSettings;
 
             m_curXaxisUnit = new Unit_X_nm_air(  );
             m_curYaxisUnit = new Unit_Y_mW(  );

@@ -107,13 +107,13 @@ namespace FTSCommon
         /// so that a new read can start. On code 0 the result is first stored in the destination
         /// trace. Every code is then forwarded to FileReadProgress subscribers.
         /// </summary>
-        private unsafe void AsyncFileReadProgressCB(uint __unnamed000, int __unnamed001, double __unnamed002, void* __unnamed003, sbyte* errorMessages)
+        private unsafe void AsyncFileReadProgressCB(uint fileIndex, int status, double progress, void* userData, sbyte* errorMessages)
         {
-            if (0x118 != __unnamed001)
+            if (0x118 != status)
             {
-                if ((0x117 != __unnamed001) && (0x106 != __unnamed001))
+                if ((0x117 != status) && (0x106 != status))
                 {
-                    if (0 == __unnamed001)
+                    if (0 == status)
                     {
                         // The result is stored before the reader reference is cleared, because
                         // DestinationTrace and the data are taken from the reader.
@@ -128,15 +128,15 @@ namespace FTSCommon
             }
             if (this.FileReadProgress != null)
             {
-                this.FileReadProgress(__unnamed000, __unnamed001, __unnamed002, __unnamed003, errorMessages);
+                this.FileReadProgress(fileIndex, status, progress, userData, errorMessages);
             }
         }
 
-        private unsafe void AsyncFileWriteProgressCB(uint __unnamed000, int __unnamed001, double __unnamed002, void* __unnamed003, sbyte* errorMessages)
+        private unsafe void AsyncFileWriteProgressCB(uint fileIndex, int status, double progress, void* userData, sbyte* errorMessages)
         {
             if (this.FileWriteProgress != null)
             {
-                this.FileWriteProgress(__unnamed000, __unnamed001, __unnamed002, __unnamed003, errorMessages);
+                this.FileWriteProgress(fileIndex, status, progress, userData, errorMessages);
             }
         }
 

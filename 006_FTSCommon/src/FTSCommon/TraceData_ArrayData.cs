@@ -468,10 +468,10 @@ namespace FTSCommon
         /// <summary>
         /// Forwards progress to FileWriteProgress only when a handler is attached.
         /// </summary>
-        private unsafe void AsyncFileWriteProgressCB(UInt32 __unnamed000, int __unnamed001, Double __unnamed002, void* __unnamed003, sbyte* errorMessages)
+        private unsafe void AsyncFileWriteProgressCB(UInt32 fileIndex, int status, Double progress, void* userData, sbyte* errorMessages)
         {
             if (FileWriteProgress != null)
-                FileWriteProgress(__unnamed000, __unnamed001, __unnamed002, __unnamed003, errorMessages);
+                FileWriteProgress(fileIndex, status, progress, userData, errorMessages);
         }
         /// <summary>
         /// Writes the spectrum to a file in the given format through the native library.

@@ -7,9 +7,9 @@ namespace FTSTimeSeries {
     public partial class TimeSeriesArray : AbstractTimeSeries {
         #region コンストラクタ
         /// <param name="maxParameterNum">最大のパラメータ数</param>
-        public TimeSeriesArray(Type __unnamed000, TimeSeriesGroup __unnamed001, uint maxParameterNum)
+        public TimeSeriesArray(Type dataType, TimeSeriesGroup parent, uint maxParameterNum)
             :
-            base(__unnamed000, __unnamed001) {
+            base(dataType, parent) {
             // Both arrays start with room for 100 entries.
             m_data = new double[100][];
             m_dataNum = new int[100];
