@@ -109,11 +109,11 @@ namespace FTSCommon
         /// </summary>
         private unsafe void AsyncFileReadProgressCB(uint fileIndex, int status, double progress, void* userData, sbyte* errorMessages)
         {
-            if (0x118 != status)
+            if ((int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_PROGRESS != status)
             {
-                if ((0x117 != status) && (0x106 != status))
+                if (((int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_CANCEL_FILE_IO != status) && ((int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_FILE_READ_ERROR != status))
                 {
-                    if (0 == status)
+                    if ((int)FILE_IO_PROGRESS.FILE_IO_PROGRESS_SUCCESS == status)
                     {
                         // The result is stored before the reader reference is cleared, because
                         // DestinationTrace and the data are taken from the reader.
