@@ -161,7 +161,7 @@ namespace FTSCommon {
 		}
 		
 		/// <summary>
-		/// Position sorts descending and intensity ascending, as the factor in SortData sets.
+		/// Position sorts ascending and intensity descending (strongest first), as SortData's flag sets.
 		/// </summary>
 		public void SetSortOrder(FixedMarkerSortOrder newSortOrder)
 		{
@@ -262,13 +262,13 @@ namespace FTSCommon {
         }
         
         /// <summary>
-        /// Bubble sort that swaps all five lists together. A factor of -1 flips the comparison, so
-        /// ascending=false gives descending order.
+        /// Bubble sort that swaps all five lists together into descending order. A factor of -1 flips
+        /// the comparison, so descending=false gives ascending order.
         /// </summary>
-        private void SortData(List<double> arrayToSortOn, [MarshalAs(UnmanagedType.U1)] bool ascending)
+        private void SortData(List<double> arrayToSortOn, [MarshalAs(UnmanagedType.U1)] bool descending)
         {
             double factor = 1.0;
-            if (!ascending) {
+            if (!descending) {
                 factor = -1.0;
             }
             bool sortingNecessary;
