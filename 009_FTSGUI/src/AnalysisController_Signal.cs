@@ -307,7 +307,8 @@ namespace FTSGUI
                 if (Math.Abs(m_availableGainLevels[i] - m_allowedGainLevels[allowedIndex]) < 0.1)
                     return i;
             }
-            return -1;
+            // not found, set default index, as the acquisition settings panel does
+            return 0;
         }
         private DetectorSignalData GetResult()
         {

@@ -8,6 +8,7 @@ using System.Resources;
 using System.Runtime.CompilerServices;
 using System.Runtime.ExceptionServices;
 using System.Runtime.InteropServices;
+using System.Xml;
 using System.Xml.Linq;
 using FTSCommon;
 
@@ -121,7 +122,7 @@ namespace Plugin_CCS
                         CCSDeviceBase current = enumerator.Current;
                         // Element lookup by serial requires the serial to be a valid XML name;
                         // otherwise XName conversion throws.
-                        XElement xelement = this.m_pCCSPluginRootElement.Element(System.Xml.XmlConvert.EncodeLocalName(current.GetSerial()));
+                        XElement xelement = this.m_pCCSPluginRootElement.Element(XmlConvert.EncodeLocalName(current.GetSerial()));
                         XElement configuration = current.Configuration;
                         bool flag = null == xelement;
                         if (flag)
@@ -151,10 +152,10 @@ namespace Plugin_CCS
                         do
                         {
                             CCSDeviceBase current = enumerator.Current;
-                            bool flag2 = this.m_pCCSPluginRootElement.Element(System.Xml.XmlConvert.EncodeLocalName(current.GetSerial())) != null;
+                            bool flag2 = this.m_pCCSPluginRootElement.Element(XmlConvert.EncodeLocalName(current.GetSerial())) != null;
                             if (flag2)
                             {
-                                current.Configuration = this.m_pCCSPluginRootElement.Element(System.Xml.XmlConvert.EncodeLocalName(current.GetSerial()));
+                                current.Configuration = this.m_pCCSPluginRootElement.Element(XmlConvert.EncodeLocalName(current.GetSerial()));
                             }
                         }
                         while (enumerator.MoveNext());
