@@ -60,6 +60,7 @@ namespace DortaTo
             Gaussian gaussian = new Gaussian(this);
             gaussian.m_xMin = m_xMin;
             gaussian.m_xMax = m_xMax;
+            gaussian.m_inputFilter = (null == m_inputFilter) ? null : m_inputFilter.Clone();
             return gaussian;
         }
 

@@ -51,11 +51,12 @@ namespace DortaTo
 
         public override MathFunction Clone()
         {
-            // The raw range fields are copied after construction so the stored limits match
-            // exactly.
+            // The raw range fields and the input filter are copied after construction so the
+            // stored limits and the x mapping match exactly.
             Lorentzian lorentzian = new Lorentzian(this);
             lorentzian.m_xMin = m_xMin;
             lorentzian.m_xMax = m_xMax;
+            lorentzian.m_inputFilter = (null == m_inputFilter) ? null : m_inputFilter.Clone();
             return lorentzian;
         }
 

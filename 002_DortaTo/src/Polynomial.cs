@@ -78,6 +78,7 @@ namespace DortaTo
             Polynomial polynomial = new Polynomial(this);
             polynomial.m_xMin = m_xMin;
             polynomial.m_xMax = m_xMax;
+            polynomial.m_inputFilter = (null == m_inputFilter) ? null : m_inputFilter.Clone();
             return polynomial;
         }
 

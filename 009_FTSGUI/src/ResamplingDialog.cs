@@ -242,10 +242,10 @@ namespace FTSGUI
             //For the sake of clarity
             decimal dcInitialLength = new Decimal(m_initialLength);
 
-            // The minimum is already set to 20 at this point. Setting the value raises
-            // ValueChanged, which recomputes the factor as the initial length divided by itself,
-            // which is 1.
-            nud_FinalLength.Value = dcInitialLength;
+            // The minimum is already set to 20 at this point, so a shorter trace starts at 20.
+            // Setting the value raises ValueChanged, which recomputes the factor as the final
+            // length divided by the initial length, 1 for 20 points or more.
+            nud_FinalLength.Value = Math.Max(dcInitialLength, nud_FinalLength.Minimum);
 
             decimal dcNrOfPoints = new Decimal(m_initialLength);
             decimal dcMinimalLength = new decimal(MINIMUM_OUTPUT_LENGTH);
@@ -259,9 +259,9 @@ namespace FTSGUI
             // designer's minimum of 1 becomes selectable.
             nud_ResamplingFactor.Minimum = cfMinimalFactor;
             nud_ResamplingFactor.Maximum = decimal.MaxValue;
-            //Default value
+            //Default value, raised to the smallest factor for a trace shorter than 20 points
             decimal defaultValue = new decimal(1.0);
-            nud_ResamplingFactor.Value = defaultValue;
+            nud_ResamplingFactor.Value = Math.Max(defaultValue, cfMinimalFactor);
 
             // Checking this radio button raises CheckedChanged, which enables both spin boxes.
             radio_UniformResampling.Checked = true;

@@ -50,10 +50,8 @@ namespace FTSGUI
                 case 1:
                     this.DecimalMark = ',';
                     break;
-                // Here an unselected decimal box assigns to ColumnSeparator and leaves DecimalMark
-                // unchanged.
                 default:
-                    this.ColumnSeparator = '.';
+                    this.DecimalMark = '.';
                     break;
             }
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Linq;
@@ -408,16 +409,16 @@ namespace FTSGUI
             }
             set
             {
-                // A null value changes nothing. Missing or unparsable elements keep their current
-                // values, and a missing StreamOptions does not turn off a stream that is already
-                // enabled.
+                // A null value changes nothing. Numbers are read as XML writes them, whatever the
+                // culture. Missing or unparsable elements keep their current values, and a missing
+                // StreamOptions does not turn off a stream that is already enabled.
                 if (value != null)
                 {
                     var valueAcquisitionInterval = value.Element("AcquisitionInterval");
                     double valueDouble = 0;
                     if (null != valueAcquisitionInterval)
                     {
-                        if (double.TryParse(valueAcquisitionInterval.Value,out valueDouble))
+                        if (double.TryParse(valueAcquisitionInterval.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out valueDouble))
                         {
                             m_acquisitionInterval_ms = valueDouble;
                         }
@@ -425,7 +426,7 @@ namespace FTSGUI
                     var valueDurationLimit = value.Element("DurationLimit");
                     if(null != valueDurationLimit)
                     {
-                        if(double.TryParse(valueDurationLimit.Value, out valueDouble))
+                        if(double.TryParse(valueDurationLimit.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out valueDouble))
                         {
                             m_durationLimit = valueDouble;
                         }

@@ -206,7 +206,7 @@ namespace FTSGUI
 
             // Once the duration limit is reached, Continue stays disabled until the data is
             // cleared. Clearing re-enables it.
-            if (m_longTermTest.HasReachedDurationLimit)
+            if (null != m_longTermTest && m_longTermTest.HasReachedDurationLimit)
             {
                 tsbStartStop.Enabled = false;
             }
@@ -486,7 +486,14 @@ namespace FTSGUI
 
                     // Write this sucker to disk. The test can continue running while
                     // this operation is in process.
-                    m_longTermTest.WriteToDisk(options.Directory, columnSeparator);
+                    try
+                    {
+                        m_longTermTest.WriteToDisk(options.Directory, columnSeparator);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                    }
                 }
             }
         }
@@ -528,9 +535,8 @@ namespace FTSGUI
             cPanel = new CollapsiblePanel[m_longTermTest.ParameterNum];
 
             // The starting height of each plot is an equal share of the window height less 100 for
-            // the status panel, but at least 100. The division comes before the ParameterNum check
-            // below, so zero parameters cause a divide by zero here.
-            int expHeight = Math.Max(100, (Height - 100) / (int)m_longTermTest.ParameterNum);
+            // the status panel, but at least 100. With zero parameters there is no plot to share it.
+            int expHeight = Math.Max(100, (Height - 100) / (int)Math.Max(1u, m_longTermTest.ParameterNum));
             
             uint i = 0;
             uint numCPanels = m_longTermTest.ParameterNum + 1;
@@ -823,7 +829,7 @@ namespace FTSGUI
             // Each plot gets an equal share of the height left after the separators and the 120
             // pixels reserved under the last plot. Example: 3 parameters at the minimum height of
             // 1960 gives buffer 40, so b = (1960 - 40 - 120) / 3 = 600.
-            int b = (int)((height - buffer - 120)/m_longTermTest.ParameterNum);
+            int b = (int)((height - buffer - 120)/Math.Max(1u, m_longTermTest.ParameterNum));
             i = (int)width - 40;
             Pen p = new Pen(System.Drawing.Color.Black, 1.0f);
 

@@ -180,8 +180,9 @@ namespace FTSGUI
                 return false;
             }
 
-            // Try to parse
-            if (double.TryParse(this.Text, NumberStyles.Any, NumberFormatInfo.InvariantInfo, out doubleValue) ||
+            // Try to parse; a comma is no thousands separator here, so "1,5" falls to the
+            // Swedish attempt and reads as 1.5.
+            if (double.TryParse(this.Text, NumberStyles.Any & ~NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out doubleValue) ||
                 double.TryParse(this.Text, NumberStyles.Any, new CultureInfo("sv-SE"), out doubleValue))
             {
                 // The flag is cleared only on a successful parse, so an empty or malformed entry

@@ -81,7 +81,7 @@ namespace LinePlot
             }
 
             // flatten x axis to cover arrays
-            for (UInt16 ii = 0; ii < m_arrayData.numChannels; ii++)
+            for (UInt16 ii = 0; !NoArraysShown() && ii < m_arrayData.numChannels; ii++)
             {
                  minVal = m_arrayData.m_displayedData[ii].m_xAxisData.GetMinValue();
                  maxVal = m_arrayData.m_displayedData[ii].m_xAxisData.GetMaxValue();

@@ -27,6 +27,11 @@ namespace FTS.Tests
             Assert.AreEqual("Number;Trace;Position [nm];\r\n0;A;1549,586;\r\n1;B;-2,250;\r\n", controller.GetTableText(grid, ";", ','));
             controller.columnCollection.Columns[1].showing = false;
             Assert.AreEqual("Number\tPosition [nm]\t\r\n0\t1549.586\t\r\n1\t-2.250\t\r\n", controller.GetTableText(grid, "\t"));
+            // The CSV options read before the panel shows its choices keep the defaults.
+            SettingsPanel_CSVExport options = new SettingsPanel_CSVExport();
+            options.ReadValuesFromDialog();
+            Assert.AreEqual(';', options.ColumnSeparator);
+            Assert.AreEqual('.', options.DecimalMark);
         }
     }
 }

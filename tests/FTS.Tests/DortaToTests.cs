@@ -55,6 +55,9 @@ namespace FTS.Tests
             var lorentz = new Lorentzian(4, 1, 2, 0);
             Assert.AreEqual(2, lorentz.GetValueAt(2), 1e-12, "half height at centre + FWHM/2");
             StringAssert.StartsWith("Lorentz(", lorentz.ToString());
+            // A copy reads x through the same input filter: 2/2 is the centre.
+            lorentz.InputFilter = new Division(new Scalar(2), new X());
+            Assert.AreEqual(4, lorentz.Clone().GetValueAt(2), 1e-12);
             Assert.AreEqual(17, new Polynomial(2, new double[] { 1, 2, 3 }).GetValueAt(2), 1e-12);
             var clone = (Polynomial)new Polynomial(1, new double[] { 1, 1 }).Clone();
             clone.coefficients[1] = 5;

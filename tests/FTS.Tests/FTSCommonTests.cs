@@ -244,6 +244,22 @@ namespace FTS.Tests
             g.ConvertXAxisDataTo(new Unit_X_wavenumbers());
             Assert.AreEqual(new Unit_Y_dBm().ToInt(), g.GetYAxisUnit().ToInt());
             Assert.AreEqual(10 * Math.Log10(peak), g.GetValueAtX(1e7 / 1550.0), 1e-6);
+            g.ConvertXAxisDataTo(new Unit_X_eV());
+            Assert.AreEqual(new Unit_X_eV().ToInt(), g.GetXAxisUnit().ToInt());
+            Assert.AreEqual(10 * Math.Log10(peak), g.GetValueAtX(1e7 * 1.23984187433e-4 / 1550.0), 1e-6);
+        }
+
+        [Test]
+        public void FunctionTrace_ValuesShownInOtherYUnits()
+        {
+            TraceData_FunctionalData kelvin = TraceData_FunctionalData.Create(new DortaTo.Scalar(300));
+            kelvin.ReInterpretYAxisUnit(new Unit_Y_Kelvin());
+            kelvin.ConvertYAxisDataTo(new Unit_Y_Celsius());
+            Assert.AreEqual(26.85, kelvin.GetValueAtX(1), 1e-9);
+            TraceData_FunctionalData dBm = TraceData_FunctionalData.Create(new DortaTo.Scalar(20));
+            dBm.ReInterpretYAxisUnit(new Unit_Y_dBm());
+            dBm.ConvertYAxisDataTo(new Unit_No_Unit());
+            Assert.AreEqual(100, dBm.GetValueAtX(1), 1e-9);
         }
 
         [Test]

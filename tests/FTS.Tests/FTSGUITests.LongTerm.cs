@@ -109,6 +109,7 @@ namespace FTS.Tests
             Assert.Greater(Find<LinePlot.LinePlotControl>(window, "graphCtrl").MaxY(0), 633.0);
 
             window.Close();
+            Assert.DoesNotThrow(window.OnLongTermTestFinished);
             // The next setup starts from the last one, with every parameter of its analyses; an
             // analysis added there streams into a file of its own, named and titled after its
             // result; spectra after the close leave the spent test alone.
@@ -134,6 +135,25 @@ namespace FTS.Tests
                 s_form.EnableAnalysisMode(s_form.m_analysisModels.GetAllAnalysisModes().First(m => m.GetType() == analysis), false);
             GlobalData.DeviceManager().SetActiveInstrument(previous);
             Traces.Clear(0);
+        }
+
+        [Test, Order(1701)]
+        public void F5_LongTermSetup_ReadBackUnderACommaCulture()
+        {
+            TimeSeriesSetupController saved = new TimeSeriesSetupController(s_form.m_analysisModels, GlobalData.DeviceManager());
+            saved.AcquisitionInterval = 2.5;
+            saved.LimitDuration(90.5);
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                TimeSeriesSetupController read = new TimeSeriesSetupController(s_form.m_analysisModels, GlobalData.DeviceManager());
+                read.Configuration = saved.Configuration;
+                Assert.AreEqual(2.5, read.AcquisitionInterval);
+                Assert.AreEqual(1, read.DurationLimit_Hours);
+                Assert.AreEqual(30, read.DurationLimit_Minutes);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
         }
     }
 }

@@ -198,6 +198,15 @@ namespace FTS.Tests
             Assert.AreEqual(1000u, Traces.GetSpectrum(0).Length);
             s_form.m_menu.tsbUndo.PerformClick();
             Assert.AreEqual(1550.0, PeakX(), 1.0);
+            // A trace shorter than the 20-point minimum is offered 20 points, twice its length.
+            FTSpectrum tenPoints = new FTSpectrum(10, false, false);
+            tenPoints.XMin = 1500; tenPoints.XMax = 1600; tenPoints.Type = SpectrumType.TYPE_EMISSION;
+            tenPoints.xAxisUnit = (uint)new Unit_X_nm_vac().ToInt(); tenPoints.yAxisUnit = (uint)new Unit_Y_mW().ToInt();
+            Traces.CopySpectrumToTrace(2, tenPoints, false);
+            Traces.ActiveTraceIdx = 2;
+            Answer(f => f is ResamplingDialog, f => Press(f, "OK"));
+            s_form.m_menu.tsbResample.PerformClick();
+            Assert.AreEqual(20u, Traces.GetSpectrum(2).Length);
             foreach (ushort t in new ushort[] { 1, 2, 3 }) Traces.Clear(t);
             Traces.SetToWrite(0);
         }

@@ -226,6 +226,13 @@ namespace FTS.Tests
             s_form.m_menu.tsbGetFullXRange.PerformClick();
             x = s_form.m_display.m_displaySettings.zoomRangeX;
             Assert.AreEqual(full, x.max - x.min, full * 0.01);
+            // A range limit pasted with a decimal comma reads as one typed with a point.
+            ToolStripNumericInputBox box = new ToolStripNumericInputBox();
+            typeof(ToolStripControlHost).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new KeyPressEventArgs('\x16') });
+            box.Text = "-2,5";
+            double limit = 0;
+            Assert.IsTrue(box.TryGetValue(ref limit));
+            Assert.AreEqual(-2.5, limit);
         }
 
         [Test, Order(7)]

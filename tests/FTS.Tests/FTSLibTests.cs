@@ -71,6 +71,13 @@ namespace FTS.Tests
             double nm = new Unit_X_nm_vac().ConvertValueTo(spectrum.GetXAtIndex(peak), (int)spectrum.xAxisUnit, 1013.25, 15, 0);
             Assert.AreEqual(1550, nm, 0.15);   // half the sample spacing
             Assert.AreEqual(500, spectrum[peak], 50);
+            // A second calculation frees the first spectrum buffer, and Dispose the last one.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            uint deleted = SpectrumManagement.GetNumberOfDeletedSpectra();
+            transform.Calculate();
+            transform.Dispose();
+            Assert.GreaterOrEqual(SpectrumManagement.GetNumberOfDeletedSpectra() - deleted, 2u);
         }
 
         [Test]

@@ -46,6 +46,9 @@ namespace FTS.Tests
             result(61);
             Assert.AreEqual(1u, test[0]);
             Assert.IsFalse(test.HasReachedDurationLimit);
+            // Saving into a folder that is not there tells the caller.
+            string missing = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid().ToString("N"), "data.csv");
+            Assert.Throws<System.IO.DirectoryNotFoundException>(() => test.WriteToDisk(missing, ';'));
         }
     }
 }

@@ -40,5 +40,30 @@ namespace FTS.Tests
             foreach (string bad in new[] { "A+", "(A+B", "SQRT(A,B)", "A B", "A)", "A,B" })
                 Assert.Throws<MathParseException>(() => parser.Parse(bad), bad);
         }
+
+        [Test]
+        public void TwoFunctions_IntoATraceHoldingAnArray_GiveAFunction()
+        {
+            TraceCollection traces = TwoTraces();
+            traces.CopySpectrumToTrace(2, traces.GetSpectrum(0), false);
+            traces.CopySpectrumToTrace(3, traces.GetSpectrum(1), false);
+            traces.SetData(0, TraceData_FunctionalData.Create(new DortaTo.Gaussian(2, 1550, 10, 0.5)));
+            traces.SetData(1, TraceData_FunctionalData.Create(new DortaTo.Gaussian(1, 1560, 10, 1)));
+            double a = 2 * Math.Exp(-0.5) + 0.5, b = Math.Exp(-0.5) + 1;
+
+            TraceMath_Max max = new TraceMath_Max();
+            max.SetInputTrace(traces, 0);
+            max.SetInputTrace2(traces, 1);
+            max.SetOutputTrace(traces, 2);
+            max.DoOperation();
+            Assert.IsTrue(traces.IsFunction(2));
+            Assert.AreEqual(2.5, traces.GetTraceData(2).GetValueAtX(1550), 1e-9);
+            Assert.AreEqual(2, traces.GetTraceData(2).GetValueAtX(1560), 1e-9);
+
+            new TraceMathExpressionCreator(traces).Convert(new TraceMathExpressionParser().Parse("A+B"), 3).DoOperation();
+            Assert.IsTrue(traces.IsFunction(3));
+            Assert.AreEqual(2.5 + b, traces.GetTraceData(3).GetValueAtX(1550), 1e-9);
+            Assert.AreEqual(a + 2, traces.GetTraceData(3).GetValueAtX(1560), 1e-9);
+        }
     }
 }

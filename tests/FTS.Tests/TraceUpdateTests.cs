@@ -56,5 +56,12 @@ namespace FTS.Tests
             Assert.AreEqual(3, traces.GetSpectrum(3)[32], 0.05, "envelope");
             Assert.AreEqual(3 * Math.Exp(-1), traces.GetSpectrum(3)[48], 0.05, "envelope");
         }
+
+        [Test]
+        public void Average_IsAOneTraceOption()
+        {
+            Assert.IsTrue(TraceOption.IsUnaryOption(TraceCalculationOption.TRACE_OPTION_AVERAGE));
+            Assert.IsFalse(TraceOption.IsBinaryOption(TraceCalculationOption.TRACE_OPTION_AVERAGE));
+        }
     }
 }

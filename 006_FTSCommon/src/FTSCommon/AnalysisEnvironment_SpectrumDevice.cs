@@ -25,12 +25,15 @@ namespace FTSCommon
         /// </summary>
         public bool Run( SpectrumDeviceAnalysis analyzer )
         {
-            // Unlike the trace-data run, results are not written back to the registered set here.
             try
             {
                 RegisterPreviousResults( analyzer );
                 RegisterSettings( analyzer );
                 analyzer.RunAnalysis();
+                if( null != m_previousResults )
+                {
+                    m_previousResults.Update( analyzer.Result );
+                }
                 return true;
             }
             catch( Exception e )

@@ -26,6 +26,15 @@ namespace FTSCommon
                 m_instrument = null;
             }
         }
+        private unsafe void FreeSpectrumBuffer()
+        {
+            spectrum_t* spectrum = m_spectrumBuffer;
+            if (null != spectrum)
+            {
+                SpectrumManagement.DeleteSpectrum(spectrum);
+                m_spectrumBuffer = null;
+            }
+        }
         public unsafe void SetSpectrometerIndex(UInt16 specIndex)
         {
             // The instrument block is zero-filled with a fixed size of 1008 bytes and is released
@@ -57,7 +66,8 @@ namespace FTSCommon
             // The output buffer holds twice the estimated spectrum length.
             UInt32 specSize = (uint)(GetEstimatedSpectrumLength() * 2);
             spectrum_t* pSpectrum = SpectrumManagement.AllocateOneSpectrum(specSize, false);
-            // The pointer is overwritten on every call, and Dispose does not free this buffer.
+            // The buffer of an earlier call is freed first; Dispose frees the last one.
+            FreeSpectrumBuffer();
             m_spectrumBuffer = pSpectrum;
 
             #region CALCULATION FROM OSA INTERFEROGRAM TO SPECTRUM
@@ -74,16 +84,18 @@ namespace FTSCommon
         }
 
         /// <summary>
-        /// Disposing and finalizing both release only the instrument block.
+        /// Disposing and finalizing both release the instrument block and the spectrum buffer.
         /// </summary>
         protected unsafe virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
         {
             if (bDisposing)
             {
                 FreeInstrument();
+                FreeSpectrumBuffer();
                 return;
             }
             FreeInstrument();
+            FreeSpectrumBuffer();
         }
 
         #region IDisposable Members

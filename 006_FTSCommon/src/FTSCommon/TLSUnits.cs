@@ -432,9 +432,9 @@ namespace FTSCommon
                 }
                 else if (function.OutputUnit.ToInt() == 32771 || function.OutputUnit.ToInt() == 32772) //dbm, dbm normalized
                 {
-                    // dBm output is mapped through Pow10 and then scaled by 0.1; for example an
-                    // output of 2 becomes 10^2 * 0.1 = 10.
-                    function.function = new Multiplication(new Pow10(function.function), new Scalar(0.1));
+                    // dBm output is scaled by 0.1 and then mapped through Pow10; for example an
+                    // output of 20 becomes 10^(20 * 0.1) = 100.
+                    function.function = new Pow10(new Multiplication(function.function, new Scalar(0.1)));
                     function.OutputUnit = Copy();
                 }
                 else
@@ -587,9 +587,9 @@ namespace FTSCommon
                 }
                 double preConv;
                 if (function.OutputUnit.ToInt() == 32779)
-                    preConv = ABSOLUTE_ZERO;
-                else
                     preConv = -ABSOLUTE_ZERO;
+                else
+                    preConv = ABSOLUTE_ZERO;
 
                 // The offset is added after the wrapped function, with the same sign rule as
                 // ConvertValueTo.

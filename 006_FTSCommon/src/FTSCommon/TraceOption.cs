@@ -24,8 +24,8 @@ namespace FTSCommon
                 case TraceCalculationOption.TRACE_OPTION_FIT_GAUSSIAN:
                 case TraceCalculationOption.TRACE_OPTION_FIT_LORENTZIAN:
                 case TraceCalculationOption.TRACE_OPTION_FIT_POLYNOMIAL:
-                    return true;
                 case TraceCalculationOption.TRACE_OPTION_AVERAGE:
+                    return true;
                 case TraceCalculationOption.TRACE_OPTION_SUBTRACT:
                 case TraceCalculationOption.TRACE_OPTION_ADD:
                 case TraceCalculationOption.TRACE_OPTION_DIVIDE:
@@ -56,6 +56,7 @@ namespace FTSCommon
                 case TraceCalculationOption.TRACE_OPTION_FIT_GAUSSIAN:
                 case TraceCalculationOption.TRACE_OPTION_FIT_LORENTZIAN:
                 case TraceCalculationOption.TRACE_OPTION_FIT_POLYNOMIAL:
+                case TraceCalculationOption.TRACE_OPTION_AVERAGE:
                     return false;
                 case TraceCalculationOption.TRACE_OPTION_SUBTRACT:
                 case TraceCalculationOption.TRACE_OPTION_ADD:
@@ -67,9 +68,7 @@ namespace FTSCommon
                 case TraceCalculationOption.TRACE_OPTION_KUBELKAMUNK:
                 case TraceCalculationOption.TRACE_OPTION_LOG1R:
                     return true;
-                // AVERAGE is unary but not binary, so IsBinaryOption throws for it instead of
-                // returning false.
-                case TraceCalculationOption.TRACE_OPTION_AVERAGE:
+                // STITCH is neither unary nor binary here and always throws.
                 case TraceCalculationOption.TRACE_OPTION_STITCH:
                 default:
                     throw new Exception("Illegal TraceCalculationOption presented to TraceCalculationOption::IsBinaryOption");

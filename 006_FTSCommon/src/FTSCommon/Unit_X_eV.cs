@@ -1,3 +1,5 @@
+using DortaTo;
+
 namespace FTSCommon
 {
 	/// <summary>
@@ -36,8 +38,15 @@ namespace FTSCommon
 		}
 		public override void ConvertFunctionTo (IFunction function)
 		{
-			// Only the input unit is relabelled. No input filter is installed, unlike the
-			// wavenumber and THz classes.
+			// The input filter maps a photon energy to the function's own x unit, as in the
+			// wavenumber and THz classes; then the input unit is relabelled.
+			if (function.InputUnit.ToInt () == 0x02) {
+				function.function.InputFilter = new Division (new X (), new Scalar (1.23984187433099720079582082504767428323166969083158515812052526128227902193335e-4));
+			} else if (function.InputUnit.ToInt () == 0x03) {
+				function.function.InputFilter = new Multiplication (new X (), new Scalar (2.417989448547736573753196831299361472474371086840333339032735397512055879177e2));
+			} else if (function.InputUnit.ToInt () == 0x04 || function.InputUnit.ToInt () == 0x05) {
+				function.function.InputFilter = new Division (new Scalar (1e7 * 0.00012398418743309972), new X ());
+			}
 			function.InputUnit = Copy ();
 		}
 		public override bool CanUseSIPrefix()

@@ -198,7 +198,7 @@ namespace FTSTimeSeries
             try
             {
                 // Appends, so repeated calls add a new header and data block to an existing file.
-                // IO errors are swallowed.
+                // An error that stops the file being written reaches the caller.
                 measurementFile = new StreamWriter(fileName, append: true);
 
                 var writer = new LongTermTest_CSVFileWriter(measurementFile, m_monitorGroups);
@@ -206,12 +206,11 @@ namespace FTSTimeSeries
                 writer.WriteHeader();
                 writer.WriteData();
             }
-            catch (IOException)
+            finally
             {
+                if (null != measurementFile)
+                    measurementFile.Close();
             }
-
-            if (null != measurementFile)
-                measurementFile.Close();
         }
 
         // ------------------------------------------------------------------- //

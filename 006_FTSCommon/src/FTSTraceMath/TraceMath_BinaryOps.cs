@@ -359,7 +359,7 @@ namespace FTSTraceMath
         {
             if (m_term1.IsFunction() && m_term2.IsFunction())
             {
-                ((TraceData_FunctionalData)m_output.GetData()).SetFunction(
+                ((TraceData_FunctionalData)m_output.CopyDataToTrace(m_term1.GetData())).SetFunction(
                     new DortaTo.Subtraction(
                         ((TraceData_FunctionalData)m_term1.GetData()).GetDisplayedFunction()
                         , ((TraceData_FunctionalData)m_term2.GetData()).GetDisplayedFunction()
@@ -523,7 +523,7 @@ namespace FTSTraceMath
         {
             if (m_term1.IsFunction() && m_term2.IsFunction())
             {
-                ((TraceData_FunctionalData)m_output.GetData()).SetFunction(
+                ((TraceData_FunctionalData)m_output.CopyDataToTrace(m_term1.GetData())).SetFunction(
                     new DortaTo.Division(
                         ((TraceData_FunctionalData)m_term1.GetData()).GetDisplayedFunction()
                         , ((TraceData_FunctionalData)m_term2.GetData()).GetDisplayedFunction()
@@ -605,7 +605,7 @@ namespace FTSTraceMath
         {
             if (m_term1.IsFunction() && m_term2.IsFunction())
             {
-                ((TraceData_FunctionalData)m_output.GetData()).SetFunction(
+                ((TraceData_FunctionalData)m_output.CopyDataToTrace(m_term1.GetData())).SetFunction(
                     new DortaTo.Addition(
                         ((TraceData_FunctionalData)m_term1.GetData()).GetDisplayedFunction()
                         , ((TraceData_FunctionalData)m_term2.GetData()).GetDisplayedFunction()
@@ -707,7 +707,7 @@ namespace FTSTraceMath
         {
             if (m_term1.IsFunction() && m_term2.IsFunction())
             {
-                ((TraceData_FunctionalData)m_output.GetData()).SetFunction(
+                ((TraceData_FunctionalData)m_output.CopyDataToTrace(m_term1.GetData())).SetFunction(
                     new DortaTo.Multiplication(
                         ((TraceData_FunctionalData)m_term1.GetData()).GetDisplayedFunction()
                         , ((TraceData_FunctionalData)m_term2.GetData()).GetDisplayedFunction()
@@ -756,7 +756,7 @@ namespace FTSTraceMath
         {
             if (m_term1.IsFunction() && m_term2.IsFunction())
             {
-                ((TraceData_FunctionalData)m_output.GetData()).SetFunction(
+                ((TraceData_FunctionalData)m_output.CopyDataToTrace(m_term1.GetData())).SetFunction(
                     new DortaTo.Multiplication(
                         new DortaTo.Scalar(100.0)
                         , new DortaTo.Division(
@@ -819,7 +819,7 @@ namespace FTSTraceMath
         {
             if (m_term1.IsFunction() && m_term2.IsFunction())
             {
-                ((TraceData_FunctionalData)m_output.GetData()).SetFunction(
+                ((TraceData_FunctionalData)m_output.CopyDataToTrace(m_term1.GetData())).SetFunction(
                     new DortaTo.Log10(
                         new DortaTo.Division(
                             ((TraceData_FunctionalData)m_term2.GetData()).GetDisplayedFunction()

@@ -21,7 +21,8 @@ namespace FTSTraceMath
             //they are not even requred to have the same x axis units. 
             //this leaves it to the calling function to figure out if any error has occoured.
 
-            if (GetTerm1Array().GetLength() != GetTerm2Array().GetLength())
+            // Two functions have no sample count to compare.
+            if (!(m_term1.IsFunction() && m_term2.IsFunction()) && GetTerm1Array().GetLength() != GetTerm2Array().GetLength())
             {
                 m_output.CopyDataToTrace(GetTerm1Array());
                 return;

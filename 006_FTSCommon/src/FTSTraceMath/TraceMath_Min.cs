@@ -80,7 +80,7 @@ namespace FTSTraceMath {
 
             if(m_term1.IsFunction() && m_term2.IsFunction())     {
 
-                TraceData_FunctionalData outputData = m_output.GetData() as TraceData_FunctionalData;
+                TraceData_FunctionalData outputData = m_output.CopyDataToTrace(m_term1.GetData()) as TraceData_FunctionalData;
                 TraceData_FunctionalData term1Data = m_term1.GetData() as TraceData_FunctionalData;
                 TraceData_FunctionalData term2Data = m_term2.GetData() as TraceData_FunctionalData;
                 outputData.SetFunction(new DortaTo.Min(term1Data.GetDisplayedFunction(), term2Data.GetDisplayedFunction()));
