@@ -353,7 +353,8 @@ namespace FTS.Tests
                 s_form.m_menu.tsbPulsedAcquisition.PerformClick();
                 Pump(() => spectra >= 5, 20000);
                 Assert.IsTrue(GlobalData.ScriptEngine().IsBusy);
-                Assert.IsFalse(s_form.m_menu.tsbSingle.Enabled);
+                // Single stays enabled as Cancel while one of the script's sweeps runs
+                Assert.IsFalse(s_form.m_menu.tsbRepeat.Enabled);
             }
             finally
             {

@@ -77,8 +77,10 @@ namespace FTS.Tests
             TimeSeriesWindow window = Application.OpenForms.OfType<TimeSeriesWindow>().Single();
             LongTermTest test = window.m_longTermTest;
             ToolStripItem startStop = Find<ToolStrip>(window, "toolStripMenu").Items["tsbStartStop"];
+            // A spectrum is counted once: a late notification can find the same spectrum again.
             int recorded = 0;
-            TraceArrivalNotification count = delegate { if (test.Running) recorded++; };
+            uint last = 0;
+            TraceArrivalNotification count = delegate { if (test.Running && Traces.GetSpectrum(0).Time != last) { recorded++; last = Traces.GetSpectrum(0).Time; } };
             s_form.m_data.NewSpectrumArrived += count;
             try
             {
