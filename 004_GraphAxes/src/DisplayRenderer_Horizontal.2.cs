@@ -275,7 +275,6 @@ namespace GraphAxes
 
          float maxWidth = szMinStr * szFactor / 100.0f;
          float maxHeight = m_layout.m_axisLabelFont.Size * 1.6f;
-         float minWidth = maxWidth / 3.0f;
 
          string divString = m_stringGenerator.GetDivString();
          PointF ptlDiv = new PointF(0, 0);
@@ -309,9 +308,8 @@ namespace GraphAxes
          // Reduce font size until it fits
          if (fontsize > 2)
          {
-            // The text must be narrower than a third of the width limit, so minWidth is the
-            // binding test.
-            while (sfDiv.Width >= maxWidth || sfDiv.Width >= minWidth || sfDiv.Height >= maxHeight || sfDiv.Height >= maxHeight)
+            // The text must fit within the width limit it was grown towards, and the height limit.
+            while (sfDiv.Width >= maxWidth || sfDiv.Height >= maxHeight)
             {
                fontsize--;
                f = new Font("MS Reference Sans Serif", fontsize, FontStyle.Bold, GraphicsUnit.Pixel, 0);

@@ -162,8 +162,8 @@ namespace GraphAxes
       {
          get
          {
-            // Stored on the current string generator; SetAxisUnit and SetAxisUnitToTime replace
-            // the generator, so the setting is lost after those calls.
+            // Stored on the current string generator; SetAxisUnit and SetAxisUnitToTime hand it
+            // on to the generator they make.
             return m_stringGenerator.IntegerDivision;
          }
          set
@@ -179,8 +179,8 @@ namespace GraphAxes
       {
          get
          {
-            // Stored on the current string generator; replacing the generator through SetAxisUnit
-            // resets this to false.
+            // Stored on the current string generator; SetAxisUnit and SetAxisUnitToTime hand it
+            // on to the generator they make.
             return m_stringGenerator.BooleanDivision;
          }
          set
@@ -280,8 +280,12 @@ namespace GraphAxes
       /// </summary>
       public void SetAxisUnitToTime()
       {
-         // The new generator receives the current range so its labels match the axis.
+         // The new generator receives the current range and division kind so its labels match
+         // the axis.
+         DisplayString previous = m_stringGenerator;
          m_stringGenerator = new DisplayString_Time();
+         m_stringGenerator.IntegerDivision = previous.IntegerDivision;
+         m_stringGenerator.BooleanDivision = previous.BooleanDivision;
          m_stringGenerator.SetMinMax(m_properties.GraphMin, m_properties.GraphMax);
          Invalidate();
       }
@@ -294,6 +298,8 @@ namespace GraphAxes
       public void SetAxisUnit(string unit, string differenceUnit)
       {
          DisplayString_General stringGen = new DisplayString_General();
+         stringGen.IntegerDivision = m_stringGenerator.IntegerDivision;
+         stringGen.BooleanDivision = m_stringGenerator.BooleanDivision;
          // The field is assigned before the unit is set; both calls act on the same object.
          m_stringGenerator = stringGen;
          stringGen.SetMinMax(m_properties.GraphMin, m_properties.GraphMax);
@@ -332,10 +338,13 @@ namespace GraphAxes
       public void SetAxisUnit(string unit, string differenceUnit, string description, bool usePrefix, int currentPrefixOrder)
       {
          // Create SI Prefix or General String Generator for display
+         DisplayString previous = m_stringGenerator;
          if (usePrefix)
             m_stringGenerator = new DisplayString_SI(currentPrefixOrder);
          else
             m_stringGenerator = new DisplayString_General();
+         m_stringGenerator.IntegerDivision = previous.IntegerDivision;
+         m_stringGenerator.BooleanDivision = previous.BooleanDivision;
 
          // SetMinMax must follow the SI generator's construction so ComputePrefix starts from the
          // caller's prefix order; the unit is set afterwards, so m_unitBasis is computed while the

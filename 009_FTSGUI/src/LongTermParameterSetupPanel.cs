@@ -208,9 +208,9 @@ namespace FTSGUI
                     this.checkBoxes[cbCounter] = new CheckBox();
                     this.checkBoxes[cbCounter].Text = "";
                     this.checkBoxes[cbCounter].Checked = param.Enabled;
-                    // Each checkbox is pinned over row cbCounter at y = ItemHeight * cbCounter,
-                    // e.g. row 3 with ItemHeight 13 sits at y = 39; this holds only while the list
-                    // is not scrolled.
+                    // Each checkbox is placed over row cbCounter at y = ItemHeight * cbCounter,
+                    // e.g. row 3 with ItemHeight 13 sits at y = 39; the draw handler moves it with
+                    // its row when the list is scrolled.
                     this.checkBoxes[cbCounter].Height = this.checkedListBox_Parameters.ItemHeight;
                     // Fifteen pixels wide, leaving the text to start at x = 16 in the draw
                     // handler.
@@ -584,6 +584,11 @@ namespace FTSGUI
             if (e.Index < 0)
             {
                 return;
+            }
+            // The checkboxes follow their rows: a scrolled list draws from TopIndex at y = 0.
+            for (int i = 0; i < this.checkedListBox_Parameters.Items.Count; i++)
+            {
+                this.checkBoxes[i].Top = this.checkedListBox_Parameters.ItemHeight * (i - this.checkedListBox_Parameters.TopIndex);
             }
             RectangleF rec = e.Bounds;
             // Text starts at x = 16, just right of the 15-pixel checkbox overlaid on each row.

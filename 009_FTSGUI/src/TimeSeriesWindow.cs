@@ -661,6 +661,8 @@ namespace FTSGUI
         /// </summary>
         private void UpdatePlotColors()
         {
+            // Before Load there are no plots yet; Load gives each new plot the stored colors.
+            if (displays == null) return;
             foreach (TimeSeriesPanel panel in displays)
             {
                 panel.BackgroundColor = m_plotBackColor;
@@ -735,9 +737,9 @@ namespace FTSGUI
                 // than the scroll panel and scroll instead of squashing.
                 if (height < 100) height = 100;
 
-                // Positions are offset by AutoScrollPosition so the layout stays correct while the
-                // panel is scrolled.
-                cStatusPanel.SetBounds(AutoScrollPosition.X, -AutoScrollPosition.Y, maxWidth,
+                // Positions are offset by the scroll panel's AutoScrollPosition (negative once
+                // scrolled) so the layout stays correct while the panel is scrolled.
+                cStatusPanel.SetBounds(scrollPanel.AutoScrollPosition.X, scrollPanel.AutoScrollPosition.Y, maxWidth,
                  statusHeight);
 
 
@@ -752,14 +754,14 @@ namespace FTSGUI
 
                     if (panel.PanelState == PanelStateOptions.Expanded)
                     {
-                        panel.SetBounds(AutoScrollPosition.X,
-                                        subPosition - AutoScrollPosition.Y, maxWidth, (int)height);
+                        panel.SetBounds(scrollPanel.AutoScrollPosition.X,
+                                        subPosition + scrollPanel.AutoScrollPosition.Y, maxWidth, (int)height);
                         subPosition = (int)((float)subPosition + height + 0);
                     }
                     else
                     {
-                        panel.SetBounds(AutoScrollPosition.X,
-                                        subPosition - AutoScrollPosition.Y, maxWidth, CollapsedHeight);
+                        panel.SetBounds(scrollPanel.AutoScrollPosition.X,
+                                        subPosition + scrollPanel.AutoScrollPosition.Y, maxWidth, CollapsedHeight);
                         subPosition = subPosition + CollapsedHeight;
                     }
                     ++i;
@@ -768,11 +770,11 @@ namespace FTSGUI
                 // resize the last plot
                 if (lastPanel.PanelState == PanelStateOptions.Expanded)
                 {
-                    lastPanel.SetBounds(AutoScrollPosition.X, subPosition - AutoScrollPosition.Y, maxWidth, (int)(height + 35));
+                    lastPanel.SetBounds(scrollPanel.AutoScrollPosition.X, subPosition + scrollPanel.AutoScrollPosition.Y, maxWidth, (int)(height + 35));
                 }
                 else
                 {
-                    lastPanel.SetBounds(AutoScrollPosition.X, subPosition - AutoScrollPosition.Y,
+                    lastPanel.SetBounds(scrollPanel.AutoScrollPosition.X, subPosition + scrollPanel.AutoScrollPosition.Y,
                      maxWidth, (int)(height));
                 }
                 ResumeAllLayout();

@@ -182,17 +182,18 @@ namespace FTSGUI
 
             // Try to parse; a comma is no thousands separator here, so "1,5" falls to the
             // Swedish attempt and reads as 1.5.
-            if (double.TryParse(this.Text, NumberStyles.Any & ~NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out doubleValue) ||
-                double.TryParse(this.Text, NumberStyles.Any, new CultureInfo("sv-SE"), out doubleValue))
+            Double parsed;
+            if (double.TryParse(this.Text, NumberStyles.Any & ~NumberStyles.AllowThousands, NumberFormatInfo.InvariantInfo, out parsed) ||
+                double.TryParse(this.Text, NumberStyles.Any, new CultureInfo("sv-SE"), out parsed))
             {
                 // The flag is cleared only on a successful parse, so an empty or malformed entry
                 // keeps reporting as changed on every call.
+                doubleValue = parsed;
                 this.m_fUserchanged = false;
                 return true;
             }
 
-            // On a failed parse the out parameter has already been overwritten with 0 by TryParse,
-            // even though false is returned.
+            // On a failed parse doubleValue is left as the caller passed it.
             return false;
         }
 

@@ -66,6 +66,9 @@ namespace FTS.Tests
             Pump(() => !((IAcquisitionDevice)green).IsRunningAcquisition() && !Traces.IsEmpty(0), 10000);
             string dir = Path.Combine(Path.GetTempPath(), "ftsgui-longterm-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
             Directory.CreateDirectory(dir);
+            // Colors can be set before a window has its plots.
+            using (TimeSeriesWindow unshown = new TimeSeriesWindow())
+                Assert.DoesNotThrow(() => unshown.PlotColor = System.Drawing.Color.Red);
             OpenLongTermSetup(setup =>
             {
                 TickParameter(setup, "OSNR Analysis", "Peak Position");
@@ -123,6 +126,14 @@ namespace FTS.Tests
             });
             window = Application.OpenForms.OfType<TimeSeriesWindow>().Single();
             Assert.AreEqual(5u, window.m_longTermTest.ParameterNum);
+            // Scrolled to the end, a plot collapsed: the stack is laid out under the scroll position.
+            window.Height = 400;
+            Panel scroll = Find<Panel>(window, "scrollPanel");
+            scroll.AutoScrollPosition = new System.Drawing.Point(0, 10000);
+            typeof(CollapsiblePanel).GetMethod("OnTitleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(Find<CollapsiblePanel>(window, "collapsiblePanel1"), new object[] { null, EventArgs.Empty });
+            Assert.Less(scroll.AutoScrollPosition.Y, 0);
+            Assert.AreEqual(scroll.AutoScrollPosition.Y, Find<CollapsiblePanel>(window, "collapsiblePanel0").Top);
             Pump(() => File.Exists(dir + "FTSCommon.WavemeterData.csv"), 10000);
             window.Close();
             CollectionAssert.AreEquivalent(new[] { "OSNR_Analysis_Result.csv", "Power_Analysis_Results.csv", "FTSCommon.WavemeterData.csv" },
@@ -156,6 +167,24 @@ namespace FTS.Tests
                 Assert.AreEqual(30, read.DurationLimit_Minutes);
             }
             finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+        }
+
+        [Test, Order(1702)]
+        public void F5_LongTermSetup_ScrolledParameterList_KeepsEachCheckboxOnItsRow()
+        {
+            using (Form form = new Form())
+            {
+                LongTermParameterSetupPanel panel = new LongTermParameterSetupPanel();
+                form.Controls.Add(panel);
+                form.Show();
+                panel.Parameters = new LinkedList<ParameterIdentifyer>(Enumerable.Range(0, 40).Select(i => new ParameterIdentifyer("Test", "Parameter " + i, "p" + i, typeof(double), 0)));
+                ListBox list = Find<ListBox>(panel, null);
+                list.TopIndex = 30;
+                Pump(() => false, 200);
+                Assert.Greater(list.TopIndex, 0);
+                Assert.AreEqual(0, list.Controls[list.TopIndex].Top);
+                Assert.Less(list.Controls[list.TopIndex - 1].Top, 0);
+            }
         }
     }
 }

@@ -233,6 +233,11 @@ namespace FTS.Tests
             double limit = 0;
             Assert.IsTrue(box.TryGetValue(ref limit));
             Assert.AreEqual(-2.5, limit);
+            // An emptied box leaves the caller's value alone.
+            typeof(ToolStripControlHost).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new KeyPressEventArgs('\b') });
+            box.Text = "";
+            Assert.IsFalse(box.TryGetValue(ref limit));
+            Assert.AreEqual(-2.5, limit);
         }
 
         [Test, Order(7)]

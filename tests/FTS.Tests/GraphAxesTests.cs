@@ -26,6 +26,17 @@ namespace FTS.Tests
             s.BooleanDivision = true;
             Assert.That(new[] { s.GetMinString(), s.GetMaxString(), s.GetUnitString() }, Is.EqualTo(new[] { "False", "True", "" }));
             Assert.That(s.IntegerDivision, Is.False);
+            // The control keeps its division kind when it is given a unit.
+            using (var axis = new GraphAxesControl())
+            {
+                axis.IntegerDivision = true;
+                axis.SetAxisUnit("W", null, true, 0);
+                axis.SetAxisUnit("dBm", "dB");
+                Assert.That(axis.IntegerDivision, Is.True);
+                axis.BooleanDivision = true;
+                axis.SetAxisUnitToTime();
+                Assert.That(axis.BooleanDivision, Is.True);
+            }
         }
 
         [Test]
